@@ -1,0 +1,46 @@
+using Galvinia.TraceNetCloud.Core.Configuration.Interfaces;
+using Galvinia.TraceNetCloud.Core.Configuration.Settings;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Galvinia.TraceNetCloud.Core.Configuration;
+
+public static class GenesisServerConfigurationWriter
+{
+  /// <summary>
+  /// Never throws; errors come back through exception.
+  /// </summary>
+  public static void TryUpdateSettings(string path, string filename, string key, string value, out Exception? exception)
+  {
+    exception = null;
+
+    try
+    {
+      // Any other filename writes an empty object, replacing the file's contents with "{}".
+      var file = new JObject();
+      switch (filename)
+      {
+        case "appsettings.json":
+          // Rebuilt from the loaded settings, merged with the environment file, so environment
+          // overrides are written into the base file too.
+          file = JObject.Parse(JsonConvert.SerializeObject(new GenesisServerSettingsProvider().GetAppSettings()));
+          break;
+        case "config.json":
+          file = JObject.Parse(JsonConvert.SerializeObject(new GenesisServerSettingsProvider().GetConfigSettings()));
+          break;
+      }
+
+      // A key that matches no token is ignored silently and the file is still rewritten.
+      file.SelectToken(key)?.Replace(new JValue(value));
+
+      var filePath = Path.Combine(path, filename);
+      var subJson = JsonConvert.SerializeObject(file, Formatting.Indented);
+
+      File.WriteAllText(filePath, subJson);
+    }
+    catch (Exception ex)
+    {
+      exception = ex;
+    }
+  }
+}

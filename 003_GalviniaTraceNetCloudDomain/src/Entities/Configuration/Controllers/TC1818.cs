@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
+using Galvinia.TraceNetCloud.Domain.Events.Controllers;
+using Galvinia.TraceNetCloud.Domain.Interfaces;
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
+using EmbryxType = Galvinia.TraceNetCloud.Dalrevik.Enumerations.DeviceType;
+
+namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
+{
+    /// <summary>
+    /// Temperature Controller 18 Zone, 1 RTD, Type 1818.
+    /// </summary>
+    public class TC1818 : ControllerBase, IAttachedDevice
+    {
+        public TC1818(
+            Guid controllerId,
+            string externalId,
+            Guid? panelId,
+            Guid bonefishId,
+            string name,
+            IEnumerable<Settings.ControllerSetting> settings,
+            IEnumerable<CircuitBase> circuits,
+            DeviceRegistrationStatus registrationStatus,
+            bool isAvailable)
+            : base(controllerId, externalId, panelId, bonefishId, name, settings, circuits, registrationStatus, isAvailable)
+        { }
+
+        /// <summary>
+        /// Eighteen circuits with one sensor each, giving eighteen sensors.
+        /// </summary>
+        public override int MaxCircuits => 18;
+
+        public override int RtdsPerCircuit => 1;
+
+        public override EmbryxType ControllerType => EmbryxType.TC1818;
+
+        public static TC1818 CreateNew(
+            Guid newGuid,
+            string externalId,
+            Guid? panelId,
+            Guid networkDeviceId,
+            String controllerName)
+        {
+            // Starts in Creating status with no settings and an empty circuit list, then raises
+            // the generic created event.
+            var controller = new TC1818(newGuid, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.Creating, true);
+            controller.RaiseEvent(new ControllerCreatedEvent(controller));
+
+            return controller;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Galvinia.TraceNetCloud.Domain.Helpers
+{
+    public class DeviceCastHelper
+    {
+        public DeviceCastHelper()
+        {
+        }
+    }
+}

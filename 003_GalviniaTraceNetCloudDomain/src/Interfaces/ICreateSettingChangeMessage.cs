@@ -1,0 +1,9 @@
+namespace Galvinia.TraceNetCloud.Domain.Interfaces;
+
+public interface ICreateSettingChangeMessage
+{
+    /// <summary>
+    /// Returns an untyped payload; the caller decides how to send it.
+    /// </summary>
+    object ToSettingChangeMessage();
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
+using Galvinia.TraceNetCloud.Domain.Services.Controllers.Definitions;
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
+
+namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController;
+
+/// <seealso cref="Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController.CreateControllerBase" />
+/// <seealso cref="Galvinia.TraceNetCloud.Domain.Services.Controllers.Definitions.ICreateTS101Service" />
+public class CreateTS101Service : CreateControllerBase, ICreateTS101Service
+{
+    /// <summary>
+    /// Initializes a new instance of the <see cref="CreateTS101Service"/> class.
+    /// </summary>
+    /// <param name="controllerBaseDependencies">The controller base dependencies.</param>
+    public CreateTS101Service(IControllerBaseDependencies controllerBaseDependencies) : base(controllerBaseDependencies)
+    {
+    }
+
+    /// <summary>
+    /// Gets the type of the controller.
+    /// </summary>
+    /// <value>
+    /// The type of the controller.
+    /// </value>
+    public override DeviceType ControllerType => DeviceType.TS101;
+
+    /// <summary>
+    /// Gets the default circuit settings.
+    /// </summary>
+    public override IEnumerable<CircuitSetting> DefaultCircuitSettings => new List<CircuitSetting>();
+
+    /// <summary>
+    /// Creates the TS101 Controller instance
+    /// </summary>
+    /// <param name="controllerId">The controller identifier.</param>
+    /// <param name="panelId">The panel identifier.</param>
+    /// <param name="networkDeviceId">The network device identifier.</param>
+    /// <param name="controllerName">Name of the controller.</param>
+    /// <param name="address">The address.</param>
+    /// <param name="startingCircuitNumber">The starting circuit.</param>
+    public void CreateController(Guid controllerId, Guid? panelId, Guid networkDeviceId, string controllerName, int address, int? startingCircuitNumber)
+    {
+        // Unlike the TC models, the address and starting circuit number have no defaults here, so
+        // callers must always supply both. The starting circuit number may still be null and is
+        // resolved by the base. TS101 seeds no default circuit settings.
+        DoCreateController(controllerId, panelId, networkDeviceId, controllerName, address, startingCircuitNumber);
+    }
+
+
+    /// <summary>
+    /// Creates the new controller.
+    /// </summary>
+    /// <param name="controllerId">The controller identifier.</param>
+    /// <param name="externalId">The external identifier.</param>
+    /// <param name="panelId">The panel identifier.</param>
+    /// <param name="networkDeviceId">The network device identifier.</param>
+    /// <param name="controllerName">Name of the controller.</param>
+    protected override ControllerBase CreateNewController(Guid controllerId, string externalId, Guid? panelId, Guid networkDeviceId, string controllerName) =>
+        TS101.CreateNew(controllerId, externalId, panelId, networkDeviceId, controllerName);
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
+using Galvinia.TraceNetCloud.Domain.Services.Controllers.Definitions;
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
+
+namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController;
+
+/// <summary>
+/// Creates TS566 Controller instance
+/// </summary>
+/// <seealso cref="Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController.CreateControllerBase" />
+/// <seealso cref="Galvinia.TraceNetCloud.Domain.Services.Controllers.Definitions.ICreateTS566Service" />
+public class CreateTS566Service : CreateControllerBase, ICreateTS566Service
+{
+    /// <summary>
+    /// Initializes a new instance of the <see cref="CreateTS566Service"/> class.
+    /// </summary>
+    /// <param name="controllerBaseDependencies">The controller base dependencies.</param>
+    public CreateTS566Service(IControllerBaseDependencies controllerBaseDependencies) : base(controllerBaseDependencies)
+    {
+    }
+
+    /// <summary>
+    /// Gets the type of the controller.
+    /// </summary>
+    /// <value>
+    /// The type of the controller.
+    /// </value>
+    public override DeviceType ControllerType => DeviceType.TS566;
+
+    /// <summary>
+    /// Gets the default circuit settings.
+    /// </summary>
+    public override IEnumerable<CircuitSetting> DefaultCircuitSettings => new List<CircuitSetting>();
+
+    /// <summary>
+    /// Creates the TS566 Controller instance
+    /// </summary>
+    /// <param name="controllerId">The controller identifier.</param>
+    /// <param name="panelId">The panel identifier.</param>
+    /// <param name="networkDeviceId">The network device identifier.</param>
+    /// <param name="controllerName">Name of the controller.</param>
+    /// <param name="address">The address.</param>
+    /// <param name="startingCircuitNumber">The starting circuit.</param>
+    public void CreateController(Guid controllerId, Guid? panelId, Guid networkDeviceId, string controllerName, int address, int? startingCircuitNumber)
+    {
+        // The address and starting circuit number are required, and a null starting circuit number
+        // is passed through. The base creates a TS566 entity through CreateNewController. No
+        // default circuit settings are seeded, because DefaultCircuitSettings returns an empty
+        // list.
+        DoCreateController(controllerId, panelId, networkDeviceId, controllerName, address, startingCircuitNumber);
+    }
+
+
+    /// <summary>
+    /// Creates the new controller.
+    /// </summary>
+    /// <param name="controllerId">The controller identifier.</param>
+    /// <param name="externalId">The external identifier.</param>
+    /// <param name="panelId">The panel identifier.</param>
+    /// <param name="networkDeviceId">The network device identifier.</param>
+    /// <param name="controllerName">Name of the controller.</param>
+    protected override ControllerBase CreateNewController(Guid controllerId, string externalId, Guid? panelId, Guid networkDeviceId, string controllerName) =>
+        TS566.CreateNew(controllerId, externalId, panelId, networkDeviceId, controllerName);
+}

@@ -1,0 +1,11 @@
+namespace Galvinia.TraceNetCloud.Query.Enumerations
+{
+    /// <summary>
+    /// Communication state, where zero means active.
+    /// </summary>
+    public enum CommStatus
+    {
+        Active = 0,
+        Inactive = 1,
+    }
+}

@@ -1,0 +1,57 @@
+namespace Galvinia.TraceNetCloud.Query.Enumerations
+{
+    public enum NetworkNodeType
+    {
+        Unknown = 0,
+        Site = 1,
+        Location = 2,
+        Panel = 3,
+        GenesisPanel = 4,
+        GenesisDuoPanel = 5,
+        NVentPanel = 6,
+        NGC30Panel = 7,
+        NGC40Panel = 8,
+        AccutronPanel = 9,
+        SteamPanel = 10,
+        RtdPod = 11,
+        /// <summary>
+        /// Bridge is an alias for Bonefish and shares the value 12, so converting 12 to a name may
+        /// give either one.
+        /// </summary>
+        Bridge = Bonefish,
+        Bonefish = 12,
+        TCM18 = 13,
+        TC1818 = 14,
+        TC1818_SR = 15,
+        TCM2 = 16,
+        TC101 = 17,
+        TC202 = 18,
+        ECM = 19,
+        ECM_C = 20,
+        ECM_CL = 21,
+        ECM_CH = 22,
+        ECM_L = 23,
+        ECM_Wireless = 24,
+        DCM = 25,
+        GenesisPanel485 = 26,
+        DTM = 27,
+        HMI = 28,
+        DH3 = 29,
+        IOM = 30,
+        T2000 = 31,
+        NV910 = 32,
+        NV920 = 33,
+        NGC30_Module = 34,
+        HTC = 35,
+        HTC3 = 36,
+        TS101 = 37,
+        TS202 = 38,
+        TS366 = 39,
+        AS_TS366 = 40,
+        TS566 = 41,
+        GenesisDuo = 42,
+        GenesisDuoWithLimiter = 43,
+        Limiter = 44,
+        SteamController = 45,
+    }
+}

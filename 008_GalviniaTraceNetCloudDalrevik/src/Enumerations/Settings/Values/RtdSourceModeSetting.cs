@@ -1,0 +1,30 @@
+using Galvinia.TraceNetCloud.Dalrevik.Attributes;
+
+namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
+{
+    /// <summary>
+    /// As in RtdSensorModeSetting, the ordering numbers descend (5 to 2) while the enum values
+    /// ascend (1 to 4).
+    /// </summary>
+    public enum RtdSourceModeSetting : byte
+    {
+        /// <summary>
+        /// 0 is hidden from selection lists.
+        /// </summary>
+        [DalrevikEnumValueMetadata("INVALID")]
+        [HideInUISelection]
+        Invalid = 0x00,
+
+        [DalrevikEnumValueMetadata("Not Used", null, null, 5)]
+        NotUsed = 0x01,
+
+        [DalrevikEnumValueMetadata("Local", null, null, 4)]
+        Local = 0x02,
+
+        [DalrevikEnumValueMetadata("Remote", null, null, 3)]
+        Remote = 0x03,
+
+        [DalrevikEnumValueMetadata("CAN Network", null, null, 2)]
+        CanNetwork = 0x04
+    }
+}

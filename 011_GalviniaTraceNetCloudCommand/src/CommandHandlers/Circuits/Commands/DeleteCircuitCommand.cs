@@ -1,0 +1,18 @@
+using System;
+
+using Galvinia.TraceNetCloud.Core.Cqrs;
+
+namespace Galvinia.TraceNetCloud.Command.CommandHandlers.Circuits.Commands
+{
+    /// <summary>
+    /// Command to delete a circuit.
+    /// </summary>
+    /// <param name="circuitId">The Circuit Id.</param>
+    public class DeleteCircuitCommand(Guid circuitId) : ICommand
+    {
+        /// <summary>
+        /// The Circuit Id.
+        /// </summary>
+        public Guid CircuitId { get; } = circuitId;
+    }
+}

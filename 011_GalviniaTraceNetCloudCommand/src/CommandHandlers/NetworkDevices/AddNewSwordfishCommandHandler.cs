@@ -1,0 +1,28 @@
+using Galvinia.TraceNetCloud.Command.CommandHandlers.NetworkDevices.Commands;
+using Galvinia.TraceNetCloud.Core.Cqrs;
+using Galvinia.TraceNetCloud.Domain.Services.NetworkDevices.Definitions;
+using Galvinia.TraceNetCloud.Messaging.Interfaces;
+
+namespace Galvinia.TraceNetCloud.Command.CommandHandlers.NetworkDevices
+{
+    /// <summary>
+    /// Creates a Swordfish network device inside the transaction that the base handler provides.
+    /// </summary>
+    public class AddNewSwordfishCommandHandler : TransactedCommandHandlerBase<AddNewSwordfishCommand>
+    {
+        private readonly ICreateNetworkDeviceService _createNetworkDeviceService;
+
+        public AddNewSwordfishCommandHandler(
+            ICreateNetworkDeviceService createNetworkDeviceService,
+            ITransactedCommandHandlerDependencies baseDependencies) : base(baseDependencies)
+        {
+            _createNetworkDeviceService = createNetworkDeviceService;
+        }
+
+        protected override void HandleInternal(AddNewSwordfishCommand command)
+        {
+            // The caller supplies the new device's id, so the handler does not generate one.
+            _createNetworkDeviceService.CreateSwordfish(command.SwordfishId, command.ExternalId, command.Name, command.LocationId);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Galvinia.TraceNetCloud.Command.Interfaces;
+
+/// <summary>
+/// Reacts to a card added on a T2000 controller.
+/// </summary>
+public interface IT2000AddCardMessageListener
+{
+    /// <summary>
+    /// Initiates Card Replacement Saga
+    /// </summary>
+    /// <param name="messageExternalId"></param>
+    /// <param name="readingValue"></param>
+    void Handle(string messageExternalId, string readingValue);
+}

@@ -1,0 +1,5 @@
+namespace Galvinia.TraceNetCloud.BlazorUI.API.Parameters;
+public class DeleteNote
+{
+    public long NoteId { get; set; }
+}

@@ -1,0 +1,7 @@
+public enum CardManagementOperation
+{
+    None,
+    Replace,
+    Remove,
+    Add
+}

@@ -1,0 +1,6 @@
+namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
+{
+    public partial class AlarmBadge : AlarmBadgeBase
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
+{
+  public partial class AlarmsDashboardTable : AlarmsDashboardTableBase
+  {
+
+  }
+}

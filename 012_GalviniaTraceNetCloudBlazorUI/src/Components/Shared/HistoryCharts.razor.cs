@@ -1,0 +1,8 @@
+using Microsoft.AspNetCore.Components;
+
+namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
+{
+    public partial class HistoryCharts : HistoryChartsBase
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.ComponentModel;
+
+namespace Galvinia.TraceNetCloud.BlazorUI.Enumerations;
+
+public enum DashboardTab
+{
+    Alarms,
+    LOTO,
+    [Description("Forced On")]
+    ForcedOn
+}

@@ -1,0 +1,8 @@
+namespace Galvinia.TraceNetCloud.BlazorUI.Enumerations;
+
+public enum HistoryChartType
+{
+    Temp,
+    GroundCurrent,
+    Current
+}

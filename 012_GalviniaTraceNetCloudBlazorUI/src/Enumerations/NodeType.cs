@@ -1,0 +1,60 @@
+namespace Galvinia.TraceNetCloud.BlazorUI.Enumerations;
+
+/// <summary>
+/// Values are implicit except Bonefish. Bridge falls on 13 by position and Bonefish is pinned to
+/// 13, so both members share 13. TCM18 continues at 14. Inserting a member above Bridge would shift
+/// Bridge off 13 and renumber everything before Bonefish.
+/// </summary>
+public enum NodeType
+{
+    Unknown,
+    Site,
+    Location,
+    Panel,
+    GenesisPanel,
+    GenesisDuoPanel,
+    T2000Panel,
+    NVentPanel,
+    NGC30Panel,
+    NGC40Panel,
+    AccutronPanel,
+    SteamPanel,
+    RtdPod,
+    Bridge,
+    Bonefish = 13,
+    TCM18,
+    TCM2,
+    TC1818,
+    TC1818_SR,
+    TC101,
+    TC202,
+    T2000,
+    NV910,
+    NV920,
+    NGC30_Module,
+    HTC,
+    HTC3,
+    TS101,
+    TS202,
+    TS366,
+    AS_TS366,
+    TS566,
+    ECM,
+    ECM_C,
+    ECM_CL,
+    ECM_CH,
+    ECM_L,
+    ECM_Wireless,
+    DCM,
+    GenesisPanel485,
+    DTM,
+    HMI,
+    DH3,
+    IOM,
+    GenesisDuo,
+    GenesisDuoWithLimiter,
+    Limiter,
+    SteamController,
+    Remove,
+    None
+}

@@ -1,0 +1,9 @@
+namespace Galvinia.TraceNetCloud.BlazorUI.Interfaces;
+
+/// <summary>
+/// The version string for display.
+/// </summary>
+public interface IVersionNumberProvider
+{
+    string VersionNumber { get; }
+}

@@ -1,0 +1,18 @@
+using Galvinia.TraceNetCloud.Data.EntityFramework.Entities;
+using Galvinia.TraceNetCloud.Data.EntityFramework.Repository.Definitions;
+using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Galvinia.TraceNetCloud.Data.EntityFramework.Repository;
+
+/// <summary>
+/// Left out of coverage figures; read-only, untracked queries over stored network devices from the
+/// base.
+/// </summary>
+[ExcludeFromCodeCoverage]
+public class NetworkDeviceRepositoryEF : QueryableRepositoryBase<NetworkDeviceEF>, INetworkDeviceRepositoryEF
+{
+	public NetworkDeviceRepositoryEF(IEfContextProvider contextProvider) : base(contextProvider)
+	{
+	}
+}
