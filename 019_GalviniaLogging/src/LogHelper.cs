@@ -91,7 +91,7 @@ public class LogHelper : ILogHelper
     }
 
     public void LogTrace(
-        object message,
+        object message = null,
         [CallerFilePath] string fileName = "",
         [CallerMemberName] string memberName = "",
         [CallerLineNumber] int lineNumber = 0)

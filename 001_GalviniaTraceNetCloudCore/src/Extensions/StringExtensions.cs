@@ -65,7 +65,7 @@ public static class StringExtensions
         return stringBuilder.ToString();
     }
 
-    public static string RemoveChars(this string text, char[] charsToRemove)
+    public static string RemoveChars(this string text, params char[] charsToRemove)
     {
         var charSet = charsToRemove.ToHashSet();
 

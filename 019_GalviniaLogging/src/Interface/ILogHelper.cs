@@ -17,7 +17,7 @@ public interface ILogHelper
     /// and line.
     /// </summary>
     void LogTrace(
-        object message,
+        object message = null,
         [CallerFilePath] string fileName = "",
         [CallerMemberName] string memberName = "",
         [CallerLineNumber] int lineNumber = 0);

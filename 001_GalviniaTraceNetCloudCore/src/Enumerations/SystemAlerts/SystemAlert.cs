@@ -6,15 +6,29 @@ namespace Galvinia.TraceNetCloud.Core.Enumerations.SystemAlerts
     /// </summary>
     public enum SystemAlertType
     {
+        // A second name on a value is the name the web UI reads or the health monitor writes for the
+        // same alert. Each follows its first name, so the values stay in order and ToString (stored
+        // in the database) gives the first name; the stored name parses back to the same value.
         None = 0,
         FirmwareMismatch = 1,
+        FirmwareVersion = FirmwareMismatch,
         DbLowStorage = 2,
+        LowDatabaseSpace = DbLowStorage,
+        SqlDriveSpaceAvailabilityLow = DbLowStorage,
         ServiceStopped = 3,
+        ServiceUp = ServiceStopped,
         GatewayNoComms = 4,
+        GatewayStopped = GatewayNoComms,
+        GatewayConnection = GatewayNoComms,
         MessageBrokerOffline = 5,
         MessageBrokerCantConnect = 6,
+        MessageBusStopped = MessageBrokerCantConnect,
+        RabbitMQConnectivity = MessageBrokerCantConnect,
         MessageBrokerNoComms = 7,
-        MessageConsumptionSlow = 8
+        MessageConsumptionSlow = 8,
+        QueueBackup = MessageConsumptionSlow,
+        BackedUpMessageBroker = MessageConsumptionSlow,
+        DeviceDisconnected = 9
     }
 
     /// <summary>
@@ -24,7 +38,12 @@ namespace Galvinia.TraceNetCloud.Core.Enumerations.SystemAlerts
     {
         None = 0,
         Warning = 1,
-        Critical = 2
+        // The health monitor's names for the same levels follow the first names.
+        Medium = Warning,
+        Critical = 2,
+        High = Critical,
+        Information = 3,
+        Low = Information
     }
 
     /// <summary>
@@ -33,6 +52,10 @@ namespace Galvinia.TraceNetCloud.Core.Enumerations.SystemAlerts
     public enum SystemAlertState : byte
     {
         Active = 0,
+        // The health monitor's names: Okay is the healthy state it otherwise writes as Active,
+        // Critical the faulted one it writes as Inactive.
+        Okay = Active,
         Inactive = 1,
+        Critical = Inactive,
     }
 }
