@@ -4,7 +4,7 @@ using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Extensions;
 using UnitsNet;
 
-namespace Galvinia.TraceNetCloud.Dalrevik;
+namespace Galvinia.TraceNetCloud.Dalrevik.Helper;
 
 /// <summary>
 /// This class takes care of converting each type of unit on the fly. This is a bit inefficient, but simpler to implement at scale.
@@ -15,7 +15,7 @@ public static class UnitConverter
     /// Returns the value unchanged when the units match or either side is None, so a missing unit
     /// never causes a conversion error.
     /// </summary>
-    public static double Convert(this double value, Unit fromUnit, Unit toUnit, bool isDelta)
+    public static double Convert(this double value, Unit fromUnit, Unit toUnit, bool isDelta = false)
     {
         if (fromUnit == toUnit || fromUnit == Unit.None || toUnit == Unit.None)
             return value;

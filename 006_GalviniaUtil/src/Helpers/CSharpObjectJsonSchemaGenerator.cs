@@ -1,13 +1,15 @@
 using Newtonsoft.Json.Linq;
-using Newtonsoft.Json.Schema;
-using Newtonsoft.Json.Schema.Generation;
+using NJsonSchema;
+using NJsonSchema.Generation;
+using NJsonSchema.NewtonsoftJson.Generation;
+using NJsonSchema.Validation;
 
 namespace Galvinia.Util.Helpers;
 public class CSharpObjectJsonSchemaGenerator
 {
-    public static JSchema GenerateSchema(Type type)
+    public static JsonSchema GenerateSchema(Type type)
     {
-        var generator = new JSchemaGenerator();
+        var generator = new JsonSchemaGenerator(new NewtonsoftJsonSchemaGeneratorSettings { AlwaysAllowAdditionalObjectProperties = true });
         return generator.Generate(type);
     }
 
@@ -18,7 +20,7 @@ public class CSharpObjectJsonSchemaGenerator
     public static IList<ValidationError>? ValidateSchema(Type type, string json)
     {
         // A new schema is generated on each call, so schemas are not cached.
-        JObject.Parse(json).IsValid(GenerateSchema(type), out IList<ValidationError>? errors);
+        IList<ValidationError>? errors = GenerateSchema(type).Validate(JObject.Parse(json)).ToList();
         return errors;
     }
 }

@@ -110,10 +110,10 @@ namespace Galvinia.Util.RabbitMQ
                 var connection = _factory.CreateConnection();
                 var channel = connection.CreateModel();
                 var transientMessageProperties = channel.CreateBasicProperties();
-                // Delivery mode 1 is non-persistent in AMQP; the persistent properties below keep
-                // the client default, without setting delivery mode 2.
+                // Delivery mode 1 is non-persistent in AMQP, delivery mode 2 persistent.
                 transientMessageProperties.DeliveryMode = 1;
                 var persistentMessageProperties = channel.CreateBasicProperties();
+                persistentMessageProperties.DeliveryMode = 2;
                 var oldConnection = _connection;
                 var oldChannel = _channel;
                 _connection = connection;
@@ -169,9 +169,6 @@ namespace Galvinia.Util.RabbitMQ
 
                 _logger.LogTrace($"Attempting to send message to RabbitMQ: {message.Topic} {{{payload}}}");
                 var data = System.Text.Encoding.UTF8.GetBytes(payload);
-                // Chosen outside the lock; on the very first publish both fields are still null,
-                // so that message goes out with null properties.
-                var properties = persistentMessage ? _persistentMessageProperties : _transientMessageProperties;
                 lock (_connectionLock)
                 {
                     // A null channel (never connected) counts as closed and triggers a renewal.
@@ -179,6 +176,8 @@ namespace Galvinia.Util.RabbitMQ
                     {
                         RenewBrokerConnection();
                     }
+                    // Chosen after any renewal, so the very first publish has its properties too.
+                    var properties = persistentMessage ? _persistentMessageProperties : _transientMessageProperties;
                     _channel.BasicPublish(_receiverServiceSettings.ExchangeName, message.Topic,
                         properties, data);
                 }
@@ -241,13 +240,13 @@ namespace Galvinia.Util.RabbitMQ
             {
                 _logger.LogTrace($"Attempting to send message to RabbitMQ: {topic} {{Data Length: {data.Length}}}");
                 
-                var properties = persistentMessage ? _persistentMessageProperties : _transientMessageProperties;
                 lock (_connectionLock)
                 {
                     if (_channel?.IsClosed ?? true)
                     {
                         RenewBrokerConnection();
                     }
+                    var properties = persistentMessage ? _persistentMessageProperties : _transientMessageProperties;
                     _channel.BasicPublish(_receiverServiceSettings.ExchangeName, topic, properties, data);
                 }
                 ex = null;

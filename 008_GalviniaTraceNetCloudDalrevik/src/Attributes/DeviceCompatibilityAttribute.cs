@@ -10,8 +10,8 @@ public class DeviceCompatibilityAttribute : Attribute
 {
     public DeviceType Devices { get; }
 
-    public DeviceCompatibilityAttribute(DeviceType devices = DeviceType.None)
+    public DeviceCompatibilityAttribute(DeviceType deviceType = DeviceType.None)
     {
-        Devices = devices;
+        Devices = deviceType;
     }
 }

@@ -26,7 +26,7 @@ public class EmbryxSettingMetadataAttribute : Attribute
         int displayOrder = 1, string? description = null, SettingCategory category = SettingCategory.Other, SettingPermission permission = SettingPermission.ReadWrite,
         SettingLevel level = SettingLevel.Advanced, Type? valueType = null, bool isEmbryxSetting = true, bool displayInUserInterface = true, InheritFrom inheritFrom = InheritFrom.None,
         Type? inheritedType = null, int inheritedValue = -1, string? placeholderText = null, bool required = false, string? regExValidation = null, object? defaultValue = null, byte decimalPrecision = 0,
-        Unit defaultUnit = Unit.Empty, int writeAdjustment = 0, int readAdjustment = 0, string? warningPrompt = null)
+        Unit defaultUnit = Unit.Empty, int writeAdjustment = 0, int readAdjustment = 0, string? warningPrompt = null, bool refreshCommandingIndicator = false)
     {
         TopicSubject = topicSubject;
         TopicProperty = topicProperty;
@@ -59,15 +59,99 @@ public class EmbryxSettingMetadataAttribute : Attribute
         WriteAdjustment = writeAdjustment;
         ReadAdjustment = readAdjustment;
         WarningPrompt = warningPrompt;
+        RefreshCommandingIndicator = refreshCommandingIndicator;
     }
+
+    /// <summary>
+    /// The same metadata under the parameter names of the older form (parent key = topic subject,
+    /// delegate key = topic property, name = config name, friendly name = display name).
+    /// </summary>
+    public EmbryxSettingMetadataAttribute(SettingCategory category, string? parentKeyName = null, string? delegateKeyName = null, string? name = null,
+        StringCasing casing = StringCasing.AllLower, string? friendlyName = null, int displayPosition = 1, string? unit = null,
+        SettingPermission permission = SettingPermission.ReadWrite, SettingLevel level = SettingLevel.Advanced, Type? valueType = null,
+        bool refreshCommandingIndicator = false, bool userDriven = true, string? validationPattern = null)
+        : this(parentKeyName!, delegateKeyName!, name, casing, friendlyName, displayPosition, null, category, permission, level, valueType,
+            regExValidation: validationPattern, defaultUnit: string.IsNullOrEmpty(unit) ? Unit.Empty : unit.UnitFromEmbryxString(),
+            refreshCommandingIndicator: refreshCommandingIndicator)
+    {
+        UserDriven = userDriven;
+    }
+
+    /// <summary>
+    /// For the named-property form, e.g. [EmbryxSettingMetadata(NameKey = "Name", MinDataLength = 1)].
+    /// </summary>
+    public EmbryxSettingMetadataAttribute() : this(null!, null!)
+    {
+    }
+
+    public string? NameKey
+    {
+        get => DisplayName;
+        set
+        {
+            DisplayName = value;
+            Description ??= value;
+        }
+    }
+
+    public string? NameLocKey { get; set; }
+
+    public string? DescriptionKey
+    {
+        get => Description;
+        set => Description = value;
+    }
+
+    public string? DescriptionLocKey { get; set; }
+
+    /// <summary>
+    /// A minimum length above zero makes the setting required.
+    /// </summary>
+    public int MinDataLength
+    {
+        get => _minDataLength;
+        set
+        {
+            _minDataLength = value;
+            Required = value > 0;
+        }
+    }
+
+    private int _minDataLength;
+
+    public string? ValidationRegex
+    {
+        get => RegExValidation;
+        set => RegExValidation = value;
+    }
+
+    public Type? DataType
+    {
+        get => ValueType;
+        set
+        {
+            ValueType = value ?? typeof(string);
+            Options = GetOptionsForType();
+        }
+    }
+
+    public string? NonPresetValue
+    {
+        get => PlaceholderText;
+        set => PlaceholderText = value;
+    }
+
+    public bool RefreshCommandingIndicator { get; }
+
+    public bool UserDriven { get; } = true;
 
     public string TopicSubject { get; }
     public string TopicProperty { get; }
     public string? ConfigName { get; }
     public StringCasing ConfigCasing { get; }
-    public string? DisplayName { get; }
+    public string? DisplayName { get; private set; }
     public int DisplayOrder { get; }
-    public string? Description { get; }
+    public string? Description { get; private set; }
 
     public string CategoryName => GetSettingCategoryDisplayName(Category);
 
@@ -86,10 +170,10 @@ public class EmbryxSettingMetadataAttribute : Attribute
 
     public bool IsAdvanced => Level == SettingLevel.Advanced;
 
-    public Type? ValueType { get; }
-    public string? PlaceholderText { get; }
+    public Type? ValueType { get; private set; }
+    public string? PlaceholderText { get; private set; }
 
-    public string? RegExValidation { get; }
+    public string? RegExValidation { get; private set; }
 
     public object? DefaultValue { get; }
     public byte DecimalPrecision { get; }
@@ -102,7 +186,7 @@ public class EmbryxSettingMetadataAttribute : Attribute
 
     public string? WarningPrompt { get; }
 
-    public bool Required { get; }
+    public bool Required { get; private set; }
     public bool IsEmbryxSetting { get; }
 
     public bool DisplayInUserInterface { get; }
@@ -113,7 +197,7 @@ public class EmbryxSettingMetadataAttribute : Attribute
 
     public int InheritedValue { get; }
 
-    public IEnumerable<string>? Options { get; }
+    public IEnumerable<string>? Options { get; private set; }
 
     public static string GetSettingCategoryDisplayName(SettingCategory settingCategory)
     {

@@ -1,4 +1,4 @@
-namespace Galvinia.TraceNetCloud.Dalrevik.Constants;
+namespace Galvinia.TraceNetCloud.Dalrevik;
 
 public static class EmbryxDefaultValues
 {
@@ -14,17 +14,22 @@ public static class EmbryxInternalRoutingTokens
     public const string GenesisServer = "GenesisServer";
 }
 
-public static class EmbryxObjectGroups
+public static class EmbryxObjectGroup
 {
-    public const string Devices = "devices";
+    public const string devices = "devices";
 
-    public const string Circuits = "circuits";
+    public const string circuits = "circuits";
 
-    public const string Sensors = "sensors";
+    public const string sensors = "sensors";
 
-    public const string System = "system";
+    public const string system = "system";
 
-    public const string Update = "update";
+    public const string update = "update";
+
+    /// <summary>
+    /// The settings subject, written in topics in the place after the external id.
+    /// </summary>
+    public const string settings = "settings";
 }
 
 public static class EmbryxProperties

@@ -1,5 +1,6 @@
 using Galvinia.TraceNetCloud.Dalrevik.Attributes;
 using System;
+using DalrevikEnums = Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums;
 
 namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 

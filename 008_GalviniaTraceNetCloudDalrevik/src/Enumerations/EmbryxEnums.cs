@@ -295,6 +295,6 @@ public enum EcmConfiguration : byte
 
 public enum EmbryxFirmwareProperty
 {
-    FirmwareVersion = 0,
-    FirmwareDate = 1
+    Version = 0,
+    Date = 1
 }

@@ -18,19 +18,19 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Extensions;
 /// </summary>
 public static class EnumExtensions
 {
-    public static DalrevikSettingMetadataAttribute DalrevikSettingMetadata(this Enum value)
+    public static EmbryxSettingMetadataAttribute EmbryxSettingMetadata(this Enum value)
     {
-        return value?.GetAttributeOfType<DalrevikSettingMetadataAttribute>();
+        return value?.GetAttributeOfType<EmbryxSettingMetadataAttribute>();
     }
 
-    public static DalrevikReadingMetadataAttribute DalrevikReadingMetadata(this Enum value)
+    public static EmbryxReadingMetadataAttribute EmbryxReadingMetadata(this Enum value)
     {
-        return value?.GetAttributeOfType<DalrevikReadingMetadataAttribute>();
+        return value?.GetAttributeOfType<EmbryxReadingMetadataAttribute>();
     }
 
-    public static DalrevikEnumValueMetadataAttribute DalrevikEnumValueMetadata(this Enum value)
+    public static EmbryxEnumValueMetadataAttribute EmbryxEnumValueMetadata(this Enum value)
     {
-        return value?.GetAttributeOfType<DalrevikEnumValueMetadataAttribute>();
+        return value?.GetAttributeOfType<EmbryxEnumValueMetadataAttribute>();
     }
 
     public static UnitStringAttribute UnitString(this Enum value)
@@ -47,50 +47,50 @@ public static class EnumExtensions
     {
         // True only when the permission is exactly CanRead; a setting with CanRead plus any other
         // flag is not read-only.
-        return value?.DalrevikSettingMetadata()?.Permission == SettingPermission.CanRead;
+        return value?.EmbryxSettingMetadata()?.Permission == SettingPermission.CanRead;
     }
 
     public static bool CanWrite(this Enum value)
     {
         // Comparing to true turns a missing attribute into false instead of null.
-        return value?.DalrevikSettingMetadata()?.Permission.HasFlag(SettingPermission.CanWrite) == true;
+        return value?.EmbryxSettingMetadata()?.Permission.HasFlag(SettingPermission.CanWrite) == true;
     }
 
     public static bool IsAdvanced(this Enum value)
     {
-        return value != null && value.DalrevikSettingMetadata()?.Level == SettingLevel.Advanced;
+        return value != null && value.EmbryxSettingMetadata()?.Level == SettingLevel.Advanced;
     }
 
-    public static bool IsDalrevikSetting(this Enum value)
+    public static bool IsEmbryxSetting(this Enum value)
     {
-        return value?.DalrevikSettingMetadata()?.IsDalrevikSetting == true;
+        return value?.EmbryxSettingMetadata()?.IsEmbryxSetting == true;
     }
 
     public static int DisplayOrder(this Enum value)
     {
         // Members without setting metadata sort as if they had order 1.
-        return value?.DalrevikSettingMetadata()?.DisplayOrder ?? 1;
+        return value?.EmbryxSettingMetadata()?.DisplayOrder ?? 1;
     }
 
     public static bool DisplayToUser(this Enum value)
     {
         // The explicit flag wins; without metadata the member is shown when its order is zero or
         // more, which with the default of 1 means shown.
-        return (value?.DalrevikSettingMetadata()?.DisplayInUserInterface) ?? (value.DisplayOrder() >= 0);
+        return (value?.EmbryxSettingMetadata()?.DisplayInUserInterface) ?? (value.DisplayOrder() >= 0);
     }
 
     public static string SettingCategory(this Enum value)
     {
-        return value?.DalrevikSettingMetadata()?.Category.ToString();
+        return value?.EmbryxSettingMetadata()?.Category.ToString();
     }
 
     public static string DisplayName(this Enum value)
     {
         // Tried in order: setting name, reading name, enum value name, unit display string, then
         // the member name itself.
-        return value?.DalrevikSettingMetadata()?.GetDisplayName(value) ??
-               value?.DalrevikReadingMetadata()?.GetDisplayName(value) ??
-               value?.DalrevikEnumValueMetadata()?.DisplayName ??
+        return value?.EmbryxSettingMetadata()?.GetDisplayName(value) ??
+               value?.EmbryxReadingMetadata()?.GetDisplayName(value) ??
+               value?.EmbryxEnumValueMetadata()?.DisplayName ??
                value?.UnitString()?.DisplayString ??
                value?.ToString();
     }
@@ -107,7 +107,7 @@ public static class EnumExtensions
 
     public static (double Min, bool MinInclusive, double Max, bool MaxInclusive) ReadingBoundaries(this Enum value)
     {
-        DalrevikReadingMetadataAttribute boundaries = value.GetAttributeOfType<DalrevikReadingMetadataAttribute>();
+        EmbryxReadingMetadataAttribute boundaries = value.GetAttributeOfType<EmbryxReadingMetadataAttribute>();
         // Missing reading metadata gives the widest possible inclusive range, so any double
         // passes.
         return (
@@ -167,16 +167,16 @@ public static class EnumExtensions
 
     public static object DefaultValue(this Enum value)
     {
-        return value?.DalrevikSettingMetadata()?.DefaultValue;
+        return value?.EmbryxSettingMetadata()?.DefaultValue;
     }
 
-    public static string ToDalrevikString(this Enum value)
+    public static string ToEmbryxString(this Enum value)
     {
         // Without an explicit wire string the member name is sent in camel case.
-        return value?.DalrevikEnumValueMetadata()?.DalrevikString ?? value?.ToString()?.ToCamelCase();
+        return value?.EmbryxEnumValueMetadata()?.EmbryxString ?? value?.ToString()?.ToCamelCase();
     }
 
-    public static object ToDalrevikValue(this Enum value)
+    public static object ToEmbryxValue(this Enum value)
     {
         // Flags enums are sent as their integer value so combinations survive.
         if (value.GetType().IsFlagsEnum())
@@ -184,9 +184,9 @@ public static class EnumExtensions
             return Convert.ToInt32(value);
         }
 
-        var attribute = value?.DalrevikEnumValueMetadata();
+        var attribute = value?.EmbryxEnumValueMetadata();
         // Explicit wire data takes precedence over the wire string.
-        return attribute?.DalrevikData ?? attribute?.DalrevikString ?? value.ToDalrevikString();
+        return attribute?.EmbryxData ?? attribute?.EmbryxString ?? value.ToEmbryxString();
     }
 
     public static bool HideFromUser(this Enum value)

@@ -45,7 +45,7 @@ public static class StringExtensions
 
     }
 
-    public static string ToDalrevikUnit(this string val)
+    public static string ToEmbryxUnit(this string val)
     {
         var retVal = val;
         if (!string.IsNullOrWhiteSpace(retVal))
@@ -83,13 +83,13 @@ public static class StringExtensions
     };
 
     /// <summary>
-    /// Any address that DalrevikId rejects yields null instead of an exception.
+    /// Any address that EmbryxId rejects yields null instead of an exception.
     /// </summary>
     public static string GetParentExternalId(this string deviceAddress)
     {
         try
         {
-            var dalrevikId = new DalrevikId(deviceAddress);
+            var dalrevikId = new EmbryxId(deviceAddress);
             return dalrevikId.ParentExternalId;
         }
         catch

@@ -36,7 +36,7 @@ public static class UnitExtensions
     public static string ServerString(this Unit unit)
     {
         var attribute = unit.GetAttributeOfType<UnitStringAttribute>();
-        return attribute is not null ? attribute.DalrevikString : unit.ToString();
+        return attribute is not null ? attribute.EmbryxString : unit.ToString();
     }
 
     /// <summary>
@@ -50,7 +50,7 @@ public static class UnitExtensions
             : Unit.None;
     }
 
-    public static Unit UnitFromDalrevikString(this string dalrevikUnitString)
+    public static Unit UnitFromEmbryxString(this string dalrevikUnitString)
     {
         PopulateNameLookups();
         return _dalrevikNameLookup.TryGetValue(dalrevikUnitString, out var value)
@@ -70,7 +70,7 @@ public static class UnitExtensions
             var info = unit.GetAttributeOfType<UnitStringAttribute>();
             // Every Unit member needs a UnitString attribute, otherwise this throws on null.
             _ = _displayNameLookup.TryAdd(info.DisplayString, unit);
-            _ = _dalrevikNameLookup.TryAdd(info.DalrevikString, unit);
+            _ = _dalrevikNameLookup.TryAdd(info.EmbryxString, unit);
         }
         
         _lookupsInitialized = true;

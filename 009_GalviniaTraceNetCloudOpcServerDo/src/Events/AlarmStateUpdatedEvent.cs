@@ -66,7 +66,7 @@ namespace Galvinia.TraceNetCloud.OpcServer.Domain.Events
 
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnoreAttribute]
-        public short Severity => AlarmState == EmbryxAlarmState.Inactive ? (short)1 : (short)500;
+        public short Severity => AlarmState == EmbryxAlarmState.Normal ? (short)1 : (short)500;
 
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnoreAttribute]
@@ -92,12 +92,12 @@ namespace Galvinia.TraceNetCloud.OpcServer.Domain.Events
         [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public string SubCondition => AlarmType.ToString().Replace(CategoryName, "");
         [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public string Quality => "Good";
         [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public bool Enabled => true;
-        [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public bool Active => AlarmState != EmbryxAlarmState.Inactive;
+        [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public bool Active => AlarmState != EmbryxAlarmState.Normal;
         /// <summary>
-        /// An inactive alarm counts as acknowledged, since only the Unacknowledged state clears
+        /// A Normal (inactive) alarm counts as acknowledged, since only the Active (unacknowledged) state clears
         /// this flag.
         /// </summary>
-        [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public bool Acknowledged => AlarmState != EmbryxAlarmState.Unacknowledged;
+        [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public bool Acknowledged => AlarmState != EmbryxAlarmState.Active;
         /// <summary>
         /// Formatted with the current culture's general pattern, so the text depends on the host's
         /// culture.
@@ -105,11 +105,11 @@ namespace Galvinia.TraceNetCloud.OpcServer.Domain.Events
         [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public string EventTimestamp => OriginalEventTimestamp.ToString("G");
         /// <summary>
         /// The three Ack fields carry the user, time and comment of this event whenever the state
-        /// is not Unacknowledged, including Inactive.
+        /// is not Active (unacknowledged), including Normal.
         /// </summary>
-        [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public string AckedBy => AlarmState != EmbryxAlarmState.Unacknowledged ? UserName : null;
-        [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public string AckTimestamp => AlarmState != EmbryxAlarmState.Unacknowledged ? EventTimestamp : null;
-        [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public string AckComment => AlarmState != EmbryxAlarmState.Unacknowledged ? Comment : null;
+        [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public string AckedBy => AlarmState != EmbryxAlarmState.Active ? UserName : null;
+        [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public string AckTimestamp => AlarmState != EmbryxAlarmState.Active ? EventTimestamp : null;
+        [JsonIgnore][System.Text.Json.Serialization.JsonIgnoreAttribute] public string AckComment => AlarmState != EmbryxAlarmState.Active ? Comment : null;
 
         #endregion IOpcAlarmEvent members
 

@@ -6,5 +6,12 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Alarms;
 public enum AlarmAction
 {
 	Acknowledge,
-	Clear
+	Clear,
+
+	/// <summary>
+	/// What an active alarm calls for: ExcessTemperature for most controllers, HumanIntervention
+	/// for those whose alarms need an operator.
+	/// </summary>
+	ExcessTemperature,
+	HumanIntervention
 }

@@ -138,14 +138,14 @@ public enum EmbryxReadingType : byte
 	RelaySwitchCount = 34,
 	
 	/// <summary>
-	/// DeviceType.Wildcard marks these two as compatible with every device type.
+	/// DeviceType.AllDevices marks these two as compatible with every device type.
 	/// </summary>
 	[EmbryxReadingMetadata("readings", "Control Input", 7, ReadingCategory.Other, typeof(int), RangeMinimum: double.MinValue + 1, RangeMaximum: double.MaxValue - 1)]
-	[DeviceCompatibility(DeviceType.Wildcard)]
+	[DeviceCompatibility(DeviceType.AllDevices)]
 	ControlInput = 32,
 
 	[EmbryxReadingMetadata("readings", "Control Count", 8, ReadingCategory.Other, typeof(int), RangeMinimum: double.MinValue + 1, RangeMaximum: double.MaxValue - 1)]
-	[DeviceCompatibility(DeviceType.Wildcard)]
+	[DeviceCompatibility(DeviceType.AllDevices)]
 	ControlCount = 33
 
 }

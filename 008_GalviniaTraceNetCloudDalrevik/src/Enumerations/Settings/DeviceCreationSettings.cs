@@ -1,5 +1,4 @@
 using Galvinia.TraceNetCloud.Dalrevik.Attributes;
-using Galvinia.TraceNetCloud.Dalrevik.Characteristics;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values;
 
 namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings

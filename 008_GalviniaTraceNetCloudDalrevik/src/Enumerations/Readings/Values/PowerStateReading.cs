@@ -1,5 +1,4 @@
 using Galvinia.TraceNetCloud.Dalrevik.Attributes;
-using Galvinia.TraceNetCloud.Dalrevik.Characteristics;
 
 namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Readings.Values
 {

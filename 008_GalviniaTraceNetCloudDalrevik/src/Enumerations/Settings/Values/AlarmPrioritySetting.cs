@@ -11,18 +11,18 @@ public enum AlarmPrioritySetting : byte
     /// The priority level runs opposite to the enum value. Lowest is 1 with level 5, and Highest is
     /// 5 with level 1. Sorting by one reverses the order given by the other.
     /// </summary>
-    [DalrevikEnumValueMetadata("Lowest", alarmPriorityLevel: 5)]
+    [EmbryxEnumValueMetadata("Lowest", alarmPriorityLevel: 5)]
     Lowest = 1,
 
-    [DalrevikEnumValueMetadata("Low", alarmPriorityLevel: 4)]
+    [EmbryxEnumValueMetadata("Low", alarmPriorityLevel: 4)]
     Low = 2,
 
-    [DalrevikEnumValueMetadata("Medium", alarmPriorityLevel: 3)]
+    [EmbryxEnumValueMetadata("Medium", alarmPriorityLevel: 3)]
     Medium = 3,
 
-    [DalrevikEnumValueMetadata("High", alarmPriorityLevel: 2)]
+    [EmbryxEnumValueMetadata("High", alarmPriorityLevel: 2)]
     High = 4,
 
-    [DalrevikEnumValueMetadata("Highest", alarmPriorityLevel: 1)]
+    [EmbryxEnumValueMetadata("Highest", alarmPriorityLevel: 1)]
     Highest = 5
 }

@@ -8,27 +8,27 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum DigitalInputConfiguration
     {
-        [DalrevikEnumValueMetadata("NotUsed", "Not Used")]
+        [EmbryxEnumValueMetadata("NotUsed", "Not Used")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         NotUsed = 0,
 
-        [DalrevikEnumValueMetadata("AlarmWhenClosed", "Alarm when Digital Input Closed")]
+        [EmbryxEnumValueMetadata("AlarmWhenClosed", "Alarm when Digital Input Closed")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         AlarmWhenClosed = 1,
 
-        [DalrevikEnumValueMetadata("AlarmWhenOpen", "Alarm when Digital Input Open")]
+        [EmbryxEnumValueMetadata("AlarmWhenOpen", "Alarm when Digital Input Open")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         AlarmWhenOpen = 2,
 
-        [DalrevikEnumValueMetadata("ForceOffWhenClosed", "Force Off when Digital Input Closed")]
+        [EmbryxEnumValueMetadata("ForceOffWhenClosed", "Force Off when Digital Input Closed")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         ForceOffWhenClosed = 3,
 
-        [DalrevikEnumValueMetadata("ForceOffWhenOpen", "Force Off when Digital Input Open")]
+        [EmbryxEnumValueMetadata("ForceOffWhenOpen", "Force Off when Digital Input Open")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         ForceOffWhenOpen = 4,
 
-        [DalrevikEnumValueMetadata("ForceOnWhenClosed", "Force On when Digital Input Closed")]
+        [EmbryxEnumValueMetadata("ForceOnWhenClosed", "Force On when Digital Input Closed")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         ForceOnWhenClosed = 5,
 
@@ -36,7 +36,7 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
         /// The first argument of this entry has spaces, while the other entries in this enum use
         /// the joined name.
         /// </summary>
-        [DalrevikEnumValueMetadata("Force On When Open", "Force On when Digital Input Open")]
+        [EmbryxEnumValueMetadata("Force On When Open", "Force On when Digital Input Open")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         ForceOnWhenOpen = 6,
     }

@@ -7,22 +7,22 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum GlobalTripSetting : byte
     {
-        [DalrevikEnumValueMetadata("Off", "Off")]
-        [DeviceCompatibility(DeviceType.All)]
+        [EmbryxEnumValueMetadata("Off", "Off")]
+        [DeviceCompatibility(DeviceType.AllDevices)]
         Off = 0,
 
         /// <summary>
         /// The third argument, 1, appears only on the On and AllOn entries.
         /// </summary>
-        [DalrevikEnumValueMetadata("On", "On", 1)]
-        [DeviceCompatibility(DeviceType.All)]
+        [EmbryxEnumValueMetadata("On", "On", 1)]
+        [DeviceCompatibility(DeviceType.AllDevices)]
         On = 1,
 
-        [DalrevikEnumValueMetadata("All Off", "All Off")]
+        [EmbryxEnumValueMetadata("All Off", "All Off")]
         [DeviceCompatibility(DeviceType.TCM2)]
         AllOff = 2,
 
-        [DalrevikEnumValueMetadata("All On", "All On", 1)]
+        [EmbryxEnumValueMetadata("All On", "All On", 1)]
         [DeviceCompatibility(DeviceType.TCM2)]
         AllOn = 3
     }

@@ -7,19 +7,19 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum IOMSensorTypeSettings : byte
     {
-        [DalrevikEnumValueMetadata("Disabled", "Disabled", 0)]
+        [EmbryxEnumValueMetadata("Disabled", "Disabled", 0)]
         [DeviceCompatibility(DeviceType.DCM | DeviceType.GenesisPanel485 | DeviceType.GenesisDuo | DeviceType.GenesisDuoWithLimiter)]
         Disabled = 0,
 
-        [DalrevikEnumValueMetadata("Load Shed", "Load Shed", 1)]
+        [EmbryxEnumValueMetadata("Load Shed", "Load Shed", 1)]
         [DeviceCompatibility(DeviceType.DCM | DeviceType.GenesisPanel485 | DeviceType.GenesisDuo | DeviceType.GenesisDuoWithLimiter)]
         LoadShed = 1,
 
-        [DalrevikEnumValueMetadata("Force Circuit On", "Force Circuit On", 2)]
+        [EmbryxEnumValueMetadata("Force Circuit On", "Force Circuit On", 2)]
         [DeviceCompatibility(DeviceType.DCM | DeviceType.GenesisPanel485 | DeviceType.GenesisDuo | DeviceType.GenesisDuoWithLimiter)]
         ForceCircuitOn = 2,
 
-        [DalrevikEnumValueMetadata("Steam Out", "Steam Out", 3)]
+        [EmbryxEnumValueMetadata("Steam Out", "Steam Out", 3)]
         [DeviceCompatibility(DeviceType.DCM | DeviceType.GenesisPanel485 | DeviceType.GenesisDuo | DeviceType.GenesisDuoWithLimiter)]
         SteamOut = 3,
 
@@ -27,7 +27,7 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
         /// This entry is hidden from selection lists and, unlike the other members, is tied to HTC
         /// and HTC3. A stored 255 therefore still maps to a named member.
         /// </summary>
-        [DalrevikEnumValueMetadata("INVALID", "Invalid or unknown setting")]
+        [EmbryxEnumValueMetadata("INVALID", "Invalid or unknown setting")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         [HideInUISelection]
         Invalid = 255

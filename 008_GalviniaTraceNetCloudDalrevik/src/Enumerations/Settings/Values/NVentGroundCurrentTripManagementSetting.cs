@@ -11,11 +11,11 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
         /// The description is an empty string. The lower-case form is supplied separately for each
         /// member.
         /// </summary>
-        [DalrevikEnumValueMetadata("On", "", lowerCase: "on")]
+        [EmbryxEnumValueMetadata("On", "", lowerCase: "on")]
         [DeviceCompatibility(DeviceType.DCM | DeviceType.GenesisPanel485 | DeviceType.NGC30_Module)]
         On = 1,
 
-        [DalrevikEnumValueMetadata("Off", "", lowerCase: "off")]
+        [EmbryxEnumValueMetadata("Off", "", lowerCase: "off")]
         [DeviceCompatibility(DeviceType.DCM | DeviceType.GenesisPanel485 | DeviceType.NGC30_Module)]
         Off = 0
     }

@@ -8,23 +8,23 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum NetworkDeviceBaudRateSetting : byte
     {
-        [DalrevikEnumValueMetadata("9600", null, "9600", 0, null, null, 9600)]
+        [EmbryxEnumValueMetadata("9600", null, "9600", 0, null, null, 9600)]
         [DeviceCompatibility(DeviceType.Bridge)]
         BR_9600 = 0,
-        [DalrevikEnumValueMetadata("19200", null, "19200", 0, null, null, 19200)]
+        [EmbryxEnumValueMetadata("19200", null, "19200", 0, null, null, 19200)]
         [DeviceCompatibility(DeviceType.Bridge)]
         BR_19200 = 1,
-        [DalrevikEnumValueMetadata("38400", null, "38400", 0, null, null, 38400)]
+        [EmbryxEnumValueMetadata("38400", null, "38400", 0, null, null, 38400)]
         [DeviceCompatibility(DeviceType.Bridge)]
         BR_38400 = 2,
-        [DalrevikEnumValueMetadata("57600", null, "57600", 0, null, null, 57600)]
+        [EmbryxEnumValueMetadata("57600", null, "57600", 0, null, null, 57600)]
         [DeviceCompatibility(DeviceType.Bridge)]
         BR_57600 = 3,
         /// <summary>
         /// No device type is marked compatible with 115200, so only Bridge rates up to 57600 are
         /// tied to a device.
         /// </summary>
-        [DalrevikEnumValueMetadata("115200", null, "115200", 0, null, null, 115200)]
+        [EmbryxEnumValueMetadata("115200", null, "115200", 0, null, null, 115200)]
         [DeviceCompatibility(DeviceType.None)]
         BR_115200 = 4
     }

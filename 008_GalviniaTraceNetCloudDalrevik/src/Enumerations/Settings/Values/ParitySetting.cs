@@ -8,13 +8,13 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum ParitySetting : byte
     {
-        [DalrevikEnumValueMetadata("None", null, "0", 1, null, null, 0)]
+        [EmbryxEnumValueMetadata("None", null, "0", 1, null, null, 0)]
         None = 0,
 
-        [DalrevikEnumValueMetadata("Even", null, "1", 2, null, null, 1)]
+        [EmbryxEnumValueMetadata("Even", null, "1", 2, null, null, 1)]
         Even = 1,
 
-        [DalrevikEnumValueMetadata("Odd", null, "2", 3, null, null, 2)]
+        [EmbryxEnumValueMetadata("Odd", null, "2", 3, null, null, 2)]
         Odd = 2
     }
 }

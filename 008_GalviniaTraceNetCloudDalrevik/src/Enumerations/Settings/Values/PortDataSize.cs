@@ -8,9 +8,9 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum PortDataSize : byte
     {
-        [DalrevikEnumValueMetadata("7", null, 7, 1, null, null, 7)]
+        [EmbryxEnumValueMetadata("7", null, 7, 1, null, null, 7)]
         Seven = 0,
-        [DalrevikEnumValueMetadata("8", null, 8, 2, null, null, 8)]
+        [EmbryxEnumValueMetadata("8", null, 8, 2, null, null, 8)]
         Eight = 1,
     }
 }

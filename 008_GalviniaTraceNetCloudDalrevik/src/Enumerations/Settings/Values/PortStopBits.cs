@@ -7,11 +7,11 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum PortStopBits : byte
     {
-        [DalrevikEnumValueMetadata("0", null, 0, 1, null, null, 0)]
+        [EmbryxEnumValueMetadata("0", null, 0, 1, null, null, 0)]
         Zero = 0,
-        [DalrevikEnumValueMetadata("1", null, 1, 2, null, null, 1)]
+        [EmbryxEnumValueMetadata("1", null, 1, 2, null, null, 1)]
         One = 1,
-        [DalrevikEnumValueMetadata("2", null, 2, 3, null, null, 2)]
+        [EmbryxEnumValueMetadata("2", null, 2, 3, null, null, 2)]
         Two = 2,
     }
 }

@@ -8,11 +8,11 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum RelayTypeSetting : byte
     {
-        [DalrevikEnumValueMetadata("Mechanical", "Switched by a mechanical relay", 0, 0, null, null, 0)]
+        [EmbryxEnumValueMetadata("Mechanical", "Switched by a mechanical relay", 0, 0, null, null, 0)]
         [DeviceCompatibility(DeviceType.DCM | DeviceType.GenesisPanel485)]
         Heater_MechanicalRelay = 0,
 
-        [DalrevikEnumValueMetadata("Solid-State", "Switched by a solid-state relay", 1, 0, null, null, 1)]
+        [EmbryxEnumValueMetadata("Solid-State", "Switched by a solid-state relay", 1, 0, null, null, 1)]
         [DeviceCompatibility(DeviceType.DCM | DeviceType.GenesisPanel485)]
         Heater_SSR = 1
     }

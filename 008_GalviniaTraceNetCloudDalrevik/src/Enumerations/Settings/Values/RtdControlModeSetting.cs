@@ -8,7 +8,7 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum RtdControlModeSetting : byte
     {
-        [DalrevikEnumValueMetadata("INVALID")]
+        [EmbryxEnumValueMetadata("INVALID")]
         [DeviceCompatibility(DeviceType.None)]
         [HideInUISelection]
         Invalid = 0x00,
@@ -17,23 +17,23 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
         /// Only SinglePipeSense through DualMixed (1–5) are tied to a device type, namely TCM18 and
         /// DCM.
         /// </summary>
-        [DalrevikEnumValueMetadata("Single Pipe Sense", null, null, 1)]
+        [EmbryxEnumValueMetadata("Single Pipe Sense", null, null, 1)]
         [DeviceCompatibility(DeviceType.TCM18 | DeviceType.DCM)]
         SinglePipeSense = 0x01,
 
-        [DalrevikEnumValueMetadata("Dual Pipe Sense", null, null, 2)]
+        [EmbryxEnumValueMetadata("Dual Pipe Sense", null, null, 2)]
         [DeviceCompatibility(DeviceType.TCM18| DeviceType.DCM)]
         DualPipeSense = 0x02,
 
-        [DalrevikEnumValueMetadata("Single Ambient", null, null, 3)]
+        [EmbryxEnumValueMetadata("Single Ambient", null, null, 3)]
         [DeviceCompatibility(DeviceType.TCM18| DeviceType.DCM)]
         SingleAmbient = 0x03,
 
-        [DalrevikEnumValueMetadata("Dual Ambient", null, null, 4)]
+        [EmbryxEnumValueMetadata("Dual Ambient", null, null, 4)]
         [DeviceCompatibility(DeviceType.TCM18| DeviceType.DCM)]
         DualAmbient = 0x04,
 
-        [DalrevikEnumValueMetadata("Dual Mixed", null, null, 5)]
+        [EmbryxEnumValueMetadata("Dual Mixed", null, null, 5)]
         [DeviceCompatibility(DeviceType.TCM18| DeviceType.DCM)]
         DualMixed = 0x05,
 
@@ -41,22 +41,22 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
         /// Normal, HighLimitCutoutEnabled and NotInstalled are tied to no device type here.
         /// TemperatureSensorConfig has members with the same names tied to Bridge or T2000.
         /// </summary>
-        [DalrevikEnumValueMetadata("Normal", null, null, 6)]
+        [EmbryxEnumValueMetadata("Normal", null, null, 6)]
         [DeviceCompatibility(DeviceType.None)]
         Normal = 0x06,
 
-        [DalrevikEnumValueMetadata("High Limit Cutout Enabled", null, null, 7)]
+        [EmbryxEnumValueMetadata("High Limit Cutout Enabled", null, null, 7)]
         [DeviceCompatibility(DeviceType.None)]
         HighLimitCutoutEnabled = 0x07,
 
-        [DalrevikEnumValueMetadata("Not Installed", null, null, 8)]
+        [EmbryxEnumValueMetadata("Not Installed", null, null, 8)]
         [DeviceCompatibility(DeviceType.None)]
         NotInstalled = 0x08,
 
         /// <summary>
         /// int.MaxValue is the largest ordering number any entry can carry.
         /// </summary>
-        [DalrevikEnumValueMetadata("Not Used", null, null, int.MaxValue)]
+        [EmbryxEnumValueMetadata("Not Used", null, null, int.MaxValue)]
         [DeviceCompatibility(DeviceType.None)]
         [HideInUISelection]
         NotUsed = 0xff

@@ -11,20 +11,20 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
         /// <summary>
         /// 0x00 marks an invalid reading and is hidden from selection lists.
         /// </summary>
-        [DalrevikEnumValueMetadata("INVALID")]
+        [EmbryxEnumValueMetadata("INVALID")]
         [HideInUISelection]
         Invalid = 0x00,
 
-        [DalrevikEnumValueMetadata("Monitor Only", null, null, 5)]
+        [EmbryxEnumValueMetadata("Monitor Only", null, null, 5)]
         MonitorOnly = 0x01,
 
-        [DalrevikEnumValueMetadata("Control Only", null, null, 4)]
+        [EmbryxEnumValueMetadata("Control Only", null, null, 4)]
         ControlOnly = 0x02,
 
-        [DalrevikEnumValueMetadata("Monitor High Cutout", null, null, 3)]
+        [EmbryxEnumValueMetadata("Monitor High Cutout", null, null, 3)]
         MonitorHighCutout = 0x03,
 
-        [DalrevikEnumValueMetadata("Control High Cutout", null, null, 2)]
+        [EmbryxEnumValueMetadata("Control High Cutout", null, null, 2)]
         ControlHighCutout = 0x04
     }
 }

@@ -8,34 +8,34 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum RtdSensorTypeSetting : byte
     {
-        [DalrevikEnumValueMetadata("INVALID")]
+        [EmbryxEnumValueMetadata("INVALID")]
         [HideInUISelection]
         Invalid = 0x00,
 
-        [DalrevikEnumValueMetadata("Not In Use", null, null, 1)]
+        [EmbryxEnumValueMetadata("Not In Use", null, null, 1)]
         [DeviceCompatibility(DeviceType.NVentControllers)]
         NotUsed = 0x01,
 
-        [DalrevikEnumValueMetadata("100 Ohm 3 Wire Platinum", null, null, 2)]
+        [EmbryxEnumValueMetadata("100 Ohm 3 Wire Platinum", null, null, 2)]
         [DeviceCompatibility(DeviceType.NVentControllers)]
         Platinum = 0x02,
 
-        [DalrevikEnumValueMetadata("100 Ohm 3 Wire Nickel", null, null, 3)]
+        [EmbryxEnumValueMetadata("100 Ohm 3 Wire Nickel", null, null, 3)]
         [DeviceCompatibility(DeviceType.NVentControllers)]
         Nickel = 0x03,
 
-        [DalrevikEnumValueMetadata("Thermocouple", null, null, 4)]
+        [EmbryxEnumValueMetadata("Thermocouple", null, null, 4)]
         [DeviceCompatibility(DeviceType.NVentControllers)]
         Thermocouple = 0x04,
 
         /// <summary>
         /// Only the two DTM entries pass a seventh argument, a string that repeats the label.
         /// </summary>
-        [DalrevikEnumValueMetadata("Pipe Sense", null, null, 5, null, null, "Pipe Sense")]
+        [EmbryxEnumValueMetadata("Pipe Sense", null, null, 5, null, null, "Pipe Sense")]
         [DeviceCompatibility(DeviceType.DTM)]
         PipeSense = 0x05,
 
-        [DalrevikEnumValueMetadata("Ambient", null, null, 6, null, null, "Ambient")]
+        [EmbryxEnumValueMetadata("Ambient", null, null, 6, null, null, "Ambient")]
         [DeviceCompatibility(DeviceType.DTM)]
         Ambient = 0x06
     }

@@ -11,20 +11,20 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
         /// <summary>
         /// 0 is hidden from selection lists.
         /// </summary>
-        [DalrevikEnumValueMetadata("INVALID")]
+        [EmbryxEnumValueMetadata("INVALID")]
         [HideInUISelection]
         Invalid = 0x00,
 
-        [DalrevikEnumValueMetadata("Not Used", null, null, 5)]
+        [EmbryxEnumValueMetadata("Not Used", null, null, 5)]
         NotUsed = 0x01,
 
-        [DalrevikEnumValueMetadata("Local", null, null, 4)]
+        [EmbryxEnumValueMetadata("Local", null, null, 4)]
         Local = 0x02,
 
-        [DalrevikEnumValueMetadata("Remote", null, null, 3)]
+        [EmbryxEnumValueMetadata("Remote", null, null, 3)]
         Remote = 0x03,
 
-        [DalrevikEnumValueMetadata("CAN Network", null, null, 2)]
+        [EmbryxEnumValueMetadata("CAN Network", null, null, 2)]
         CanNetwork = 0x04
     }
 }

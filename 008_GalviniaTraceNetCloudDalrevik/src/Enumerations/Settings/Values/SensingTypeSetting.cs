@@ -10,11 +10,11 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
         /// <summary>
         /// The label, description and third argument are all the same string.
         /// </summary>
-        [DalrevikEnumValueMetadata("Line Sensing", "Line Sensing", "Line Sensing")]
+        [EmbryxEnumValueMetadata("Line Sensing", "Line Sensing", "Line Sensing")]
         [DeviceCompatibility(DeviceType.DCM | DeviceType.GenesisPanel485)]
         LineSensing = 1,
 
-        [DalrevikEnumValueMetadata("Ambient Sensing", "Ambient Sensing", "Ambient Sensing")]
+        [EmbryxEnumValueMetadata("Ambient Sensing", "Ambient Sensing", "Ambient Sensing")]
         [DeviceCompatibility(DeviceType.DCM | DeviceType.GenesisPanel485)]
         AmbientSensing = 2
     }

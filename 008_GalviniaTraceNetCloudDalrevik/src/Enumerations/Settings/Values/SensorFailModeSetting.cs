@@ -7,19 +7,19 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum SensorFailModeSetting : byte
     {
-        [DalrevikEnumValueMetadata("Fail Off", "Circuit will fail de-energized")]
+        [EmbryxEnumValueMetadata("Fail Off", "Circuit will fail de-energized")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         FailOff = 0,
 
-        [DalrevikEnumValueMetadata("Fail on", "Circuit will fail energized")]
+        [EmbryxEnumValueMetadata("Fail on", "Circuit will fail energized")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         FailOn = 1,
 
-        [DalrevikEnumValueMetadata("Fixed Percent", "Circuit will fail energized at specified percent")]
+        [EmbryxEnumValueMetadata("Fixed Percent", "Circuit will fail energized at specified percent")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         FixedPercent = 2,
 
-        [DalrevikEnumValueMetadata("Last Percent", "Circuit will fail energized at last on percent")]
+        [EmbryxEnumValueMetadata("Last Percent", "Circuit will fail energized at last on percent")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         LastPercent = 3,
 
@@ -27,7 +27,7 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
         /// This entry is hidden from selection lists but keeps its HTC compatibility, so a stored
         /// 255 still resolves to a named member.
         /// </summary>
-        [DalrevikEnumValueMetadata("INVALID", "Invalid or unknown setting")]
+        [EmbryxEnumValueMetadata("INVALID", "Invalid or unknown setting")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         [HideInUISelection]
         Invalid = 255

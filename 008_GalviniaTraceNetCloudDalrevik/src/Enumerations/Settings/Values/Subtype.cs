@@ -7,19 +7,19 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum Subtype : byte
     {
-        [DalrevikEnumValueMetadata("C", "Controller", 0)]
+        [EmbryxEnumValueMetadata("C", "Controller", 0)]
         [DeviceCompatibility(DeviceType.ECM)]
         C = 00,
-        [DalrevikEnumValueMetadata("CL", "Controller and Limiter", 1)]
+        [EmbryxEnumValueMetadata("CL", "Controller and Limiter", 1)]
         [DeviceCompatibility(DeviceType.ECM)]
         CL = 0x01,
         /// <summary>
         /// CH and L both carry 2 as the third argument.
         /// </summary>
-        [DalrevikEnumValueMetadata("CH", "Controller design without Limiter", 2)]
+        [EmbryxEnumValueMetadata("CH", "Controller design without Limiter", 2)]
         [DeviceCompatibility(DeviceType.ECM)]
         CH = 0x02,
-        [DalrevikEnumValueMetadata("L", "Limiter", 2)]
+        [EmbryxEnumValueMetadata("L", "Limiter", 2)]
         [DeviceCompatibility(DeviceType.ECM)]
         L = 0x03
     }

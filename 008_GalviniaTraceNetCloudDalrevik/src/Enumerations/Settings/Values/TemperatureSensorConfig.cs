@@ -7,11 +7,11 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum TemperatureSensorConfig
     {
-        [DalrevikEnumValueMetadata("Normal")]
+        [EmbryxEnumValueMetadata("Normal")]
         [DeviceCompatibility(DeviceType.Bridge)]
         Normal = 0,
 
-        [DalrevikEnumValueMetadata("High Limit Cutout Enabled")]
+        [EmbryxEnumValueMetadata("High Limit Cutout Enabled")]
         [DeviceCompatibility(DeviceType.Bridge)]
         HighLimitCutoutEnabled = 1,
 
@@ -19,11 +19,11 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
         /// NotInstalled is offered only on T2000, while the other two selectable entries are
         /// offered only on Bridge.
         /// </summary>
-        [DalrevikEnumValueMetadata("Not Installed")]
+        [EmbryxEnumValueMetadata("Not Installed")]
         [DeviceCompatibility(DeviceType.T2000)]
         NotInstalled = 2,
 
-        [DalrevikEnumValueMetadata("Invalid")]
+        [EmbryxEnumValueMetadata("Invalid")]
         [DeviceCompatibility(DeviceType.None)]
         [HideInUISelection]
         Invalid = 3

@@ -8,42 +8,42 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
     /// </summary>
     public enum TemperatureSensorControlMode
     {
-        [DalrevikEnumValueMetadata("Ts1 Fail Off On")]
+        [EmbryxEnumValueMetadata("Ts1 Fail Off On")]
         [DeviceCompatibility(DeviceType.T2000)]
         Ts1FailOffOn = 0,
 
-        [DalrevikEnumValueMetadata("Ts1 Fail To Ts2")]
+        [EmbryxEnumValueMetadata("Ts1 Fail To Ts2")]
         [DeviceCompatibility(DeviceType.T2000)]
         Ts1FailToTs2 = 1,
 
-        [DalrevikEnumValueMetadata("Ts2 Fail Off On")]
+        [EmbryxEnumValueMetadata("Ts2 Fail Off On")]
         [DeviceCompatibility(DeviceType.T2000)]
         Ts2FailOffOn = 2,
 
-        [DalrevikEnumValueMetadata("Ts2 Fail To Ts1")]
+        [EmbryxEnumValueMetadata("Ts2 Fail To Ts1")]
         [DeviceCompatibility(DeviceType.T2000)]
         Ts2FailToTs1 = 3,
 
-        [DalrevikEnumValueMetadata("Average Fail Off On")]
+        [EmbryxEnumValueMetadata("Average Fail Off On")]
         [DeviceCompatibility(DeviceType.T2000)]
         AverageFailOffOn = 4,
 
-        [DalrevikEnumValueMetadata("Average Fail To Good")]
+        [EmbryxEnumValueMetadata("Average Fail To Good")]
         [DeviceCompatibility(DeviceType.T2000)]
         AverageFailToGood = 5,
 
-        [DalrevikEnumValueMetadata("Lowest Fail Off On")]
+        [EmbryxEnumValueMetadata("Lowest Fail Off On")]
         [DeviceCompatibility(DeviceType.T2000)]
         LowestFailOffOn = 6,
 
-        [DalrevikEnumValueMetadata("Lowest Fail To Good")]
+        [EmbryxEnumValueMetadata("Lowest Fail To Good")]
         [DeviceCompatibility(DeviceType.T2000)]
         LowestFailToGood = 7,
 
         /// <summary>
         /// AtcSlave has no failure variant.
         /// </summary>
-        [DalrevikEnumValueMetadata("ATC Slave Mode")]
+        [EmbryxEnumValueMetadata("ATC Slave Mode")]
         [DeviceCompatibility(DeviceType.T2000)]
         AtcSlave = 8,
 
@@ -51,7 +51,7 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
         /// Invalid and Undefined share 255. Enum.Parse of either name gives the same value, but
         /// ToString of 255 may return either name.
         /// </summary>
-        [DalrevikEnumValueMetadata("Invalid", "Invalid or unknown setting")]
+        [EmbryxEnumValueMetadata("Invalid", "Invalid or unknown setting")]
         [DeviceCompatibility(DeviceType.None)]
         [HideInUISelection]
         Invalid = 255,

@@ -13,12 +13,12 @@ namespace Galvinia.TraceNetCloud.Dalrevik
     /// External IDs are 16 hex digits: serial (8), context (2), sensor index (1), port (1), address
     /// (2), circuit channel (2).
     /// </summary>
-    public static class DalrevikIdHelper
+    public static class EmbryxIdHelper
     {
         public static string CreateExternalId(string serialNumber, DeviceType deviceType, int sensorIndex, int address, int circuitChannel)
         {
             // The DeviceType name must match a Contexts member name exactly, or Enum.Parse throws.
-            var deviceContext = Enum.Parse<DalrevikEnums.Contexts>(deviceType.ToString());
+            var deviceContext = Enum.Parse<EmbryxEnums.Contexts>(deviceType.ToString());
             var port = 1;
             // Port is always 1 here. Values wider than their field widen the ID, so sensorIndex
             // must fit one hex digit and address and channel two.
@@ -86,7 +86,7 @@ namespace Galvinia.TraceNetCloud.Dalrevik
             
             ValidateExternalId(externalId);
             
-            var eid = new DalrevikId(externalId);
+            var eid = new EmbryxId(externalId);
 
             // Sensor is checked before circuit because a sensor ID also carries a non-zero circuit
             // channel.

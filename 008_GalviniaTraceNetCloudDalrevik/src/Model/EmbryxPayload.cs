@@ -4,11 +4,11 @@ using Newtonsoft.Json;
 namespace Galvinia.TraceNetCloud.Dalrevik.Model;
 
 /// <summary>
-/// Envelope whose "data" part DalrevikMessage lifts out as the payload.
+/// Envelope whose "data" part EmbryxMessage lifts out as the payload.
 /// </summary>
-public class DalrevikPayload
+public class EmbryxPayload
 {
-    public DalrevikPayload(object data)
+    public EmbryxPayload(object data)
     {
         Meta = new object();
         Data = data;
@@ -19,7 +19,7 @@ public class DalrevikPayload
     [JsonProperty("data")] public object Data { get; set; }
 }
 
-public class DalrevikPayloadData
+public class EmbryxPayloadData
 {
     [JsonProperty("value")] public object Value { get; set; }
 
@@ -29,13 +29,13 @@ public class DalrevikPayloadData
     [JsonProperty("units")] public string Units { get; set; } = "none";
 }
 
-public class DalrevikTimestampedValue
+public class EmbryxTimestampedValue
 {
-    public DalrevikTimestampedValue()
+    public EmbryxTimestampedValue()
     {
     }
 
-    public DalrevikTimestampedValue(object value)
+    public EmbryxTimestampedValue(object value)
     {
         Value = value;
     }
@@ -44,18 +44,18 @@ public class DalrevikTimestampedValue
 
     /// <summary>
     /// Default timestamp is taken at construction, in UTC, in the underscore format
-    /// ParseDalrevikTime reads.
+    /// ParseEmbryxTime reads.
     /// </summary>
     [JsonProperty("timestamp")] public string TimeStamp { get; set; } = DateTimeOffset.UtcNow.ToString("yyyy-MM-dd_HH:mm:ss.fff");
 }
 
-public class DalrevikTimestampedUnitValue : DalrevikTimestampedValue
+public class EmbryxTimestampedUnitValue : EmbryxTimestampedValue
 {
-    public DalrevikTimestampedUnitValue() : base()
+    public EmbryxTimestampedUnitValue() : base()
     {
     }
 
-    public DalrevikTimestampedUnitValue(object value, string unit) : base(value)
+    public EmbryxTimestampedUnitValue(object value, string unit) : base(value)
     {
         Unit = unit;
     }

@@ -10,14 +10,14 @@ using Galvinia.TraceNetCloud.Core.Utilities;
 
 namespace Galvinia.TraceNetCloud.Dalrevik.Model
 {
-    public class DalrevikMessage : GalviniaMessage
+    public class EmbryxMessage : GalviniaMessage
     {
         /// <summary>
         /// Topic endings treated as suffixes, compared case-insensitively.
         /// </summary>
         private static readonly HashSet<string> Suffixes = new(new[] { "ack", "clear", "data" });
 
-        public DalrevikMessage(string topic, string messageBody, long timestamp = 0, Task ack = null, Task nack = null)
+        public EmbryxMessage(string topic, string messageBody, long timestamp = 0, Task ack = null, Task nack = null)
             : base(topic, messageBody, timestamp, ack, nack)
         {
             UnixTimestamp = timestamp;
@@ -28,7 +28,7 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Model
             {
                 // When the body is wrapped as {"meta":...,"data":...}, only the data part becomes
                 // the payload; otherwise the raw body is kept, including when it is not JSON.
-                var originalPayload = JsonConvert.DeserializeObject<DalrevikPayload>(messageBody);
+                var originalPayload = JsonConvert.DeserializeObject<EmbryxPayload>(messageBody);
                 Payload = originalPayload?.Data is not null ? JsonConvert.SerializeObject(originalPayload.Data) : messageBody;
             }
             catch
@@ -89,25 +89,25 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Model
             Properties = string.Join(null, tokens.GetRange(i, tokens.Count - i));
         }
 
-        public DalrevikMessage(string routingToken, string objectGroup, string externalId,
-            string subject, string properties, string payload, int deviceIndex = 0)
-            :base(GenerateTopic(routingToken, objectGroup, externalId, subject, properties, deviceIndex), payload)
+        public EmbryxMessage(string System, string ObjectGroup, string ExternalId,
+            string Subject, string Properties, string Value, int Index = 0)
+            :base(GenerateTopic(System, ObjectGroup, ExternalId, Subject, Properties, Index), Value)
         {
-            RoutingToken = routingToken;
-            ObjectGroup = objectGroup;
+            RoutingToken = System;
+            this.ObjectGroup = ObjectGroup;
 
             long deviceId;
             // A non-hex externalId keeps the default all-zero ID, which the topic then leaves out.
-            if (long.TryParse(externalId, NumberStyles.AllowHexSpecifier, null, out deviceId))
+            if (long.TryParse(ExternalId, NumberStyles.AllowHexSpecifier, null, out deviceId))
             {
                 DeviceId = deviceId;
-                ExternalId = externalId;
+                this.ExternalId = ExternalId;
             }
 
-            Subject = subject;
-            Properties = properties;
-            DeviceIndex = (byte)deviceIndex;
-            Payload = payload;
+            this.Subject = Subject;
+            this.Properties = Properties;
+            DeviceIndex = (byte)Index;
+            Payload = Value;
 
             try
             {
@@ -222,10 +222,10 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Model
                 return DateTimeOffset.UtcNow;
             }
 
-            return DalrevikTime.ParseDalrevikTime(Data["timestamp"].ToString());
+            return EmbryxTime.ParseEmbryxTime(Data["timestamp"].ToString());
         }
 
-        public DalrevikMessage ChangeDeviceAddress(DeviceAddress newAddress)
+        public EmbryxMessage ChangeDeviceAddress(DeviceAddress newAddress)
         {
             // Mutates this instance and returns it for chaining.
             ExternalId = newAddress;

@@ -3,7 +3,7 @@ using Galvinia.TraceNetCloud.Core.Interface;
 
 namespace Galvinia.TraceNetCloud.Dalrevik;
 
-public class DalrevikUserProvider : IUserProvider
+public class EmbryxUserProvider : IUserProvider
 {
     /// <summary>
     /// All actions through this provider are attributed to a fixed name; setting a name is not

@@ -9,9 +9,9 @@ using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 
 namespace Galvinia.TraceNetCloud.Dalrevik.Model
 {
-    public class DalrevikId : IComparable<DalrevikId>
+    public class EmbryxId : IComparable<EmbryxId>
     {
-        public DalrevikId(string externalId)
+        public EmbryxId(string externalId)
         {
             // A null or empty ID becomes the all-zero ID.
             if (string.IsNullOrEmpty(externalId))
@@ -57,7 +57,7 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Model
 
         public static string GetObjectGroup(string externalId)
         {
-            var eid = new DalrevikId(externalId);
+            var eid = new EmbryxId(externalId);
 
             if (eid.SensorIndex.Any(c => c != '0'))
             {
@@ -100,27 +100,27 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Model
             return IsNetworkDevice() && ExternalId[..8] == "00000000";
         }
 
-        public DalrevikId ToCircuitId()
+        public EmbryxId ToCircuitId()
         {
             if (IsSensor())
             {
                 // Clearing the sensor digit leaves the rest unchanged.
-                return new DalrevikId($"{SerialNumber}{ContextId}0{Port}{Address}{CircuitChannel}");
+                return new EmbryxId($"{SerialNumber}{ContextId}0{Port}{Address}{CircuitChannel}");
             }
 
             if (IsCircuit())
             {
-                return new DalrevikId(this.ExternalId);
+                return new EmbryxId(this.ExternalId);
             }
 
-            throw new InvalidOperationException("Can't convert DalrevikId of a Device to a Circuit ID");
+            throw new InvalidOperationException("Can't convert EmbryxId of a Device to a Circuit ID");
         }
 
-        public DalrevikId ToCircuitId(int channel, string? contextOverride = null, int modbusOverride = 0) 
+        public EmbryxId ToCircuitId(int channel, string? contextOverride = null, int modbusOverride = 0) 
         {
             if (this.IsNetworkDevice())
             {
-                throw new InvalidOperationException("Can't convert DalrevikId of a NetworkDevice to a Circuit ID");
+                throw new InvalidOperationException("Can't convert EmbryxId of a NetworkDevice to a Circuit ID");
             }
             
             // Channel must fit two hex digits and cannot be zero, since channel 00 marks a
@@ -134,10 +134,10 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Model
             // Zero or a negative value keeps the current address.
             var modbus = modbusOverride > 0 ? modbusOverride.ToString("X2") : this.Address;
             
-            return new DalrevikId($"{this.SerialNumber}{ctx}0{this.Port}{modbus}{channel:X2}");
+            return new EmbryxId($"{this.SerialNumber}{ctx}0{this.Port}{modbus}{channel:X2}");
         }
 
-        public DalrevikId ToSensorId(int sensorIndex)
+        public EmbryxId ToSensorId(int sensorIndex)
         {
             if (!IsCircuit())
             {
@@ -150,53 +150,53 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Model
                 throw new InvalidOperationException($"Invalid Sensor Index: {sensorIndex}. Valid values are 1-15.");
             }
             
-            return new DalrevikId($"{SerialNumber}{ContextId}{sensorIndex:X1}{Port}{Address}{CircuitChannel}");
+            return new EmbryxId($"{SerialNumber}{ContextId}{sensorIndex:X1}{Port}{Address}{CircuitChannel}");
         }
 
         public override string ToString() => $"{SerialNumber}{ContextId}{SensorIndex}{Port}{Address}{CircuitChannel}";
 
-        public DalrevikId ChangeSerialNumber(string newSerialNumber)
+        public EmbryxId ChangeSerialNumber(string newSerialNumber)
         {
             // These Change methods check only length; non-hex text is accepted.
             if (newSerialNumber.Length != 8)
                 throw new TraceNetCloudException("Invalid Serial Number: " + newSerialNumber);
 
-            return new DalrevikId($"{newSerialNumber}{ContextId}{SensorIndex}{Port}{Address}{CircuitChannel}");
+            return new EmbryxId($"{newSerialNumber}{ContextId}{SensorIndex}{Port}{Address}{CircuitChannel}");
         }
 
-        public DalrevikId ChangeContext(string newContextId)
+        public EmbryxId ChangeContext(string newContextId)
         {
             if (newContextId.Length != 2)
                 throw new TraceNetCloudException("Invalid Context ID: " + newContextId);
 
-            return new DalrevikId($"{SerialNumber}{newContextId}{SensorIndex}{Port}{Address}{CircuitChannel}");
+            return new EmbryxId($"{SerialNumber}{newContextId}{SensorIndex}{Port}{Address}{CircuitChannel}");
         }
 
-        public DalrevikId ChangeModbusAddress(string newModbusAddress)
+        public EmbryxId ChangeModbusAddress(string newModbusAddress)
         {
             if (newModbusAddress.Length != 2)
                 throw new TraceNetCloudException("Invalid Modbus Address: " + newModbusAddress);
 
-            return new DalrevikId($"{SerialNumber}{ContextId}{SensorIndex}{Port}{newModbusAddress}{CircuitChannel}");
+            return new EmbryxId($"{SerialNumber}{ContextId}{SensorIndex}{Port}{newModbusAddress}{CircuitChannel}");
         }
 
-        public DalrevikId ChangeCircuitChannel(string newCircuitChannel)
+        public EmbryxId ChangeCircuitChannel(string newCircuitChannel)
         {
             if (newCircuitChannel.Length != 2)
                 throw new TraceNetCloudException("Invalid Circuit Channel: " + newCircuitChannel);
 
-            return new DalrevikId($"{SerialNumber}{ContextId}{SensorIndex}{Port}{Address}{newCircuitChannel}");
+            return new EmbryxId($"{SerialNumber}{ContextId}{SensorIndex}{Port}{Address}{newCircuitChannel}");
         }
 
-        public DalrevikId ChangeSensorIndex(string newSensorIndex)
+        public EmbryxId ChangeSensorIndex(string newSensorIndex)
         {
             if (newSensorIndex.Length != 1)
                 throw new TraceNetCloudException("Invalid Sensor Index: " + newSensorIndex);
 
-            return new DalrevikId($"{SerialNumber}{ContextId}{newSensorIndex}{Port}{Address}{CircuitChannel}");
+            return new EmbryxId($"{SerialNumber}{ContextId}{newSensorIndex}{Port}{Address}{CircuitChannel}");
         }
 
-        public DalrevikId ToControllerId()
+        public EmbryxId ToControllerId()
         {
             if (IsNetworkDevice())
                 throw new InvalidOperationException("Can't convert Network ExternalId to a Controller Id");
@@ -207,15 +207,15 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Model
             string ContextId = this.ContextId == "14" ? "13" : this.ContextId;
 
             // Sensor index and channel are zeroed.
-            return new DalrevikId($"{SerialNumber}{ContextId}0{Port}{Address}00");
+            return new EmbryxId($"{SerialNumber}{ContextId}0{Port}{Address}00");
         }
 
-        public DalrevikId ToBonefishId()
+        public EmbryxId ToBonefishId()
         {
-            return new DalrevikId(SerialNumber + "00000000");
+            return new EmbryxId(SerialNumber + "00000000");
         }
         
-        public int CompareTo([AllowNull] DalrevikId other)
+        public int CompareTo([AllowNull] EmbryxId other)
         {
             // Ordinal-like string order of the IDs; a null other throws.
             return ExternalId.CompareTo(other.ExternalId);
@@ -240,7 +240,7 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Model
         /// Walks up one level: sensor to circuit, circuit to controller, controller to network
         /// device; a network device yields the all-zero ID.
         /// </summary>
-        public DalrevikId ParentId
+        public EmbryxId ParentId
         {
             get
             {
@@ -259,7 +259,7 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Model
                     return ToBonefishId();
                 }
 
-                return new DalrevikId("".PadRight(16, '0'));
+                return new EmbryxId("".PadRight(16, '0'));
             }
         }
 
@@ -271,6 +271,6 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Model
         /// <summary>
         /// Context digits are hex, so "14" maps to enum value 20.
         /// </summary>
-        public DeviceType DeviceType => DeviceTypeConverter.ToDeviceType((DalrevikEnums.Contexts)int.Parse(ContextId, NumberStyles.HexNumber));
+        public DeviceType DeviceType => DeviceTypeConverter.ToDeviceType((EmbryxEnums.Contexts)int.Parse(ContextId, NumberStyles.HexNumber));
     }
 }

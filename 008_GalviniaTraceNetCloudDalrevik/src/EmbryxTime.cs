@@ -3,9 +3,9 @@ using System.Globalization;
 
 namespace Galvinia.TraceNetCloud.Dalrevik;
 
-public static class DalrevikTime
+public static class EmbryxTime
 {
-    public static DateTimeOffset ParseDalrevikTime(string dalrevikTime)
+    public static DateTimeOffset ParseEmbryxTime(string dalrevikTime)
     {
         // Device times use "_" between date and time; a time without an offset is read as UTC and
         // the result is moved to UTC.
@@ -15,6 +15,6 @@ public static class DalrevikTime
 
     public static DateTimeOffset FromDalrevikTime(this string dalrevikTime)
     {
-        return ParseDalrevikTime(dalrevikTime);
+        return ParseEmbryxTime(dalrevikTime);
     }
 }

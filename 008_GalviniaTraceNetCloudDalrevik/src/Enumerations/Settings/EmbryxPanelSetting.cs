@@ -6,13 +6,13 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 /// This enumeration represents the complete set of Genesis Panel properties/settings that can be read/updated in
 /// a Genesis Panel.
 /// </summary>
-public enum DalrevikPanelSetting : ushort
+public enum EmbryxPanelSetting : ushort
 {
     #region Identification/Configuration Properties/Settings
     /// <summary>
     /// P300 Configuration/Settings name
     /// </summary>
-    [DalrevikSettingMetadata("settings",
+    [EmbryxSettingMetadata("settings",
         "name",
        null,
        StringCasing.AllLower,
@@ -27,7 +27,7 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// P504 Configuration/Settings control.dutyCycle
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         "settings",
         "control.dutyCycle",
         null,
@@ -42,7 +42,7 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// P506 Configuration/Settings startup.delay
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         parentKeyName: "settings",
         delegateKeyName: "startup.delay",
         friendlyName: "Start Up Delay",
@@ -55,7 +55,7 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// P507 Configuration/Settings startup.delayRemaining
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         parentKeyName: "settings",
         delegateKeyName: "startup.delayRemaining",
         friendlyName: "Start Up Delay Remaining",
@@ -71,21 +71,21 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// P512 Configuration/Settings current.alarms.delay
     /// </summary>
-    [DalrevikSettingMetadata("settings", "current.alarms.delay", null, StringCasing.AllLower, "High Current Alarm Delay", 1, null, SettingCategory.Current, valueType: typeof(int))]
+    [EmbryxSettingMetadata("settings", "current.alarms.delay", null, StringCasing.AllLower, "High Current Alarm Delay", 1, null, SettingCategory.Current, valueType: typeof(int))]
     [DeviceCompatibility(DeviceType.GenesisPanel)]
     CurrentAlarmsDelay = 512,
 
     /// <summary>
     /// P513 Configuration/Settings current.maximumAtPowerOff
     /// </summary>
-    [DalrevikSettingMetadata("settings", "current.maximumAtPowerOff", null, StringCasing.AllLower, "Max Current With Heater Off", 2, null, SettingCategory.Current, valueType: typeof(decimal))]
+    [EmbryxSettingMetadata("settings", "current.maximumAtPowerOff", null, StringCasing.AllLower, "Max Current With Heater Off", 2, null, SettingCategory.Current, valueType: typeof(decimal))]
     [DeviceCompatibility(DeviceType.GenesisPanel)]
     CurrentMaximumAtPowerOff = 513,
 
     /// <summary>
     /// P515 Configuration/Settings current.alarms.hysteresis
     /// </summary>
-    [DalrevikSettingMetadata("settings", "current.alarms.hysteresis", null, StringCasing.AllLower, "Current Alarm Control Band", 3, null, SettingCategory.Current, SettingPermission.CanRead, valueType: typeof(decimal))]
+    [EmbryxSettingMetadata("settings", "current.alarms.hysteresis", null, StringCasing.AllLower, "Current Alarm Control Band", 3, null, SettingCategory.Current, SettingPermission.CanRead, valueType: typeof(decimal))]
     [DeviceCompatibility(DeviceType.None)]
     CurrentAlarmsHysteresis = 515,
     #endregion
@@ -94,14 +94,14 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// P521 Configuration/Settings groundCurrent.alarms.tripSamples
     /// </summary>
-    [DalrevikSettingMetadata("settings", "groundCurrent.alarms.tripSamples", null, StringCasing.AllLower, "Ground Fault Samples Before Trip", 0, refreshCommandingIndicator: true, category: SettingCategory.GroundCurrent, valueType: typeof(decimal))]
+    [EmbryxSettingMetadata("settings", "groundCurrent.alarms.tripSamples", null, StringCasing.AllLower, "Ground Fault Samples Before Trip", 0, refreshCommandingIndicator: true, category: SettingCategory.GroundCurrent, valueType: typeof(decimal))]
     [DeviceCompatibility(DeviceType.GenesisPanel)]
     GroundCurrentAlarmsTripSamples = 521,
 
     /// <summary>
     /// P525 Configuration/Settings groundCurrent.alarms.hysteresis
     /// </summary>
-    [DalrevikSettingMetadata("settings", "groundCurrent.alarms.hysteresis", null, StringCasing.AllLower, "Ground Current Alarm Control Band", 4, null, SettingCategory.GroundCurrent, SettingPermission.CanRead, valueType: typeof(decimal))]
+    [EmbryxSettingMetadata("settings", "groundCurrent.alarms.hysteresis", null, StringCasing.AllLower, "Ground Current Alarm Control Band", 4, null, SettingCategory.GroundCurrent, SettingPermission.CanRead, valueType: typeof(decimal))]
     [DeviceCompatibility(DeviceType.None)]
     GroundCurrentAlarmsHysteresis = 525,
     #endregion
@@ -111,14 +111,14 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// P533 Configuration/Settings temperature.alarms.delay
     /// </summary>
-    [DalrevikSettingMetadata("settings", "temperature.alarms.delay", null, StringCasing.AllLower, "Temperature Alarm Delay", 2, null, SettingCategory.Temperature, valueType: typeof(int))]
+    [EmbryxSettingMetadata("settings", "temperature.alarms.delay", null, StringCasing.AllLower, "Temperature Alarm Delay", 2, null, SettingCategory.Temperature, valueType: typeof(int))]
     [DeviceCompatibility(DeviceType.GenesisPanel)]
     TemperatureAlarmsDelay = 533,
 
     /// <summary>
     /// P534 Configuration/Settings temperature.alarms.hysteresis
     /// </summary>
-    [DalrevikSettingMetadata("settings", "temperature.alarms.hysteresis", null, StringCasing.AllLower, "Temperature Alarm Control Band", 3, null, SettingCategory.Temperature, SettingPermission.CanRead, valueType: typeof(decimal))]
+    [EmbryxSettingMetadata("settings", "temperature.alarms.hysteresis", null, StringCasing.AllLower, "Temperature Alarm Control Band", 3, null, SettingCategory.Temperature, SettingPermission.CanRead, valueType: typeof(decimal))]
     [DeviceCompatibility(DeviceType.None)]
     TemperatureAlarmsHysteresis = 534,
     #endregion
@@ -128,14 +128,14 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// P601 Configuration/Settings selfTest.interval
     /// </summary>
-    [DalrevikSettingMetadata("tests", "selfTest.interval", null, StringCasing.AllLower, "Self Test Interval", 1, null, SettingCategory.Testing, valueType: typeof(int))]
+    [EmbryxSettingMetadata("tests", "selfTest.interval", null, StringCasing.AllLower, "Self Test Interval", 1, null, SettingCategory.Testing, valueType: typeof(int))]
     [DeviceCompatibility(DeviceType.GenesisPanel)]
     SelfTestInterval = 601,
 
     /// <summary>
     /// P604 Configuration/Settings groundFaultLoop.start
     /// </summary>
-    [DalrevikSettingMetadata("tests", "groundFaultLoop.start", null, StringCasing.AllLower, "Ground Fault Loop Start", 4, null, SettingCategory.Testing, SettingPermission.CanRead, valueType: typeof(bool))]
+    [EmbryxSettingMetadata("tests", "groundFaultLoop.start", null, StringCasing.AllLower, "Ground Fault Loop Start", 4, null, SettingCategory.Testing, SettingPermission.CanRead, valueType: typeof(bool))]
     [DeviceCompatibility(DeviceType.None)]
     GroundFaultLoopStart = 604,
     #endregion
@@ -154,7 +154,7 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// Genesis Panel IP Address
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         parentKeyName: null,
         delegateKeyName: null,
         name: "IPAddress",
@@ -174,7 +174,7 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// Genesis Panel DH3 IP Address1
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         parentKeyName: null,
         delegateKeyName: null,
         name: "DH3IPAddress1",
@@ -195,7 +195,7 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// Genesis Panel DH3 IP Address2
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         parentKeyName: null,
         delegateKeyName: null,
         name: "DH3IPAddress2",
@@ -216,7 +216,7 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// Subnet Mask
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         parentKeyName: null,
         delegateKeyName: null,
         name: "subnetMask",
@@ -235,7 +235,7 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// Gateway IP Address
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         parentKeyName: null,
         delegateKeyName: null,
         name: "gatewayIP",
@@ -259,7 +259,7 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// NGC 40 Panel Modbus address for NGC 40 Dataloggers
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         casing: StringCasing.AllLower,
         friendlyName: "Modbus Address",
         displayPosition: 4,
@@ -275,7 +275,7 @@ public enum DalrevikPanelSetting : ushort
     /// NGC 40 Panel Modbus External Identifier
     /// for NGC 40 Dataloggers
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         parentKeyName: null,
         delegateKeyName: null,
         name: null,
@@ -301,7 +301,7 @@ public enum DalrevikPanelSetting : ushort
     /// The enum is backed by ushort, so member numbers must stay within 0 to 65535. Casting a
     /// member to ushort yields its number, so renumbering changes any value kept in numeric form.
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
        parentKeyName: "info",
        delegateKeyName: "removeDevice",
        casing: StringCasing.AllLower,
@@ -322,7 +322,7 @@ public enum DalrevikPanelSetting : ushort
     /// empty string, "0x1A" and the nine-digit "123456789" fail. The value type stays string, so
     /// any conversion of the accepted text to a number happens outside this metadata.
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
             parentKeyName: "info",
             delegateKeyName: "installedDevice",
             casing: StringCasing.AllLower,
@@ -341,7 +341,7 @@ public enum DalrevikPanelSetting : ushort
     /// <summary>
     /// P327 Configuration/Settings wirelessRTDFaultTimeout
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         category: SettingCategory.Other,
         name: "wirelessRTDFaultTimeout",
         friendlyName: "Wireless RTD Fault Timeout",

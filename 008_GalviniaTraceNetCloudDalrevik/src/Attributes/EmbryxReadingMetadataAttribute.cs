@@ -10,9 +10,9 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Attributes;
 /// <summary>
 /// Describes a reading: topic, display name, category, value type and allowed bounds.
 /// </summary>
-public class DalrevikReadingMetadataAttribute : Attribute, IDefineValueBoundaries
+public class EmbryxReadingMetadataAttribute : Attribute, IDefineValueBoundaries
 {
-    public DalrevikReadingMetadataAttribute
+    public EmbryxReadingMetadataAttribute
     (
         string topicSubject,
         string displayName = null,
@@ -20,9 +20,9 @@ public class DalrevikReadingMetadataAttribute : Attribute, IDefineValueBoundarie
         ReadingCategory category = ReadingCategory.Other,
         Type valueType = null,
         bool displayInUserInterface = true,
-        double minValue = double.MinValue, 
+        double RangeMinimum = double.MinValue, 
         bool minValueInclusive = true, 
-        double maxValue = double.MaxValue, 
+        double RangeMaximum = double.MaxValue, 
         bool maxValueInclusive = true
     )
     {
@@ -32,9 +32,9 @@ public class DalrevikReadingMetadataAttribute : Attribute, IDefineValueBoundarie
         Category = category;
         ValueType = valueType;
         DisplayInUserInterface = displayInUserInterface;
-        MinValue = minValue;
+        MinValue = RangeMinimum;
         MinValueInclusive = minValueInclusive;
-        MaxValue = maxValue;
+        MaxValue = RangeMaximum;
         MaxValueInclusive = maxValueInclusive;
     }
     
@@ -66,7 +66,7 @@ public class DalrevikReadingMetadataAttribute : Attribute, IDefineValueBoundarie
         return !string.IsNullOrWhiteSpace(DisplayName) ? DisplayName : setting.ToString();
     }
 
-    public double FromDalrevikMessageData(object value)
+    public double FromEmbryxMessageData(object value)
     {
         // ValueType must be set for any conversion; a null ValueType throws NullReferenceException
         // in these methods.

@@ -13,7 +13,7 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 /// for it. Id, ParentId, Type and History are read-only, while Status and ConfigType are
 /// read-write. ConfigType is declared as bool, although its friendly name is "RTD Configuration".
 /// </summary>
-public enum DalrevikSensorSetting : byte
+public enum EmbryxSensorSetting : byte
 {
     #region Configuration Properties/Settings
 
@@ -22,7 +22,7 @@ public enum DalrevikSensorSetting : byte
     /// <summary>
     /// History in Genesis Sensor
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         parentKeyName: null,
         delegateKeyName: "history",
         casing: StringCasing.AllLower,
@@ -37,7 +37,7 @@ public enum DalrevikSensorSetting : byte
     /// <summary>
     /// Genesis Sensor Identifier
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         "config",
         "id",
         null,
@@ -51,7 +51,7 @@ public enum DalrevikSensorSetting : byte
     /// <summary>
     /// Genesis Sensor Hardware Status
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         "config",
         "status",
         null,
@@ -65,7 +65,7 @@ public enum DalrevikSensorSetting : byte
     /// <summary>
     /// Genesis Sensor Parent Primary Key
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         "config",
         "parentID",
         null,
@@ -79,7 +79,7 @@ public enum DalrevikSensorSetting : byte
     /// <summary>
     /// Sensor RTD Configuration
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         "sensor",
         "config.type",
         null,
@@ -96,7 +96,7 @@ public enum DalrevikSensorSetting : byte
     /// <summary>
     /// Genesis Sensor Name
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         "info",
         "name",
         null,
@@ -109,7 +109,7 @@ public enum DalrevikSensorSetting : byte
     /// <summary>
     /// Genesis Sensor Description
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         "info",
         "description",
         null,
@@ -122,7 +122,7 @@ public enum DalrevikSensorSetting : byte
     /// <summary>
     /// Genesis Sensor Type
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         "info",
         "type",
         null,
@@ -136,7 +136,7 @@ public enum DalrevikSensorSetting : byte
     /// <summary>
     /// Genesis Location Name
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         "info",
         "location.name",
         null,
@@ -149,7 +149,7 @@ public enum DalrevikSensorSetting : byte
     /// <summary>
     /// Genesis Location Coordinate
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         "info",
         "location.coordinates",
         null,
@@ -165,7 +165,7 @@ public enum DalrevikSensorSetting : byte
     /// <summary>
     /// Gain
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         "calibration",
         "gain",
         null,
@@ -178,7 +178,7 @@ public enum DalrevikSensorSetting : byte
     /// <summary>
     /// Offset
     /// </summary>
-    [DalrevikSettingMetadata(
+    [EmbryxSettingMetadata(
         "calibration",
         "offset",
         null,
