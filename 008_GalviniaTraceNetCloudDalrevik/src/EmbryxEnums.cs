@@ -91,6 +91,15 @@ public static class EmbryxEnums
         NGC30_Module = 23,
 
         [ControllerProperties(true, true)]
+        GenesisController = 24,
+
+        [ControllerProperties(true, true)]
+        HawkController = 25,
+
+        [ControllerProperties(true, true)]
+        LambdaController = 26,
+
+        [ControllerProperties(true, true)]
         GenesisDuo = 0x20,
 
         [ControllerProperties(true, true)]

@@ -19,18 +19,18 @@ namespace Galvinia.TraceNetCloud.Domain.Helpers
         public static Dictionary<string, EmbryxCircuitSetting> TraceNetSyncConfigToEmbryxCircuitSettingMap()
         {
             return new Dictionary<string, EmbryxCircuitSetting>() {
-                { "ControlBandInDegreesC", EmbryxCircuitSetting.ControlBand },
-                { "MaintainTemperatureInDegreesC", EmbryxCircuitSetting.MaintainTemp },
-                { "LowTemperatureAlarmInDegreesC", EmbryxCircuitSetting.SetLowTemperatureAlarm },
-                { "HighTemperatureTripInDegreesC", EmbryxCircuitSetting.SetHighTemperatureTrip },
-                { "HighTemperatureAlarmInDegreesC", EmbryxCircuitSetting.SetHighTemperatureAlarm },
-                { "LowCurrentAlarmInAmps", EmbryxCircuitSetting.SetLowCurrent },
-                { "HighCurrentAlarmInAmps", EmbryxCircuitSetting.SetHighCurrent },
-                { "HighCurrentTripInAmps", EmbryxCircuitSetting.SetOverCurrentTrip },
-                { "HighGroundCurrentAlarmInMilliamps", EmbryxCircuitSetting.SetGFCurrentAlarm },
-                { "HighGroundCurrentTripInMilliamps", EmbryxCircuitSetting.SetGFCurrentTrip },
-                { "PowerAtRTDFaultInPercent", EmbryxCircuitSetting.DutyCyclePowerAtRtdFault },
-                { "PowerClampInPercent", EmbryxCircuitSetting.SetDutyCycle }
+                { "ControlBandInDegreesC", EmbryxCircuitSetting.TemperatureMaximum },
+                { "MaintainTemperatureInDegreesC", EmbryxCircuitSetting.TemperatureMaintain },
+                { "LowTemperatureAlarmInDegreesC", EmbryxCircuitSetting.TemperatureLowAlarm },
+                { "HighTemperatureTripInDegreesC", EmbryxCircuitSetting.TemperatureHighTrip },
+                { "HighTemperatureAlarmInDegreesC", EmbryxCircuitSetting.TemperatureHighAlarm },
+                { "LowCurrentAlarmInAmps", EmbryxCircuitSetting.CurrentLowAlarm },
+                { "HighCurrentAlarmInAmps", EmbryxCircuitSetting.CurrentHighAlarm },
+                { "HighCurrentTripInAmps", EmbryxCircuitSetting.CurrentHighTrip },
+                { "HighGroundCurrentAlarmInMilliamps", EmbryxCircuitSetting.GroundCurrentHighAlarm },
+                { "HighGroundCurrentTripInMilliamps", EmbryxCircuitSetting.GroundCurrentHighTrip },
+                { "PowerAtRTDFaultInPercent", EmbryxCircuitSetting.PowerOnSensorFault },
+                { "PowerClampInPercent", EmbryxCircuitSetting.PowerClamp }
             };
         }
 

@@ -8,7 +8,7 @@ public interface IControllerRepository : IDomainRepository<ControllerBase>
     /// <summary>
     /// One external id can match more than one controller, so this returns a sequence.
     /// </summary>
-    IEnumerable<ControllerBase> GetByExternalId(string externalId, bool loadChildren);
+    IEnumerable<ControllerBase> GetByExternalId(string externalId, bool loadChildren = true);
 
     IEnumerable<ControllerBase> GetByPanel(Guid panelId, bool loadChildren);
     

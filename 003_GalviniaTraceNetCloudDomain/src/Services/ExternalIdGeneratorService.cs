@@ -28,7 +28,7 @@ public class ExternalIdGeneratorService : IExternalIdGeneratorService
         var serialNo = EmbryxIdHelper.GetSerialNumber(networkDevice.ExternalId);
         // The third argument is always 0 here, so the identifier differs between calls only by
         // controller type and address.
-        return EmbryxIdHelper.CreateExternalId(serialNo, controllerType, 0, address);
+        return EmbryxIdHelper.CreateExternalId(serialNo, controllerType, 0, address, 0);
     }
 
     /// <summary>
@@ -56,6 +56,6 @@ public class ExternalIdGeneratorService : IExternalIdGeneratorService
     {
         var networkDevice = _networkDeviceRepository.GetById(networkDeviceId);
         var serialNo = EmbryxIdHelper.GetSerialNumber(networkDevice.ExternalId);
-        return EmbryxIdHelper.CreateExternalId(serialNo, deviceType, 0, address);
+        return EmbryxIdHelper.CreateExternalId(serialNo, deviceType, 0, address, 0);
     }
 }

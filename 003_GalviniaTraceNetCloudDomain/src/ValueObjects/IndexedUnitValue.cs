@@ -92,7 +92,7 @@ public class IndexedUnitValue : IComparable<IndexedUnitValue>
     {
         var unit = (Unit)Units.UnitsStringToValue[Unit.ToEmbryxUnit()];
 
-        if (controllerTemperatureDisplaySetting != TemperatureUnitSetting.Celsius &&
+        if (controllerTemperatureDisplaySetting != TemperatureUnitSetting.degC &&
             unit.UnitType() == UnitType.Temperature &&
             double.TryParse(Value, out var valueDouble))
         {

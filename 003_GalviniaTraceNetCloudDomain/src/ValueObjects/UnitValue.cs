@@ -27,6 +27,12 @@ public class UnitValue : IComparable<UnitValue>
     public string Unit { get; set; }
 
     public string Value { get; set; }
+
+    public void Deconstruct(out string value, out string unit)
+    {
+        value = Value;
+        unit = Unit;
+    }
     
     /// <summary>
     /// Stored form is "value|unit", e.g. "45|C" gives Value "45" and a display form of "C" as Unit.
@@ -82,7 +88,7 @@ public class UnitValue : IComparable<UnitValue>
         var unit = (Unit)Units.UnitsStringToValue[Unit.ToEmbryxUnit()];
 
         // Celsius settings, non-temperature units and non-numeric values are returned unchanged.
-        if (controllerTemperatureDisplaySetting != TemperatureUnitSetting.Celsius &&
+        if (controllerTemperatureDisplaySetting != TemperatureUnitSetting.degC &&
             unit.UnitType() == UnitType.Temperature &&
             double.TryParse(Value, out var valueDouble))
         {

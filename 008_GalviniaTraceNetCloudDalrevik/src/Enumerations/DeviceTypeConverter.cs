@@ -43,6 +43,9 @@ public static class DeviceTypeConverter
         DalrevikEnums.Contexts.GenesisPanel485 => DeviceType.GenesisPanel485,
         DalrevikEnums.Contexts.DTM => DeviceType.DTM,
         DalrevikEnums.Contexts.Genesis => DeviceType.GenesisPanel,
+        DalrevikEnums.Contexts.GenesisController => DeviceType.Genesis,
+        DalrevikEnums.Contexts.HawkController => DeviceType.Blueprint,
+        DalrevikEnums.Contexts.LambdaController => DeviceType.Lambda,
         _ => throw new NotSupportedException()
     };
 }

@@ -161,6 +161,38 @@ public enum DeviceType : ulong
     Limiter = 0b1UL << 40,
 
     /// <summary>
+    /// Controller kinds with no context of the old model; they take the free bits below 50, so
+    /// AllControllers covers them.
+    /// </summary>
+    Genesis = 0b1 << 14,
+    Blueprint = 0b1 << 15,
+    Lambda = 0b1 << 16,
+    T1PASSTHRU = 0b1 << 17,
+    CALDERON = 0b1 << 18,
+    InstrumentationController = 0b1 << 19,
+
+    // ECM and TC1818 kinds as chosen when a controller is created
+    EcmType = 0b1 << 23,
+    EcmType_4_CTRL = 0b1 << 24,
+    EcmType_8_CTRL = 0b1 << 25,
+    EcmType_4R = 0b1 << 26,
+    TC18_8 = 0b1 << 27,
+    TC18_16 = 0b1 << 28,
+    TC1818_9 = 0b1 << 29,
+    TC1818_6 = 0b1UL << 41,
+
+    // ECM kinds as stored by their sensor configuration
+    ECM_SINGLE_SENSOR = 0b1UL << 42,
+    ECM_SINGLE_SENSOR_2_NONPID = 0b1UL << 43,
+    ECM_SINGLE_SENSOR_PID = 0b1UL << 44,
+    ECM_MULTI_SENSOR = 0b1UL << 45,
+
+    /// <summary>
+    /// Controllers whose alarms need human intervention.
+    /// </summary>
+    CurrentSignControllers = 0b1UL << 46,
+
+    /// <summary>
     /// Starts in 2021.1
     /// </summary>
     DTM = 0b1 << 11,
@@ -290,7 +322,16 @@ public enum EcmConfiguration : byte
     C = 1,
     L = 2,
     CL = 3,
-    CH = 4
+    CH = 4,
+    TwoCircuits = 5,
+    TwoCircuitsWithBypass = 6,
+    TwoCircuitsWithDualBypass = 7,
+    FourCircuitsWithReflow = 8,
+    Duo = 9,
+    SingleSensor = 10,
+    SingleSensor2Nonpid = 11,
+    SingleSensorPid = 12,
+    MultiSensor = 13
 }
 
 public enum EmbryxFirmwareProperty

@@ -41,11 +41,11 @@ public class Alarm : DomainEntityBase
         {
             // If this alarm is already acknowledged or clear, skip this move.
             case EmbryxAlarmState.Acknowledged:
-            case EmbryxAlarmState.Clear:
+            case EmbryxAlarmState.Normal:
                 return;
         }
 
-        State = EmbryxAlarmState.Requested;
+        State = EmbryxAlarmState.Acknowledging;
         // EventDate is set to the request time, so it always reflects the latest state change, not
         // when the alarm first fired.
         EventDate = ackTime;
@@ -62,7 +62,7 @@ public class Alarm : DomainEntityBase
         {
             // If this alarm is already ack or clear, skip this move.
             case EmbryxAlarmState.Acknowledged:
-            case EmbryxAlarmState.Clear:
+            case EmbryxAlarmState.Normal:
                 return;
         }
 
@@ -79,13 +79,13 @@ public class Alarm : DomainEntityBase
         {
             // If this alarm is already acknowledged or clear, skip this move.
             case EmbryxAlarmState.Acknowledged:
-            case EmbryxAlarmState.Clear:
+            case EmbryxAlarmState.Normal:
                 return;
         }
 
         // A clear request does not clear the alarm; State stays ClearRequested until a later
         // update moves it on.
-        State = EmbryxAlarmState.ClearRequested;
+        State = EmbryxAlarmState.Clearing;
         EventDate = ackTime;
         RaiseEvent(new ClearAlarmRequestedEvent(ExternalId, DeviceIndex, Type, ackTime));
     }

@@ -1,4 +1,4 @@
-using Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums;
+using static Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums;
 
 namespace Galvinia.TraceNetCloud.Domain.Entities.Firmware
 {

@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using Galvinia.TraceNetCloud.Core.Streaming.Abstractions;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 
 namespace Galvinia.TraceNetCloud.Domain.Events.Circuits

@@ -1,7 +1,6 @@
 using System;
 using System.Text.Json.Serialization;
 using Newtonsoft.Json;
-using Galvinia.TraceNetCloud.Core.Streaming.Abstractions;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
 using Galvinia.TraceNetCloud.Domain.Interfaces;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;

@@ -1,7 +1,6 @@
 using System;
 using System.Text.Json.Serialization;
 using Newtonsoft.Json;
-using Galvinia.TraceNetCloud.Core.Streaming.Abstractions;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
 
 namespace Galvinia.TraceNetCloud.Domain.Events.Controllers

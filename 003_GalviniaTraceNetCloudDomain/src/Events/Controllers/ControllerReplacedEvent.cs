@@ -1,5 +1,4 @@
 using System;
-using Galvinia.TraceNetCloud.Core.Streaming.Abstractions;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 
 namespace Galvinia.TraceNetCloud.Domain.Events.Controllers

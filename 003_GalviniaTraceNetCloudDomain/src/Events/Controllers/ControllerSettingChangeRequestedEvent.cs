@@ -1,6 +1,5 @@
 using System;
 using Galvinia.TraceNetCloud.Core.Extensions;
-using Galvinia.TraceNetCloud.Core.Streaming.Abstractions;
 using Galvinia.TraceNetCloud.Domain.Interfaces;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;

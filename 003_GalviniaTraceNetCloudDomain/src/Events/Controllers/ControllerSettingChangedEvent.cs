@@ -1,6 +1,5 @@
 using System;
 using Galvinia.TraceNetCloud.Core.Extensions;
-using Galvinia.TraceNetCloud.Core.Streaming.Abstractions;
 using Galvinia.TraceNetCloud.Domain.Interfaces;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
@@ -70,11 +69,11 @@ namespace Galvinia.TraceNetCloud.Domain.Events.Controllers
         /// the enum's default member.
         /// </summary>
         public Unit Units =>
-            Enum.TryParse<Unit>(Unit, out Embryx.Enumerations.Unit unitsType) == true
+            Enum.TryParse<Unit>(Unit, out Dalrevik.Enumerations.Unit unitsType) == true
                 ? unitsType
                 : Unit.TryDescriptionToEnum<Unit>(out unitsType)
                     ? unitsType
-                    : default(Embryx.Enumerations.Unit);
+                    : default(Dalrevik.Enumerations.Unit);
 
         /// <summary>
         /// Re-read on every access and not stored, so each read returns a different, later time.

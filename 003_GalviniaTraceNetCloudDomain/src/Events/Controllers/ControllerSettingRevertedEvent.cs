@@ -1,5 +1,4 @@
 using System;
-using Galvinia.TraceNetCloud.Core.Streaming.Abstractions;
 using Galvinia.TraceNetCloud.Domain.Interfaces;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Extensions;

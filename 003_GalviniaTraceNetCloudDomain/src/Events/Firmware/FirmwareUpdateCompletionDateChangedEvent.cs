@@ -1,6 +1,6 @@
 using System.Text.Json.Serialization;
 using Galvinia.TraceNetCloud.Domain.Entities.Firmware;
-using Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums;
+using static Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums;
 
 namespace Galvinia.TraceNetCloud.Domain.Events.Firmware
 {

@@ -6,7 +6,6 @@ using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Domain.Repositories;
 using Galvinia.TraceNetCloud.Domain.Services.Circuits.Definitions;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
-using Galvinia.TraceNetCloud.Domain.Extensions;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Extensions;
 
@@ -60,8 +59,8 @@ public class AddCircuitSettingService : IAddCircuitSettingService
         // UnitsStringToValue after ToEmbryxUnit, or the dictionary indexer throws before anything
         // is logged.
         var unit = string.IsNullOrWhiteSpace(serverUnit)
-            ? Embryx.Enumerations.Unit.None
-            : Core.Constants.Units.UnitsStringToValue[serverUnit.ToEmbryxUnit()];
+            ? Dalrevik.Enumerations.Unit.None
+            : (Dalrevik.Enumerations.Unit)Core.Constants.Units.UnitsStringToValue[serverUnit.ToEmbryxUnit()];
 
         // A reading for an unknown circuit is logged and dropped, so a device reporting against a
         // missing circuit does not stop processing.
@@ -103,7 +102,7 @@ public class AddCircuitSettingService : IAddCircuitSettingService
     /// Gets the display unit based on the server unit from the controller
     /// </summary>
     /// <param name="controllerId">Related circuit's controller id</param>
-    private Unit GetDisplayUnit(System.Guid controllerId, Embryx.Enumerations.Unit serverUnit)
+    private Unit GetDisplayUnit(System.Guid controllerId, Dalrevik.Enumerations.Unit serverUnit)
     {
         //Temperature Units are resolved to controller level preferences.
         // All other units are returned as-is.

@@ -11,8 +11,6 @@ using Galvinia.TraceNetCloud.Domain.Services.Circuits.Definitions;
 using Galvinia.TraceNetCloud.Domain.ValueObjects;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
-using Galvinia.TraceNetCloud.Dalrevik.Model;
-using Galvinia.TraceNetCloud.Dalrevik.Model.Settings.Circuits.Base;
 using Galvinia.TraceNetCloud.Dalrevik.Extensions;
 
 namespace Galvinia.TraceNetCloud.Domain.Services.Circuits;
@@ -91,7 +89,7 @@ public class AddCircuitSettingsService : IAddCircuitSettingsService
             // settings.
             var unit = (Unit)Units.UnitsStringToValue[value.Unit.ToEmbryxUnit()];
 
-            circuit.AddSetting(setting, value.Value, unit, GetDisplayUnit(circuit.ControllerId, unit));
+            circuit.AddSetting(setting, value.Value, unit, GetDisplayUnit(circuit.ControllerId, unit), 0);
         }
 
 

@@ -32,7 +32,7 @@ public class ChangeCircuitLockoutTagOutService: IChangeCircuitLockoutTagOutServi
         
         // The enum name is stored as the setting value, so renaming a LockoutTagOutValue member
         // changes what is stored.
-        circuit.UpdateSetting(EmbryxCircuitSetting.LOCKOUT_TAGOUT, new UnitValue(newSetting.ToString()));
+        circuit.UpdateSetting(EmbryxCircuitSetting.LockoutTagOut, new UnitValue(newSetting.ToString()));
 
         // Nothing is saved and no events are collected when the value did not change.
         if (!circuit.HasChanges) return;

@@ -32,7 +32,7 @@ public class ChangeCircuitPowerStateService : IChangeCircuitPowerStateService
         
         // The enum name goes in the second UnitValue argument, with an empty first argument,
         // unlike the one-argument form used for lockout/tagout.
-        circuit.UpdateSetting(EmbryxCircuitSetting.RELAY_MODE, new UnitValue(string.Empty, newSetting.ToString()));
+        circuit.UpdateSetting(EmbryxCircuitSetting.RelayType, new UnitValue(string.Empty, newSetting.ToString()));
 
         // Nothing is saved and no events are collected when the value did not change.
         if (!circuit.HasChanges) return;

@@ -3,7 +3,6 @@ using Galvinia.TraceNetCloud.Core.Interface;
 using Galvinia.TraceNetCloud.Domain.Repositories;
 using Galvinia.TraceNetCloud.Domain.Services.Circuits.Definitions;
 using Galvinia.TraceNetCloud.Domain.Services.Definitions;
-using Galvinia.TraceNetCloud.Domain.Services.Entities;
 using Galvinia.TraceNetCloud.Domain.Services.Sensors.Definitions;
 
 namespace Galvinia.TraceNetCloud.Domain.Services.Circuits;

@@ -108,20 +108,20 @@ public abstract class CreateCircuitBase
             return; // Nothing more to do...
 
         // If the controller type implies it is a pass-thru device...
-        if (controller.ControllerType == (long)DeviceType.T1PASSTHRU)
-            circuit.ChangeRegistrationStatus(DeviceRegistrationStatus.Pending_Create);
+        if (controller.ControllerType == DeviceType.T1PASSTHRU)
+            circuit.ChangeRegistrationStatus(DeviceRegistrationStatus.NotRegistered);
 
         // Save the new circuit
         _circuitRepository.Insert(circuit);
         _eventCollector.Collect(circuit.GetPendingEvents());
 
         // If the controller is a pass thru...
-        if (controller.ControllerType == (long)DeviceType.T1PASSTHRU)
+        if (controller.ControllerType == DeviceType.T1PASSTHRU)
             return;
 
         // CALDERON controllers get no current or ground-current sensors, but they still get RTDs
         // when createRtd is true.
-        if (controller.ControllerType != (long)DeviceType.CALDERON)
+        if (controller.ControllerType != DeviceType.CALDERON)
         {
             // Also create an adapter sensor for the current reported for this circuit!
             // "-CUR" is the Getter Name for Current.

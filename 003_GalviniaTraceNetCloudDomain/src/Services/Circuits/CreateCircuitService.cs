@@ -8,7 +8,6 @@ using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Services.Circuits.Definitions;
-using Galvinia.TraceNetCloud.Domain.Services.Signals.Definitions;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 
 namespace Galvinia.TraceNetCloud.Domain.Services.Circuits;
@@ -23,11 +22,11 @@ public class CreateCircuitService : CreateCircuitBase, ICreateCircuitService
     {
     }
 
-    public void CreateCircuit(Guid controllerId, Guid circuitId, int circuitChannel, int circuitNumber, IEnumerable<CircuitSetting> settings = null, DeviceType circuitType = DeviceType.InvalidDevice, string circuitName = null, string processTagName = null, bool createRtd = true, Entities.Configuration.Controllers.ControllerBase limiterDevice = null)
+    public void CreateCircuit(Guid controllerId, Guid circuitId, int circuitChannel, int circuitNumber, IEnumerable<CircuitSetting> settings = null, DeviceType circuitType = DeviceType.Circuit, string circuitName = null, string processTagName = null, bool createRtd = true, Entities.Configuration.Controllers.ControllerBase limiterDevice = null)
     {
-        // Only DeviceType.InvalidDevice is accepted here, so any concrete circuit type passed in
+        // Only DeviceType.Circuit is accepted here, so any concrete circuit type passed in
         // fails before anything is stored.
-        if (circuitType != DeviceType.InvalidDevice)
+        if (circuitType != DeviceType.Circuit)
         {
             throw new TraceNetCloudException($"Unsupported Circuit Type: {circuitType}");
         }
@@ -37,7 +36,7 @@ public class CreateCircuitService : CreateCircuitBase, ICreateCircuitService
         DoCreateCircuit(controllerId, circuitId, circuitChannel, circuitNumber, settings, circuitName, processTagName, null, createRtd, null);
     }
     
-    public override DeviceType CircuitType => DeviceType.InvalidDevice;
+    public override DeviceType CircuitType => DeviceType.Circuit;
 
     /// <summary>
     /// Builds a Circuit entity with an empty RTD list; sensors are attached separately rather than

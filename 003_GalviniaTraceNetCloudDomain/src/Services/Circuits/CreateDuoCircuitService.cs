@@ -28,14 +28,14 @@ public class CreateDuoCircuitService : CreateCircuitBase, ICreateDuoCircuitServi
         _identityGenerationService = circuitBaseDependencies.IdentityGenerationService;
     }
     
-    public override DeviceType CircuitType => DeviceType.InvalidDevice;
+    public override DeviceType CircuitType => DeviceType.Circuit;
 
-    public void CreateCircuit(Guid controllerId, Guid circuitId, int circuitChannel, int circuitNumber, IEnumerable<CircuitSetting> settings, DeviceType circuitType = DeviceType.InvalidDevice,
+    public void CreateCircuit(Guid controllerId, Guid circuitId, int circuitChannel, int circuitNumber, IEnumerable<CircuitSetting> settings, DeviceType circuitType = DeviceType.Circuit,
         string circuitName = "", string processTagName = null, bool createRtd = true, Entities.Configuration.Controllers.ControllerBase limiterDevice = null)
     {
-        // Any circuitType other than DeviceType.InvalidDevice is refused before anything is
+        // Any circuitType other than DeviceType.Circuit is refused before anything is
         // stored.
-        if (circuitType != DeviceType.InvalidDevice)
+        if (circuitType != DeviceType.Circuit)
         {
             throw new TraceNetCloudException($"Unsupported Circuit Type: {circuitType}");
         }

@@ -53,7 +53,7 @@ public class CreateNVent900SeriesCircuitService : ICreateNVent900SeriesCircuitSe
         // The external id combines the controller id, subaddress and address, so each address and
         // subaddress pair can hold only one circuit.
         var cicuitExternalId = new EmbryxId(controllerExternalId)
-            .ToCircuitId(modbusSubaddress, modbusAddress: modbusAddress).ExternalId;
+            .ToCircuitId(modbusSubaddress, modbusOverride: modbusAddress).ExternalId;
 
         if (_circuitRepository.Exists(cicuitExternalId))
         {

@@ -60,7 +60,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Circuits
 
             // The status is set to Deleted and saved before the row is removed so that the events
             // raised by the status change are collected while the circuit still exists.
-            circuit.ChangeRegistrationStatus(DeviceRegistrationStatus.Deleted);
+            circuit.ChangeRegistrationStatus(DeviceRegistrationStatus.Removed);
             
             _circuitRepository.Update(circuit);
 

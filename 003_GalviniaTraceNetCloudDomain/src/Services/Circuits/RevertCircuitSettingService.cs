@@ -1,7 +1,6 @@
 using System.Text;
 using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.Core.Constants;
-using Galvinia.TraceNetCloud.Domain.Extensions;
 using Galvinia.TraceNetCloud.Domain.Repositories;
 using Galvinia.TraceNetCloud.Domain.Services.Circuits.Definitions;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;

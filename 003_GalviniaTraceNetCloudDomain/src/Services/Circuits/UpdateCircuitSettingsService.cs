@@ -111,11 +111,11 @@ public partial class UpdateCircuitSettingsService : IUpdateCircuitSettingsServic
 
         // A circuit type change leaves NoData readings at indexes 1 to 4 stale, so they are
         // removed before saving.
-        if (circuit.GetPendingEvents().OfType<CircuitSettingChangeRequestedEvent>().Any(e => e.SettingType == EmbryxCircuitSetting.CircuitType))
+        if (circuit.GetPendingEvents().OfType<CircuitSettingChangeRequestedEvent>().Any(e => e.SettingType == EmbryxCircuitSetting.Type))
         {
             for (byte i = 1; i < 5; i++)
             {
-                _readingRepository.RemoveLiveReadingOfType(circuitId, EmbryxReadingType.NoData, i);
+                _readingRepository.RemoveLiveReadingOfType(circuitId, EmbryxReadingType.None, i);
             }
         }
 
@@ -162,9 +162,22 @@ public partial class UpdateCircuitSettingsService : IUpdateCircuitSettingsServic
         }
     }
 
+    /// <summary>
+    /// A source that reads no remote sensor (not used or local) leaves no remote address to keep.
+    /// </summary>
+    private static bool ShouldSetRtdRemoteAddressAndIndexToZero(RtdSourceModeSetting sourceModeSetting)
+    {
+        return sourceModeSetting is RtdSourceModeSetting.NotUsed or RtdSourceModeSetting.Local;
+    }
+
+    private static bool ShouldSetRtdSensorTypeToNotUsed(RtdSourceModeSetting sourceModeSetting)
+    {
+        return sourceModeSetting == RtdSourceModeSetting.NotUsed;
+    }
+
     private static void SetRtdSensorTypeToNotUsed(CircuitBase circuit, byte index)
     {
-        circuit.AddSetting(EmbryxCircuitSetting.RTDSensorType, RtdSensorTypeSetting.NotUsed.ToString(), Unit.None, Unit.None, index);
+        circuit.AddSetting(EmbryxCircuitSetting.RtdSensorType, RtdSensorTypeSetting.NotUsed.ToString(), Unit.None, Unit.None, index);
     }
 
     /// <summary>
@@ -173,33 +186,33 @@ public partial class UpdateCircuitSettingsService : IUpdateCircuitSettingsServic
     /// </summary>
     private static bool RtdSourceChanged(EmbryxCircuitSetting setting, UnitValue value, out RtdSourceModeSetting sourceModeSetting)
     {
-        return Enum.TryParse(value.Value, out sourceModeSetting) && setting == EmbryxCircuitSetting.RTDSourceMode;
+        return Enum.TryParse(value.Value, out sourceModeSetting) && setting == EmbryxCircuitSetting.RtdSource;
     }
 
     private static void SetRtdRemoteAddressAndIndexToZero(CircuitBase circuit, byte index)
     {
-        circuit.AddSetting(EmbryxCircuitSetting.RTDRemoteAddress, "0", Unit.None, Unit.None, index);
-        circuit.AddSetting(EmbryxCircuitSetting.RTDRemoteIndex, "0", Unit.None, Unit.None, index);
+        circuit.AddSetting(EmbryxCircuitSetting.RtdRemoteAddress, "0", Unit.None, Unit.None, index);
+        circuit.AddSetting(EmbryxCircuitSetting.RtdRemoteIndex, "0", Unit.None, Unit.None, index);
     }
 
     private static bool ShouldRaiseChangeRequestedEventForRtdRemoteAccess(ICollection<(string, byte)> changedSettingNames, RtdSourceModeSetting sourceModeSetting, byte index)
     {
         // A re-request is raised only for BackSide or FrontSide, and only when the caller did not
         // send RTDRemoteAddress itself at this index.
-        return !ShouldSetRtdRemoteAddressAndIndexToZero(sourceModeSetting) && new HashSet<RtdSourceModeSetting> { RtdSourceModeSetting.BackSide, RtdSourceModeSetting.FrontSide }.Contains(sourceModeSetting) && !changedSettingNames.Contains((EmbryxCircuitSetting.RTDRemoteAddress.ToString(), index));
+        return !ShouldSetRtdRemoteAddressAndIndexToZero(sourceModeSetting) && new HashSet<RtdSourceModeSetting> { RtdSourceModeSetting.BackSide, RtdSourceModeSetting.FrontSide }.Contains(sourceModeSetting) && !changedSettingNames.Contains((EmbryxCircuitSetting.RtdRemoteAddress.ToString(), index));
     }
 
     private void RaiseChangeRequestedEventForRtdRemoteAccess(CircuitBase circuit, byte index)
     {
         // Nothing is raised when the circuit holds no remote address at this index.
-        if (!circuit.Settings.ContainsKey(EmbryxCircuitSetting.RTDRemoteAddress) || !circuit.Settings[EmbryxCircuitSetting.RTDRemoteAddress].ContainsKey(index))
+        if (!circuit.Settings.ContainsKey(EmbryxCircuitSetting.RtdRemoteAddress) || !circuit.Settings[EmbryxCircuitSetting.RtdRemoteAddress].ContainsKey(index))
             return;
 
-        var previousValue = circuit.Settings[EmbryxCircuitSetting.RTDRemoteAddress][index].CurrentValue;
-        var unitValue = new UnitValue(circuit.Settings[EmbryxCircuitSetting.RTDRemoteAddress][index].Unit, previousValue);
+        var previousValue = circuit.Settings[EmbryxCircuitSetting.RtdRemoteAddress][index].CurrentValue;
+        var unitValue = new UnitValue(circuit.Settings[EmbryxCircuitSetting.RtdRemoteAddress][index].Unit, previousValue);
         // Previous and requested values are both the current address, so the event re-sends it
         // unchanged.
-        _domainEventCollector.Collect(new CircuitSettingChangeRequestedEvent(circuitId: circuit.CircuitId, circuitName: circuit.CircuitName, circuitExternalId: circuit.ExternalId, settingType: EmbryxCircuitSetting.RTDRemoteAddress, settingIndex: index, settingPreviousValue: unitValue, settingChangeRequestedValue: unitValue));
+        _domainEventCollector.Collect(new CircuitSettingChangeRequestedEvent(circuitId: circuit.CircuitId, circuitName: circuit.CircuitName, externalId: circuit.ExternalId, settingType: EmbryxCircuitSetting.RtdRemoteAddress, deviceIndex: index, currentServerUnitValue: unitValue, requestedServerUnitValue: unitValue));
     }
 
     private void ValidateCircuitSettings(IReadOnlyDictionary<(EmbryxCircuitSetting settingType, byte settingIndex), UnitValue>? settings, ControllerBase controller)

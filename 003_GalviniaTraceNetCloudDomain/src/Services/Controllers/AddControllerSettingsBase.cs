@@ -26,7 +26,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers
         /// Each key pairs a setting with a product instance id, so one setting can carry separate
         /// values per instance.
         /// </summary>
-        protected void DoAddControllerSettings(ControllerBase controller, IReadOnlyDictionary<(DalrevikControllerSetting Setting, byte ProductInstanceId), UnitValue> settings)
+        protected void DoAddControllerSettings(ControllerBase controller, IReadOnlyDictionary<(EmbryxControllerSetting Setting, byte ProductInstanceId), UnitValue> settings)
         {
             foreach (var ((setting, productInstanceId), unitValue) in settings)
             {
@@ -42,6 +42,6 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers
 
 
         protected abstract void AddPanelSettings(ControllerBase controller,
-            IReadOnlyDictionary<(DalrevikControllerSetting Setting, byte ProductInstanceId), UnitValue> settings);
+            IReadOnlyDictionary<(EmbryxControllerSetting Setting, byte ProductInstanceId), UnitValue> settings);
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
 using Galvinia.Logging.Interface;
-using Galvinia.TraceNetCloud.Core.Domain.Entities;
 using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
 using Galvinia.TraceNetCloud.Domain.Repositories;
@@ -30,7 +29,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers
             _logHelper = logHelper;
         }
 
-        public void AddSettings(string externalId, IReadOnlyDictionary<(DalrevikControllerSetting Setting, byte ProductInstanceId), UnitValue> settings)
+        public void AddSettings(string externalId, IReadOnlyDictionary<(EmbryxControllerSetting Setting, byte ProductInstanceId), UnitValue> settings)
         {
             // An unknown controller is ignored silently.
             if (!_controllerRepository.Exists(externalId))
@@ -45,7 +44,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers
 
         }
 
-        public void AddSettings(Guid deviceId, IReadOnlyDictionary<(DalrevikControllerSetting Setting, byte ProductInstanceId), UnitValue> commandSettings)
+        public void AddSettings(Guid deviceId, IReadOnlyDictionary<(EmbryxControllerSetting Setting, byte ProductInstanceId), UnitValue> commandSettings)
         {
             if (!_controllerRepository.Exists(deviceId))
             {
@@ -57,7 +56,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers
             ProcessSettings(controller, commandSettings);
         }
 
-        private void ProcessSettings(ControllerBase controller, IReadOnlyDictionary<(DalrevikControllerSetting Setting, byte ProductInstanceId), UnitValue> settings)
+        private void ProcessSettings(ControllerBase controller, IReadOnlyDictionary<(EmbryxControllerSetting Setting, byte ProductInstanceId), UnitValue> settings)
         {
             // A null controller is logged together with every setting that could not be applied,
             // and nothing is saved.
@@ -83,7 +82,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers
             }
         }
 
-        protected override void AddPanelSettings(ControllerBase controller, IReadOnlyDictionary<(DalrevikControllerSetting Setting, byte ProductInstanceId), UnitValue> settings)
+        protected override void AddPanelSettings(ControllerBase controller, IReadOnlyDictionary<(EmbryxControllerSetting Setting, byte ProductInstanceId), UnitValue> settings)
         {
             // This service has no panel settings to apply.
             return;

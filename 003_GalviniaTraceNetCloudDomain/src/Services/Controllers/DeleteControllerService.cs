@@ -130,7 +130,7 @@ public class DeleteControllerService(IPanelRepository panelRepository, IControll
     /// </summary>
     private void UpdateDeviceRegistrationStatus(ControllerBase controller)
     {
-        controller.ChangeRegistrationStatus(DeviceRegistrationStatus.Pending);
+        controller.ChangeRegistrationStatus(DeviceRegistrationStatus.Removing);
         _controllerRepository.Update(controller);
         _eventCollector.CollectDomainEvents(controller);
     }

@@ -5,9 +5,8 @@ using System.Linq;
 using Entities.Configuration.Controllers;
 using Core.Domain.Events;
 using Definitions;
-using Embryx.Enumerations;
-using Embryx.Model;
-using Interfaces.Services.Common.Providers;
+using Dalrevik.Enumerations;
+using Dalrevik.Model;
 using Repositories;
 
 /// <summary>

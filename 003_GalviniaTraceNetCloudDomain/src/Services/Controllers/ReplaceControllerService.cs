@@ -4,14 +4,14 @@ using System.Linq;
 using Core.Domain.Events;
 using Core.Exceptions;
 using Core.Extensions;
-using Embryx;
-using Embryx.Enumerations;
-using Embryx.Enumerations.Settings;
-using Embryx.Extensions;
-using Embryx.Model;
+using Dalrevik;
+using Dalrevik.Enumerations;
+using Dalrevik.Enumerations.Settings;
+using Dalrevik.Extensions;
+using Dalrevik.Model;
 using Events.Circuits;
 using Events.Controllers;
-using Interfaces.Services.Common.Providers;
+using Definitions;
 using Repositories;
 using System;
 using System.Collections.Generic;
@@ -58,14 +58,14 @@ public class ReplaceControllerService : IReplaceControllerService
             throw new TraceNetCloudException("Target Controller already exists!");
         }
 
-        existingController.Rename(nameToUse: newControllerName);
-        existingController.ChangeDeviceContext(contextIdToUse: newDeviceAddress.ContextId);
+        existingController.Rename(newName: newControllerName);
+        existingController.ChangeDeviceContext(newDeviceContext: newDeviceAddress.ContextId);
 
         this._controllerRepository.Update(existingController);
 
         // Renumbering happens only if the start value is present and parses as an int; otherwise
         // circuits keep their numbers and no panel check runs.
-        if (settings.TryGetValue(DeviceCreationSettings.CircuitNumberingStartAt, out var value)
+        if (settings.TryGetValue(DeviceCreationSettings.StartingCircuitNumber, out var value)
             && int.TryParse(value.ToString(), out var intVal))
         {
             var circuitNumber = intVal;
@@ -73,7 +73,7 @@ public class ReplaceControllerService : IReplaceControllerService
             {
                 // Numbers are handed out in the order of the Circuits collection, for example a
                 // start of 5 with three circuits gives 5, 6 and 7.
-                c.ChangeCircuitNumber(circuitNumber: circuitNumber++);
+                c.ChangeCircuitNumber(newCircuitNumber: circuitNumber++);
                 this._circuitRepository.Update(c);
                 // Each setting is added again with its current value and unit, and the circuit is
                 // saved a second time after this.
@@ -98,8 +98,8 @@ public class ReplaceControllerService : IReplaceControllerService
                 // of the controller must fit.
                 ValidatePanelStartingCircuitNumber(panelId: (Guid)existingController.PanelId, circuitList: existingController.Circuits, from: intVal, controllerCircuitCount: existingController.MaxCircuits);
 
-                var panel = this._panelRepository.GetById(panelId: (Guid)existingController.PanelId, includeChildren: false);
-                panel.TestAddController(controller: existingController);
+                var panel = this._panelRepository.GetById(entityId: (Guid)existingController.PanelId, loadChildren: false);
+                panel.TestAddController(newController: existingController);
             }
         }
 
@@ -116,14 +116,14 @@ public class ReplaceControllerService : IReplaceControllerService
         {
             this._domainEventCollector.Collect(new CircuitDeletedEvent(
                 circuitId: removedCircuitEvent.CircuitId,
-                bonefishId: removedCircuitEvent.OldExternalId));
+                externalId: removedCircuitEvent.OldExternalId));
         }
 
         this._domainEventCollector.Collect(new ControllerDeletedEvent(
             controllerId: controllerDeviceAddressChangedEvent.ControllerId,
             controllerType: controllerDeviceAddressChangedEvent.OldControllerType,
             controllerName: existingController.Name,
-            bonefishId: controllerDeviceAddressChangedEvent.OldExternalId));
+            controllerExternalId: controllerDeviceAddressChangedEvent.OldExternalId));
 
         // Delete events are collected before create events, so consumers see the old identities go
         // before the new ones appear.
@@ -135,7 +135,7 @@ public class ReplaceControllerService : IReplaceControllerService
 
         void ValidatePanelStartingCircuitNumber(Guid panelId, IEnumerable<CircuitBase> circuitList, int from, int controllerCircuitCount)
         {
-            var panel = this._panelRepository.GetById(panelId: panelId, includeChildren: true);
+            var panel = this._panelRepository.GetById(entityId: panelId, loadChildren: true);
             // The controller's own circuits are excluded, so their old numbers don't count as
             // conflicts.
             var exclusionList = circuitList.Select(c => c.CircuitId).ToHashSet();
@@ -174,8 +174,8 @@ public class ReplaceControllerService : IReplaceControllerService
         // Only the context and Modbus address parts of the existing external id are replaced, each
         // written as two lowercase hex digits, for example 10 becomes "0a".
         var deviceAddress = new EmbryxId(existingController.ExternalId)
-            .ChangeContext(contextToUse: ((int)newContext).ToString("x2"))
-            .ChangeModbusAddress(address: modbusAddress.ToString("x2"));
+            .ChangeContext(newContextId: ((int)newContext).ToString("x2"))
+            .ChangeModbusAddress(newModbusAddress: modbusAddress.ToString("x2"));
 
         return deviceAddress;
     }
@@ -197,10 +197,10 @@ public class ReplaceControllerService : IReplaceControllerService
     {
         // ModBusAddress takes precedence over GenesisModBusAddress; with neither present the
         // address is 0.
-        return Convert.ToInt32(settings.ContainsKey(DeviceCreationSettings.ModBusAddress)
-            ? settings[DeviceCreationSettings.ModBusAddress]
-            : settings.ContainsKey(DeviceCreationSettings.GenesisModBusAddress)
-                ? settings[DeviceCreationSettings.GenesisModBusAddress]
+        return Convert.ToInt32(settings.ContainsKey(DeviceCreationSettings.ModbusAddress)
+            ? settings[DeviceCreationSettings.ModbusAddress]
+            : settings.ContainsKey(DeviceCreationSettings.ModbusAddress)
+                ? settings[DeviceCreationSettings.ModbusAddress]
                 : 0);
     }
 }

@@ -4,7 +4,7 @@ using System;
 using System.Linq;
 using System.Text;
 using Definitions;
-using Embryx.Enumerations.Settings;
+using Dalrevik.Enumerations.Settings;
 using Logging.Interface;
 using Core.Domain.Events;
 using Repositories;
@@ -43,8 +43,8 @@ public class RevertControllerSettingService : IRevertControllerSettingService
 
         // Always applied to device index 0.
         controller.RevertSetting(
-            newExternalValue: value.ToString(),
-            deviceIndex: 0,
+            previousValue: value.ToString(),
+            index: 0,
             settingType: settingType);
 
         // The save depends on pending events, not HasChanges.

@@ -4,7 +4,7 @@ using System;
 using Core.Domain.Events;
 using Definitions;
 using Entities.Configuration.Controllers;
-using Embryx.Enumerations;
+using Dalrevik.Enumerations;
 using Logging.Interface;
 using Repositories;
 

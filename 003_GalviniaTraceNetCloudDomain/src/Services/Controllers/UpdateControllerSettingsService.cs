@@ -2,6 +2,7 @@ using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels;
 using Galvinia.TraceNetCloud.Domain.Repositories;
 using Galvinia.TraceNetCloud.Domain.Services.Controllers.Definitions;
 using Galvinia.TraceNetCloud.Domain.ValueObjects;
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Core.Domain.Events;
 using System;
@@ -65,7 +66,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers
 
             // NGC40 panels take a separate path because an address change there also moves the
             // controller's circuit.
-            if (panel?.PanelType == PanelType.NGC40Panel)
+            if (panel?.PanelType == DeviceType.NGC40Panel)
             {
                 _updateNgc40ControllerSettingsService.UpdateSettings(panel as NGC40Panel, controllerId, settings);
                 return;

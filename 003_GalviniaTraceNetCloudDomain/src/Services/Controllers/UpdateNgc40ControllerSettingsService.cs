@@ -86,7 +86,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers
             // Only installed-device entries whose address parses as hex above 250 are kept;
             // duplicate addresses would make ToDictionary throw.
             var panelSettingsByCanbus = _ngc40Panel.Settings
-                .Where(setting => setting.Key.Setting == EmbryxPanelSetting.InstalledDeviceStatus
+                .Where(setting => setting.Key.Setting == EmbryxPanelSetting.InstalledDevice
                                   && int.Parse(FormatCanbusAddress(setting.Value.CurrentValue), System.Globalization.NumberStyles.HexNumber) > 250)
                 .Select(installedDeviceSetting => (DeviceAddress: FormatCanbusAddress(installedDeviceSetting.Value.CurrentValue), DeviceIndex: installedDeviceSetting.Value.DeviceIndex))
                 .ToDictionary(o => o.DeviceAddress, o => o.DeviceIndex);

@@ -34,7 +34,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Firmware
 
         public void PublishFirmware(Guid firmwareId)
         {
-            List<Swordfish> swordfishes = _swordfishRepository.GetMany().ToList();
+            List<Swordfish> swordfishes = _swordfishRepository.GetAll().ToList();
 
             PublishFirmwareToSwordfish(firmwareId, swordfishes);
         }
@@ -51,7 +51,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Firmware
                 _firmwareInfoRepository.Insert(new FirmwareInfo(newFirmwareId, fileName, version, string.Empty, string.Empty));
             }
 
-            List<Swordfish> swordfishes = _swordfishRepository.GetMany().ToList();
+            List<Swordfish> swordfishes = _swordfishRepository.GetAll().ToList();
             PublishFirmwareToSwordfish(swordfishes, version, fileName);
         }
 

@@ -37,7 +37,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Firmware
         }
 
         public void RecordProgress(string? externalId, string version, in short progress,
-            DalrevikEnums.FirmwareUpdateStatus newStatus, DateTimeOffset updateTimestamp)
+            EmbryxEnums.FirmwareUpdateStatus newStatus, DateTimeOffset updateTimestamp)
         {
             // A named mutex serialises all progress recording, so concurrent reports for the same
             // device cannot interleave their inserts.
@@ -46,7 +46,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Firmware
             try
             {
                 _logHelper.LogTrace();
-                var dalrevikId = new DalrevikId(externalId);
+                var dalrevikId = new EmbryxId(externalId);
                 _logHelper.LogTrace(dalrevikId);
 
                 // A null external id is replaced by the parsed id's string form so the lookups
@@ -66,7 +66,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Firmware
                     if (progress == 100)
                     {
                         firmwareUpdateProgress = new FirmwareUpdateProgress(version, progress, updateTimestamp,
-                            updateTimestamp, updateTimestamp, DalrevikEnums.FirmwareUpdateStatus.UpdateIsSuccessful);
+                            updateTimestamp, updateTimestamp, EmbryxEnums.FirmwareUpdateStatus.Complete);
                         
                         _domainEventCollector.Collect(new List<IDomainEvent>
                         {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Galvinia.Logging.Interface;
-using Galvinia.TraceNetCloud.Core.Domain.Entities;
 using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Core.Exceptions;
 using Galvinia.TraceNetCloud.Domain.Entities.Firmware;
@@ -9,7 +8,6 @@ using Galvinia.TraceNetCloud.Domain.Events.Firmware;
 using Galvinia.TraceNetCloud.Domain.Repositories;
 using Galvinia.TraceNetCloud.Domain.Services.Firmware.Definitions;
 using Galvinia.TraceNetCloud.Dalrevik;
-using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Commands;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 
 namespace Galvinia.TraceNetCloud.Domain.Services.Firmware
@@ -46,7 +44,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Firmware
             }
             // A missing setting and a blank value are both rejected, so the event below always
             // carries a non-empty gateway id.
-            if (swordfish.Settings[DalrevikNetworkDeviceSetting.GatewayId] == null || string.IsNullOrWhiteSpace(swordfish.Settings[DalrevikNetworkDeviceSetting.GatewayId]?.CurrentValue))
+            if (swordfish.Settings[EmbryxNetworkDeviceSetting.GatewayId] == null || string.IsNullOrWhiteSpace(swordfish.Settings[EmbryxNetworkDeviceSetting.GatewayId]?.CurrentValue))
             {
                 throw new TraceNetCloudException("Could not find any active gatewayId");
             }
@@ -56,8 +54,8 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Firmware
             {
                 // A stopped record is stored only in these two early states; in any other state
                 // just the event is raised.
-                if (firmwareUpdateProgress.Status == DalrevikEnums.FirmwareUpdateStatus.UpdateStartedButNotSent ||
-                    firmwareUpdateProgress.Status == DalrevikEnums.FirmwareUpdateStatus.UltrasonicDeviceUpdateDetailsSent)
+                if (firmwareUpdateProgress.Status == EmbryxEnums.FirmwareUpdateStatus.Pending ||
+                    firmwareUpdateProgress.Status == EmbryxEnums.FirmwareUpdateStatus.InProgress)
                 {
                     _firmwareInfoRepository.InsertFirmwareUpdateProgress(swordfish.DeviceId,
                         StopFirmwareUpdate(firmwareUpdateProgress.VersionNumber, firmwareUpdateProgress.Progress)
@@ -65,7 +63,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Firmware
                 }
             }
             // The stop event is raised even when no progress record was written.
-            _domainEventCollector.Collect(new SwordfishFirmwareUpdateStoppedEvent(swordfish.Settings[DalrevikNetworkDeviceSetting.GatewayId]!.CurrentValue));
+            _domainEventCollector.Collect(new SwordfishFirmwareUpdateStoppedEvent(swordfish.Settings[EmbryxNetworkDeviceSetting.GatewayId]!.CurrentValue));
         }
 
         private FirmwareUpdateProgress StopFirmwareUpdate(string versionNumber, int lastUpdateProgress)
@@ -74,7 +72,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Firmware
             // with no completion time.
             return new FirmwareUpdateProgress(versionNumber, (short) lastUpdateProgress, DateTimeOffset.UtcNow, DateTimeOffset.UtcNow,
                 null,
-                DalrevikEnums.FirmwareUpdateStatus.UpdateWasStopped);
+                EmbryxEnums.FirmwareUpdateStatus.NonePending);
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using Galvinia.Logging.Interface;
-using Galvinia.TraceNetCloud.Core.Domain.Entities;
 using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Domain.Repositories;
 using Galvinia.TraceNetCloud.Domain.Services.Firmware.Definitions;
@@ -28,9 +27,9 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Firmware
 
         public void UpdateCompletionDate(string externalId, DateTimeOffset completionDate)
         {
-            // The device is loaded as tracked so that the change made to it is saved by the update
-            // below.
-            var networkDevice = _networkDeviceRepository.GetByExternalId(externalId, deviceIsTracked: true);
+            // The device is loaded with its complete firmware record, which the change below
+            // rewrites before the update saves it.
+            var networkDevice = _networkDeviceRepository.GetByExternalId(externalId, withCompleteFirmware: true);
             networkDevice.UpdateFirmwareCompletionDate(completionDate);
             _networkDeviceRepository.Update(networkDevice);
             _domainEventCollector.Collect(networkDevice.GetPendingEvents());

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using FluentValidation.Results;
+using ValidationResult = FluentValidation.Results.ValidationResult;
 using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Core.Exceptions;
 using Galvinia.TraceNetCloud.Core.Extensions;

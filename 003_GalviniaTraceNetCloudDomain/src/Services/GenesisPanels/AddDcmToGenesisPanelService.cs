@@ -9,7 +9,6 @@ using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels;
 using Galvinia.TraceNetCloud.Domain.Repositories;
-using Galvinia.TraceNetCloud.Core.Infrastructure.Messaging;
 using Galvinia.TraceNetCloud.Core.Exceptions;
 using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Dalrevik.Model;

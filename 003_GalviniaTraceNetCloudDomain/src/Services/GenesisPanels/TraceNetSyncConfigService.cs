@@ -23,6 +23,7 @@ using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values;
 using Galvinia.TraceNetCloud.Dalrevik.Helper;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
+using UnitValue = Galvinia.TraceNetCloud.Domain.ValueObjects.UnitValue;
 using Galvinia.Util;
 using Galvinia.Util.Helpers;
 using Galvinia.Util.TraceNetSyncConfig;
@@ -46,7 +47,7 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
     private readonly IUpdateCircuitSettingsService _updateCircuitSettingsService;
     private readonly ICreateDtmService _createDtmService;
     private readonly IAddIsoService _addIsoService;
-    private TemperatureUnitSetting _currentTemperatureUnitSetting = TemperatureUnitSetting.DegreesF;
+    private TemperatureUnitSetting _currentTemperatureUnitSetting = TemperatureUnitSetting.degF;
 
     public TraceNetSyncConfigService(IIdentityGenerationService identityGenerationService, IAddPanelSettingsService addPanelSettingsService, ICreateGenesisPanelService createGenesisPanelService, ICreateCircuitService createCircuitService, ICreateControllerService createControllerService, IAddControllerSettingsService addControllerSettingsService, ICreateSensorService createSensorService, IUpdateCircuitSettingsService updateCircuitSettingsService, ICreateDtmService createDtmService, IAddIsoService addIsoService)
     {
@@ -202,10 +203,10 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
         switch (value)
         {
             case "degreesF":
-                _currentTemperatureUnitSetting = TemperatureUnitSetting.DegreesF;
+                _currentTemperatureUnitSetting = TemperatureUnitSetting.degF;
                 break;
             case "degreesC":
-                _currentTemperatureUnitSetting = TemperatureUnitSetting.Celsius;
+                _currentTemperatureUnitSetting = TemperatureUnitSetting.degC;
                 break;
         }
     }
@@ -230,7 +231,7 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
 
         if (!string.IsNullOrWhiteSpace(config.IPAddress))
         {
-            settings.Add(EmbryxPanelSetting.IPAddress, new UnitValue() { Unit = "", Value = config.IPAddress });
+            settings.Add(EmbryxPanelSetting.IpAddress, new UnitValue() { Unit = "", Value = config.IPAddress });
         }
 
         if (!string.IsNullOrWhiteSpace(config.DH3IPAddress1))
@@ -250,14 +251,14 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
 
         if (!string.IsNullOrWhiteSpace(config.GatewayIP))
         {
-            settings.Add(EmbryxPanelSetting.GatewayIP, new UnitValue() { Unit = "", Value = config.GatewayIP });
+            settings.Add(EmbryxPanelSetting.GatewayIp, new UnitValue() { Unit = "", Value = config.GatewayIP });
         }
 
         // A null nullable value turns into an empty string here and is skipped. A non-null value
         // always gives non-empty text and is added.
         if (!string.IsNullOrWhiteSpace(config.SelfTestIntervalInHours.ToString()))
         {
-            settings.Add(EmbryxPanelSetting.SelfTestIntervalInHours,
+            settings.Add(EmbryxPanelSetting.SelfTestInterval,
                 new UnitValue()
                 {
                     Unit = "",
@@ -267,7 +268,7 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
 
         if (!string.IsNullOrWhiteSpace(config.MaxCurrentWithHeaterOff.ToString()))
         {
-            settings.Add(EmbryxPanelSetting.MaxCurrentWithHeaterOff,
+            settings.Add(EmbryxPanelSetting.CurrentMaximumAtPowerOff,
                 new UnitValue()
                 {
                     Unit = "",
@@ -277,7 +278,7 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
 
         if (!string.IsNullOrWhiteSpace(config.GroundFaultSamplesBeforeTrip.ToString()))
         {
-            settings.Add(EmbryxPanelSetting.GroundFaultSamplesBeforeTrip,
+            settings.Add(EmbryxPanelSetting.GroundCurrentAlarmsTripSamples,
                 new UnitValue()
                 {
                     Unit = "",
@@ -287,7 +288,7 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
 
         if (!string.IsNullOrWhiteSpace(config.StartUpDelayInMinutes.ToString()))
         {
-            settings.Add(EmbryxPanelSetting.StartUpDelayInMinutes,
+            settings.Add(EmbryxPanelSetting.StartupDelay,
                 new UnitValue()
                 {
                     Unit = "",
@@ -297,7 +298,7 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
 
         if (!string.IsNullOrWhiteSpace(config.HighCurrentAlarmDelayInMinutes.ToString()))
         {
-            settings.Add(EmbryxPanelSetting.HighCurrentAlarmDelayInMinutes,
+            settings.Add(EmbryxPanelSetting.CurrentAlarmsDelay,
                 new UnitValue()
                 {
                     Unit = "",
@@ -307,7 +308,7 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
 
         if (!string.IsNullOrWhiteSpace(config.TemperatureAlarmDelayInMinutes.ToString()))
         {
-            settings.Add(EmbryxPanelSetting.TemperatureAlarmDelayInMinutes,
+            settings.Add(EmbryxPanelSetting.TemperatureAlarmsDelay,
                 new UnitValue()
                 {
                     Unit = "",
@@ -346,9 +347,9 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
         var creationSettings = new Dictionary<DeviceCreationSettings, object>
         {
             { DeviceCreationSettings.Name, $"DCM{config.Name}" },
-            { DeviceCreationSettings.CANAddress, dcmCANAddress },
+            { DeviceCreationSettings.CANbusAddress, dcmCANAddress },
         };
-        _createControllerService.CreateController(controllerId, panelId, DeviceType.DensepackController, name, creationSettings);
+        _createControllerService.CreateController(controllerId, panelId, DeviceType.DCM, name, creationSettings);
         CreateDcmSettings(controllerId, config);
 
         // This collects the IDs of circuits whose mapping has this DCM's CAN address, and gives an
@@ -407,19 +408,19 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
 
         if (!string.IsNullOrWhiteSpace(config.SelfTestIntervalInHours.ToString()))
         {
-            settings.Add((EmbryxControllerSetting.SelfTestIntervalInHours, 0), new UnitValue() { Unit = "", Value = config.SelfTestIntervalInHours.ToString() });
+            settings.Add((EmbryxControllerSetting.SelfTestInterval, 0), new UnitValue() { Unit = "", Value = config.SelfTestIntervalInHours.ToString() });
         }
 
         // The invariant culture keeps '.' as the decimal separator, e.g. "1.5" and never "1,5".
         // The other numeric settings use the current culture.
         if (!string.IsNullOrWhiteSpace(config.MaxCurrentWithHeaterOff.ToString(CultureInfo.InvariantCulture)))
         {
-            settings.Add((EmbryxControllerSetting.MaxCurrentWithHeaterOff, 0), new UnitValue() { Unit = "", Value = config.MaxCurrentWithHeaterOff.ToString(CultureInfo.InvariantCulture) });
+            settings.Add((EmbryxControllerSetting.CurrentAlarmsMaximumAtPowerOff, 0), new UnitValue() { Unit = "", Value = config.MaxCurrentWithHeaterOff.ToString(CultureInfo.InvariantCulture) });
         }
 
         if (!string.IsNullOrWhiteSpace(config.GroundFaultSamplesBeforeTrip.ToString()))
         {
-            settings.Add((EmbryxControllerSetting.GroundFaultSamplesBeforeTrip, 0),
+            settings.Add((EmbryxControllerSetting.GroundCurrentAlarmsTripSamples, 0),
                 new UnitValue()
                 {
                     Unit = "",
@@ -429,17 +430,17 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
 
         if (!string.IsNullOrWhiteSpace(config.StartUpDelayInMinutes.ToString()))
         {
-            settings.Add((EmbryxControllerSetting.StartUpDelayInMinutes, 0), new UnitValue() { Unit = "", Value = config.StartUpDelayInMinutes.ToString() });
+            settings.Add((EmbryxControllerSetting.StartupDelay, 0), new UnitValue() { Unit = "", Value = config.StartUpDelayInMinutes.ToString() });
         }
 
         if (!string.IsNullOrWhiteSpace(config.HighCurrentAlarmDelayInMinutes.ToString()))
         {
-            settings.Add((EmbryxControllerSetting.HighCurrentAlarmDelayInMinutes, 0), new UnitValue() { Unit = "", Value = config.HighCurrentAlarmDelayInMinutes.ToString() });
+            settings.Add((EmbryxControllerSetting.CurrentAlarmsGlobalDelay, 0), new UnitValue() { Unit = "", Value = config.HighCurrentAlarmDelayInMinutes.ToString() });
         }
 
         if (!string.IsNullOrWhiteSpace(config.TemperatureAlarmDelayInMinutes.ToString()))
         {
-            settings.Add((EmbryxControllerSetting.TemperatureAlarmDelayInMinutes, 0),
+            settings.Add((EmbryxControllerSetting.TemperatureAlarmsDelay, 0),
                 new UnitValue()
                 {
                     Unit = "",
@@ -456,7 +457,7 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
         Dictionary<(EmbryxCircuitSetting Setting, byte Channel), UnitValue> settings = new();
         if (!string.IsNullOrWhiteSpace(circuit.ControlType))
         {
-            settings.Add((EmbryxCircuitSetting.ControlType, 0),
+            settings.Add((EmbryxCircuitSetting.ControlMethod, 0),
                 new UnitValue()
                 {
                     Unit = "",
@@ -467,7 +468,7 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
 
         if (!string.IsNullOrWhiteSpace(circuit.CircuitEnabled))
         {
-            settings.Add((EmbryxCircuitSetting.CircuitEnabled, 0),
+            settings.Add((EmbryxCircuitSetting.PowerState, 0),
                 new UnitValue()
                 {
                     Unit = "",
@@ -479,83 +480,83 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
         {
             // The unit recorded is the panel's display unit from SetTemperatureUnit, whatever the
             // property name says. The value goes through the correction helper first.
-            settings.Add((EmbryxCircuitSetting.ControlBandInDegreesC, 0),
+            settings.Add((EmbryxCircuitSetting.TemperatureMaximum, 0),
                 new UnitValue()
                 {
                     Unit = _currentTemperatureUnitSetting.ToString(),
-                    Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.ControlBandInDegreesC, circuit.ControlBandInDegreesC)
+                    Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.TemperatureMaximum, circuit.ControlBandInDegreesC)
                 });
         }
 
         if (!string.IsNullOrWhiteSpace(circuit.MaintainTemperatureInDegreesC))
         {
-            settings.Add((EmbryxCircuitSetting.MaintainTemperatureInDegreesC, 0),
+            settings.Add((EmbryxCircuitSetting.TemperatureMaintain, 0),
                 new UnitValue()
                 {
                     Unit = _currentTemperatureUnitSetting.ToString(),
-                    Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.MaintainTemperatureInDegreesC, circuit.MaintainTemperatureInDegreesC)
+                    Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.TemperatureMaintain, circuit.MaintainTemperatureInDegreesC)
                 });
         }
 
         if (!string.IsNullOrWhiteSpace(circuit.LowTemperatureAlarmInDegreesC))
         {
-            settings.Add((EmbryxCircuitSetting.LowTemperatureAlarmInDegreesC, 0),
+            settings.Add((EmbryxCircuitSetting.TemperatureLowAlarm, 0),
                 new UnitValue()
                 {
                     Unit = _currentTemperatureUnitSetting.ToString(),
-                    Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.ControlBandInDegreesC, circuit.LowTemperatureAlarmInDegreesC)
+                    Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.TemperatureMaximum, circuit.LowTemperatureAlarmInDegreesC)
                 });
         }
         if (!string.IsNullOrWhiteSpace(circuit.HighTemperatureTripInDegreesC))
         {
-            settings.Add((EmbryxCircuitSetting.HighTemperatureTripInDegreesC, 0), new UnitValue() { Unit = _currentTemperatureUnitSetting.ToString(), Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.HighTemperatureTripInDegreesC, circuit.HighTemperatureTripInDegreesC) });
+            settings.Add((EmbryxCircuitSetting.TemperatureHighTrip, 0), new UnitValue() { Unit = _currentTemperatureUnitSetting.ToString(), Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.TemperatureHighTrip, circuit.HighTemperatureTripInDegreesC) });
         }
 
         if (!string.IsNullOrWhiteSpace(circuit.HighTemperatureAlarmInDegreesC))
         {
-            settings.Add((EmbryxCircuitSetting.HighTemperatureAlarmInDegreesC, 0), new UnitValue() { Unit = _currentTemperatureUnitSetting.ToString(), Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.HighTemperatureAlarmInDegreesC, circuit.HighTemperatureAlarmInDegreesC) });
+            settings.Add((EmbryxCircuitSetting.TemperatureHighAlarm, 0), new UnitValue() { Unit = _currentTemperatureUnitSetting.ToString(), Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.TemperatureHighAlarm, circuit.HighTemperatureAlarmInDegreesC) });
         }
 
         if (!string.IsNullOrWhiteSpace(circuit.LowCurrentAlarmInAmps))
         {
             // Current limits are tagged "A" and ground-current limits "mA". Percent settings carry
             // an empty unit.
-            settings.Add((EmbryxCircuitSetting.LowCurrentAlarmInAmps, 0), new UnitValue() { Unit = "A", Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.LowCurrentAlarmInAmps, circuit.LowCurrentAlarmInAmps) });
+            settings.Add((EmbryxCircuitSetting.CurrentLowAlarm, 0), new UnitValue() { Unit = "A", Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.CurrentLowAlarm, circuit.LowCurrentAlarmInAmps) });
         }
 
         if (!string.IsNullOrWhiteSpace(circuit.HighCurrentAlarmInAmps))
         {
-            settings.Add((EmbryxCircuitSetting.HighCurrentAlarmInAmps, 0), new UnitValue() { Unit = "A", Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.HighCurrentAlarmInAmps, circuit.HighCurrentAlarmInAmps) });
+            settings.Add((EmbryxCircuitSetting.CurrentHighAlarm, 0), new UnitValue() { Unit = "A", Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.CurrentHighAlarm, circuit.HighCurrentAlarmInAmps) });
         }
 
         if (!string.IsNullOrWhiteSpace(circuit.HighCurrentTripInAmps))
         {
-            settings.Add((EmbryxCircuitSetting.HighCurrentTripInAmps, 0), new UnitValue() { Unit = "A", Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.HighCurrentTripInAmps, circuit.HighCurrentTripInAmps) });
+            settings.Add((EmbryxCircuitSetting.CurrentHighTrip, 0), new UnitValue() { Unit = "A", Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.CurrentHighTrip, circuit.HighCurrentTripInAmps) });
         }
 
         if (!string.IsNullOrWhiteSpace(circuit.HighGroundCurrentAlarmInMilliamps))
         {
-            settings.Add((EmbryxCircuitSetting.HighGroundCurrentAlarmInMilliamps, 0), new UnitValue() { Unit = "mA", Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.HighGroundCurrentAlarmInMilliamps, circuit.HighGroundCurrentAlarmInMilliamps) });
+            settings.Add((EmbryxCircuitSetting.GroundCurrentHighAlarm, 0), new UnitValue() { Unit = "mA", Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.GroundCurrentHighAlarm, circuit.HighGroundCurrentAlarmInMilliamps) });
         }
 
         if (!string.IsNullOrWhiteSpace(circuit.HighGroundCurrentTripInMilliamps))
         {
-            settings.Add((EmbryxCircuitSetting.HighGroundCurrentTripInMilliamps, 0), new UnitValue() { Unit = "mA", Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.HighGroundCurrentTripInMilliamps, circuit.HighGroundCurrentTripInMilliamps) });
+            settings.Add((EmbryxCircuitSetting.GroundCurrentHighTrip, 0), new UnitValue() { Unit = "mA", Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.GroundCurrentHighTrip, circuit.HighGroundCurrentTripInMilliamps) });
         }
 
         if (!string.IsNullOrWhiteSpace(circuit.PowerAtRTDFaultInPercent))
         {
-            settings.Add((EmbryxCircuitSetting.PowerAtRTDFaultInPercent, 0), new UnitValue() { Unit = "", Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.PowerAtRTDFaultInPercent, circuit.PowerAtRTDFaultInPercent) });
+            settings.Add((EmbryxCircuitSetting.PowerOnSensorFault, 0), new UnitValue() { Unit = "", Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.PowerOnSensorFault, circuit.PowerAtRTDFaultInPercent) });
         }
 
         if (!string.IsNullOrWhiteSpace(circuit.PowerClampInPercent))
         {
-            settings.Add((EmbryxCircuitSetting.PowerClampInPercent, 0),
+            settings.Add((EmbryxCircuitSetting.PowerClamp, 0),
                 new UnitValue()
                 {
                     Unit = "",
                     Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString
-                        (EmbryxCircuitSetting.PowerClampInPercent, circuit.PowerClampInPercent)
+                        (EmbryxCircuitSetting.PowerClamp, circuit.PowerClampInPercent)
                 });
         }
 
@@ -569,7 +570,7 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
         Guid circuitId = _identityGenerationService.GenerateNewGuid();
         // The parent Guid is passed as null, and the circuit is created as a Genesis circuit under
         // the given controller.
-        _createCircuitService.CreateCircuit(controllerId, circuitId, circuitNumber, canSubAddress, null, DeviceType.GenesisCircuit, circuitName, processTag);
+        _createCircuitService.CreateCircuit(controllerId, circuitId, circuitNumber, canSubAddress, null, DeviceType.Circuit, circuitName, processTag);
         return circuitId;
 
     }
@@ -581,7 +582,7 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
         _createSensorService.CreateRtd(circuitId, controllerId, sensorName, sensorIndex);
         // The returned RTD is built here from the same values and marked registered and valid. It
         // is not read back from the service.
-        return new RTD(controllerId, circuitId, sensorName, string.Empty, DeviceRegistrationStatus.RegisteredAndValid, true, null, null);
+        return new RTD(controllerId, circuitId, sensorName, string.Empty, DeviceRegistrationStatus.Registered, true, null, null);
     }
 
     public void Dispose()

@@ -6,7 +6,6 @@ using Galvinia.TraceNetCloud.Domain.Services.Isos.Definitions;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Iso;
 using Galvinia.TraceNetCloud.Domain.Repositories;
 using Galvinia.TraceNetCloud.Core.Interface;
-using Galvinia.TraceNetCloud.Core.Infrastructure.Messaging;
 using Galvinia.TraceNetCloud.Core.Exceptions;
 namespace Galvinia.TraceNetCloud.Domain.Services.Isos;
 

@@ -3,7 +3,6 @@ using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Domain.Services.Isos.Definitions;
 using Galvinia.TraceNetCloud.Domain.Events.Isos;
 using Galvinia.TraceNetCloud.Domain.Repositories;
-using Galvinia.TraceNetCloud.Core.Infrastructure.Messaging;
 using Galvinia.TraceNetCloud.Core.Exceptions;
 namespace Galvinia.TraceNetCloud.Domain.Services.Isos;
 

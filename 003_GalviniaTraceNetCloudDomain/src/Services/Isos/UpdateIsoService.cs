@@ -1,5 +1,4 @@
 using System;
-using Galvinia.TraceNetCloud.Core.Infrastructure.Messaging;
 using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Domain.Services.Isos.Definitions;
 using Galvinia.TraceNetCloud.Domain.Repositories;

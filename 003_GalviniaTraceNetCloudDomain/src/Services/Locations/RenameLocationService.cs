@@ -1,7 +1,6 @@
 using System;
 using Galvinia.TraceNetCloud.Domain.Services.Locations.Definitions;
 using Galvinia.TraceNetCloud.Domain.Repositories;
-using Galvinia.TraceNetCloud.Core.Infrastructure.Messaging;
 using Galvinia.TraceNetCloud.Core.Domain.Events;
 
 namespace Galvinia.TraceNetCloud.Domain.Services.Locations;

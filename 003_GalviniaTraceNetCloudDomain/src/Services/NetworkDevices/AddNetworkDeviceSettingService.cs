@@ -4,7 +4,6 @@ using Galvinia.TraceNetCloud.Domain.ValueObjects;
 using Galvinia.TraceNetCloud.Domain.Entities;
 using Galvinia.TraceNetCloud.Domain.Services.NetworkDevices.Definitions;
 using Galvinia.TraceNetCloud.Core.Domain.Events;
-using Galvinia.TraceNetCloud.Dalrevik.Model;
 
 namespace Galvinia.TraceNetCloud.Domain.Services.NetworkDevices
 {

@@ -112,14 +112,14 @@ namespace Galvinia.TraceNetCloud.Domain.Services.NetworkDevices
 
         /// <summary>
         /// Builds a new list on every read, so each Swordfish gets its own setting instances. Only
-        /// MessageBrokerAddress gets a non-empty value.
+        /// MqttIp (the message broker address) gets a non-empty value.
         /// </summary>
         private IEnumerable<NetworkDeviceSetting> DefaultGatewaySettings => new List<NetworkDeviceSetting>
         {
             new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.Password, "", ""),
             new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.ConfirmPassword, "", ""),
             new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.CellPhoneNumber, "", ""),
-            new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.ProductFirmwareVersion, "", ""),
+            new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.FirmwareVersion, "", ""),
             new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.HardwareVersion, "", ""),
             new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.PcbRevision, "", ""),
             new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.Id1, "", ""),
@@ -129,7 +129,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.NetworkDevices
             new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.Id5, "", ""),
             new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.Id6, "", ""),
             new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.SmartMeshMacAddress, "", ""),
-            new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.MessageBrokerAddress, "", _messageBrokerServerIpAddress),
+            new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.MqttIp, "", _messageBrokerServerIpAddress),
             new NetworkDeviceSetting(EmbryxNetworkDeviceSetting.SmsCenter, "", ""),
         };
     }

@@ -2,7 +2,6 @@ using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Domain.Services.NetworkDevices.Definitions;
 using Galvinia.TraceNetCloud.Domain.Repositories;
-using Galvinia.TraceNetCloud.Core.Infrastructure.Messaging;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
 namespace Galvinia.TraceNetCloud.Domain.Services.NetworkDevices;
 

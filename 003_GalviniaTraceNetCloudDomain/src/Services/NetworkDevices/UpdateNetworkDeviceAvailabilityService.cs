@@ -1,4 +1,3 @@
-using Galvinia.TraceNetCloud.Core.Infrastructure.Messaging;
 using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Domain.Services.NetworkDevices.Definitions;
 using Galvinia.TraceNetCloud.Domain.Repositories;

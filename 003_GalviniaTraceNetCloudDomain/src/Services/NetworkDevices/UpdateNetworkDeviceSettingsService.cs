@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Galvinia.Logging.Interface;
-using Galvinia.TraceNetCloud.Core.Infrastructure.Messaging;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices;
 using Galvinia.TraceNetCloud.Domain.ValueObjects;

@@ -31,14 +31,14 @@ public class AddControllerToPanelService(
     {
         // No null check on either lookup; a missing panel or controller fails on the next member
         // access.
-        PanelBase panel = _panelRepository.GetById(panelId, useProjection: true);
-        ControllerBase controller = _controllerRepository.GetById(controllerId, useProjection: true);
+        PanelBase panel = _panelRepository.GetById(panelId, loadChildren: true);
+        ControllerBase controller = _controllerRepository.GetById(controllerId, loadChildren: true);
 
         // Validate can add to panel
         panel.TestAddController(controller);
 
         // Ensure Controller is in the same device family
-        var networkDevice = _networkDeviceRepository.GetById(panel.NetworkDeviceId!.Value, useProjection: true);
+        var networkDevice = _networkDeviceRepository.GetById(panel.NetworkDeviceId!.Value, loadChildren: true);
         // Throws when the bridge ExternalId is shorter than 8 characters; only the first 8
         // characters are passed on to the controller.
         string externalId = networkDevice.ExternalId[0..8];    // Only need Physical Id

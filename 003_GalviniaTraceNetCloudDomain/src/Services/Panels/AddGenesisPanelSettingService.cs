@@ -29,7 +29,7 @@ public class AddGenesisPanelSettingService(
 
     public void AddSettings(Guid deviceId, IReadOnlyDictionary<EmbryxPanelSetting, UnitValue> commandSettings)
     {
-        var genesisPanel = _genesisPanelRepository.GetById(deviceId, useProjection: true);
+        var genesisPanel = _genesisPanelRepository.GetById(deviceId, loadChildren: true);
         if (genesisPanel is null)
         {
             (StringBuilder builder, string externalId) feedback = (new(), "");

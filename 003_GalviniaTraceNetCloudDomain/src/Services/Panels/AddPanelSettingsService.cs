@@ -49,7 +49,7 @@ public class AddPanelSettingsService(IPanelRepository panelRepository, IControll
 
             // No null check; a panel deleted between the id query and this load fails in
             // DoAddSetting.
-            PanelBase panel = _panelRepository.GetById(foundPanel, useProjection: true);
+            PanelBase panel = _panelRepository.GetById(foundPanel, loadChildren: true);
 
             DoAddSetting(panel, settings);
         }
@@ -57,7 +57,7 @@ public class AddPanelSettingsService(IPanelRepository panelRepository, IControll
 
     public void AddSetting(Guid panelId, IReadOnlyDictionary<(EmbryxPanelSetting, byte), UnitValue> settings)
     {
-        PanelBase panel = _panelRepository.GetById(panelId, useProjection: true);
+        PanelBase panel = _panelRepository.GetById(panelId, loadChildren: true);
 
         if (panel is null)
         {

@@ -42,7 +42,7 @@ public class AssignNetworkDeviceToPanelService(
     {
         if (!_networkDeviceRepository.Exists(networkDeviceId))
         {
-            PanelBase newPanel = _panelRepository.GetById(panelId, useProjection: true);
+            PanelBase newPanel = _panelRepository.GetById(panelId, loadChildren: true);
             if(newPanel is not null)
             {
                 // Throws if the panel has no bridge yet, since NetworkDeviceId is dereferenced
@@ -52,18 +52,18 @@ public class AssignNetworkDeviceToPanelService(
             return;
         }
 
-        NetworkDeviceBase networkDevice = _networkDeviceRepository.GetById(networkDeviceId, useProjection: true);
+        NetworkDeviceBase networkDevice = _networkDeviceRepository.GetById(networkDeviceId, loadChildren: true);
 
         if (networkDevice is null)
             return;
 
         // The same panel id is loaded twice, once as Genesis and once as a general panel; both
         // paths run, and either may be null.
-        var genesisPanel = _genesisPanelRepository.GetById(panelId, useProjection: true);
+        var genesisPanel = _genesisPanelRepository.GetById(panelId, loadChildren: true);
 
         UpdateGenesisPanel(genesisPanel, networkDevice);
 
-        var panel = _panelRepository.GetById(panelId, useProjection: true);
+        var panel = _panelRepository.GetById(panelId, loadChildren: true);
 
         UpdatePanel(panel, networkDevice);
     }

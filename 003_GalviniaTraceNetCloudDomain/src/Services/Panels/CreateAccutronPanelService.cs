@@ -15,7 +15,7 @@ using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 /// </summary>
 public class CreateAccutronPanelService(IPanelBaseDependencies panelBaseDependencies) : CreatePanelBase(panelBaseDependencies), ICreateAccutronPanelService
 {
-    public override DeviceType PanelType => DeviceType.Accutron;
+    public override DeviceType PanelType => DeviceType.AccutronPanel;
 
     public AccutronPanel CreatePanel(Guid panelId, string panelName, Guid bridgeId)
     {

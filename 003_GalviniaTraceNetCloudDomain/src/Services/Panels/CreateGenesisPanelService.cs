@@ -19,7 +19,7 @@ public class CreateGenesisPanelService(IPanelBaseDependencies panelBaseDependenc
         return DoCreatePanel(panelId, bridgeId, panelName) as GenesisPanel;
     }
 
-    public override DeviceType PanelType => DeviceType.Genesis;
+    public override DeviceType PanelType => DeviceType.GenesisPanel;
 
     protected override PanelBase CreateNewPanel(Guid panelId, Guid bridgeId, string panelName)
     {

@@ -19,7 +19,7 @@ public class CreateNGC30PanelService(IPanelBaseDependencies panelBaseDependencie
     /// <summary>
     /// The base class uses this value to tell which hardware model is being created.
     /// </summary>
-    public override DeviceType PanelType => DeviceType.NGC30;
+    public override DeviceType PanelType => DeviceType.NGC30Panel;
 
     public NGC30Panel CreatePanel(Guid panelId, string panelName, Guid bridgeId)
     {

@@ -21,7 +21,7 @@ public class CreateNGC40PanelService(IPanelBaseDependencies panelBaseDependencie
     /// </summary>
     protected int ModbusAddress { get; private set; }
 
-    public override DeviceType PanelType => DeviceType.NGC40;
+    public override DeviceType PanelType => DeviceType.NGC40Panel;
 
     public NGC40Panel CreatePanel(Guid panelId, string panelName, Guid bridgeId, Dictionary<DeviceCreationSettings, object?> creationSettings)
     {
@@ -35,16 +35,16 @@ public class CreateNGC40PanelService(IPanelBaseDependencies panelBaseDependencie
     protected override PanelBase CreateNewPanel(Guid panelId, Guid bridgeId, string panelName)
     {
         string externalId = EmbryxIdHelper.CreateExternalId(
-            _panelBaseDependencies.NetworkDeviceRepository.GetById(bridgeId, useProjection: true).ExternalId[0..8],     // Only need the Physical Id
+            _panelBaseDependencies.NetworkDeviceRepository.GetById(bridgeId, loadChildren: true).ExternalId[0..8],     // Only need the Physical Id
             this.PanelType,
-            modbusAddress: ModbusAddress,
-            designator: 0
+            address: ModbusAddress,
+            sensorIndex: 0, circuitChannel: 0
         );
 
         NGC40Panel newPanel = NGC40Panel.CreateNew(panelId, panelName, bridgeId, ModbusAddress);
         // The address is stored both on the entity and as a setting, so lookups by setting value
         // can find the panel.
-        newPanel.AddSetting(EmbryxPanelSetting.DeviceAddress, ModbusAddress.ToString());
+        newPanel.AddSetting(EmbryxPanelSetting.ExternalId, ModbusAddress.ToString());
         newPanel.AddSetting(EmbryxPanelSetting.ExternalId, externalId);
 
         return newPanel;

@@ -21,7 +21,7 @@ public class CreateNVentPanelService(IPanelBaseDependencies panelBaseDependencie
         return DoCreatePanel(panelId, bridgeId, panelName) as NVentPanel;
     }
 
-    public override DeviceType PanelType => DeviceType.NVent;
+    public override DeviceType PanelType => DeviceType.NVentPanel;
 
     protected override PanelBase CreateNewPanel(Guid panelId, Guid bridgeId, string panelName)
     {

@@ -58,14 +58,14 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Panels
                 // branch receives the location.
                 return panelType switch
                 {
-                    DeviceType.PanelGenesis => _createGenesisPanelService.CreatePanel(panelId, panelName, bridgeId),
-                    DeviceType.PanelGenesisDuo => _createGenesisDuoPanelService.CreatePanel(panelId, panelName, bridgeId),
-                    DeviceType.PanelNVent => _createNVentPanelService.CreatePanel(panelId, panelName, bridgeId),
-                    DeviceType.PanelAccutron => _createAccutronPanelService.CreatePanel(panelId, panelName, bridgeId),
+                    DeviceType.GenesisPanel => _createGenesisPanelService.CreatePanel(panelId, panelName, bridgeId),
+                    DeviceType.GenesisDuoPanel => _createGenesisDuoPanelService.CreatePanel(panelId, panelName, bridgeId),
+                    DeviceType.NVentPanel => _createNVentPanelService.CreatePanel(panelId, panelName, bridgeId),
+                    DeviceType.AccutronPanel => _createAccutronPanelService.CreatePanel(panelId, panelName, bridgeId),
                     DeviceType.Panel => CreatePanel(panelId, panelName, bridgeId),
-                    DeviceType.PanelNgc30 => _createNGC30PanelService.CreatePanel(panelId, panelName, bridgeId),
-                    DeviceType.PanelNgc40 => _createNGC40PanelService.CreatePanel(panelId, panelName, bridgeId, settings),
-                    DeviceType.PanelSteam => _createSteamPanelService.CreatePanel(panelId, panelName, locationId.Value, bridgeId),
+                    DeviceType.NGC30Panel => _createNGC30PanelService.CreatePanel(panelId, panelName, bridgeId),
+                    DeviceType.NGC40Panel => _createNGC40PanelService.CreatePanel(panelId, panelName, bridgeId, settings),
+                    DeviceType.SteamPanel => _createSteamPanelService.CreatePanel(panelId, panelName, locationId.Value, bridgeId),
                     DeviceType.RtdPod => _createRtdPodService.CreatePanel(panelId, panelName, bridgeId),
                     _ => throw new TraceNetCloudException($"Unsupported Panel Type: {panelType}")
                 };

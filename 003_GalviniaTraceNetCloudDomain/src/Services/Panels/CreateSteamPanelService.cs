@@ -22,7 +22,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Panels
 
         #region Overrides of CreatePanelBase
 
-        public override DeviceType PanelType => DeviceType.PanelSteam;
+        public override DeviceType PanelType => DeviceType.SteamPanel;
 
         #endregion
 

@@ -43,7 +43,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Panels
 
             // Only steam panels own their network device, so other panel types leave their bridge
             // in place.
-            if (panel.PanelType == DeviceType.PanelSteam)
+            if (panel.PanelType == DeviceType.SteamPanel)
             {
                 if (panel.NetworkDeviceId is { } networkDeviceId)
                 {

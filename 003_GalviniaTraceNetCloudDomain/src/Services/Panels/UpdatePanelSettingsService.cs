@@ -10,7 +10,6 @@ using Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Interfaces;
-using Galvinia.TraceNetCloud.Dalrevik.Factories;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels;
 using Galvinia.TraceNetCloud.Domain.Helpers;
 

@@ -133,7 +133,7 @@ public class CreateSensorService : ICreateSensorService
 		{
 			// An existing sensor is only promoted from Unknown to Registered; other statuses stay,
 			// but the record is updated either way.
-			if (existingSensor.RegistrationStatus == DeviceRegistrationStatus.Unknown)
+			if (existingSensor.RegistrationStatus == DeviceRegistrationStatus.NotRegistered)
 			{
 				existingSensor.ChangeRegistrationStatus(DeviceRegistrationStatus.Registered);
 			}
@@ -149,9 +149,9 @@ public class CreateSensorService : ICreateSensorService
 		SensorBase? sensor = sensorIndex switch
 		{
 			0 => null,
-			1 => new CurrentSensor(sensorId, circuit.CircuitId, sensorName ?? $"{circuit.CircuitName}-CUR", externalId),
-			2 => new GroundCurrentSensor(sensorId, circuit.CircuitId, sensorName ?? $"{circuit.CircuitName}-GND", externalId),
-			_ => new RTD(sensorId, circuit.CircuitId, sensorName ?? $"{circuit.CircuitName}-RTD{embryxId.SensorIndex}", externalId),
+			1 => CurrentSensor.CreateNew(sensorId, circuit.CircuitId, sensorName ?? $"{circuit.CircuitName}-CUR", externalId),
+			2 => GroundCurrentSensor.CreateNew(sensorId, circuit.CircuitId, sensorName ?? $"{circuit.CircuitName}-GND", externalId),
+			_ => RTD.CreateNew(sensorId, circuit.CircuitId, sensorName ?? $"{circuit.CircuitName}-RTD{embryxId.SensorIndex}", externalId),
 		};
 
 		// This path inserts but collects none of the new sensor's events.

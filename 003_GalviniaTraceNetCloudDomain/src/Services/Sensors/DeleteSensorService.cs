@@ -39,7 +39,7 @@ public class DeleteSensorService : IDeleteSensorService
 
 		// The status change and ended mappings are stored and their events collected before the
 		// delete, so they are kept even when the delete fails.
-		sensor.ChangeRegistrationStatus(DeviceRegistrationStatus.Deleted);
+		sensor.ChangeRegistrationStatus(DeviceRegistrationStatus.Removed);
 		foreach (var sensorMap in sensor.DevicesMapped)
 		{
 			sensorMap.TerminateMapping();

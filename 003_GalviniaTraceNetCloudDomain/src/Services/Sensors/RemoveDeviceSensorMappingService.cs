@@ -46,8 +46,8 @@ public class RemoveDeviceSensorMappingService : IRemoveDeviceSensorMappingServic
 			{
 				CurrentSensor => EmbryxReadingType.Current,
 				GroundCurrentSensor => EmbryxReadingType.GroundCurrent,
-				RTD => EmbryxReadingType.RTD,
-				_ => EmbryxReadingType.Unknown,
+				RTD => EmbryxReadingType.Temperature,
+				_ => EmbryxReadingType.None,
 			};
 		
 			dsm.TerminateMapping();

@@ -1,5 +1,4 @@
 using FluentValidation;
-using Galvinia.TraceNetCloud.Domain.Device;
 using Galvinia.TraceNetCloud.Domain.Validation.BaseValidator;
 using Galvinia.TraceNetCloud.Domain.Validation.Circuits.CurrentSetPoints;
 using Galvinia.TraceNetCloud.Domain.Validation.Circuits.GroundCurrentSetPoints;

@@ -1,3 +1,4 @@
+using FluentValidation;
 using FluentValidation.Results;
 using Microsoft.Extensions.Configuration;
 using Galvinia.TraceNetCloud.Domain.Entities.Firmware;

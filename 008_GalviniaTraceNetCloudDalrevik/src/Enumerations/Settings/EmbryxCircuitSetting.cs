@@ -1201,5 +1201,308 @@ public enum EmbryxCircuitSetting : ushort
 
     #endregion Unsorted / Outdated
 
+    #region Set points named by other controller models: 1200-1229
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.setPoint", null, StringCasing.AllLower, "Temperature Set Point", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    TemperatureSetPoint = 1200,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.overrideSetPoint", null, StringCasing.AllLower, "Override Temperature Set Point", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    TemperatureOverrideSetPoint = 1201,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.alarm", null, StringCasing.AllLower, "Temperature Alarm", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    TemperatureAlarm = 1202,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.alarmMax", null, StringCasing.AllLower, "Maximum Temperature Alarm", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    TemperatureAlarmMax = 1203,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.lowTrip", null, StringCasing.AllLower, "Low Temperature Trip", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    TemperatureLowTrip = 1204,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.limit2", null, StringCasing.AllLower, "Temperature Limit 2", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    TemperatureLimit2 = 1205,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.limitHighAlarm", null, StringCasing.AllLower, "Temperature Limit High Alarm", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    TemperatureLimitHighAlarm = 1206,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.intoConstraintAlarm", null, StringCasing.AllLower, "Into Constraint Temperature Alarm", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    TemperatureIntoConstraintAlarm = 1207,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.lossOfControlAlarm", null, StringCasing.AllLower, "Loss Of Control Temperature Alarm", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    TemperatureLossOfControlAlarm = 1208,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.setPointLowerLimitAlarm", null, StringCasing.AllLower, "Set Point Lower Limit Alarm", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    TemperatureSetPointLowerLimitAlarm = 1209,
+
+    [EmbryxSettingMetadata(
+        "settings", "highLimit", null, StringCasing.AllLower, "High Limit", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    HighLimitSetting = 1210,
+
+    [EmbryxSettingMetadata(
+        "settings", "highSensorBlockDetectLimit", null, StringCasing.AllLower, "High Sensor Block Detect Limit", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    HighSensorBlockDetectLimit = 1211,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.deadband", null, StringCasing.AllLower, "Temperature Deadband", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    CircuitTemperatureDeadband = 1212,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.limit", null, StringCasing.AllLower, "Temperature Limit", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    CircuitTemperatureLimit = 1213,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.minimum", null, StringCasing.AllLower, "Minimum Temperature", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    CircuitTemperatureMinimum = 1214,
+
+    [EmbryxSettingMetadata(
+        "settings", "control.temperatureOperating", null, StringCasing.AllLower, "Operating Temperature", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    ControlTemperatureOperating = 1215,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.maintenanceBand.high", null, StringCasing.AllLower, "Maintenance Band High Temperature", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    CircuitSensor1TemperatureMaintenanceBandHighTemperature = 1216,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.maintenanceBand.low", null, StringCasing.AllLower, "Maintenance Band Low Temperature", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    CircuitSensor1TemperatureMaintenanceBandLowTemperature = 1217,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.setPointDeadBand", null, StringCasing.AllLower, "Set Point Dead Band", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    SetPointDeadBandTemperature = 1218,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.threshold", null, StringCasing.AllLower, "Temperature Threshold", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    TemperatureThreshold = 1219,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.ambientSetpoint", null, StringCasing.AllLower, "Ambient Temperature Setpoint", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Celsius, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    AmbientTemperatureSetpoint = 1220,
+
+    [EmbryxSettingMetadata(
+        "settings", "current.setPoint", null, StringCasing.AllLower, "Current Set Point", 1, null,
+        SettingCategory.Current, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Amps, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    CurrentSetPoint = 1221,
+
+    [EmbryxSettingMetadata(
+        "settings", "current.highWarning", null, StringCasing.AllLower, "High Current Warning", 1, null,
+        SettingCategory.Current, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Amps, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    CurrentHighWarning = 1222,
+
+    [EmbryxSettingMetadata(
+        "settings", "current.breakerOvercurrentMaxLimit", null, StringCasing.AllLower, "Breaker Overcurrent Maximum Limit", 1, null,
+        SettingCategory.Current, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Amps, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    Cct_BreakerOvercurrentMaxLimit = 1223,
+
+    [EmbryxSettingMetadata(
+        "settings", "current.minLimit", null, StringCasing.AllLower, "Minimum Current Limit", 1, null,
+        SettingCategory.Current, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Amps, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    Cct_CurrentMinLimit = 1224,
+
+    [EmbryxSettingMetadata(
+        "settings", "groundCurrent.lowTrip", null, StringCasing.AllLower, "Low Ground Current Trip", 1, null,
+        SettingCategory.GroundCurrent, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 0, Unit.Milliamps, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    GFH_LOW_TRIP = 1225,
+
+    [EmbryxSettingMetadata(
+        "settings", "groundFault.currentThreshold", null, StringCasing.AllLower, "Ground Fault Current Threshold", 1, null,
+        SettingCategory.GroundCurrent, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 0, Unit.Milliamps, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    GroundFaultCurrentThreshold = 1226,
+
+    #endregion Set points named by other controller models: 1200-1229
+
+    #region TC1818 maximum current trips: 1230-1239
+
+    [EmbryxSettingMetadata(
+        "settings", "current.maximumTrip", null, StringCasing.AllLower, "Maximum Current Trip", 1, null,
+        SettingCategory.Current, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Amps, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.TC1818_All)]
+    CurrentMaximumTrip = 1230,
+
+    [EmbryxSettingMetadata(
+        "settings", "current.maximumTrip90Minute", null, StringCasing.AllLower, "Maximum Current Trip (90 Minute)", 1, null,
+        SettingCategory.Current, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Amps, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    CurrentMaximumTrip90Minute = 1231,
+
+    [EmbryxSettingMetadata(
+        "settings", "current.maximumTrip1", null, StringCasing.AllLower, "Maximum Current Trip 1", 1, null,
+        SettingCategory.Current, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Amps, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.TC1818_All)]
+    CurrentMaximumTrip1 = 1232,
+
+    [EmbryxSettingMetadata(
+        "settings", "current.maximumTrip190Minute", null, StringCasing.AllLower, "Maximum Current Trip 1 (90 Minute)", 1, null,
+        SettingCategory.Current, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Amps, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    CurrentMaximumTrip190Minute = 1233,
+
+    [EmbryxSettingMetadata(
+        "settings", "current.maximumTrip2", null, StringCasing.AllLower, "Maximum Current Trip 2", 1, null,
+        SettingCategory.Current, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Amps, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.TC1818_All)]
+    CurrentMaximumTrip2 = 1234,
+
+    [EmbryxSettingMetadata(
+        "settings", "current.maximumTrip290Minute", null, StringCasing.AllLower, "Maximum Current Trip 2 (90 Minute)", 1, null,
+        SettingCategory.Current, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Amps, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    CurrentMaximumTrip290Minute = 1235,
+
+    #endregion TC1818 maximum current trips: 1230-1239
+
+    #region Trip management: 1240-1249
+
+    [EmbryxSettingMetadata(
+        "settings", "lowAlarm.tripManagement", null, StringCasing.AllLower, "Trip On Low Alarm", 1, null,
+        SettingCategory.Control, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(bool),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    LowAlarmTripManagement = 1240,
+
+    [EmbryxSettingMetadata(
+        "settings", "temperature.timelyTripManagement", null, StringCasing.AllLower, "Timely Trip On High Temperature", 1, null,
+        SettingCategory.Temperature, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(bool),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    TemperatureTimelyTripManagement = 1241,
+
+    [EmbryxSettingMetadata(
+        "settings", "fault.timelyTripManagement", null, StringCasing.AllLower, "Timely Trip On Fault", 1, null,
+        SettingCategory.Control, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(bool),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    FaultTimelyTripManagement = 1242,
+
+    [EmbryxSettingMetadata(
+        "settings", "moreThanCurrent.timelyTripManagement", null, StringCasing.AllLower, "Timely Trip On High Current", 1, null,
+        SettingCategory.Current, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(bool),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    MoreThanCurrentTimelyTripManagement = 1243,
+
+    #endregion Trip management: 1240-1249
+
+    #region Other settings: 1250-1259
+
+    [EmbryxSettingMetadata(
+        null, null, null, StringCasing.AllLower, "Current Channel", 1, null,
+        SettingCategory.Configuration, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(byte),
+        false, true, InheritFrom.None, null, -1, null, false, null, null, 0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    CurrentChannel = 1250,
+
+    [EmbryxSettingMetadata(
+        "settings", "relay.fusePctLimit", null, StringCasing.AllLower, "Relay Fuse Percent Limit", 1, null,
+        SettingCategory.Control, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(int),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 0, Unit.Percent, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.T2000)]
+    RelayFusePctLimit = 1251,
+
+    [EmbryxSettingMetadata(
+        "settings", "voltage.direct", null, StringCasing.AllLower, "Direct Voltage", 1, null,
+        SettingCategory.Voltage, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(decimal),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 1, Unit.Volts, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.InstrumentationController)]
+    DirectVoltage = 1252,
+
+    [EmbryxSettingMetadata(
+        "settings", "squelch", null, StringCasing.AllLower, "Squelch", 1, null,
+        SettingCategory.Other, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(bool),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    SquelchSetting = 1253,
+
+    #endregion Other settings: 1250-1259
+
     #endregion Numbers: Attached Controller
 }

@@ -336,4 +336,34 @@ public enum EmbryxControllerSetting : ushort
     [DeviceCompatibility(DeviceType.GenesisDuo | DeviceType.GenesisDuoWithLimiter)]
     IOMSensorType = 1101,
 
+    [EmbryxSettingMetadata("settings", "hpt.tripManagementMode",null,StringCasing.AllLower,"HPT Trip Management Mode",4,null,SettingCategory.Current,SettingPermission.ReadWrite,SettingLevel.Advanced,typeof(TripManagementSetting),true,true)]
+    [DeviceCompatibility(DeviceType.TC1818_All)]
+    HPTTripManagementMode = 1600,
+
+    [EmbryxSettingMetadata("settings", "ab.tripManagementMode",null,StringCasing.AllLower,"AB Trip Management Mode",5,null,SettingCategory.Current,SettingPermission.ReadWrite,SettingLevel.Advanced,typeof(TripManagementSetting),true,true)]
+    [DeviceCompatibility(DeviceType.TC1818_All)]
+    ABTripManagementMode = 1601,
+
+    [EmbryxSettingMetadata("settings", "bc.tripManagementMode",null,StringCasing.AllLower,"BC Trip Management Mode",6,null,SettingCategory.Current,SettingPermission.ReadWrite,SettingLevel.Advanced,typeof(TripManagementSetting),true,true)]
+    [DeviceCompatibility(DeviceType.TC1818_All)]
+    BCTripManagementMode = 1602,
+
+    [EmbryxSettingMetadata("settings", "lowAlarm.tripManagement",null,StringCasing.AllLower,"Trip On Low Alarm",1,null,SettingCategory.Control,SettingPermission.ReadWrite,SettingLevel.Advanced,typeof(TripManagementSetting),true,true)]
+    [DeviceCompatibility(DeviceType.None)]
+    LowAlarmTripManagement = 1603,
+
+    /// <summary>
+    /// Like CanbusAddress this has no reported key; its options are the free CANbus addresses.
+    /// </summary>
+    [EmbryxSettingMetadata(null, null, null, StringCasing.AllLower, "NGC40 Expansion Module", 1, null, SettingCategory.Configuration, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(string), false, true)]
+    [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
+    NGC40ExpansionModule = 1604,
+
+    [EmbryxSettingMetadata("settings", "currentDeviceTemperature",null,StringCasing.AllLower,"Current Device Temperature",1,null,SettingCategory.Temperature,SettingPermission.ReadWrite,SettingLevel.Advanced,typeof(string),true,true)]
+    [DeviceCompatibility(DeviceType.DCM)]
+    CurrentDeviceTemperature = 1605,
+
+    [EmbryxSettingMetadata("settings", "rtd3.type",null,StringCasing.AllLower,"RTD 3 Type",1,null,SettingCategory.RtdConfiguration,SettingPermission.ReadWrite,SettingLevel.Advanced,typeof(string),true,true)]
+    [DeviceCompatibility(DeviceType.GenesisPanel485)]
+    RTD_3_TYPE = 1606,
 }

@@ -295,4 +295,50 @@ public enum EmbryxNetworkDeviceSetting : byte
     [EmbryxSettingMetadata(null, null, null, StringCasing.AllLower, "Temperature Unit Override", 1, null, SettingCategory.SiteSettings, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(TemperatureUnitSetting), false, true, InheritFrom.None, null, -1, null, false, null, TemperatureUnitSetting.None, (byte)0, Unit.Empty, 0, 0, null)]
     [DeviceCompatibility(deviceType:DeviceType.Gateway)]
     TemperatureUnitDisplay = 61,
+    /// <summary>
+    /// Settings every new gateway is given empty; they stay in the cloud (not sent) and hidden.
+    /// IsDiversitySystem to SmsCenter take 90 to 103.
+    /// </summary>
+    [EmbryxSettingMetadata(null, null, null, StringCasing.AllLower, "Diversity System", 1, null, SettingCategory.SiteSettings, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(bool), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    IsDiversitySystem = 90,
+    [EmbryxSettingMetadata("system", "config.password", null, StringCasing.AllLower, "Password", 1, null, SettingCategory.GenesisGateway, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    Password = 91,
+    [EmbryxSettingMetadata(null, null, null, StringCasing.AllLower, "Confirm Password", 1, null, SettingCategory.GenesisGateway, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    ConfirmPassword,
+    [EmbryxSettingMetadata("system", "config.cellphonenumber", null, StringCasing.AllLower, "Cell Phone Number", 1, null, SettingCategory.GenesisGateway, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    CellPhoneNumber,
+    [EmbryxSettingMetadata("system", "hardwareVersion", null, StringCasing.AllLower, "Hardware Version", 1, null, SettingCategory.Firmware, SettingPermission.CanRead, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    HardwareVersion,
+    [EmbryxSettingMetadata("system", "pcbRevision", null, StringCasing.AllLower, "PCB Revision", 1, null, SettingCategory.Firmware, SettingPermission.CanRead, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    PcbRevision,
+    [EmbryxSettingMetadata("system", "config.id1", null, StringCasing.AllLower, "ID 1", 1, null, SettingCategory.Other, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    Id1,
+    [EmbryxSettingMetadata("system", "config.id2", null, StringCasing.AllLower, "ID 2", 1, null, SettingCategory.Other, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    Id2,
+    [EmbryxSettingMetadata("system", "config.id3", null, StringCasing.AllLower, "ID 3", 1, null, SettingCategory.Other, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    Id3,
+    [EmbryxSettingMetadata("system", "config.id4", null, StringCasing.AllLower, "ID 4", 1, null, SettingCategory.Other, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    Id4,
+    [EmbryxSettingMetadata("system", "config.id5", null, StringCasing.AllLower, "ID 5", 1, null, SettingCategory.Other, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    Id5,
+    [EmbryxSettingMetadata("system", "config.id6", null, StringCasing.AllLower, "ID 6", 1, null, SettingCategory.Other, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    Id6,
+    [EmbryxSettingMetadata("system", "config.smartmeshmacaddress", null, StringCasing.AllLower, "SmartMesh MAC Address", 1, null, SettingCategory.GenesisNetwork, SettingPermission.CanRead, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    SmartMeshMacAddress,
+    [EmbryxSettingMetadata("system", "config.smscenter", null, StringCasing.AllLower, "SMS Center", 1, null, SettingCategory.GenesisGateway, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    SmsCenter,
 }

@@ -293,6 +293,22 @@ public enum EmbryxPanelSetting : ushort
     ExternalId = 102,
 
     /// <summary>
+    /// NGC 40 Panel CANbus address of an installed card, one per instance number
+    /// </summary>
+    [EmbryxSettingMetadata(
+        casing: StringCasing.AllLower,
+        friendlyName: "CANbus Address",
+        displayPosition: 4,
+        unit: null,
+        category: SettingCategory.CanbusConfiguration,
+        permission: SettingPermission.CanRead,
+        valueType: typeof(string),
+        refreshCommandingIndicator: false,
+        userDriven: false)]
+    [DeviceCompatibility(DeviceType.NGC40Panel)]
+    CANBUS_ADDRESS = 103,
+
+    /// <summary>
     /// RemoveDevice and InstalledDevice are the only members here keyed under the "info" parent.
     /// Both apply only to NGC40Panel devices, are advanced read-write settings and are not user
     /// driven. Both set refreshCommandingIndicator to true, unlike the gateway and Modbus members.

@@ -42,7 +42,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
             var newEntity = new Circuit(circuitId, controllerId, circuitName, circuitNumber, externalId,
                 controllerDefaultCircuitSettings ?? new List<CircuitSetting>(),
                 currentSensor, groundCurrentSensor, temperatureSensors ?? new List<RTD>(), limiterDevice,
-                processTagName, DeviceRegistrationStatus.New, true);
+                processTagName, DeviceRegistrationStatus.NotRegistered, true);
 
             // Raised after construction so the created event carries the complete circuit,
             // including its substituted empty lists.

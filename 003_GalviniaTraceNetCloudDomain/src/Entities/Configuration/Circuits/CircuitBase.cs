@@ -17,6 +17,7 @@ using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values;
 using Galvinia.TraceNetCloud.Dalrevik.Extensions;
 using Galvinia.TraceNetCloud.Dalrevik.Helper;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
+using UnitValue = Galvinia.TraceNetCloud.Domain.ValueObjects.UnitValue;
 
 
 namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
@@ -27,9 +28,9 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
         protected abstract DeviceType CircuitType { get; }
 
         private readonly List<RTD> _temperatureSensors = new List<RTD>();
-        private readonly Dictionary<DalrevikCircuitSetting, Dictionary<byte, CircuitSetting>> _settings;
+        private readonly Dictionary<EmbryxCircuitSetting, Dictionary<byte, CircuitSetting>> _settings;
         [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
-        private Dictionary<DalrevikCircuitSetting, byte[]> DeviceIndexes { get; set; } = new();
+        private Dictionary<EmbryxCircuitSetting, byte[]> DeviceIndexes { get; set; } = new();
 
         protected CircuitBase(Guid circuitId, Guid controllerId, string circuitName, int circuitNumber, string externalId, IEnumerable<CircuitSetting> settings, CurrentSensor currentSensor, GroundCurrentSensor groundCurrentSensor, IEnumerable<RTD> temperatureSensors, ControllerBase limiterDevice, string processTagName, DeviceRegistrationStatus registrationStatus, bool isAvailable)
         {
@@ -71,7 +72,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
         public string ProcessTagName { get; private set; }
 
         [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
-        public IDictionary<DalrevikCircuitSetting, Dictionary<byte, CircuitSetting>> Settings => _settings;
+        public IDictionary<EmbryxCircuitSetting, Dictionary<byte, CircuitSetting>> Settings => _settings;
 
         [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
         public CurrentSensor CurrentSensor { get; }
@@ -92,22 +93,22 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
             {
                 // A missing power setting, a missing index 0, or an unparsable value all read as
                 // Off.
-                if (!Settings.TryGetValue(DalrevikCircuitSetting.CircuitPower, out var dictionary))
+                if (!Settings.TryGetValue(EmbryxCircuitSetting.PowerState, out var dictionary))
                 {
-                    return CircuitPowerStateSetting.Off;
+                    return CircuitPowerStateSetting.Disabled;
                 }
                     
 
                 if (!dictionary.TryGetValue(0, out var circuitPowerStateSetting))
                 {
-                    return CircuitPowerStateSetting.Off;
+                    return CircuitPowerStateSetting.Disabled;
                 }
 
-                return Enum.TryParse<CircuitPowerStateSetting>(circuitPowerStateSetting.CurrentValue, out var result) ? result : CircuitPowerStateSetting.Off;
+                return Enum.TryParse<CircuitPowerStateSetting>(circuitPowerStateSetting.CurrentValue, out var result) ? result : CircuitPowerStateSetting.Disabled;
             }
         }
 
-        public void SetDeviceIndexes(Dictionary<DalrevikCircuitSetting, byte[]> deviceIndexes)
+        public void SetDeviceIndexes(Dictionary<EmbryxCircuitSetting, byte[]> deviceIndexes)
         {
             DeviceIndexes = deviceIndexes;
         }
@@ -128,7 +129,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
         {
             // The serial number is pushed to every sensor before the circuit's own id changes, and
             // only when it actually differs.
-            var oldExternalId = new DalrevikId(ExternalId);
+            var oldExternalId = new EmbryxId(ExternalId);
             if (oldExternalId.SerialNumber == serialNumber)
                 return;
 
@@ -147,9 +148,9 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
             if (ExternalId == newExternalId)
                 return;
 
-            var oldExternalId = new DalrevikId(ExternalId);
+            var oldExternalId = new EmbryxId(ExternalId);
 
-            var externalId = new DalrevikId(newExternalId);
+            var externalId = new EmbryxId(newExternalId);
 
             ExternalId = externalId.ExternalId;
             RaiseEvent(new CircuitExternalIdChangedEvent(CircuitId, oldExternalId, externalId));
@@ -177,9 +178,9 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
             RaiseOrReplaceEvent(new CircuitAddressChangedEvent(CircuitId, parentAddress, oldExternalId, newAddress));
         }
 
-        public virtual void AddSetting(DalrevikCircuitSetting settingType, string newValue, Unit serverUnit, Unit displayUnit, byte deviceIndex, bool force = false)
+        public virtual void AddSetting(EmbryxCircuitSetting settingType, string newValue, Unit serverUnit, Unit displayUnit, byte deviceIndex, bool force = false)
         {
-            if (!Enum.IsDefined(typeof(DalrevikCircuitSetting), settingType))
+            if (!Enum.IsDefined(typeof(EmbryxCircuitSetting), settingType))
                 throw new NotSupportedException($"The provided Circuit Setting type is undefined: {settingType}");
 
             CircuitSetting oldValue = null;
@@ -203,26 +204,27 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
             // event.
             switch (settingType)
             {
-                case DalrevikCircuitSetting.Name:
+                case EmbryxCircuitSetting.Name:
                     Rename(newValue, force);
                     return;
-                case DalrevikCircuitSetting.ProcessTag:
+                case EmbryxCircuitSetting.ProcessTag:
                     ChangeProcessTag(newValue, force);
                     return;
             }
 
-            // Same power rule as in UpdateSetting: map "0" turns power off, and a first mapping
+            // The T2000 map is the attached card's serial number. Same power rule as in
+            // UpdateSetting: map "0" turns power off, and a first mapping
             // while off turns it to Auto. These nested AddSetting calls raise their own change
             // events before the map event.
-            if (settingType == DalrevikCircuitSetting.T2000_ControllerMap)
+            if (settingType == EmbryxCircuitSetting.SerialNumber)
             {
                 if (newValue == "0")
                 {
-                    AddSetting(DalrevikCircuitSetting.CircuitPower, CircuitPowerStateSetting.Off.ToString(), Unit.None, Unit.None, 0);
+                    AddSetting(EmbryxCircuitSetting.PowerState, CircuitPowerStateSetting.Disabled.ToString(), Unit.None, Unit.None, 0);
                 }
-                else if ((oldValue.CurrentValue ?? "0") == "0" && PowerState == CircuitPowerStateSetting.Off)
+                else if ((oldValue.CurrentValue ?? "0") == "0" && PowerState == CircuitPowerStateSetting.Disabled)
                 {
-                    AddSetting(DalrevikCircuitSetting.CircuitPower, CircuitPowerStateSetting.Auto.ToString(), Unit.None, Unit.None, 0);
+                    AddSetting(EmbryxCircuitSetting.PowerState, CircuitPowerStateSetting.Enabled.ToString(), Unit.None, Unit.None, 0);
                 }
 
                 RaiseEvent(new T2000CircuitMapChangedEvent(CircuitId, oldValue.CurrentValue, newValue));
@@ -231,14 +233,23 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
             RaiseEvent(new CircuitSettingChangedEvent(CircuitId, CircuitName, ExternalId, settingType, oldValue.CurrentValue, newValue, serverUnit, displayUnit, deviceIndex));
         }
 
-        public virtual void UpdateSetting(DalrevikCircuitSetting settingType, UnitValue newSetting, byte deviceIndex = 0)
+        /// <summary>
+        /// AddSetting after the value passes the setting's own input check.
+        /// </summary>
+        public void AddSettingWithValidation(EmbryxCircuitSetting settingType, string newValue, Unit serverUnit, Unit displayUnit, byte deviceIndex)
         {
-            if (!Enum.IsDefined(typeof(DalrevikCircuitSetting), settingType))
+            settingType.EmbryxSettingMetadata().ValidateInput(newValue);
+            AddSetting(settingType, newValue, serverUnit, displayUnit, deviceIndex);
+        }
+
+        public virtual void UpdateSetting(EmbryxCircuitSetting settingType, UnitValue newSetting, byte deviceIndex = 0)
+        {
+            if (!Enum.IsDefined(typeof(EmbryxCircuitSetting), settingType))
                 throw new NotSupportedException($"The provided Circuit Setting type is undefined: {settingType}");
 
             var newValue = newSetting.Value;
             var newUnit = newSetting.Unit;
-            var metaData = settingType.DalrevikSettingMetadata();
+            var metaData = settingType.EmbryxSettingMetadata();
             var decimalFormat = $"F{metaData.DecimalPrecision}";
             metaData.ValidateInput(newValue);
             if (metaData.ValueType.IsNumericType() && !metaData.ValueType.IsEnumFlags() &&
@@ -255,7 +266,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
             dictionary?.TryGetValue(deviceIndex, out oldValue);
             // Null values and units count as empty strings here, so a missing setting and an empty
             // request compare equal and nothing is raised.
-            if ((oldValue?.CurrentValue??string.Empty) == (newValue??string.Empty) && (oldValue?.Unit??string.Empty) == (newUnit?.ToDalrevikUnit()??string.Empty))
+            if ((oldValue?.CurrentValue??string.Empty) == (newValue??string.Empty) && (oldValue?.Unit??string.Empty) == (newUnit?.ToEmbryxUnit()??string.Empty))
             {
                 return;
             }
@@ -266,16 +277,16 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
             var displayNewUnit = new UnitValue(newUnit, newValue);
             if (oldValue != null)
             {
-                if (oldValue.Unit != newUnit?.ToDalrevikUnit() && metaData.ValueType.IsNumericType() && !metaData.ValueType.IsEnumFlags())
+                if (oldValue.Unit != newUnit?.ToEmbryxUnit() && metaData.ValueType.IsNumericType() && !metaData.ValueType.IsEnumFlags())
                 {
-                    var previousUnit = (Unit)Units.UnitsStringToValue[oldValue.Unit.ToDalrevikUnit()];
+                    var previousUnit = (Unit)Units.UnitsStringToValue[oldValue.Unit.ToEmbryxUnit()];
                     // A missing unit or "None" is mapped to "none" so the unit lookup finds a key;
                     // other unknown unit strings make the dictionary lookup throw.
                     if (newUnit?.Equals("None") ?? true)
                         newUnit = "none";
-                    var nextUnit = (Unit)Units.UnitsStringToValue[newUnit.ToDalrevikUnit()];
+                    var nextUnit = (Unit)Units.UnitsStringToValue[newUnit.ToEmbryxUnit()];
                     // Only the temperature threshold is converted with the sign flag set.
-                    var sign = settingType == DalrevikCircuitSetting.TemperatureThreshold;
+                    var sign = settingType == EmbryxCircuitSetting.TemperatureThreshold;
                     // When the caller's unit differs from the stored unit, the value is converted
                     // back into the stored (server) unit, so the device keeps receiving its own
                     // unit. The old value is converted the other way so the display pair shares
@@ -300,25 +311,25 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
             // no change-request event. The modbus address and current channel also rewrite the
             // circuit address; both are parsed as hex and written back as two hex digits, for
             // example "A" becomes "0A".
-            if (!metaData.IsDalrevikSetting)
+            if (!metaData.IsEmbryxSetting)
             {
-                DalrevikId address;
+                EmbryxId address;
                 switch (settingType)
                 {
-                    case DalrevikCircuitSetting.ModbusAddress:
+                    case EmbryxCircuitSetting.ModbusAddress:
                         var value = int.Parse(newValue, System.Globalization.NumberStyles.AllowHexSpecifier);
-                        address = new DalrevikId(ExternalId).ChangeModbusAddress(value.ToString("X2"));
+                        address = new EmbryxId(ExternalId).ChangeModbusAddress(value.ToString("X2"));
                         ChangeAddress(address.ToString());
                         break;
-                    case DalrevikCircuitSetting.CurrentChannel:
+                    case EmbryxCircuitSetting.CurrentChannel:
                         var id = int.Parse(newValue, System.Globalization.NumberStyles.AllowHexSpecifier);
-                        address = new DalrevikId(ExternalId).ChangeCircuitChannel(id.ToString("X2"));
+                        address = new EmbryxId(ExternalId).ChangeCircuitChannel(id.ToString("X2"));
                         ChangeAddress(address.ToString());
                         break;
                 }
                 AddSetting(settingType, newValue,
-                           (Unit)Units.UnitsStringToValue[serverUnit.Unit.ToDalrevikUnit()],
-                           (Unit)Units.UnitsStringToValue[displayUnit.Unit.ToDalrevikUnit()],
+                           (Unit)Units.UnitsStringToValue[serverUnit.Unit.ToEmbryxUnit()],
+                           (Unit)Units.UnitsStringToValue[displayUnit.Unit.ToEmbryxUnit()],
                            deviceIndex);
 
                 return;
@@ -326,10 +337,10 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
 
             switch (settingType)
             {
-                case DalrevikCircuitSetting.Name:
+                case EmbryxCircuitSetting.Name:
                     Rename(newValue);
                     return;
-                case DalrevikCircuitSetting.ProcessTag:
+                case EmbryxCircuitSetting.ProcessTag:
                     ChangeProcessTag(newValue);
                     return;
             }
@@ -337,15 +348,15 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
             // Setting the controller map to "0" forces the circuit power off. Moving from an
             // unmapped state while power is off switches power to Auto, so a newly mapped circuit
             // starts running. This mirrors the same rule in AddSetting.
-            if (settingType == DalrevikCircuitSetting.T2000_ControllerMap)
+            if (settingType == EmbryxCircuitSetting.SerialNumber)
             {
                 if (newValue == "0")
                 {
-                    AddSetting(DalrevikCircuitSetting.CircuitPower, CircuitPowerStateSetting.Off.ToString(), Unit.None, Unit.None, 0);
+                    AddSetting(EmbryxCircuitSetting.PowerState, CircuitPowerStateSetting.Disabled.ToString(), Unit.None, Unit.None, 0);
                 }
-                else if ((oldValue.CurrentValue ?? "0") == "0" && PowerState == CircuitPowerStateSetting.Off)
+                else if ((oldValue.CurrentValue ?? "0") == "0" && PowerState == CircuitPowerStateSetting.Disabled)
                 {
-                    AddSetting(DalrevikCircuitSetting.CircuitPower, CircuitPowerStateSetting.Auto.ToString(), Unit.None, Unit.None, 0);
+                    AddSetting(EmbryxCircuitSetting.PowerState, CircuitPowerStateSetting.Enabled.ToString(), Unit.None, Unit.None, 0);
                 }
 
                 RaiseEvent(new T2000CircuitMapChangedEvent(CircuitId, oldValue.CurrentValue, newSetting.Value));
@@ -353,9 +364,9 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
             RaiseEvent(new CircuitSettingChangeRequestedEvent(CircuitId, CircuitName, ExternalId, settingType, deviceIndex, serverUnit, serverNewUnit, displayUnit, displayNewUnit));
         }
 
-        public virtual void RevertSetting(DalrevikCircuitSetting settingType, string previousValue, Unit displayUnits, byte deviceIndex)
+        public virtual void RevertSetting(EmbryxCircuitSetting settingType, string previousValue, Unit displayUnits, byte deviceIndex)
         {
-            if (!Enum.IsDefined(typeof(DalrevikCircuitSetting), settingType))
+            if (!Enum.IsDefined(typeof(EmbryxCircuitSetting), settingType))
                 throw new NotSupportedException($"The provided Circuit Setting type is undefined: {settingType}");
 
             if (!settingType.CanWrite())
@@ -376,8 +387,8 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
 
             // First the current value is re-published as unchanged, then the revert event carries
             // the value that was requested. Both use the stored unit for the server side.
-            RaiseEvent(new CircuitSettingChangedEvent(CircuitId, CircuitName, ExternalId, settingType, oldValue.CurrentValue, oldValue.CurrentValue, (Unit)Units.UnitsStringToValue[oldValue.Unit.ToDalrevikUnit()], displayUnits, deviceIndex));
-            RaiseEvent(new CircuitSettingRevertedEvent(CircuitId, CircuitName, ExternalId, settingType, oldValue.CurrentValue, oldValue.RequestedValue, (Unit)Units.UnitsStringToValue[oldValue.Unit.ToDalrevikUnit()], displayUnits, deviceIndex));
+            RaiseEvent(new CircuitSettingChangedEvent(CircuitId, CircuitName, ExternalId, settingType, oldValue.CurrentValue, oldValue.CurrentValue, (Unit)Units.UnitsStringToValue[oldValue.Unit.ToEmbryxUnit()], displayUnits, deviceIndex));
+            RaiseEvent(new CircuitSettingRevertedEvent(CircuitId, CircuitName, ExternalId, settingType, oldValue.CurrentValue, oldValue.RequestedValue, (Unit)Units.UnitsStringToValue[oldValue.Unit.ToEmbryxUnit()], displayUnits, deviceIndex));
         }
 
         public virtual void Rename(string newValue)
@@ -388,7 +399,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
         private void Rename(string newValue, bool force)
         {
             CircuitSetting setting = null;
-            if (Settings.TryGetValue(DalrevikCircuitSetting.Name, out var dictionary))
+            if (Settings.TryGetValue(EmbryxCircuitSetting.Name, out var dictionary))
             {
                 dictionary.TryGetValue(0, out setting);
             }
@@ -405,7 +416,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
             var oldValue = CircuitName;
             CircuitName = newValue;
             RaiseEvent(new CircuitRenamedEvent(CircuitId, ExternalId, oldValue, newValue));
-            RaiseEvent(new CircuitSettingChangedEvent(CircuitId, CircuitName, ExternalId, DalrevikCircuitSetting.Name, oldValue, newValue, Unit.None, Unit.None, 0));
+            RaiseEvent(new CircuitSettingChangedEvent(CircuitId, CircuitName, ExternalId, EmbryxCircuitSetting.Name, oldValue, newValue, Unit.None, Unit.None, 0));
         }
 
         public virtual void ChangeProcessTag(string newProcessTag)
@@ -421,7 +432,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
             var oldValue = ProcessTagName;
             ProcessTagName = newProcessTag;
             RaiseEvent(new CircuitProcessTagChangedEvent(CircuitId, ExternalId, oldValue, newProcessTag));
-            RaiseEvent(new CircuitSettingChangedEvent(CircuitId, CircuitName, ExternalId, DalrevikCircuitSetting.ProcessTag, oldValue, newProcessTag, Unit.None, Unit.None, 0));
+            RaiseEvent(new CircuitSettingChangedEvent(CircuitId, CircuitName, ExternalId, EmbryxCircuitSetting.ProcessTag, oldValue, newProcessTag, Unit.None, Unit.None, 0));
         }
 
         public virtual void ChangeAvailability(bool newStatus, DateTimeOffset transactionDate)
@@ -472,7 +483,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
 
         public virtual void ChangeDeviceContext(string newDeviceContext)
         {
-            var oldDeviceId = new DalrevikId(ExternalId);
+            var oldDeviceId = new EmbryxId(ExternalId);
             if (oldDeviceId.ContextId.Equals(newDeviceContext))
                 return;
 

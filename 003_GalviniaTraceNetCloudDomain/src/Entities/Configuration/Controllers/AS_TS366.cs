@@ -24,13 +24,13 @@ public class AS_TS366 : ControllerBase, IAttachedDevice
 
     public override int RtdsPerCircuit => 1;
 
-    public override DeviceType ControllerType => DeviceType.AsTs366;
+    public override DeviceType ControllerType => DeviceType.AS_TS366;
 
     public static AS_TS366 CreateNew(Guid newGuid, string externalId, Guid? panelId, Guid networkDeviceId, string controllerName)
     {
         // A new controller starts with null settings, an empty circuit list, registration status
         // None, and available set to true. The networkDeviceId argument becomes bonefishId.
-        var controller = new AS_TS366(newGuid, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.None, true);
+        var controller = new AS_TS366(newGuid, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
 
         // ControllerCreatedEvent is raised only from CreateNew. Building through the constructor
         // directly raises no event.

@@ -142,7 +142,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
 
             // The descriptor is held as the controller name, so it goes through Rename and is
             // never stored in the settings dictionary.
-            if (settingType == EmbryxControllerSetting.ControllerDescriptor)
+            if (settingType == EmbryxControllerSetting.Description)
             {
                 Rename(newValue);
                 return;
@@ -203,7 +203,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
                 return;
             }
 
-            if (settingType == EmbryxControllerSetting.ControllerDescriptor)
+            if (settingType == EmbryxControllerSetting.Description)
             {
                 Rename(newValue);
                 return;
@@ -267,13 +267,13 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
         {
             // Ignores a request for the version already installed, or any request while another
             // update is still Started.
-            if (this.FirmwareVersion == versionNumber || (this.FirmwareUpdateProgress != null && this.FirmwareUpdateProgress.Status == FirmwareUpdateStatus.Started))
+            if (this.FirmwareVersion == versionNumber || (this.FirmwareUpdateProgress != null && this.FirmwareUpdateProgress.Status == FirmwareUpdateStatus.InProgress))
                 return;
 
             var now = DateTimeOffset.UtcNow;
             
             // Progress starts at 0 with start and last-update times equal.
-            this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, 0, now, now, null, FirmwareUpdateStatus.Started, default);
+            this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, 0, now, now, null, FirmwareUpdateStatus.InProgress, default);
             
             this.RaiseEvent(new ControllerFirmwareUpdateStartedEvent(this.ControllerId, this.ExternalId, this.Name, this.FirmwareVersion, versionNumber));
         }
@@ -299,7 +299,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
             // above 100, is stored as progress.
             if (newProgress == 100)
             {
-                this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, newProgress, this.FirmwareUpdateProgress.UpdateStartedDate, timestamp, this.FirmwareUpdateProgress.UpdateCompletedDate, FirmwareUpdateStatus.Completed, default);
+                this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, newProgress, this.FirmwareUpdateProgress.UpdateStartedDate, timestamp, this.FirmwareUpdateProgress.UpdateCompletedDate, FirmwareUpdateStatus.Complete, default);
                 
                 var oldVersion = this.FirmwareVersion;
                 this.FirmwareVersion = this.FirmwareUpdateProgress.VersionNumber;
@@ -320,12 +320,12 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
         {
             // Only an update still marked Started can fail; completed or already failed updates
             // are left as they are.
-            if (this.FirmwareUpdateProgress.Status != FirmwareUpdateStatus.Started)
+            if (this.FirmwareUpdateProgress.Status != FirmwareUpdateStatus.InProgress)
                 return;
 
             var now         = DateTimeOffset.UtcNow;
 
-            this.FirmwareUpdateProgress = new FirmwareUpdateProgress(this.FirmwareUpdateProgress.VersionNumber,  this.FirmwareUpdateProgress.Progress, this.FirmwareUpdateProgress.UpdateStartedDate, now, now, FirmwareUpdateStatus.Failed, default);
+            this.FirmwareUpdateProgress = new FirmwareUpdateProgress(this.FirmwareUpdateProgress.VersionNumber,  this.FirmwareUpdateProgress.Progress, this.FirmwareUpdateProgress.UpdateStartedDate, now, now, FirmwareUpdateStatus.Error_Failed, default);
             
             this.RaiseEvent(new FirmwareUpdateFailedEvent(this.ControllerId, ExternalId, this.FirmwareUpdateProgress));
         }
@@ -374,7 +374,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
         /// </summary>
         public virtual void Rename(string newName)
         {
-            this.Settings.TryGetValue(EmbryxControllerSetting.ControllerDescriptor, out var currentSetting);
+            this.Settings.TryGetValue(EmbryxControllerSetting.Description, out var currentSetting);
 
             // Skips only when the name and the stored descriptor both already equal the new name.
             if (this.Name == newName && currentSetting?.CurrentValue == newName)
@@ -389,7 +389,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
             RaiseEvent(new ControllerSettingChangedEvent(this.ControllerId,
                                                          Name,
                                                          this.ExternalId,
-                                                         EmbryxControllerSetting.ControllerDescriptor,
+                                                         EmbryxControllerSetting.Description,
                                                          oldName,
                                                          newName,
                                                          string.Empty,

@@ -54,7 +54,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
                                     Guid   bonefishId,
                                     string name)
         {
-            var entity = new DCM(controllerId, externalId, panelId, bonefishId, name, DefaultSettings, new List<CircuitBase>(), DeviceRegistrationStatus.NOT_REGISTERED, true);
+            var entity = new DCM(controllerId, externalId, panelId, bonefishId, name, DefaultSettings, new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
             entity.RaiseEvent(new ControllerCreatedEvent(entity));
             return entity;
         }

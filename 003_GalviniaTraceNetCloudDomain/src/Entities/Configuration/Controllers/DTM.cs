@@ -43,7 +43,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
                                     Guid   networkDeviceId,
                                     string controllerName)
         {
-            var newEntity = new DTM(newGuid, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.NOT_REGISTERED, true);
+            var newEntity = new DTM(newGuid, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
             newEntity.RaiseEvent(new ControllerCreatedEvent(newEntity));
             return newEntity;
         }

@@ -43,7 +43,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
         {
             // Starts in Creating status with no settings and an empty circuit list, then raises
             // the generic created event.
-            var controller = new ECM(newGuid, externalId, networkDeviceId, controllerName, null, config, new List<CircuitBase>(), DeviceRegistrationStatus.Creating, true);
+            var controller = new ECM(newGuid, externalId, networkDeviceId, controllerName, null, config, new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
             controller.RaiseEvent(new ControllerCreatedEvent(controller));
 
             return controller;

@@ -35,7 +35,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
 
         public override int RtdsPerCircuit => 2;
 
-        public override EmbryxType ControllerType => EmbryxType.GENESIS_DUO;
+        public override EmbryxType ControllerType => EmbryxType.GenesisDuo;
 
         public static GenesisDuo CreateNew(
             Guid controllerId,
@@ -46,7 +46,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
             // New controllers start in Creating status with no settings and an empty circuit list;
             // the created event is raised only after construction, so it carries the fully built
             // controller.
-            var controller = new GenesisDuo(controllerId, externalId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.Creating, true);
+            var controller = new GenesisDuo(controllerId, externalId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
             controller.RaiseEvent(new ControllerCreatedEvent(controller));
 
             return controller;

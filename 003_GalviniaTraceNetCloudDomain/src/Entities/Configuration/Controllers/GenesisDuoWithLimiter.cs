@@ -37,7 +37,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
 
         public override int RtdsPerCircuit => 2;
 
-        public override EmbryxType ControllerType => EmbryxType.GENESIS_DUO_FOR_DUAL;
+        public override EmbryxType ControllerType => EmbryxType.GenesisDuoWithLimiter;
 
         public static GenesisDuoWithLimiter CreateNew(
             Guid controllerId,
@@ -47,7 +47,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
         {
             // Starts in Creating status with no settings and an empty circuit list, then raises
             // the generic created event.
-            var controller = new GenesisDuoWithLimiter(controllerId, externalId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.Creating, true);
+            var controller = new GenesisDuoWithLimiter(controllerId, externalId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
             controller.RaiseEvent(new ControllerCreatedEvent(controller));
 
             return controller;

@@ -39,7 +39,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
 
         public override int RtdsPerCircuit => 0;
 
-        public override EmbryxType ControllerType => EmbryxType.Panel485;
+        public override EmbryxType ControllerType => EmbryxType.GenesisPanel485;
 
         public static GenesisPanel485 CreateNew(
             Guid controllerId,
@@ -49,7 +49,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
             String name)
         {
             // Unlike most kinds, starts with DefaultSettings instead of null settings.
-            var controller = new GenesisPanel485(controllerId, externalId, panelId, bonefishId, name, DefaultSettings, new List<CircuitBase>(), DeviceRegistrationStatus.Creating, true);
+            var controller = new GenesisPanel485(controllerId, externalId, panelId, bonefishId, name, DefaultSettings, new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
             controller.RaiseEvent(new ControllerCreatedEvent(controller));
             return controller;
         }

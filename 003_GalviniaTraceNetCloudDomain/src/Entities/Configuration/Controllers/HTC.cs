@@ -43,10 +43,10 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
             string canbusAddress)
         {
             // Settings start null, and the address is added afterwards through AddSetting.
-            var controller = new HTC(controllerId, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.Creating, true);
+            var controller = new HTC(controllerId, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
             // The address is set before the event is raised, so handlers of the HTC-specific
             // created event can see it.
-            controller.AddSetting(EmbryxControllerSetting.ADDRESS, canbusAddress);
+            controller.AddSetting(EmbryxControllerSetting.CanbusAddress, canbusAddress, "", 0);
 
             controller.RaiseEvent(new HtcControllerCreatedEvent(controller));
             return controller;

@@ -43,8 +43,8 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
             string canbusAddress)
         {
             // Settings start null, and the address is added before the event is raised.
-            var controller = new HTC3(controllerId, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.Creating, true);
-            controller.AddSetting(EmbryxControllerSetting.ADDRESS, canbusAddress);
+            var controller = new HTC3(controllerId, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
+            controller.AddSetting(EmbryxControllerSetting.CanbusAddress, canbusAddress, "", 0);
             // Raises its own HTC3 created event rather than the generic one.
             controller.RaiseEvent(new Htc3ControllerCreatedEvent(controller));
             return controller;

@@ -39,7 +39,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
 
         public override int RtdsPerCircuit => 2;
 
-        public override EmbryxType ControllerType => EmbryxType.NGC30;
+        public override EmbryxType ControllerType => EmbryxType.NGC30_Module;
 
         /// <summary>
         /// Alarms on this kind latch.
@@ -54,7 +54,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
             String controllerName)
         {
             // Unlike most kinds, starts as Active and raises no created event.
-            return new NGC30_Module(controllerId, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.Active, true);
+            return new NGC30_Module(controllerId, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.Registered, true);
         }
     }
 }

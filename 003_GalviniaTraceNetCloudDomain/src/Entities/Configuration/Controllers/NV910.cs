@@ -50,7 +50,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
         {
             // Starts directly as Active rather than Creating, with no settings and an empty
             // circuit list.
-            var controller = new NV910(controllerId, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.Active, true);
+            var controller = new NV910(controllerId, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.Registered, true);
 
             // Raises the NV910-specific created event rather than the generic one.
             controller.RaiseEvent(new NV910ControllerCreatedEvent(controller));

@@ -48,7 +48,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
             String controllerName)
         {
             // Starts directly as Active, then raises the NV920-specific created event.
-            var controller = new NV920(controllerId, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.Active, true);
+            var controller = new NV920(controllerId, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.Registered, true);
             controller.RaiseEvent(new NV920ControllerCreatedEvent(controller));
             return controller;
         }

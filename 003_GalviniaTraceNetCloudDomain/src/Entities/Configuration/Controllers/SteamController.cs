@@ -52,7 +52,7 @@ public class SteamController : ControllerBase
                                              controllerName,
                                              null,
                                              new List<CircuitBase>(),
-                                             DeviceRegistrationStatus.Active,
+                                             DeviceRegistrationStatus.Registered,
                                              true);
 
         // Raises the generic created event even though the controller is already Active.

@@ -61,7 +61,7 @@ public class T2000 : ControllerBase, IAttachedDevice
                                    name,
                                    null,
                                    new List<CircuitBase>(),
-                                   DeviceRegistrationStatus.Creating,
+                                   DeviceRegistrationStatus.NotRegistered,
                                    true);
 
         controller.RaiseEvent(new ControllerCreatedEvent(controller));

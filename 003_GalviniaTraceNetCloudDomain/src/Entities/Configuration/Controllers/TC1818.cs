@@ -44,7 +44,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
         {
             // Starts in Creating status with no settings and an empty circuit list, then raises
             // the generic created event.
-            var controller = new TC1818(newGuid, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.Creating, true);
+            var controller = new TC1818(newGuid, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
             controller.RaiseEvent(new ControllerCreatedEvent(controller));
 
             return controller;

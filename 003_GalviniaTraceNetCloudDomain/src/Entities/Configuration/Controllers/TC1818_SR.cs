@@ -36,7 +36,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
         /// <summary>
         /// Same limits as TC1818 but a separate device type, so the two stay distinct kinds.
         /// </summary>
-        public override EmbryxType ControllerType => EmbryxType.TC1818SR;
+        public override EmbryxType ControllerType => EmbryxType.TC1818_SR;
 
         public static TC1818_SR CreateNew(
             Guid newGuid,
@@ -47,7 +47,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
         {
             // Starts in Creating status with no settings and an empty circuit list, then raises
             // the generic created event.
-            var controller = new TC1818_SR(newGuid, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.Creating, true);
+            var controller = new TC1818_SR(newGuid, externalId, panelId, networkDeviceId, controllerName, null, new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
             controller.RaiseEvent(new ControllerCreatedEvent(controller));
 
             return controller;

@@ -40,7 +40,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
             // Settings are passed as null here, so the base constructor receives null rather than
             // an empty list for settings.
             var newEntity = new TC202(newGuid, externalId, panelId, networkDeviceId, controllerName, null,
-                new List<CircuitBase>(), DeviceRegistrationStatus.New, true);
+                new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
 
             // The event is raised after construction so handlers see a fully built entity with its
             // type and limits.

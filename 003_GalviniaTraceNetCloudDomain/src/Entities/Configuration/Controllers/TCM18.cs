@@ -41,7 +41,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
         {
             var newEntity = new TCM18(controllerId, externalId, panelId, networkDeviceId, 
                 controllerName, null,
-                new List<CircuitBase>(), DeviceRegistrationStatus.New, true);
+                new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
             // Raised last, once the entity exists, so the created event carries the complete
             // device.
             newEntity.RaiseEvent(new ControllerCreatedEvent(newEntity));

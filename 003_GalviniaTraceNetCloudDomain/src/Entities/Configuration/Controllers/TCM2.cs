@@ -39,7 +39,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
         {
             // Settings are null rather than empty; circuits start as an empty list.
             var newEntity = new TCM2(newGuid, externalId, panelId, networkDeviceId, controllerName, null,
-                new List<CircuitBase>(), DeviceRegistrationStatus.New, true);
+                new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
 
             // The event is raised only after the entity is fully constructed.
             newEntity.RaiseEvent(new ControllerCreatedEvent(newEntity));

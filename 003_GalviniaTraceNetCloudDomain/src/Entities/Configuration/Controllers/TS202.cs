@@ -35,7 +35,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
         {
             // The networkDeviceId argument becomes the bonefish id of the new device.
             var newEntity = new TS202(newGuid, externalId, panelId, networkDeviceId, controllerName, null,
-                new List<CircuitBase>(), DeviceRegistrationStatus.New, true);
+                new List<CircuitBase>(), DeviceRegistrationStatus.NotRegistered, true);
 
             // Raised after construction so handlers see the final state.
             newEntity.RaiseEvent(new ControllerCreatedEvent(newEntity));

@@ -3,7 +3,7 @@ using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Entities.Firmware;
 using Galvinia.TraceNetCloud.Domain.Events.NetworkDevices;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
-using Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums;
+using static Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
 
 namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices;
@@ -31,7 +31,7 @@ public class Bonefish : NetworkDeviceBase
     /// </summary>
     public static NetworkDeviceBase CreateNew(Guid id, string name, string externalId, Guid? locationId)
     {
-        var progress = new FirmwareUpdateProgress("0.0.0", 100, DateTimeOffset.UtcNow, DateTimeOffset.UtcNow, DateTimeOffset.UtcNow, FirmwareUpdateStatus.Success);
+        var progress = new FirmwareUpdateProgress("0.0.0", 100, DateTimeOffset.UtcNow, DateTimeOffset.UtcNow, DateTimeOffset.UtcNow, FirmwareUpdateStatus.Complete);
         var bf = new Bonefish(id, name, externalId, "0.0.0", progress, true, locationId);
         bf.RaiseEvent(new BonefishCreatedEvent(bf));
         return bf;
@@ -61,6 +61,6 @@ public class Bonefish : NetworkDeviceBase
         string oldName = Name;
         Name = newName;
         RaiseEvent(new BonefishRenamedEvent(this.DeviceId, ExternalId, oldName, newName));
-        RaiseEvent(new NetworkDeviceSettingChangedEvent(DeviceId, Name, DeviceType, ExternalId, Embryx.Enumerations.Settings.EmbryxNetworkDeviceSetting.Name, oldName, newName, string.Empty, 0));
+        RaiseEvent(new NetworkDeviceSettingChangedEvent(DeviceId, Name, DeviceType, ExternalId, Dalrevik.Enumerations.Settings.EmbryxNetworkDeviceSetting.Name, oldName, newName, string.Empty, 0));
     }
 }

@@ -89,13 +89,27 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices
       // Nothing is started when the device already runs this version, or when an update to the
       // same version is already tracked and has not failed; a failed attempt for the same version
       // is restarted.
-      if (this.FirmwareVersion == versionNumber || this.FirmwareUpdateProgress is not null && this.FirmwareUpdateProgress.VersionNumber == versionNumber && this.FirmwareUpdateProgress.Status != FirmwareUpdateStatus.Failed)
+      if (this.FirmwareVersion == versionNumber || this.FirmwareUpdateProgress is not null && this.FirmwareUpdateProgress.VersionNumber == versionNumber && this.FirmwareUpdateProgress.Status != FirmwareUpdateStatus.Error_Failed)
         return;
       // The update date is set 100 ms before the start time so that a progress report carrying the
       // same timestamp passes the "UpdateDate is earlier" check in DoRecordFirmwareUpdateProgress.
-      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, (short)0, eventTimestamp, eventTimestamp.AddMilliseconds(-100.0), new DateTimeOffset?(), FirmwareUpdateStatus.Initializing, new Guid?());
+      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, (short)0, eventTimestamp, eventTimestamp.AddMilliseconds(-100.0), new DateTimeOffset?(), FirmwareUpdateStatus.Pending, new Guid?());
       this._logHelper?.LogTrace(this.FirmwareUpdateProgress);
       this.RaiseEvent<FirmwareUpdateStartedEvent>(new FirmwareUpdateStartedEvent(this.DeviceId, this.ExternalId, this.Name, this.FirmwareVersion, this.FirmwareUpdateProgress));
+    }
+
+    /// <summary>
+    /// Entry point for a firmware report: completion and in-progress reports go to their own
+    /// steps; any other status (such as Started) is stored as reported.
+    /// </summary>
+    public void RecordFirmwareUpdateProgress(string versionNumber, in short newProgress, FirmwareUpdateStatus newStatus, DateTimeOffset eventTimestamp)
+    {
+      if (newStatus == FirmwareUpdateStatus.Complete)
+        this.CompleteFirmwareUpdate(versionNumber, newProgress, newStatus, eventTimestamp);
+      else if (newStatus == FirmwareUpdateStatus.InProgress)
+        this.DoRecordFirmwareUpdateProgress(versionNumber, newProgress, newStatus, eventTimestamp);
+      else
+        this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, newProgress, eventTimestamp, eventTimestamp, new DateTimeOffset?(), newStatus, new Guid?());
     }
 
     private void DoRecordFirmwareUpdateProgress(
@@ -121,7 +135,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices
         if (this.FirmwareUpdateProgress.UpdateDate >= eventTimestamp)
           return;
         this._logHelper?.LogTrace(null);
-        if (FirmwareUpdateStatus.Completed == this.FirmwareUpdateProgress.Status)
+        if (FirmwareUpdateStatus.Complete == this.FirmwareUpdateProgress.Status)
           return;
       }
       this._logHelper?.LogTrace(null);
@@ -148,7 +162,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices
       this._logHelper?.LogTrace(null);
       // Completion is accepted only for the version currently tracked and only once; a second
       // completion report is ignored.
-      if (newStatus != FirmwareUpdateStatus.Completed || this.FirmwareUpdateProgress == null || this.FirmwareUpdateProgress.Status == FirmwareUpdateStatus.Completed || !string.Equals(this.FirmwareUpdateProgress.VersionNumber, versionNumber))
+      if (newStatus != FirmwareUpdateStatus.Complete || this.FirmwareUpdateProgress == null || this.FirmwareUpdateProgress.Status == FirmwareUpdateStatus.Complete || !string.Equals(this.FirmwareUpdateProgress.VersionNumber, versionNumber))
         return;
       this._logHelper?.LogTrace(versionNumber);
       this.InitializeFirmwareUpdate(versionNumber, eventTimestamp);
@@ -177,7 +191,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices
       DateTimeOffset eventTimestamp2 = this.FirmwareUpdateProgress.UpdateStartedDate;
       // Rebuilds the progress as completed at 100 percent for the current FirmwareVersion, with
       // the update date set to the start date.
-      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(this.FirmwareVersion, (short)100, eventTimestamp2, eventTimestamp2, new DateTimeOffset?(completionDate), FirmwareUpdateStatus.Completed, new Guid?());
+      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(this.FirmwareVersion, (short)100, eventTimestamp2, eventTimestamp2, new DateTimeOffset?(completionDate), FirmwareUpdateStatus.Complete, new Guid?());
       this.RaiseEvent<FirmwareUpdateCompletionDateChangedEvent>(new FirmwareUpdateCompletionDateChangedEvent(this.DeviceId, this.ExternalId, this.FirmwareUpdateProgress, completionDate));
     }
 
@@ -220,7 +234,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices
 
       // The name is changed through Rename rather than as a setting, and it is not validated by
       // the setting metadata below.
-      if (EmbryxNetworkDeviceSetting.AlphanumericName == settingType)
+      if (EmbryxNetworkDeviceSetting.Name == settingType)
       {
         this.Rename(newValue);
         return;

@@ -10,7 +10,6 @@ using Galvinia.TraceNetCloud.Domain.Events.Firmware;
 using Galvinia.TraceNetCloud.Domain.Events.NetworkDevices;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Extensions;
-using Galvinia.TraceNetCloud.Dalrevik.Interface;
 using static Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums;
 
 namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices;
@@ -58,7 +57,7 @@ public class Swordfish : NetworkDeviceBase
         // begin.
         var inProgressStates = new List<FirmwareUpdateStatus>()
         {
-            FirmwareUpdateStatus.Started, FirmwareUpdateStatus.InProgress
+            FirmwareUpdateStatus.InProgress, FirmwareUpdateStatus.InProgress
         };
 
         if (FirmwareUpdateProgress != null && inProgressStates.Contains(FirmwareUpdateProgress.Status))
@@ -69,7 +68,7 @@ public class Swordfish : NetworkDeviceBase
 
         // The progress is recorded as Started before the events are raised. A second call made
         // after this point hits the in-progress check and returns.
-        RecordFirmwareUpdateProgress(versionNumber, 0, FirmwareUpdateStatus.Started, DateTimeOffset.UtcNow);
+        RecordFirmwareUpdateProgress(versionNumber, 0, FirmwareUpdateStatus.InProgress, DateTimeOffset.UtcNow);
 
         // The started event carries the current FirmwareVersion as the old version and
         // versionNumber as the new one. It also passes the stream itself to its handlers.
@@ -77,7 +76,7 @@ public class Swordfish : NetworkDeviceBase
 
         // The progress report mirrors what was just recorded: the new version, 0 percent, Started,
         // and no completion time.
-        RaiseEvent(new FirmwareUpdateProgressReportedEvent(DeviceId, setting.CurrentValue, Name, null, new FirmwareUpdateProgress(versionNumber, 0, DateTime.UtcNow, DateTime.UtcNow, null, FirmwareUpdateStatus.Started, null)));
+        RaiseEvent(new FirmwareUpdateProgressReportedEvent(DeviceId, setting.CurrentValue, Name, null, new FirmwareUpdateProgress(versionNumber, 0, DateTime.UtcNow, DateTime.UtcNow, null, FirmwareUpdateStatus.InProgress, null)));
     }
 
     public override void Rename(string newName)
@@ -92,6 +91,6 @@ public class Swordfish : NetworkDeviceBase
         var oldName = Name;
         Name = newName;
         RaiseEvent(new SwordfishRenamedEvent(DeviceId, ExternalId, oldName, newName));
-        RaiseEvent(new NetworkDeviceSettingChangedEvent(DeviceId, Name, DeviceType, ExternalId, EmbryxNetworkDeviceSetting.DeviceName, oldName, newName, string.Empty, 0));
+        RaiseEvent(new NetworkDeviceSettingChangedEvent(DeviceId, Name, DeviceType, ExternalId, EmbryxNetworkDeviceSetting.Name, oldName, newName, string.Empty, 0));
     }
 }

@@ -38,7 +38,7 @@ public class VirtualBridge : NetworkDeviceBase
         RaiseEvent(new VirtualBridgeRenamedEvent(DeviceId, ExternalId, oldName, newName));
         // The rename is also published as a DeviceName setting change, so setting-history
         // consumers see it like any other setting edit.
-        RaiseEvent(new NetworkDeviceSettingChangedEvent(DeviceId, name: Name, deviceType: DeviceType, externalId: ExternalId, settingTypeId: EmbryxNetworkDeviceSetting.DeviceName, previousValue: oldName, newValue: newName, defaultValue: string.Empty, enumTypeId: (int)EmbryxNetworkDeviceSetting.DeviceName));
+        RaiseEvent(new NetworkDeviceSettingChangedEvent(DeviceId, networkDeviceName: Name, deviceType: DeviceType, externalId: ExternalId, settingType: EmbryxNetworkDeviceSetting.Name, oldValue: oldName, newValue: newName, unit: string.Empty, deviceIndex: 0));
     }
 
     /// <summary>

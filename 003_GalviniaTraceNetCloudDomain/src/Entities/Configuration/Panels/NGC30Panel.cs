@@ -24,7 +24,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels
 		/// <summary>
 		/// The panel type.
 		/// </summary>
-		public override DeviceType PanelType => DeviceType.NGC30_Panel;
+		public override DeviceType PanelType => DeviceType.NGC30Panel;
 		/// <summary>
 		/// This indicates what controllers supports.
 		/// </summary>

@@ -5,9 +5,7 @@ using System.Runtime.InteropServices.ComTypes;
 using Galvinia.TraceNetCloud.Core.Exceptions;
 using Galvinia.TraceNetCloud.Core.Extensions;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
-using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Enumerations;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
-using Galvinia.TraceNetCloud.Domain.Enumerations;
 using Galvinia.TraceNetCloud.Domain.Events.Panels;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
@@ -26,8 +24,8 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels
         /// Empty string when no EXTERNAL_ID setting with instance 0 is present, so reading this
         /// never throws.
         /// </summary>
-        public string ExternalId => Settings.TryGetValue((EmbryxPanelSetting.EXTERNAL_ID, 0), out var setting) ? setting.CurrentValue : string.Empty;
-        public override DeviceType PanelType => DeviceType.NGC40;
+        public string ExternalId => Settings.TryGetValue((EmbryxPanelSetting.ExternalId, 0), out var setting) ? setting.CurrentValue : string.Empty;
+        public override DeviceType PanelType => DeviceType.NGC40Panel;
         public override IEnumerable<Type> SupportedControllers => new List<Type>
         {
             typeof(HTC),
@@ -40,7 +38,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels
         /// "0x" prefix, then zeros again are stripped and the result is left-padded, e.g. "0x1a"
         /// becomes "0000001A". Pairs it with the setting's instance number.
         /// </summary>
-        public List<(string modbusAddress, byte instanceNumber)> CanbusAddresses => Settings.Where(setting => setting.Value.Setting == EmbryxPanelSetting.CANBUS_ADDRESS)
+        public List<(string modbusAddress, byte instanceNumber)> CanbusAddresses => Settings.Where(setting => setting.Value.Setting == EmbryxPanelSetting.ModbusAddress)
             .Select(setting => (setting.Value.CurrentValue.TrimStart('0').TrimStart('x').TrimStart('0').PadLeft(8, '0').ToUpper(), setting.Key.Item2)).ToList();
 
         /// <summary>
@@ -51,7 +49,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels
         {
             var device = new NGC40Panel(panelId, panelName, bridgeId, new List<PanelSetting>
             {
-                new PanelSetting(EmbryxPanelSetting.MODBUS_ADDRESS, "", modbusAddress.ToString("X2"))
+                new PanelSetting(EmbryxPanelSetting.ModbusAddress, "", modbusAddress.ToString("X2"))
             });
             device.RaiseEvent(new NGC40PanelCreatedEvent(device));
 
@@ -62,14 +60,14 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels
         {
             // Duplicate check compares the raw address string, so the same address written with
             // different case or padding is not caught here.
-            if (Controllers.Any(controller => controller.Settings.TryGetSingle(pair => pair.Key == EmbryxControllerSetting.CANBUS_ADDRESS, out var setting) && setting.Value.CurrentValue == canbusAddress))
+            if (Controllers.Any(controller => controller.Settings.TryGetSingle(pair => pair.Key == EmbryxControllerSetting.CanbusAddress, out var setting) && setting.Value.CurrentValue == canbusAddress))
             {
                 throw new TraceNetCloudException($"An HTC card with the given canbusAddress ({canbusAddress}) is already present in the specified NGC-40");
             }
 
             // Requires an EXTERNAL_ID setting with instance 0 and a network device id; without
             // either this throws.
-            var htcController = HTC.CreateNew(controllerId, Settings[(EmbryxPanelSetting.EXTERNAL_ID, 0)].CurrentValue, PanelId, NetworkDeviceId!.Value, controllerName, canbusAddress);
+            var htcController = HTC.CreateNew(controllerId, Settings[(EmbryxPanelSetting.ExternalId, 0)].CurrentValue, PanelId, NetworkDeviceId!.Value, controllerName, canbusAddress);
             _controllers.Add(htcController);
             // Passes on the new card's pending events so they are raised with this panel's events.
             RaiseEvents(htcController.GetPendingEvents(false));
@@ -77,14 +75,14 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels
 
         public void AddNewHtc3Controller(Guid controllerId, string controllerName, string canbusAddress)
         {
-            if (Controllers.Any(controller => controller.Settings.TryGetSingle(pair => pair.Key == EmbryxControllerSetting.CANBUS_ADDRESS, out var setting) && setting.Value.CurrentValue == canbusAddress))
+            if (Controllers.Any(controller => controller.Settings.TryGetSingle(pair => pair.Key == EmbryxControllerSetting.CanbusAddress, out var setting) && setting.Value.CurrentValue == canbusAddress))
             {
                 throw new TraceNetCloudException($"An HTC3 card with the given canbusAddress ({canbusAddress}) is already present in the specified NGC-40");
             }
 
             // The HTC3 gets the panel's external id re-contexted to "14" (20 in hex), unlike the
             // HTC, which gets the external id unchanged.
-            var panelModbusAddress = new EmbryxId(Settings[(EmbryxPanelSetting.EXTERNAL_ID, 0)].CurrentValue).ChangeContext((20).ToString("X2")).ExternalId;
+            var panelModbusAddress = new EmbryxId(Settings[(EmbryxPanelSetting.ExternalId, 0)].CurrentValue).ChangeContext((20).ToString("X2")).ExternalId;
             var htciController = HTC3.CreateNew(controllerId, panelModbusAddress, PanelId, NetworkDeviceId!.Value, controllerName, canbusAddress);
             _controllers.Add(htciController);
             RaiseEvents(htciController.GetPendingEvents(false));

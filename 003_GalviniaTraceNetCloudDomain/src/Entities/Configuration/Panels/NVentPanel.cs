@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
-using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Enumerations;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
-using Galvinia.TraceNetCloud.Domain.Enumerations;
 using Galvinia.TraceNetCloud.Domain.Events.Panels;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 
@@ -21,7 +19,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels
         }
 
         public override int MaxCircuits => 512;
-        public override DeviceType PanelType => DeviceType.NVent;
+        public override DeviceType PanelType => DeviceType.NVentPanel;
         public override IEnumerable<Type> SupportedControllers => new List<Type>
         {
             typeof(NV910),

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
-using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Enumerations;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Events.Controllers;
 using Galvinia.TraceNetCloud.Domain.Events.Panels;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
-using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Converters;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
 
@@ -23,7 +21,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels
         {
         }
 
-        public override DeviceType PanelType => DeviceType.NVent;
+        public override DeviceType PanelType => DeviceType.NVentPanel;
         public override int MaxCircuits => 72;
         public override IEnumerable<Type> SupportedControllers => new List<Type>
         {

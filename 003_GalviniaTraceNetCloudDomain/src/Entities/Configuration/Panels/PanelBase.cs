@@ -129,7 +129,7 @@ public abstract class PanelBase : DomainEntityBase, IRenamable
         }
     }
 
-    public virtual void AddSetting(EmbryxPanelSetting settingType, string newValue, string unit, byte index = 0)
+    public virtual void AddSetting(EmbryxPanelSetting settingType, string newValue, string unit = "", byte index = 0)
     {
         if (!Enum.IsDefined(typeof(EmbryxPanelSetting), settingType))
         {

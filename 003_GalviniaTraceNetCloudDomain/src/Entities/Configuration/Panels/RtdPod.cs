@@ -1,7 +1,6 @@
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Events.Panels;
-using Galvinia.TraceNetCloud.Domain.Exceptions;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
@@ -43,5 +42,5 @@ public class RtdPod : PanelBase
         return panel;
     }
 
-    public override DeviceType PanelType => DeviceType.FlameTracer;
+    public override DeviceType PanelType => DeviceType.RtdPod;
 }

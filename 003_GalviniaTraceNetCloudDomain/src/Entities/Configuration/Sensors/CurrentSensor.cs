@@ -16,7 +16,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors
         /// </summary>
         public static CurrentSensor CreateNew(Guid newGuid, Guid circuitCircuitId, string sensorName, string externalId)
         {
-            var sensor = new CurrentSensor(newGuid, circuitCircuitId, sensorName, externalId, DeviceRegistrationStatus.Pre, true);
+            var sensor = new CurrentSensor(newGuid, circuitCircuitId, sensorName, externalId, DeviceRegistrationStatus.NotRegistered, true);
             sensor.RaiseEvent(new CurrentSensorCreatedEvent(externalId));
             return sensor;
         }

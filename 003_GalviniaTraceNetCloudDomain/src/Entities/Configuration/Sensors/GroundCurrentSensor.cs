@@ -16,7 +16,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors
         /// </summary>
         public static GroundCurrentSensor CreateNew(Guid newGuid, Guid circuitId, string sensorName, string externalId)
         {
-            var sensor = new GroundCurrentSensor(newGuid, circuitId, sensorName, externalId, DeviceRegistrationStatus.Pre, true);
+            var sensor = new GroundCurrentSensor(newGuid, circuitId, sensorName, externalId, DeviceRegistrationStatus.NotRegistered, true);
             sensor.RaiseEvent(new GroundCurrentSensorCreatedEvent(externalId));
             return sensor;
         }

@@ -16,7 +16,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors
         /// </summary>
         public static RTD CreateNew(Guid newGuid, Guid circuitId, string sensorName, string externalId)
         {
-            var rtdDevice = new RTD(newGuid, circuitId, sensorName, externalId, DeviceRegistrationStatus.Pre, true);
+            var rtdDevice = new RTD(newGuid, circuitId, sensorName, externalId, DeviceRegistrationStatus.NotRegistered, true);
             rtdDevice.RaiseEvent(new RtdCreatedEvent(externalId));
             return rtdDevice;
         }
@@ -26,7 +26,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors
         /// </summary>
         public static RTD CreateNew(Guid newGuid, Guid circuitId, string sensorName, string externalId, Guid parentId)
         {
-            var rtdDevice = new RTD(newGuid, circuitId, sensorName, externalId, DeviceRegistrationStatus.Pre, true, null, parentId);
+            var rtdDevice = new RTD(newGuid, circuitId, sensorName, externalId, DeviceRegistrationStatus.NotRegistered, true, null, parentId);
             rtdDevice.RaiseEvent(new RtdCreatedEvent(externalId));
             return rtdDevice;
         }

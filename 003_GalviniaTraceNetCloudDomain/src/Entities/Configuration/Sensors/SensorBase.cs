@@ -247,7 +247,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors
 			// A rename is also published as a change to the custom-name setting, so anything
 			// watching settings sees the new label. The current and requested values are both the
 			// new name, with no unit and index 0.
-			this.RaiseEvent(new SensorSettingChangedEvent(this.SensorId, newName, this.ExternalId, EmbryxSensorSetting.SensorLabelCustomName, newName, newName, string.Empty, 0));
+			this.RaiseEvent(new SensorSettingChangedEvent(this.SensorId, newName, this.ExternalId, EmbryxSensorSetting.Name, newName, newName, string.Empty, 0));
 		}
 
 		#endregion
@@ -287,7 +287,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors
 			{
 				// A custom-name setting is routed through Rename, which raises its own events, so
 				// the generic setting event below is skipped to avoid reporting the change twice.
-				case EmbryxSensorSetting.SensorLabelCustomName:
+				case EmbryxSensorSetting.Name:
 					Rename(newValue);
 					return;
 			}
@@ -333,7 +333,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors
 
 			switch (settingType)
 			{
-				case EmbryxSensorSetting.SensorLabelCustomName:
+				case EmbryxSensorSetting.Name:
 					Rename(newValue);
 					return;
 			}

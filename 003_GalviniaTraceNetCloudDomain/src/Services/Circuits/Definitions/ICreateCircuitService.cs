@@ -17,7 +17,7 @@ public interface ICreateCircuitService
         int circuitChannel,
         int circuitNumber,
         IEnumerable<CircuitSetting> settings,
-        DeviceType circuitType = DeviceType.Heat,
+        DeviceType circuitType = DeviceType.Circuit,
         string circuitName = "",
         string? processTagName = null,
         bool createRtd = true,

@@ -16,7 +16,7 @@ public interface ICreateDuoCircuitService
         int circuitChannel,
         int circuitNumber,
         IEnumerable<CircuitSetting> settings,
-        DeviceType circuitType = DeviceType.Heat,
+        DeviceType circuitType = DeviceType.Circuit,
         string circuitName = "",
         string? processTagName = null,
         bool createRtd = true,

@@ -10,15 +10,15 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Circuits.Definitions
 	/// </summary>
 	public interface IUpdateCircuitSettingsService
     {
-        void UpdateSettings(System.Guid commandDeviceId, IReadOnlyDictionary<(EmbryxCircuitSetting SettingType, byte ZoneNumber), UnitValue> commandSettings);
+        void UpdateSettings(System.Guid commandDeviceId, IReadOnlyDictionary<(EmbryxCircuitSetting settingType, byte settingIndex), UnitValue> commandSettings);
         /// <summary>
         /// When validateOnly is true the settings are checked but the circuit is left unchanged.
         /// </summary>
-        void UpdateSettings(System.Guid commandDeviceId, IReadOnlyDictionary<(EmbryxCircuitSetting SettingType, byte ZoneNumber), UnitValue> commandSettings, bool validateOnly);
+        void UpdateSettings(System.Guid commandDeviceId, IReadOnlyDictionary<(EmbryxCircuitSetting settingType, byte settingIndex), UnitValue> commandSettings, bool validateOnly);
         /// <summary>
         /// The changedSettings set is filled with each affected tag name and zone pair.
         /// </summary>
-        void UpdateSettings(System.Guid commandDeviceId, IReadOnlyDictionary<(EmbryxCircuitSetting SettingType, byte ZoneNumber), UnitValue> commandSettings, HashSet<(string tagName, byte zoneNumber)> changedSettings);
-        void UpdateSettings(System.Guid commandDeviceId, IReadOnlyDictionary<(EmbryxCircuitSetting SettingType, byte ZoneNumber), UnitValue> commandSettings, HashSet<(string tagName, byte zoneNumber)> changedSettings, bool validateOnly);
+        void UpdateSettings(System.Guid commandDeviceId, IReadOnlyDictionary<(EmbryxCircuitSetting settingType, byte settingIndex), UnitValue> commandSettings, HashSet<(string, byte)> changedSettings);
+        void UpdateSettings(System.Guid commandDeviceId, IReadOnlyDictionary<(EmbryxCircuitSetting settingType, byte settingIndex), UnitValue> commandSettings, HashSet<(string, byte)> changedSettings, bool validateOnly);
     }
 }

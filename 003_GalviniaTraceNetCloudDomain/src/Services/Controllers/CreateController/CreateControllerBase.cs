@@ -74,7 +74,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
         protected virtual ControllerBase DoCreateController(Guid controllerId,
             Guid? panelId,
             Guid networkDeviceId,
-            string controllerName, int address, int? startingCircuitNumber, int? numberOfCircuits = null,
+            string controllerName, int address, int? startingCircuitNumber = null, int? numberOfCircuits = null,
             bool createCircuits = true, Dictionary<int, Guid> circuitIds = null)
         {
             var panel = GetPanelById(panelId);
@@ -90,7 +90,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
             Guid networkDeviceId,
             string controllerName, 
             int address, 
-            int? startingCircuitNumber, 
+            int? startingCircuitNumber = null, 
             int? numberOfCircuits = null,
             bool createCircuits = true, 
             Dictionary<int, Guid> circuitIds = null)
@@ -212,7 +212,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
                     : null;
             
                 _createCircuitService.CreateCircuit(controller.ControllerId, circuitId, circuitNumber,
-                    circuitNumberXml, DefaultCircuitSettings, DeviceType.SpareCircuit, displayName, null, true, linkedLimiter);
+                    circuitNumberXml, DefaultCircuitSettings, DeviceType.Circuit, displayName, null, true, linkedLimiter);
             }
         }
 

@@ -141,20 +141,20 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
             {
                 // All four ECM variants share one creator; the exact type is passed on so it can
                 // pick the matching circuit configuration.
-                case DeviceType.EcmType:
-                case DeviceType.EcmType_4_CTRL:
-                case DeviceType.EcmType_8_CTRL:
-                case DeviceType.EcmType_4R:
+                case DeviceType.ECM_C:
+                case DeviceType.ECM_CL:
+                case DeviceType.ECM_CH:
+                case DeviceType.ECM_L:
                     _createECMService.CreateController(controllerId, networkDeviceId, controllerName, controllerType, address);
                     break;
                 case DeviceType.TC101:
                     _createTC101Service.CreateController(controllerId, panelId, networkDeviceId, controllerName, address, startingCircuitNumber);
                     break;
-                case DeviceType.TC18_8:
-                case DeviceType.TC18_16:
-                    // The 16-circuit variant is signalled by a flag; any other value reaching this
-                    // case creates the 8-circuit layout.
-                    _createTC1818Service.CreateController(controllerId, panelId, networkDeviceId, controllerName, address, controllerType == DeviceType.TC18_16, startingCircuitNumber, circuitIds);
+                case DeviceType.TC1818:
+                case DeviceType.TC1818_SR:
+                    // The 16-circuit variant is signalled by a flag, set by a NumberOfCircuits
+                    // setting of 16; any other count creates the 8-circuit layout.
+                    _createTC1818Service.CreateController(controllerId, panelId, networkDeviceId, controllerName, address, numCircuits == 16, startingCircuitNumber, circuitIds);
                     break;
                 case DeviceType.TC201:
                     _createTC201Service.CreateController(controllerId, panelId, networkDeviceId, controllerName, address);
@@ -168,7 +168,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
                 case DeviceType.TCM2:
                     _createTCM2Service.CreateController(controllerId, panelId, networkDeviceId, controllerName, address, startingCircuitNumber);
                     break;
-                case DeviceType.Dcm:
+                case DeviceType.DCM:
                     _createDCMService.CreateController(controllerId, panelId, networkDeviceId, controllerName, address, startingCircuitNumber, createCircuits);
                     break;
                 case DeviceType.GenesisPanel485:
@@ -179,21 +179,21 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
                 case DeviceType.T2000:
                     _createT2000Service.CreateController(controllerId, panelId, networkDeviceId, controllerName, numCircuits, address);
                     break;
-                case DeviceType.Nv910:
+                case DeviceType.NV910:
                     // These models read their own options from the full settings dictionary rather
                     // than from the pre-parsed address and circuit values.
                     _createNv910Service.CreateController(controllerId, panelId, networkDeviceId, controllerName, settings);
                     break;
-                case DeviceType.Nv920:
+                case DeviceType.NV920:
                     _createNv920Service.CreateController(controllerId, panelId, networkDeviceId, controllerName, settings);
                     break;
-                case DeviceType.Ngc_Uit2:
+                case DeviceType.NGC30_Module:
                     _createNGC_UIT2Service.CreateController(controllerId, panelId, networkDeviceId, controllerName, settings);
                     break;
-                case DeviceType.Htc:
+                case DeviceType.HTC:
                     _createHtcService.CreateController(controllerId, panelId, networkDeviceId, controllerName, settings);
                     break;
-                case DeviceType.Htc3:
+                case DeviceType.HTC3:
                     _createHtc3Service.CreateController(controllerId, panelId, networkDeviceId, controllerName, settings);
                     break;
                 case DeviceType.TS101:
@@ -224,7 +224,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
                     // the second argument still receives the raw, possibly null, value.
                     _createSteamControllerService.CreateController(controllerId, panelId, networkDeviceId, controllerName, startingCircuitNumber ?? 1, startingCircuitNumber);
                     break;
-                case DeviceType.Dtm:
+                case DeviceType.DTM:
                     _createDtmService.CreateDtm(controllerId, panelId, networkDeviceId, controllerName, address);
                     break;
                 default:
@@ -244,8 +244,8 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
         {
             // Convert.ToInt32 accepts boxed numbers and numeric strings, so values deserialized as
             // long or string still work; a non-numeric string throws FormatException.
-            return settings.ContainsKey(DeviceCreationSettings.CanbusAddress)
-                ? Convert.ToInt32(settings[DeviceCreationSettings.CanbusAddress])
+            return settings.ContainsKey(DeviceCreationSettings.CANbusAddress)
+                ? Convert.ToInt32(settings[DeviceCreationSettings.CANbusAddress])
                 : settings.ContainsKey(DeviceCreationSettings.ModbusAddress)
                     ? Convert.ToInt32(settings[DeviceCreationSettings.ModbusAddress])
                     : 0;
@@ -277,11 +277,11 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
         {
             // The direct cast throws InvalidCastException if the setting is present but not a
             // string.
-            var htcCardSlots = settings.ContainsKey(DeviceCreationSettings.HtcCardSlots)
-                ? (string)settings[DeviceCreationSettings.HtcCardSlots]
+            var htcCardSlots = settings.ContainsKey(DeviceCreationSettings.HTCCardSlots)
+                ? (string)settings[DeviceCreationSettings.HTCCardSlots]
                 : null;
-            var htc3CardSlots = settings.ContainsKey(DeviceCreationSettings.Htc3CardSlots)
-                ? (string)settings[DeviceCreationSettings.Htc3CardSlots]
+            var htc3CardSlots = settings.ContainsKey(DeviceCreationSettings.HTC3CardSlots)
+                ? (string)settings[DeviceCreationSettings.HTC3CardSlots]
                 : null;
 
             if (string.IsNullOrWhiteSpace(htc3CardSlots) && string.IsNullOrWhiteSpace(htcCardSlots))

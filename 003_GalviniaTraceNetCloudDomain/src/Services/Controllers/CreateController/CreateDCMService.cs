@@ -29,7 +29,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
             DoCreateController(controllerId, panelId, networkDeviceId, controllerName, address, startingCircuitNumber, null, createCircuits);
         }
 
-        public override DeviceType ControllerType => DeviceType.Dcm;
+        public override DeviceType ControllerType => DeviceType.DCM;
 
         public override IEnumerable<CircuitSetting> DefaultCircuitSettings => new List<CircuitSetting>();
 

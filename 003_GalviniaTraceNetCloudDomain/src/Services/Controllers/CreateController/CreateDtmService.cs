@@ -18,7 +18,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
         {
         }
 
-        public override DeviceType ControllerType => DeviceType.Dtm;
+        public override DeviceType ControllerType => DeviceType.DTM;
 
         public override IEnumerable<CircuitSetting> DefaultCircuitSettings => new List<CircuitSetting>();
 

@@ -32,17 +32,17 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
             // its default on first use.
             switch (EcmType)
             {
-                case DeviceType.EcmType:
-                    Configuration = EcmConfiguration.TwoCircuits;
+                case DeviceType.ECM_C:
+                    Configuration = EcmConfiguration.C;
                     break;
-                case DeviceType.EcmType_4_CTRL:
-                    Configuration = EcmConfiguration.TwoCircuitsWithBypass;
+                case DeviceType.ECM_CL:
+                    Configuration = EcmConfiguration.CL;
                     break;
-                case DeviceType.EcmType_8_CTRL:
-                    Configuration = EcmConfiguration.TwoCircuitsWithDualBypass;
+                case DeviceType.ECM_CH:
+                    Configuration = EcmConfiguration.CH;
                     break;
-                case DeviceType.EcmType_4R:
-                    Configuration = EcmConfiguration.FourCircuitsWithReflow;
+                case DeviceType.ECM_L:
+                    Configuration = EcmConfiguration.L;
                     break;
             }
 

@@ -59,7 +59,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
             var panel = _createPanelService.CreatePanel(GetNewId(),
                                                         controllerName,
                                                         networkDeviceId,
-                                                        DeviceType.PanelUnlinked,
+                                                        DeviceType.GenesisDuoPanel,
                                                         new Dictionary<DeviceCreationSettings, object>(),
                                                         null);
 
@@ -114,10 +114,10 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
                                                       circuitNumber,
                                                       circuitIndex,
                                                       DefaultCircuitSettings,
-                                                      DeviceType.Genesis, // Genesis duo cards have the circuit type of Genesis for Duo because they are the same card
+                                                      DeviceType.Circuit, // A Duo card's circuit has the one circuit type of the model
                                                       circuitName,
-                                                      owner: null,
-                                                      createSensors: false,
+                                                      processTagName: null,
+                                                      createRtd: false,
                                                       limiter);
 
                 for (var rtdIndex = 0; rtdIndex < controller.RtdsPerCircuit; rtdIndex++)

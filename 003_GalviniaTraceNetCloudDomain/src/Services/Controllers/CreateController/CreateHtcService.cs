@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Galvinia.TraceNetCloud.Core.Exceptions;
-using Galvinia.TraceNetCloud.Core.Types;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
-using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers.Base;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Interfaces;
@@ -35,7 +33,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
             NGC40Panel ngc40Panel = GetPanel(panelId);
             // The address is normalised before lookup so that "0x1a" and "0000001A" both become
             // the same dictionary key.
-            string canbusAddress = FormatCanbusAddress(creationSettings[DeviceCreationSettings.CanbusAddress]);
+            string canbusAddress = FormatCanbusAddress(creationSettings[DeviceCreationSettings.CANbusAddress]);
             // This throws before anything is created, so an unmapped address leaves the panel
             // unchanged.
             CanbusAddressIsMapped(ngc40Panel, canbusAddress, out var slotNumber);
@@ -56,7 +54,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
             // ToDictionary throws if two settings normalise to the same address.
             Dictionary<string, byte> dictionary = ngc40Panel.Settings.Where(setting =>
                     (int)setting.Key.Item1 ==
-                    (int)EmbryxPanelSetting.InstalledDevicePhysicalAddress &&
+                    (int)EmbryxPanelSetting.InstalledDevice &&
                     Int32.Parse(FormatCanbusAddress(setting.Value.CurrentValue), NumberStyles.HexNumber) > 250)
                 .Select(installedDeviceSetting =>
                     (FormatCanbusAddress(installedDeviceSetting.Value.CurrentValue),
@@ -75,7 +73,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
             return value?.ToString()?.TrimStart('0').TrimStart('x').PadLeft(8, '0').ToUpperInvariant();
         }
 
-        public override DeviceType ControllerType => DeviceType.Htc;
+        public override DeviceType ControllerType => DeviceType.HTC;
 
         public override IEnumerable<CircuitSetting> DefaultCircuitSettings => new List<CircuitSetting>();
         

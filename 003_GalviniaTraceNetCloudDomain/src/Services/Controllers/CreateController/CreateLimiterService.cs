@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Galvinia.TraceNetCloud.Core.Types;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
-using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers.Base;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Services.Controllers.Definitions;

@@ -64,8 +64,8 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
                                     , Dictionary<DeviceCreationSettings, object> creationSettings)
         {
             _creationSettings = creationSettings;
-            var controllerAddress = int.Parse(_creationSettings[DeviceCreationSettings.Ngc30_controllerAddress].ToString());
-            Ngc30ModuleString = _creationSettings[DeviceCreationSettings.Ngc30_moduleString].ToString();
+            var controllerAddress = int.Parse(_creationSettings[DeviceCreationSettings.Circuit1ModbusAddress].ToString());
+            Ngc30ModuleString = _creationSettings[DeviceCreationSettings.NGC30CardSlots].ToString();
 
             // A module string such as "1,3-5" yields circuits 1, 3, 4 and 5, each mapped to its
             // slot.
@@ -111,7 +111,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
             }
         }
 
-        public override DeviceType ControllerType => DeviceType.NGC30Control;
+        public override DeviceType ControllerType => DeviceType.NGC30_Module;
 
         public override IEnumerable<CircuitSetting> DefaultCircuitSettings
         {
@@ -127,7 +127,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
         {
             // Every circuit in the slot gets the same controller address, and its circuit number
             // becomes its sub-address.
-            var controllerAddress = int.Parse(_creationSettings[DeviceCreationSettings.Ngc30_controllerAddress].ToString());
+            var controllerAddress = int.Parse(_creationSettings[DeviceCreationSettings.Circuit1ModbusAddress].ToString());
             var circuitNumbersForSlot = circuitNumbers.Where(d => d.Value == currentSlot).Select(i => i.Key);
             foreach (var proposedCircuitNumber in circuitNumbersForSlot)
             {
@@ -137,8 +137,8 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
                 var newCircuitId = _controllerBaseDependencies.IdentityGenerationService.GenerateNewGuid();
                 var circuitSettings = new List<CircuitSetting>
                 {
-                    new CircuitSetting(EmbryxCircuitSetting.AddressNGC30, "", controllerAddress.ToString(), null, VersionNumber: 0),
-                    new CircuitSetting(EmbryxCircuitSetting.SubAddress, "", proposedCircuitNumber.ToString(), null, VersionNumber: 0)
+                    new CircuitSetting(EmbryxCircuitSetting.ModbusAddress, "", controllerAddress.ToString(), null, deviceIndex: 0),
+                    new CircuitSetting(EmbryxCircuitSetting.ModbusSubaddress, "", proposedCircuitNumber.ToString(), null, deviceIndex: 0)
                 };
 
                 _createNGC30CircuitService.CreateCircuit(controller.PanelId, controller.ControllerId, controller.ExternalId, controller.BonefishId, controller.Name, newCircuitId, controllerAddress, proposedCircuitNumber, circuitSettings, circuitName);

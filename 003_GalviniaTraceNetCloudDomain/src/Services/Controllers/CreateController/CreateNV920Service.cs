@@ -40,7 +40,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
                                     , Dictionary<DeviceCreationSettings, object> creationSettings)
         {
             _creationSettings = creationSettings;
-            var circuitNumber = int.Parse(_creationSettings[DeviceCreationSettings.EmbryxCircuitNumber].ToString());
+            var circuitNumber = int.Parse(_creationSettings[DeviceCreationSettings.Circuit1CircuitNumber].ToString());
             // Passes address 0; the address that counts comes from Nv920_controllerAddress when
             // the circuit is built.
             DoCreateController(controllerId, panelId, networkDeviceId, controllerName, 0, circuitNumber, null, true);
@@ -57,8 +57,8 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
             {
                 return new List<CircuitSetting>
                      {
-                          new CircuitSetting(EmbryxCircuitSetting.AddressNv900Series, "", "", null, VersionNumber: 0),
-                          new CircuitSetting(EmbryxCircuitSetting.SubAddressNv900Series, "", "" , null, VersionNumber: 0)
+                          new CircuitSetting(EmbryxCircuitSetting.ModbusAddress, "", "", null, deviceIndex: 0),
+                          new CircuitSetting(EmbryxCircuitSetting.ModbusSubaddress, "", "" , null, deviceIndex: 0)
                     };
             }
         }
@@ -70,10 +70,10 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
 
         protected override void CreateControllerCircuits(ControllerBase controller, List<int> circuitList, int startingCircuitIndex, ControllerBase[]? limiters, Dictionary<int, Guid>? circuitIds = null)
         {
-            var deviceAddress = int.Parse(_creationSettings[DeviceCreationSettings.Nv920_controllerAddress].ToString());
+            var deviceAddress = int.Parse(_creationSettings[DeviceCreationSettings.Circuit1ModbusAddress].ToString());
             // The stored sub-address is shifted up by one, so a setting of 0 is written as 1.
-            var deviceSubAddress = int.Parse(_creationSettings[DeviceCreationSettings.Nv920_subAddress].ToString()) + 1;
-            var circuitNumber = int.Parse(_creationSettings[DeviceCreationSettings.EmbryxCircuitNumber].ToString());
+            var deviceSubAddress = int.Parse(_creationSettings[DeviceCreationSettings.Circuit1ModbusSubaddress].ToString()) + 1;
+            var circuitNumber = int.Parse(_creationSettings[DeviceCreationSettings.Circuit1CircuitNumber].ToString());
             // Keeps the controller name up to and including its last '-', then appends "-CKT" and
             // the circuit number.
             var circuitName = $"{controller.Name.Substring(0, 1 + controller.Name.LastIndexOf('-'))}-CKT{circuitNumber}";
@@ -90,8 +90,8 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
         {
             var circuitSettings = new List<CircuitSetting>
             {
-                new CircuitSetting(EmbryxCircuitSetting.AddressNv900Series, "", address.ToString(), null, VersionNumber: 0),
-                new CircuitSetting(EmbryxCircuitSetting.SubAddressNv900Series, "", subaddress.ToString(), null, VersionNumber: 0)
+                new CircuitSetting(EmbryxCircuitSetting.ModbusAddress, "", address.ToString(), null, deviceIndex: 0),
+                new CircuitSetting(EmbryxCircuitSetting.ModbusSubaddress, "", subaddress.ToString(), null, deviceIndex: 0)
             };
 
             _createNVent900SeriesCircuitService.CreateCircuit(controller.PanelId, controller.ControllerId, controller.ExternalId, newCircuitId, address, subaddress, circuitNumber, circuitSettings, circuitName);

@@ -4,7 +4,6 @@ using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Services.Controllers.Definitions;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
-using Galvinia.Util.Classes;
 
 namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController;
 
@@ -32,7 +31,7 @@ public class CreateSteamControllerService : CreateControllerBase, ICreateSteamCo
     /// <value>
     /// The type of the controller.
     /// </value>
-    public override DeviceType ControllerType => DeviceType.Steam;
+    public override DeviceType ControllerType => DeviceType.SteamController;
 
     /// <summary>
     /// Gets the default circuit settings.

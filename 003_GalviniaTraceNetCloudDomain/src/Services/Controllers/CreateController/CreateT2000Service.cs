@@ -76,7 +76,7 @@ public class CreateT2000Service : CreateControllerBase, ICreateT2000Service
     public override IEnumerable<CircuitSetting> DefaultCircuitSettings =>
         new List<CircuitSetting>
         {
-            new(EmbryxCircuitSetting.PowerOutputState, "", CircuitPowerStateSetting.Off.ToString(), CircuitPowerStateSetting.Off.ToString(), 0),
+            new(EmbryxCircuitSetting.PowerState, "", CircuitPowerStateSetting.Disabled.ToString(), CircuitPowerStateSetting.Disabled.ToString(), 0),
             new(EmbryxCircuitSetting.RelayFusePctLimit, "", "0", "0", 0)
         };
 

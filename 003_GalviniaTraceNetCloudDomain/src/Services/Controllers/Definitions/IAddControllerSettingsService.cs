@@ -11,9 +11,9 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.Definitions
     public interface IAddControllerSettingsService
     {
         void AddSettings(string commandExternalId,
-            IReadOnlyDictionary<(EmbryxControllerSetting SettingType, byte ZoneNumber), UnitValue> commandSettings);
+            IReadOnlyDictionary<(EmbryxControllerSetting Setting, byte ProductInstanceId), UnitValue> commandSettings);
 
         void AddSettings(Guid deviceId,
-            IReadOnlyDictionary<(EmbryxControllerSetting SettingType, byte ZoneNumber), UnitValue> commandSettings);
+            IReadOnlyDictionary<(EmbryxControllerSetting Setting, byte ProductInstanceId), UnitValue> commandSettings);
     }
 }

@@ -16,7 +16,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.Definitions
         void UpdateSettings(
             Guid? panelId,
             Guid commandDeviceId,
-            IReadOnlyDictionary<(EmbryxControllerSetting SettingType, byte ZoneNumber), UnitValue> commandSettings,
+            IReadOnlyDictionary<(EmbryxControllerSetting Setting, byte ControllerIndex), UnitValue> commandSettings,
             bool validateOnly);
     }
 }

@@ -14,6 +14,6 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.Definitions
 	public interface IUpdateNgc40ControllerSettingsService
 	{
         void UpdateSettings(NGC40Panel ngc40Panel, Guid htcId,
-            IReadOnlyDictionary<(EmbryxControllerSetting SettingType, byte ZoneNumber), UnitValue> settings);
+            IReadOnlyDictionary<(EmbryxControllerSetting Setting, byte ControllerIndex), UnitValue> settings);
     }
 }

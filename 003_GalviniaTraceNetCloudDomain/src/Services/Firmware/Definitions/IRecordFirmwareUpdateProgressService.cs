@@ -1,6 +1,6 @@
 using System;
 using Galvinia.TraceNetCloud.Dalrevik;
-using Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums;
+using static Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums;
 
 namespace Galvinia.TraceNetCloud.Domain.Services.Firmware.Definitions
 {

@@ -8,6 +8,6 @@ namespace Galvinia.TraceNetCloud.Domain.Services.NetworkDevices.Definitions
 		/// <summary>
 		/// The setting is one tuple of type, value and zone.
 		/// </summary>
-		void AddSetting(string externalId, (EmbryxNetworkDeviceSetting SettingType, UnitValue Value, byte ZoneNumber) setting);
+		void AddSetting(string externalId, (EmbryxNetworkDeviceSetting settingType, UnitValue value, byte index) setting);
 	}
 }

@@ -16,39 +16,39 @@ namespace Galvinia.TraceNetCloud.Domain.Validation.Circuits.CurrentSetPoints
         {
             RuleSet
             (
-                $"{EmbryxCircuitSetting.CurrentSetPointHighAlarm}LessThan",
+                $"{EmbryxCircuitSetting.CurrentHighAlarm}LessThan",
                 () =>
                 {
                     // A missing high alarm reads as int.MinValue and a missing low alarm as
                     // int.MaxValue, so the check passes unless both values are present.
                     RuleFor(o =>
-                            GetValueOrDefault(o, EmbryxCircuitSetting.CurrentSetPointHighAlarm, int.MinValue))
+                            GetValueOrDefault(o, EmbryxCircuitSetting.CurrentHighAlarm, int.MinValue))
                         .Cascade(CascadeMode.Stop)
                         .LessThanOrEqualTo(i
-                            => GetValueOrDefault(i, EmbryxCircuitSetting.CurrentSetPointLowAlarm, int.MaxValue))
-                        .OverridePropertyName(EmbryxCircuitSetting.CurrentSetPointHighAlarm.ToString())
+                            => GetValueOrDefault(i, EmbryxCircuitSetting.CurrentLowAlarm, int.MaxValue))
+                        .OverridePropertyName(EmbryxCircuitSetting.CurrentHighAlarm.ToString())
                         .WithMessage(o =>
                             messageReader.GetMessageOrDefault(
-                                $"{EmbryxCircuitSetting.CurrentSetPointHighAlarm}-{EmbryxCircuitSetting.CurrentSetPointLowAlarm}"));
+                                $"{EmbryxCircuitSetting.CurrentHighAlarm}-{EmbryxCircuitSetting.CurrentLowAlarm}"));
                 }
             );
 
             RuleSet
             (
-                $"{EmbryxCircuitSetting.CurrentSetPointHighAlarm}GreaterThan",
+                $"{EmbryxCircuitSetting.CurrentHighAlarm}GreaterThan",
                 () =>
                 {
                     // The defaults are reversed here: a missing high alarm reads as int.MaxValue
                     // and a missing set point as int.MinValue, so an absent value never fails the
                     // check.
-                    RuleFor(o => GetValueOrDefault(o, EmbryxCircuitSetting.CurrentSetPointHighAlarm, int.MaxValue))
+                    RuleFor(o => GetValueOrDefault(o, EmbryxCircuitSetting.CurrentHighAlarm, int.MaxValue))
                         .Cascade(CascadeMode.Stop)
                         .GreaterThanOrEqualTo(i => GetValueOrDefault(i, EmbryxCircuitSetting.CurrentSetPoint, int.MinValue))
-                        .OverridePropertyName(EmbryxCircuitSetting.CurrentSetPointHighAlarm.ToString())
+                        .OverridePropertyName(EmbryxCircuitSetting.CurrentHighAlarm.ToString())
                         .WithMessage
                         (
                             o => messageReader.GetMessageOrDefault(
-                                $"{EmbryxCircuitSetting.CurrentSetPointHighAlarm}-{EmbryxCircuitSetting.CurrentSetPoint}"
+                                $"{EmbryxCircuitSetting.CurrentHighAlarm}-{EmbryxCircuitSetting.CurrentSetPoint}"
                             )
                         );
                 }

@@ -1,3 +1,4 @@
+using FluentValidation;
 using Galvinia.TraceNetCloud.Domain.Validation.BaseValidator;
 using Galvinia.TraceNetCloud.Domain.Validation.RuleEngine;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
@@ -9,19 +10,19 @@ namespace Galvinia.TraceNetCloud.Domain.Validation.Circuits.CurrentSetPoints
         public Circuit_CurrentLowAlarmValidator(IValidationMessageReader messageReader)
         {
             // This rule only runs when the caller asks for the rule set named
-            // "Cct_CurrentLowAlarmLessThan".
-            RuleSet($"{EmbryxCircuitSetting.Cct_CurrentLowAlarm}LessThan", () =>
+            // "CurrentLowAlarmLessThan".
+            RuleSet($"{EmbryxCircuitSetting.CurrentLowAlarm}LessThan", () =>
             {
                 // A missing low alarm reads as int.MinValue and a missing limit as int.MaxValue,
                 // so an unset value never fails the check.
-                RuleFor(o => GetValueOrDefault(o, EmbryxCircuitSetting.Cct_CurrentLowAlarm, int.MinValue))
+                RuleFor(o => GetValueOrDefault(o, EmbryxCircuitSetting.CurrentLowAlarm, int.MinValue))
                 .Cascade(FluentValidation.CascadeMode.Stop)
                 .LessThanOrEqualTo(i => GetValueOrDefault(i, EmbryxCircuitSetting.Cct_BreakerOvercurrentMaxLimit, int.MaxValue))
-                .OverridePropertyName($"{EmbryxCircuitSetting.Cct_CurrentLowAlarm}")
-                .WithMessage(o => messageReader.GetMessageOrDefault($"{EmbryxCircuitSetting.Cct_CurrentLowAlarm}-{EmbryxCircuitSetting.Cct_BreakerOvercurrentMaxLimit}"))
+                .OverridePropertyName($"{EmbryxCircuitSetting.CurrentLowAlarm}")
+                .WithMessage(o => messageReader.GetMessageOrDefault($"{EmbryxCircuitSetting.CurrentLowAlarm}-{EmbryxCircuitSetting.Cct_BreakerOvercurrentMaxLimit}"))
                 .LessThanOrEqualTo(i => GetValueOrDefault(i, EmbryxCircuitSetting.Cct_CurrentMinLimit, int.MaxValue))
-                .OverridePropertyName($"{EmbryxCircuitSetting.Cct_CurrentLowAlarm}")
-                .WithMessage(o => messageReader.GetMessageOrDefault($"{EmbryxCircuitSetting.Cct_CurrentLowAlarm}-{EmbryxCircuitSetting.Cct_CurrentMinLimit}"));
+                .OverridePropertyName($"{EmbryxCircuitSetting.CurrentLowAlarm}")
+                .WithMessage(o => messageReader.GetMessageOrDefault($"{EmbryxCircuitSetting.CurrentLowAlarm}-{EmbryxCircuitSetting.Cct_CurrentMinLimit}"));
             });
         }
     }

@@ -38,7 +38,7 @@ namespace Galvinia.TraceNetCloud.Domain.Validation.Circuits.GroundCurrentSetPoin
                             i =>
                                 GetValueOrDefault(
                                     i,
-                                    EmbryxCircuitSetting.GroundCurrentTrip,
+                                    EmbryxCircuitSetting.GroundCurrentHighTrip,
                                     Int32.MaxValue
                                 ))
                         .OverridePropertyName(
@@ -46,7 +46,7 @@ namespace Galvinia.TraceNetCloud.Domain.Validation.Circuits.GroundCurrentSetPoin
                         )
                         .WithMessage(
                             o => messageReader.GetMessageOrDefault(
-                                    $"{EmbryxCircuitSetting.GroundCurrentHighAlarm}-{EmbryxCircuitSetting.GroundCurrentTrip}"
+                                    $"{EmbryxCircuitSetting.GroundCurrentHighAlarm}-{EmbryxCircuitSetting.GroundCurrentHighTrip}"
                                 )
                         );
                 }

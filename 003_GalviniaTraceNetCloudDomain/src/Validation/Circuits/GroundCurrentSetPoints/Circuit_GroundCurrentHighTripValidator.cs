@@ -12,13 +12,13 @@ public class Circuit_GroundCurrentHighTripValidator : SettingValidatorBase<Embry
 {
     public Circuit_GroundCurrentHighTripValidator(IValidationMessageReader messageReader)
     {
-        RuleSet($"{EmbryxCircuitSetting.GFH_HIGH_TRIP}GreaterThan", () =>
+        RuleSet($"{EmbryxCircuitSetting.GroundCurrentHighTrip}GreaterThan", () =>
         {
             // A missing high trip defaults to int.MaxValue and a missing low trip to int.MinValue,
             // so the check passes whenever either value is absent.
-            RuleFor(o => GetValueOrDefault(o, EmbryxCircuitSetting.GFH_HIGH_TRIP, int.MaxValue))
+            RuleFor(o => GetValueOrDefault(o, EmbryxCircuitSetting.GroundCurrentHighTrip, int.MaxValue))
             .Cascade(CascadeMode.Stop) // We need to stop this and the following from runing as we don't exist yet for the following
-                .GreaterThanOrEqualTo(o => GetValueOrDefault(o, EmbryxCircuitSetting.GFH_LOW_TRIP, int.MinValue)).WithMessage(o => messageReader.GetMessageOrDefault($"{EmbryxCircuitSetting.GFH_HIGH_TRIP}-{EmbryxCircuitSetting.GFH_LOW_TRIP}")).OverridePropertyName(EmbryxCircuitSetting.GFH_HIGH_TRIP.ToString());
+                .GreaterThanOrEqualTo(o => GetValueOrDefault(o, EmbryxCircuitSetting.GFH_LOW_TRIP, int.MinValue)).WithMessage(o => messageReader.GetMessageOrDefault($"{EmbryxCircuitSetting.GroundCurrentHighTrip}-{EmbryxCircuitSetting.GFH_LOW_TRIP}")).OverridePropertyName(EmbryxCircuitSetting.GroundCurrentHighTrip.ToString());
         });
     }
 }

@@ -10,10 +10,10 @@ namespace Galvinia.TraceNetCloud.Domain.Validation.Circuits.OtherSettings
     {
 		public Circuit_PowerClampValidator(IValidationMessageReader messageReader)
 		{
-			RuleSet($"{EmbryxCircuitSetting.PowerClamping}Range", () => {
+			RuleSet($"{EmbryxCircuitSetting.PowerClamp}Range", () => {
 				// A missing power clamp is read as 50, which passes the rule, so only a present
 				// value outside 20 to 100 inclusive fails.
-				RuleFor(o => GetValueOrDefault(o, EmbryxCircuitSetting.PowerClamping, 50M)).InclusiveBetween(20M, 100M).OverridePropertyName($"{EmbryxCircuitSetting.PowerClamping}").WithMessage(o => messageReader.GetMessageOrDefault($"{EmbryxCircuitSetting.PowerClamping}Range"));
+				RuleFor(o => GetValueOrDefault(o, EmbryxCircuitSetting.PowerClamp, 50M)).InclusiveBetween(20M, 100M).OverridePropertyName($"{EmbryxCircuitSetting.PowerClamp}").WithMessage(o => messageReader.GetMessageOrDefault($"{EmbryxCircuitSetting.PowerClamp}Range"));
 			});
 		}
     }

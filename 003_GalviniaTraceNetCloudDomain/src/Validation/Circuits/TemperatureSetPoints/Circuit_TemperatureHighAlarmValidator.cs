@@ -24,7 +24,7 @@ public class Circuit_TemperatureHighAlarmValidator : SettingValidatorBase<Embryx
                 .LessThanOrEqualTo(o => GetValueOrDefault(o, EmbryxCircuitSetting.TemperatureAlarmMax, int.MaxValue))
                 .OverridePropertyName(EmbryxCircuitSetting.TemperatureHighAlarm.ToString())
                 .WithMessage(
-                    messageProvider: o => messageReader.GetMessageOrDefault(errorCode: $"{EmbryxCircuitSetting.TemperatureHighAlarm}-{EmbryxCircuitSetting.TemperatureAlarmMax}"))
+                    messageProvider: o => messageReader.GetMessageOrDefault(messageKey: $"{EmbryxCircuitSetting.TemperatureHighAlarm}-{EmbryxCircuitSetting.TemperatureAlarmMax}"))
                 ;
         });
 
@@ -39,17 +39,17 @@ public class Circuit_TemperatureHighAlarmValidator : SettingValidatorBase<Embryx
                 .GreaterThanOrEqualTo(o => GetValueOrDefault(o, EmbryxCircuitSetting.TemperatureLimitHighAlarm, int.MinValue) + GetValueOrDefault(o, EmbryxCircuitSetting.TemperatureLimit2, 0))
                 .OverridePropertyName(EmbryxCircuitSetting.TemperatureHighAlarm.ToString())
                 .WithMessage(
-                    messageProvider: o => messageReader.GetMessageOrDefault(errorCode: $"{EmbryxCircuitSetting.TemperatureHighAlarm}-{EmbryxCircuitSetting.TemperatureLimitHighAlarm}"))
+                    messageProvider: o => messageReader.GetMessageOrDefault(messageKey: $"{EmbryxCircuitSetting.TemperatureHighAlarm}-{EmbryxCircuitSetting.TemperatureLimitHighAlarm}"))
 
                 .GreaterThanOrEqualTo(x => GetValueOrDefault(x, EmbryxCircuitSetting.TemperatureLimit2, int.MinValue))
                 .OverridePropertyName(EmbryxCircuitSetting.TemperatureHighAlarm.ToString())
                 .WithMessage(
-                    messageProvider: o => messageReader.GetMessageOrDefault(errorCode: $"{EmbryxCircuitSetting.TemperatureHighAlarm}-{EmbryxCircuitSetting.TemperatureLimit2}"))
+                    messageProvider: o => messageReader.GetMessageOrDefault(messageKey: $"{EmbryxCircuitSetting.TemperatureHighAlarm}-{EmbryxCircuitSetting.TemperatureLimit2}"))
 
                 .GreaterThanOrEqualTo(x => GetValueOrDefault(x, EmbryxCircuitSetting.HighSensorBlockDetectLimit, int.MinValue))
                 .OverridePropertyName(EmbryxCircuitSetting.TemperatureHighAlarm.ToString())
                 .WithMessage(
-                    messageProvider: o => messageReader.GetMessageOrDefault(errorCode: $"{EmbryxCircuitSetting.TemperatureHighAlarm}-{EmbryxCircuitSetting.HighSensorBlockDetectLimit}"))
+                    messageProvider: o => messageReader.GetMessageOrDefault(messageKey: $"{EmbryxCircuitSetting.TemperatureHighAlarm}-{EmbryxCircuitSetting.HighSensorBlockDetectLimit}"))
                 ;
         });
     }

@@ -1,4 +1,3 @@
-using Galvinia.TraceNetCloud.Core.DataSeeds;
 using System.Collections.Generic;
 using FluentValidation;
 using Galvinia.TraceNetCloud.Domain.ValueObjects;

@@ -25,6 +25,12 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
         Remote = 0x03,
 
         [EmbryxEnumValueMetadata("CAN Network", null, null, 2)]
-        CanNetwork = 0x04
+        CanNetwork = 0x04,
+
+        [EmbryxEnumValueMetadata("Front Side", null, null, 1)]
+        FrontSide = 0x05,
+
+        [EmbryxEnumValueMetadata("Back Side", null, null, 0)]
+        BackSide = 0x06
     }
 }

@@ -23,6 +23,14 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         LastPercent = 3,
 
+        [EmbryxEnumValueMetadata("Alarm", "Circuit will raise an alarm")]
+        [DeviceCompatibility(DeviceType.None)]
+        Alarm = 4,
+
+        [EmbryxEnumValueMetadata("Set Point", "Circuit will fail to a set point")]
+        [DeviceCompatibility(DeviceType.None)]
+        SetPoint = 5,
+
         /// <summary>
         /// This entry is hidden from selection lists but keeps its HTC compatibility, so a stored
         /// 255 still resolves to a named member.

@@ -17,4 +17,10 @@ public enum TripManagementSetting : byte
     /// </summary>
     [EmbryxEnumValueMetadata("Per Circuit", "Per Circuit", 2)]
     [DeviceCompatibility(DeviceType.GenesisDuo | DeviceType.GenesisDuoWithLimiter)] PerCircuit = 2,
+    [EmbryxEnumValueMetadata("Trip On High", "Trip On High", 3)]
+    [DeviceCompatibility(DeviceType.TC1818 | DeviceType.TC1818_SR)] TripOnHigh = 3,
+    [EmbryxEnumValueMetadata("One Hour Min Based", "One Hour Min Based", 4)]
+    [DeviceCompatibility(DeviceType.TC1818 | DeviceType.TC1818_SR)] OneHourMinBased = 4,
+    [EmbryxEnumValueMetadata("Latch Off", "Latch Off", 5)]
+    [DeviceCompatibility(DeviceType.None)] LatchOff = 5,
 }

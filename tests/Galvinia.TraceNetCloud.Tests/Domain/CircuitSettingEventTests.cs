@@ -1,0 +1,39 @@
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
+using Galvinia.TraceNetCloud.Domain.Events.Circuits;
+using Xunit;
+
+namespace Galvinia.TraceNetCloud.Tests.Domain;
+
+public class CircuitSettingEventTests
+{
+    private static Circuit NewCircuit(params CircuitSetting[] settings) =>
+        new(Guid.NewGuid(), Guid.NewGuid(), "P1-CKT1", 1, "0000000a1400010001", settings,
+            null, null, new List<RTD>(), null, null, DeviceRegistrationStatus.Registered, true);
+
+    [Fact]
+    public void ChangedSettingRaisesCircuitSettingChangedEvent()
+    {
+        var circuit = NewCircuit(new CircuitSetting(EmbryxCircuitSetting.TemperatureMaintain, "degC", "10"));
+
+        circuit.AddSetting(EmbryxCircuitSetting.TemperatureMaintain, "15", Unit.Celsius, Unit.Celsius, 0);
+
+        var changed = Assert.Single(circuit.GetPendingEvents().OfType<CircuitSettingChangedEvent>());
+        Assert.Equal(EmbryxCircuitSetting.TemperatureMaintain, changed.SettingType);
+        Assert.Equal("10", changed.OldValue);
+        Assert.Equal("15", changed.NewValue);
+    }
+
+    [Fact]
+    public void UnchangedSettingRaisesNoEvent()
+    {
+        var circuit = NewCircuit(new CircuitSetting(EmbryxCircuitSetting.TemperatureMaintain, "degC", "10"));
+
+        circuit.AddSetting(EmbryxCircuitSetting.TemperatureMaintain, "10", Unit.Celsius, Unit.Celsius, 0);
+
+        Assert.Empty(circuit.GetPendingEvents().OfType<CircuitSettingChangedEvent>());
+    }
+}
