@@ -4,7 +4,6 @@ using Galvinia.TraceNetCloud.Dalrevik.Model;
 using Galvinia.TraceNetCloud.OpcServer.Domain.Interfaces;
 using Galvinia.TraceNetCloud.OpcServer.Domain.Repositories;
 using Galvinia.TraceNetCloud.OpcServer.Domain.Events;
-using Galvinia.TraceNetCloud.OpcServer.Domain.ValueObjects;
 
 namespace Galvinia.TraceNetCloud.OpcServer.DomainEventSubscribers;
 

@@ -1,6 +1,4 @@
 using Microsoft.Extensions.DependencyInjection;
-using Galvinia.TraceNetCloud.OpcServer.Data.EF.Context;
-using Galvinia.TraceNetCloud.OpcServer.Data.EF.DbContexts;
 using Galvinia.TraceNetCloud.OpcServer.Data.EF.Repositories;
 using Galvinia.TraceNetCloud.OpcServer.Domain.Repositories;
 using Galvinia.Util.Interfaces;

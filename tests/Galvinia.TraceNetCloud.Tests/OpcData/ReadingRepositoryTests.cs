@@ -6,9 +6,6 @@ using Galvinia.TraceNetCloud.OpcServer.Data.EF.IoC;
 using Galvinia.TraceNetCloud.OpcServer.Data.EF.UnitOfWork.Definitions;
 using Galvinia.TraceNetCloud.OpcServer.Domain.Events;
 using Galvinia.TraceNetCloud.OpcServer.Domain.Repositories;
-using Microsoft.Data.Sqlite;
-using Microsoft.EntityFrameworkCore;
-using Microsoft.EntityFrameworkCore.Diagnostics;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Xunit;
@@ -24,21 +21,15 @@ public sealed class ReadingRepositoryTests : IDisposable
     private static readonly Guid DeviceId = Guid.NewGuid();
     private static readonly DateTimeOffset Start = new(2024, 3, 1, 10, 0, 0, TimeSpan.Zero);
 
-    private readonly SqliteConnection _connection = new("DataSource=:memory:");
+    private readonly SqliteOpcDatabase _database = new();
     private readonly ServiceProvider _services;
 
     public ReadingRepositoryTests()
     {
-        _connection.Open();
-        using (var context = NewContext())
-        {
-            context.Database.EnsureCreated();
-        }
-
         var services = new ServiceCollection();
         services.AddLogHelper();
         services.AddOpcEfRepositories();
-        services.AddScoped<IOpcContextFactory>(_ => new SqliteOpcContextFactory(this));
+        services.AddScoped<IOpcContextFactory>(_ => _database.ContextFactory);
         _services = services.BuildServiceProvider();
     }
 
@@ -86,23 +77,11 @@ public sealed class ReadingRepositoryTests : IDisposable
         unitOfWork.Commit();
     }
 
-    // SQLite cannot join the unit of work's TransactionScope; EF Core would refuse the ambient
-    // transaction, so here each SaveChanges commits on its own.
-    private OpcContext NewContext() =>
-        new(new DbContextOptionsBuilder<OpcContext>()
-                .UseSqlite(_connection)
-                .ConfigureWarnings(w => w.Ignore(RelationalEventId.AmbientTransactionWarning))
-                .Options,
-            new GenesisOpcServerUserProvider());
+    private OpcContext NewContext() => _database.NewContext();
 
     public void Dispose()
     {
         _services.Dispose();
-        _connection.Dispose();
-    }
-
-    private sealed class SqliteOpcContextFactory(ReadingRepositoryTests test) : IOpcContextFactory
-    {
-        public OpcContext GetContext() => test.NewContext();
+        _database.Dispose();
     }
 }
