@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using RabbitMQ.Client;
 using System.Text.Json;
 using Galvinia.TraceNetCloud.Configurator.Models;
 

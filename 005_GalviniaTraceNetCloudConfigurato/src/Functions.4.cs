@@ -1,4 +1,3 @@
-using Galvinia.TraceNetCloud.OpcServer.Models.TraceNodes;
 using System.ServiceProcess;
 
 namespace Galvinia.TraceNetCloud.Configurator

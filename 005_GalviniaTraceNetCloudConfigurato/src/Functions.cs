@@ -4,9 +4,7 @@ using System.Data.Common;
 using System.IO;
 using System.Security.Authentication;
 using System.ServiceProcess;
-using System.Windows.Forms;
 using Galvinia.TraceNetCloud.Configurator.Models;
-using Galvinia.Utilities.Helpers;
 
 using Newtonsoft.Json.Linq;
 

@@ -1,4 +1,3 @@
-using Galvinia.TraceNetCloud.OpcServer.Advanced;
 using Galvinia.TraceNetCloud.Configurator.Models;
 
 namespace Galvinia.TraceNetCloud.Configurator

@@ -36,7 +36,9 @@ namespace Galvinia.TraceNetCloud.Configurator
             ServiceCollection services = new();
             WireDependencyInjection(services);
 
+#if !NETFRAMEWORK
             Application.SetHighDpiMode(HighDpiMode.SystemAware);
+#endif
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 

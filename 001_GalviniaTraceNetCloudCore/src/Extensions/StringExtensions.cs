@@ -145,8 +145,20 @@ public static class StringExtensions
     {
         // A buffer as long as the input is always large enough, because decoded bytes never
         // outnumber the Base64 characters.
+#if NETFRAMEWORK
+        try
+        {
+            Convert.FromBase64String(base64);
+            return true;
+        }
+        catch (FormatException)
+        {
+            return false;
+        }
+#else
         Span<byte> buffer = new Span<byte>(new byte[base64.Length]);
         return Convert.TryFromBase64String(base64, buffer, out _);
+#endif
     }
     public static string ToJsonCamelCase(this string value)
     {
@@ -194,7 +206,7 @@ public static class StringExtensions
                 }
 
                 // Combine to form the semantic version string
-                return string.Join('.', segments);
+                return string.Join(".", segments);
             }
         }
 

@@ -1,5 +1,3 @@
-using System.Text.RegularExpressions.Generated;
-
 namespace Galvinia.TraceNetCloud.Core.ValueObjects
 {
     /// <summary>

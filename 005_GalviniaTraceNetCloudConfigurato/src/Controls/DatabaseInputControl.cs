@@ -122,7 +122,7 @@ namespace Galvinia.TraceNetCloud.Configurator.Controls
 
       // Test with current login
       var connectionString = CustomConnection(txtPrimaryDatabase.Text, null, SqlAdminPrompt.UserName, SqlAdminPrompt.Password);
-      connectionTester.TryTestConnectionString(out var error, connectionString);
+      connectionTester.TryTestConnectionString(out var error, connectionString.Encrypt());
 
       // If connection failed, prompt for login
       if (error is not null) _ = new SqlAdminPrompt().ShowDialog(this);
@@ -314,17 +314,17 @@ namespace Galvinia.TraceNetCloud.Configurator.Controls
 
       // Test with the default login
       var connectionString = CustomConnection(txtPrimaryDatabase.Text);
-      connectionTester.TryTestConnectionString(out errorMessage, connectionString);
+      connectionTester.TryTestConnectionString(out errorMessage, connectionString.Encrypt());
       if (string.IsNullOrEmpty(errorMessage)) return;
 
       // If that fails, test with user-entered login
       connectionString = CustomConnection(txtPrimaryDatabase.Text, null, SqlAdminPrompt.UserName, SqlAdminPrompt.Password);
-      connectionTester.TryTestConnectionString(out errorMessage, connectionString);
+      connectionTester.TryTestConnectionString(out errorMessage, connectionString.Encrypt());
       if (string.IsNullOrEmpty(errorMessage)) return;
 
       // If that fails, test a connection to the master database
       connectionString = CustomConnection(null, null, SqlAdminPrompt.UserName, SqlAdminPrompt.Password);
-      connectionTester.TryTestConnectionString(out errorMessage, connectionString);
+      connectionTester.TryTestConnectionString(out errorMessage, connectionString.Encrypt());
     }
 
     private void cboSqlInstances_SelectedIndexChanged(object sender, EventArgs e)

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Security.AccessControl;
+using Galvinia.TraceNetCloud.Configurator.Helpers;
 using Galvinia.TraceNetCloud.Configurator.Interfaces;
 
 namespace Galvinia.TraceNetCloud.Configurator.Controls
@@ -36,7 +37,7 @@ namespace Galvinia.TraceNetCloud.Configurator.Controls
       try
       {
         // Only check full paths or paths relative to a parent folder
-        if (!(Path.IsPathFullyQualified(FileLocation) || FileLocation.StartsWith("..")))
+        if (!(FileSystemHelpers.IsPathFullyQualified(FileLocation) || FileLocation.StartsWith("..")))
         {
           return true;
         }

@@ -78,7 +78,7 @@ namespace Galvinia.TraceNetCloud.Configurator.Controls
             {
                 try
                 {
-                    string[] certPathAndPassphrase = certificatePath.Split('|', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+                    string[] certPathAndPassphrase = certificatePath.Split('|').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray();
 
                     string certPath = certPathAndPassphrase[0];
                     // An explicit passphrase after '|' is used first. "a.pfx|" has nothing after

@@ -32,6 +32,27 @@ public static class FileSystemHelpers
         return GetFolderInPath(Directory.GetParent(path).FullName, folderName);
     }
 
+    /// <summary>
+    /// Path.IsPathFullyQualified, which .NET Framework lacks: the path names its root in full (a
+    /// drive with its separator or a UNC share; on Unix a leading '/'), so it does not depend on
+    /// the current drive or folder.
+    /// </summary>
+    public static bool IsPathFullyQualified(string path)
+    {
+        if (Path.DirectorySeparatorChar == '/')
+        {
+            return path.StartsWith("/");
+        }
+
+        bool IsSeparator(char c) => c == '\\' || c == '/';
+        if (path.Length >= 2 && IsSeparator(path[0]) && IsSeparator(path[1]))
+        {
+            return true;
+        }
+
+        return path.Length >= 3 && char.IsLetter(path[0]) && path[1] == ':' && IsSeparator(path[2]);
+    }
+
     public static bool FolderHasAllFiles(string folderPath, IEnumerable<string> fileMatchPatterns,
         SearchOption searchOption = SearchOption.AllDirectories)
     {

@@ -12,8 +12,11 @@ public static class ConfiguratorInitializer
     /// </summary>
     public static void AddConfigurationServices(this IServiceCollection services)
     {
+#if !NETFRAMEWORK
+        // EF Core 8 contexts: not part of the net48 build (see the project file).
         services.AddSingleton<IDatabaseMigrator, DatabaseMigrator>();
         services.AddSingleton<IDatabaseMigrationChecker, DatabaseMigrationChecker>();
+#endif
         services.AddSingleton<IDatabaseUserCreator, DatabaseUserCreator>();
         services.AddSingleton<IServiceManager, ServiceManager>();
         services.AddSingleton<IIisManager, IisManager>();

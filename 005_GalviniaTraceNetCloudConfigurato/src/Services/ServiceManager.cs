@@ -4,7 +4,6 @@ using System.ServiceProcess;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
-using Galvinia.TraceNetCloud.Configurator.Env;
 using Galvinia.TraceNetCloud.Configurator.Interfaces;
 using Galvinia.TraceNetCloud.Core.Utilities;
 

@@ -64,9 +64,9 @@ public class AlarmRepository : IAlarmRepository
             new SqlParameter("@AlarmType", newAlarmState.Type.ToString()),
             new SqlParameter("@CreatedBy", (object?)_userProvider.GetUserName() ?? DBNull.Value),
             new SqlParameter("@DeviceIndex", newAlarmState.DeviceIndex),
-            new SqlParameter("@DisabledPowerState", CircuitPowerStateSetting.DISABLED.ToString()),
-            new SqlParameter("@SparePowerState", CircuitPowerStateSetting.SPARE.ToString()),
-            new SqlParameter("@PowerState", EmbryxCircuitSetting.POWER_STATE.ToString()),
+            new SqlParameter("@DisabledPowerState", CircuitPowerStateSetting.Disabled.ToString()),
+            new SqlParameter("@SparePowerState", CircuitPowerStateSetting.Spare.ToString()),
+            new SqlParameter("@PowerState", EmbryxCircuitSetting.PowerState.ToString()),
             new SqlParameter("@DeviceId", deviceId)
         };
 
@@ -84,7 +84,7 @@ public class AlarmRepository : IAlarmRepository
         // Only these three states count as active; any other stored state is filtered out.
         var activeAlarmStates = new List<string>
         {
-            EmbryxAlarmState.ACTIVE.ToString(), EmbryxAlarmState.INACTIVE_BUT_NOT_CLEARED.ToString(), EmbryxAlarmState.ACTIVE_BUT_NOT_ACKNOWLEDGED.ToString()
+            EmbryxAlarmState.Active.ToString(), EmbryxAlarmState.Clearing.ToString(), EmbryxAlarmState.Acknowledging.ToString()
         };
 
         _logHelper.LogTrace("Acquiring live reading lock.");

@@ -6,11 +6,9 @@ using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Core.Exceptions;
 using Galvinia.TraceNetCloud.Core.Interface;
 using Galvinia.TraceNetCloud.Data.EntityFramework.Entities;
-using Galvinia.TraceNetCloud.Data.EntityFramework.Extensions;
 using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
-using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Issues;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.ProcessTags;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
@@ -78,9 +76,9 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
 
             // A CircuitName setting is created only when the caller supplied none, so a supplied
             // one is never duplicated.
-            if (!circuit.Settings.ContainsKey(EmbryxCircuitSetting.CircuitName))
+            if (!circuit.Settings.ContainsKey(EmbryxCircuitSetting.Name))
                 DeviceHelper.CreateNameSetting(_contextProvider, circuit.CircuitId,
-                    EmbryxCircuitSetting.CircuitName.ToString(), circuit.CircuitName, circuit.CircuitName);
+                    EmbryxCircuitSetting.Name.ToString(), circuit.CircuitName, circuit.CircuitName);
 
             context.Circuit.Add(entity);
 
@@ -249,14 +247,14 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                                     "This Setting was updated by the Controller or by another Genesis Server session. Please reload and try again.");
                         }
 
-                        if (circuitSettingChangeRequestedEvent.SettingType.Equals(EmbryxCircuitSetting.CircuitPowerState)
+                        if (circuitSettingChangeRequestedEvent.SettingType.Equals(EmbryxCircuitSetting.PowerState)
                         )
                         {
                             // Turning power off also clears the circuit's live reading and live
                             // alarm. Any other requested value leaves them in place.
                             var newValue = circuitSettingChangeRequestedEvent.RequestedServerUnitValue.Value;
 
-                            if (newValue.Equals(CircuitPowerStateSetting.POWER_OFF.ToString()))
+                            if (newValue.Equals(CircuitPowerStateSetting.Disabled.ToString()))
                                 RemoveDeactivatedLiveReadingAndAlarm(entity.CircuitId);
                         }
 
@@ -397,6 +395,14 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
         public IEnumerable<CircuitBase> GetAll()
         {
             return GetCircuits();
+        }
+
+        /// <summary>
+        /// Loose events are not taken here; Update stores the changes from the entity's pending events.
+        /// </summary>
+        public void ProcessEvents(IEnumerable<IDomainEvent> domainEvents)
+        {
+            throw new NotSupportedException();
         }
 
         /// <inheritdoc />

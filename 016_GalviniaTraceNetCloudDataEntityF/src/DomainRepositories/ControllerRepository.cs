@@ -56,11 +56,11 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
             context.Device.Add(DeviceHelper.AddDevice(newController.ControllerId, newController.ExternalId, newController.GetType().Name));
 
             //If there is no device name setting, then add one with the name from the add controller request
-            if (!newController.Settings.ContainsKey(EmbryxControllerSetting.DeviceName))
+            if (!newController.Settings.ContainsKey(EmbryxControllerSetting.Name))
             {
                 // A name setting is created only when the caller gave none. Both its current and
                 // requested value are set to the controller name.
-                DeviceHelper.CreateNameSetting( _contextProvider, newController.ControllerId, EmbryxControllerSetting.DeviceName.ToString(), newController.Name, newController.Name);
+                DeviceHelper.CreateNameSetting( _contextProvider, newController.ControllerId, EmbryxControllerSetting.Name.ToString(), newController.Name, newController.Name);
             }
 
             //Add theController to the Context
@@ -145,9 +145,9 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                 var controllerSettings = settings.Where(i=>i.DeviceId.Equals(item.ControllerId) && Enum.IsDefined(typeof(EmbryxControllerSetting), i.SettingType)).Select(j =>
                     new ControllerSetting(Enum.Parse<EmbryxControllerSetting>(j.SettingType), j.SettingUnit, j.CurrentValue, j.RequestedValue, j.DeviceIndex)).AsEnumerable();
 
-                // An unknown or empty stored status is read as Pending instead of throwing.
+                // An unknown or empty stored status is read as NotRegistered instead of throwing.
                 if (!Enum.TryParse(item.RegistrationStatus, out DeviceRegistrationStatus registrationStatus))
-                    registrationStatus = DeviceRegistrationStatus.Pending;
+                    registrationStatus = DeviceRegistrationStatus.NotRegistered;
 
                 // With loadChildren false, controllers come back with an empty circuit list rather
                 // than null.
@@ -160,7 +160,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                     DeviceType.TC202 => new TC202(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
                     DeviceType.TC1818 => new TC1818(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
                     DeviceType.TC1818_SR => new TC1818_SR(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
-                    DeviceType.ECM => new ECM(item.ControllerId, item.ExternalId, item.NetworkDeviceId, item.Name, controllerSettings, Enum.Parse<EcmConfiguration>(string.IsNullOrEmpty(item.ControllerSubType) ? EcmConfiguration.Invalid.ToString() : item.ControllerSubType), circuits, registrationStatus, item.IsAvailable),
+                    DeviceType.ECM => new ECM(item.ControllerId, item.ExternalId, item.NetworkDeviceId, item.Name, controllerSettings, Enum.Parse<EcmConfiguration>(string.IsNullOrEmpty(item.ControllerSubType) ? EcmConfiguration.None.ToString() : item.ControllerSubType), circuits, registrationStatus, item.IsAvailable),
                     DeviceType.TCM2 => new TCM2(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
                     DeviceType.TCM18 => new TCM18(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
                     DeviceType.DCM => new DCM(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
@@ -173,7 +173,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                     DeviceType.ECM_SINGLE_SENSOR_2_NONPID => new ECM(item.ControllerId, item.ExternalId, item.NetworkDeviceId, item.Name, controllerSettings, EcmConfiguration.SingleSensor2Nonpid, circuits, registrationStatus, item.IsAvailable),
                     DeviceType.ECM_SINGLE_SENSOR_PID => new ECM(item.ControllerId, item.ExternalId, item.NetworkDeviceId, item.Name, controllerSettings, EcmConfiguration.SingleSensorPid, circuits, registrationStatus,item.IsAvailable),
                     DeviceType.ECM_MULTI_SENSOR => new ECM(item.ControllerId, item.ExternalId, item.NetworkDeviceId, item.Name, controllerSettings, EcmConfiguration.MultiSensor, circuits, registrationStatus, item.IsAvailable),
-                    DeviceType.NGC30_MODULE => new NGC30_Module(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
+                    DeviceType.NGC30_Module => new NGC30_Module(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
                     DeviceType.TS101 => new TS101(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
                     DeviceType.TS202 => new TS202(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
                     DeviceType.TS366 => new TS366(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
@@ -181,9 +181,9 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                     DeviceType.TS566 => new TS566(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
                     DeviceType.HTC => new HTC(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
                     DeviceType.HTC3 => new HTC3(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
-                    DeviceType.GENESISDUO => new GenesisDuo(item.ControllerId, item.ExternalId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
-                    DeviceType.GENESISDUOWITHLIMITER => new GenesisDuoWithLimiter(item.ControllerId, item.ExternalId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
-                    DeviceType.LIMITER => new Limiter(item.ControllerId, item.ExternalId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
+                    DeviceType.GenesisDuo => new GenesisDuo(item.ControllerId, item.ExternalId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
+                    DeviceType.GenesisDuoWithLimiter => new GenesisDuoWithLimiter(item.ControllerId, item.ExternalId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
+                    DeviceType.Limiter => new Limiter(item.ControllerId, item.ExternalId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
                     DeviceType.SteamController => new SteamController(item.ControllerId, item.ExternalId, item.PanelId, item.NetworkDeviceId, item.Name, controllerSettings, circuits, registrationStatus, item.IsAvailable),
                     _ => throw new ArgumentOutOfRangeException()
                 };
@@ -505,6 +505,25 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
             foreach (var domainEvent in domainEvents) 
             {
                 ProcessEvent(domainEvent);
+            }
+        }
+
+        /// <summary>
+        /// Stores a creation or a deletion; the other controller events are applied by Update,
+        /// which checks each against the stored row.
+        /// </summary>
+        private void ProcessEvent(IDomainEvent domainEvent)
+        {
+            switch (domainEvent)
+            {
+                case ControllerCreatedEvent createdEvent:
+                    Insert(createdEvent.NewController);
+                    break;
+                case ControllerDeletedEvent deletedEvent:
+                    Delete(deletedEvent.ControllerId);
+                    break;
+                default:
+                    throw new NotSupportedException($"{domainEvent.GetType().Name} is applied through Update.");
             }
         }
     }

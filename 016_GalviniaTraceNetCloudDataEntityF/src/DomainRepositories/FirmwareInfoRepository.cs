@@ -8,6 +8,7 @@ using Galvinia.TraceNetCloud.Data.EntityFramework.Entities;
 using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
 using Galvinia.TraceNetCloud.Domain.Entities.Firmware;
 using Galvinia.TraceNetCloud.Domain.Repositories;
+using static Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums;
 
 namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
 {
@@ -217,7 +218,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
             var firmware = context.FirmwareUpdateProgress.FirstOrDefault(f => f.DeviceId.Equals(deviceId)
                                                                     && f.VersionNumber.Equals(firmwareUpdateProgress.VersionNumber)
                                                                     && f.UpdateStartedDate.Equals(firmwareUpdateProgress.UpdateStartedDate)
-                                                                    && f.Status == FirmwareUpdateStatuses.Started);
+                                                                    && f.Status == FirmwareUpdateStatus.InProgress);
 
             if (firmware is null)
             {

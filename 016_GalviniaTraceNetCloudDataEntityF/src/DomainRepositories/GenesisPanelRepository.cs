@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.EntityFrameworkCore;
+using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Data.EntityFramework.Entities;
 using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
@@ -142,9 +143,9 @@ public class GenesisPanelRepository : IGenesisPanelRepository
                 panelId: panel.PanelId,
                 name: panel.Name,
                 externalId: panel.ExternalId,
-                networkDeviceId: panel.NetworkDeviceId ?? Guid.Empty,
+                bonefishId: panel.NetworkDeviceId ?? Guid.Empty,
                 settings: settings,
-                controllers: controllers
+                dcms: controllers
             );
         }
     }
@@ -203,6 +204,14 @@ public class GenesisPanelRepository : IGenesisPanelRepository
     public IEnumerable<GenesisPanel> GetAll()
     {
         return GetGenesisPanels();
+    }
+
+    /// <summary>
+    /// Loose events are not taken here; Update stores the changes from the entity's pending events.
+    /// </summary>
+    public void ProcessEvents(IEnumerable<IDomainEvent> domainEvents)
+    {
+        throw new NotSupportedException();
     }
 
     public string GetExternalId(Guid deviceId)

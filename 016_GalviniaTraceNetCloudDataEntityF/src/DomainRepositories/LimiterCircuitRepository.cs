@@ -8,7 +8,6 @@ using Galvinia.TraceNetCloud.Data.EntityFramework.Entities;
 using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
-using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Limiters;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.ProcessTags;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
@@ -91,9 +90,9 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
 
             // A display name setting is created from the circuit name only when the caller did not
             // supply one, so an explicit display name is not duplicated.
-            if (!newLimiterCircuit.Settings.ContainsKey(EmbryxCircuitSetting.DisplayName))
+            if (!newLimiterCircuit.Settings.ContainsKey(EmbryxCircuitSetting.Name))
             {
-                DeviceHelper.CreateNameSetting(_contextProvider, newLimiterCircuit.CircuitId, EmbryxCircuitSetting.DisplayName.ToString(), newLimiterCircuit.CircuitName, newLimiterCircuit.CircuitName);
+                DeviceHelper.CreateNameSetting(_contextProvider, newLimiterCircuit.CircuitId, EmbryxCircuitSetting.Name.ToString(), newLimiterCircuit.CircuitName, newLimiterCircuit.CircuitName);
             }
             context.Circuit.Add(circuit);
 
@@ -272,7 +271,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
 
                             // Switching power off also clears the live reading and alarm for this
                             // circuit, in the same way Delete does.
-                            if (isr.SettingType.Equals(EmbryxCircuitSetting.Power) && isr.RequestedServerUnitValue.Value.Equals(CircuitPowerStateSetting.PowerOff.ToString()))
+                            if (isr.SettingType.Equals(EmbryxCircuitSetting.PowerState) && isr.RequestedServerUnitValue.Value.Equals(CircuitPowerStateSetting.Disabled.ToString()))
                             {
                                 RemoveDeactivatedLiveReadingAndAlarm(circuit.CircuitId);
                             }
@@ -347,6 +346,14 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
         public IEnumerable<CircuitBase> GetAll()
         {
             return GetLimiterCircuits();
+        }
+
+        /// <summary>
+        /// Loose events are not taken here; Update stores the changes from the entity's pending events.
+        /// </summary>
+        public void ProcessEvents(IEnumerable<IDomainEvent> domainEvents)
+        {
+            throw new NotSupportedException();
         }
 
         /// <inheritdoc />

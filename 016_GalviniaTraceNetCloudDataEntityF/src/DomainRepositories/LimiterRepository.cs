@@ -1,4 +1,5 @@
 using System.Linq.Expressions;
+using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Core.Exceptions;
 using Galvinia.TraceNetCloud.Data.EntityFramework.Entities;
 using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork;
@@ -53,10 +54,10 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
 
             // A name setting is created from Name only when the caller supplied none. Otherwise
             // the caller's DeviceNameSetting is stored by the loop below.
-            if (!newLimiter.Settings.ContainsKey(EmbryxControllerSetting.DeviceNameSetting))
+            if (!newLimiter.Settings.ContainsKey(EmbryxControllerSetting.Name))
             {
                 DeviceHelper.CreateNameSetting(_contextProvider, newLimiter.ControllerId,
-                    EmbryxControllerSetting.DeviceNameSetting.ToString(), newLimiter.Name, newLimiter.Name);
+                    EmbryxControllerSetting.Name.ToString(), newLimiter.Name, newLimiter.Name);
             }
 
             db.Controller.Add(controller);
@@ -136,10 +137,10 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                             j.DeviceIndex))
                     .AsEnumerable();
 
-                // An unparseable registration status falls back to None rather than throwing.
+                // An unparseable registration status falls back to NotRegistered rather than throwing.
                 if (!Enum.TryParse<DeviceRegistrationStatus>(item.RegistrationStatus, out var registrationStatus))
                 {
-                    registrationStatus = DeviceRegistrationStatus.None;
+                    registrationStatus = DeviceRegistrationStatus.NotRegistered;
                 }
 
                 // Circuits are loaded with one repository call per limiter when loadChildren is
@@ -311,6 +312,14 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
         public IEnumerable<Limiter> GetAll()
         {
             return GetLimiters();
+        }
+
+        /// <summary>
+        /// Loose events are not taken here; Update stores the changes from the entity's pending events.
+        /// </summary>
+        public void ProcessEvents(IEnumerable<IDomainEvent> domainEvents)
+        {
+            throw new NotSupportedException();
         }
 
         public string GetExternalId(Guid deviceId)

@@ -1,4 +1,5 @@
 using Microsoft.EntityFrameworkCore;
+using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Core.Exceptions;
 using Galvinia.TraceNetCloud.Core.Extensions;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
@@ -191,7 +192,15 @@ public class PanelRepository : IPanelRepository
 	public IEnumerable<PanelBase> GetAll()
 	{
 		// Deferred: each enumerated panel triggers its own controller and settings queries.
-		return _contextProvider.CurrentContext.Panel.Select(o => GetPanel(o, true));
+		return _contextProvider.CurrentContext.Panel.ToList().Select(o => GetPanel(o, true));
+	}
+
+	/// <summary>
+	/// Loose events are not taken here; Update stores the changes from the entity's pending events.
+	/// </summary>
+	public void ProcessEvents(IEnumerable<IDomainEvent> domainEvents)
+	{
+		throw new NotSupportedException();
 	}
 
 	private PanelBase GetPanel(PanelEF entity, bool loadChildren)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Core.Interface;
 using Galvinia.TraceNetCloud.Data.EntityFramework.Entities;
 using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
@@ -113,6 +114,14 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
         {
             // Deferred query: it runs against the current context each time it is enumerated.
             return _contextProvider.CurrentContext.ProcessTag.Where(i => i.TerminateDate == null).Select(o => new ProcessTag(o.ProcessTagId, o.Name));
+        }
+
+        /// <summary>
+        /// Loose events are not taken here; Update stores the changes from the entity's pending events.
+        /// </summary>
+        public void ProcessEvents(IEnumerable<IDomainEvent> domainEvents)
+        {
+            throw new NotSupportedException();
         }
 
         public ProcessTag GetOrCreate(string processTagName)

@@ -148,9 +148,10 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
 
             // Matches the external id case-insensitively; Exists(string) uses the same rule, so a
             // lookup and an existence check agree on the same id.
-            if (externalId != null) sensorQuery = sensorQuery.Where(data => string.Compare(data.Device.ExternalId, externalId, StringComparison.OrdinalIgnoreCase) == 0);
+            if (externalId != null) sensorQuery = sensorQuery.Where(data => data.Device.ExternalId.ToLower() == externalId.ToLower());
             if (sensorId != null) sensorQuery = sensorQuery.Where(data => data.Sensor.SensorId == sensorId);
             if (name != null) sensorQuery = sensorQuery.Where(data => data.Sensor.SensorName == name);
+            if (circuitId != null) sensorQuery = sensorQuery.Where(data => context.DeviceSensorMapping.Any(m => m.SensorId == data.Sensor.SensorId && m.DeviceId == circuitId && m.EndDate == null));
 
             var sensorList = sensorQuery.Select(data => new
             {
@@ -160,6 +161,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                 ExternalId = data.Device.ExternalId,
                 Type = data.Sensor.SensorType,
                 data.Sensor.RegistrationStatus,
+                data.Sensor.IsAvailable,
                 CircuitId = context.DeviceSensorMapping.Where(d => d.DeviceId == data.Device.DeviceId && (d.EndDate == null || d.EndDate > utcEpoch)).Select(d => d.DeviceId).SingleOrDefault(),
             }).ToList();
 
@@ -184,32 +186,22 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
 
             foreach (var sensorRow in sensorList)
             {
-                SensorBase? sensor = sensorRow.Type switch
-                {
-                    nameof(CurrentSensor) => new CurrentSensor(sensorRow.SensorId, sensorRow.SerialNumber),
-                    nameof(GroundCurrentSensor) => new GroundCurrentSensor(sensorRow.SensorId, sensorRow.SerialNumber),
-                    nameof(RTD) => new RTD(sensorRow.SensorId, sensorRow.SerialNumber),
-                    _ => null
-                };
-
                 // Rows whose stored type name is not one of the three known sensor classes are
                 // skipped silently, so callers never receive a null from this loop.
-                if (sensor == null) continue;
+                if (sensorRow.Type is not (nameof(CurrentSensor) or nameof(GroundCurrentSensor) or nameof(RTD))) continue;
 
-                sensor.SensorName = sensorRow.SensorName;
                 // Throws when the stored status text does not name a DeviceRegistrationStatus
                 // member.
-                sensor.RegistrationStatus = Enum.Parse<DeviceRegistrationStatus>(sensorRow.RegistrationStatus);
-                sensor.CircuitId = sensorRow.CircuitId;
+                var registrationStatus = Enum.Parse<DeviceRegistrationStatus>(sensorRow.RegistrationStatus);
 
-                var loadAllDevicesMapped = childCircuitDictionary.Where(p => p.Key == sensor.SensorId).SelectMany(s => s.Value);
-                if (loadAllDevicesMapped != null)
+                var loadAllDevicesMapped = childCircuitDictionary.Where(p => p.Key == sensorRow.SensorId).SelectMany(s => s.Value).ToList();
+
+                SensorBase? sensor = sensorRow.Type switch
                 {
-                    foreach (var circuitMapping in loadAllDevicesMapped)
-                    {
-                        sensor.AddSensorMapping(circuitMapping);
-                    }
-                }
+                    nameof(CurrentSensor) => new CurrentSensor(sensorRow.SensorId, sensorRow.CircuitId, sensorRow.SensorName, sensorRow.ExternalId, registrationStatus, sensorRow.IsAvailable, loadAllDevicesMapped),
+                    nameof(GroundCurrentSensor) => new GroundCurrentSensor(sensorRow.SensorId, sensorRow.CircuitId, sensorRow.SensorName, sensorRow.ExternalId, registrationStatus, sensorRow.IsAvailable, loadAllDevicesMapped),
+                    _ => new RTD(sensorRow.SensorId, sensorRow.CircuitId, sensorRow.SensorName, sensorRow.ExternalId, registrationStatus, sensorRow.IsAvailable, loadAllDevicesMapped)
+                };
 
                 yield return sensor;
             }
@@ -233,6 +225,14 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
         public IEnumerable<SensorBase?> GetAll()
         {
             return this.GetSensors();
+        }
+
+        /// <summary>
+        /// Loose events are not taken here; Update stores the changes from the entity's pending events.
+        /// </summary>
+        public void ProcessEvents(IEnumerable<IDomainEvent> domainEvents)
+        {
+            throw new NotSupportedException();
         }
 
         public bool Exists(Guid sensorId)

@@ -2,7 +2,8 @@ using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.Data.EntityFramework.Entities;
 using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices;
-using Galvinia.TraceNetCloud.Domain.Entities.Firmwares;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
+using Galvinia.TraceNetCloud.Domain.Entities.Firmware;
 using Galvinia.TraceNetCloud.Domain.Repositories;
 using Galvinia.TraceNetCloud.Dalrevik;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
@@ -99,6 +100,33 @@ public partial class SwordfishRepository : ISwordfishRepository
     public bool Delete(Guid swordfishId)
     {
         return DeviceHelper.TerminateDevice(_contextProvider, swordfishId);
+    }
+
+    /// <summary>
+    /// Loads the open gateways, all of them when swordfishIds is null, each with its open settings
+    /// and its latest firmware update progress row (highest Id, as progress rows are only appended).
+    /// </summary>
+    private IEnumerable<Swordfish> GetSwordfish(IEnumerable<Guid>? swordfishIds)
+    {
+        EFContext context = _contextProvider.CurrentContext;
+        var ids = swordfishIds?.ToList();
+
+        var records = (from n in context.NetworkDevice
+                       join d in context.Device on n.NetworkDeviceId equals d.DeviceId
+                       where d.EndDate == null && n.DeviceType == nameof(Swordfish) && (ids == null || ids.Contains(n.NetworkDeviceId))
+                       let f = context.FirmwareUpdateProgress.Where(p => p.DeviceId == n.NetworkDeviceId).OrderByDescending(p => p.Id).FirstOrDefault()
+                       select new SwordfishRecord(n.NetworkDeviceId, n.Name, d.ExternalId, n.IsAvailable, n.LocationId,
+                           (Guid?)f.FirmwareInfoId, f.VersionNumber, (DateTimeOffset?)f.UpdateStartedDate,
+                           f.UpdateCompletedDate, (EmbryxEnums.FirmwareUpdateStatus?)f.Status, (short?)f.Progress)).ToList();
+
+        var settings = DeviceHelper.GetDeviceSettings(_contextProvider, records.Select(r => r.NetworkDeviceId).ToList());
+
+        return records.Select(r => new Swordfish(r.NetworkDeviceId, r.Name, r.ExternalId, r.Version,
+            r.Status.HasValue ? new FirmwareUpdateProgress(r.Version, r.Progress ?? 0, r.UpdateStartedDate!.Value, r.UpdateStartedDate.Value, r.UpdateCompletedDate, r.Status.Value, r.FirmwareInfoId) : null,
+            r.IsAvailable, r.LocationId,
+            settings.Where(i => i.DeviceId.Equals(r.NetworkDeviceId) && Enum.IsDefined(typeof(EmbryxNetworkDeviceSetting), i.SettingType))
+                .Select(j => new NetworkDeviceSetting(Enum.Parse<EmbryxNetworkDeviceSetting>(j.SettingType), j.SettingUnit, j.CurrentValue, j.RequestedValue)),
+            _logHelper)).ToList();
     }
 }
 

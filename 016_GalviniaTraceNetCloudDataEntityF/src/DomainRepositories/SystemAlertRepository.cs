@@ -5,7 +5,6 @@ using Galvinia.TraceNetCloud.Data.EntityFramework.Entities;
 using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
 using Galvinia.TraceNetCloud.Domain.Entities.SystemAlerts;
 using Galvinia.TraceNetCloud.Domain.Repositories;
-using Galvinia.TraceNetCloud.Dalrevik.Enumerations.SystemAlerts;
 
 namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
 {

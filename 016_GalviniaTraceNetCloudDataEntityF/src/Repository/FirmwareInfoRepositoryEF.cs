@@ -5,6 +5,7 @@ using Galvinia.TraceNetCloud.Data.EntityFramework.Entities;
 using Galvinia.TraceNetCloud.Data.EntityFramework.Repository.Definitions;
 using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
 using Galvinia.TraceNetCloud.Domain.Entities.Firmware;
+using static Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums;
 
 namespace Galvinia.TraceNetCloud.Data.EntityFramework.Repository;
 
@@ -25,7 +26,7 @@ public class FirmwareInfoRepositoryEF : QueryableRepositoryBase<FirmwareInfoEF>,
 	/// Returns (null, null) when the device is unknown or has no progress rows. With no
 	/// current-version row but an uncompleted update, only the progress half is set.
 	/// </summary>
-	public (string currentVersion, FirmwareUpdateProgress progress) GetDeviceFirmwareInformation(string externalId, bool withCompleteFirmware = false)
+	public (string FirmwareVersion, FirmwareUpdateProgress UpdateProgress) GetDeviceFirmwareInformation(string externalId, bool withCompleteFirmware = false)
 	{
 		// The lookup compares against the lowered id, so callers may pass any casing; a null id
 		// stays null.

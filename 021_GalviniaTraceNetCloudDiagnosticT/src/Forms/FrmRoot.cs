@@ -31,7 +31,15 @@ namespace Galvinia.TraceNetCloud.DiagnosticTool.Forms
 
             // Only the service names are kept; the services check compares its result count
             // against this set.
-            _receiverServices = [.. WindowsServiceUtilities.GetGenesisServerServices(false).Select(s => s.ServiceName)];
+            try
+            {
+                _receiverServices = [.. WindowsServiceUtilities.GetGenesisServerServices(false).Select(s => s.ServiceName)];
+            }
+            catch (NotImplementedException)
+            {
+                // Mono on Linux has no service manager: no Galvinia services are found, and the
+                // services check fails.
+            }
         }
 
         #endregion Constructors

@@ -9,6 +9,6 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.Repository.Definitions
         /// The first element may be null. The flag defaults to false, so callers must opt in for
         /// the complete firmware.
         /// </summary>
-        public (string?, FirmwareUpdateProgress) GetDeviceFirmwareInformation(string externalId, bool withCompleteFirmware = false);
+        public (string? FirmwareVersion, FirmwareUpdateProgress UpdateProgress) GetDeviceFirmwareInformation(string externalId, bool withCompleteFirmware = false);
     }
 }

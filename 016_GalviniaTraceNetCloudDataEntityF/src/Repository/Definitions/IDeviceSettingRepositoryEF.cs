@@ -1,0 +1,8 @@
+using Galvinia.TraceNetCloud.Data.EntityFramework.Entities;
+
+namespace Galvinia.TraceNetCloud.Data.EntityFramework.Repository.Definitions
+{
+    public interface IDeviceSettingRepositoryEF : IQueryableRepositoryBase<DeviceSettingEF>
+    {
+    }
+}

@@ -1,0 +1,144 @@
+using Galvinia.Logging.IoC;
+using Galvinia.TraceNetCloud.Core.Database;
+using Galvinia.TraceNetCloud.Core.Interface;
+using Galvinia.TraceNetCloud.Dalrevik;
+using Galvinia.TraceNetCloud.Data.EntityFramework;
+using Galvinia.TraceNetCloud.Data.EntityFramework.IoC;
+using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices;
+using Galvinia.TraceNetCloud.Domain.Repositories;
+using Microsoft.Data.Sqlite;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace Galvinia.TraceNetCloud.Tests.Data;
+
+/// <summary>
+/// The domain repositories as the services wire them (AddEntityFrameworkRepositories), on EFContext
+/// over an in-memory SQLite database instead of SQL Server.
+/// </summary>
+public sealed class ControllerRepositoryTests : IDisposable
+{
+    private static readonly Guid BridgeId = Guid.NewGuid();
+    private static readonly Guid ControllerId = Guid.NewGuid();
+    private static readonly string UserName = new EmbryxUserProvider().GetUserName();
+
+    private readonly SqliteConnection _connection = new("DataSource=:memory:");
+    private readonly ServiceProvider _services;
+
+    public ControllerRepositoryTests()
+    {
+        _connection.Open();
+        using (var context = NewContext())
+        {
+            context.Database.EnsureCreated();
+        }
+
+        var services = new ServiceCollection();
+        services.AddLogHelper();
+        services.AddSingleton<IUserProvider, EmbryxUserProvider>();
+        services.AddEntityFrameworkRepositories();
+        services.AddScoped<IEfContextFactory>(_ => new SqliteEfContextFactory(this));
+        _services = services.BuildServiceProvider();
+
+        InUnitOfWork(s =>
+        {
+            s.GetRequiredService<INetworkDeviceRepository>().Insert(Bonefish.CreateNew(BridgeId, "Bridge 1", "0a0b0c0d00000000", null));
+            s.GetRequiredService<IControllerRepository>().Insert(TC202.CreateNew(ControllerId, "0a0b0c0d00000101", null, BridgeId, "TC-1"));
+            var circuits = s.GetRequiredService<ICircuitRepository>();
+            circuits.Insert(Circuit.CreateNew(Guid.NewGuid(), ControllerId, "HT-101", 1, "0a0b0c0d00010101", null, null, null, null, null, null));
+            circuits.Insert(Circuit.CreateNew(Guid.NewGuid(), ControllerId, "HT-102", 2, "0a0b0c0d00020101", null, null, null, null, null, null));
+        });
+    }
+
+    [Fact]
+    public void A_controller_saved_with_its_circuits_is_read_back_with_them()
+    {
+        ControllerBase loaded = null!;
+        InUnitOfWork(s => loaded = s.GetRequiredService<IControllerRepository>().GetById(ControllerId, true));
+
+        Assert.IsType<TC202>(loaded);
+        Assert.Equal("TC-1", loaded.Name);
+        Assert.Equal(BridgeId, loaded.BonefishId);
+        Assert.Equal(new[] { "HT-101", "HT-102" }, loaded.Circuits.OrderBy(c => c.CircuitNumber).Select(c => c.CircuitName));
+    }
+
+    [Fact]
+    public void Saving_stamps_the_creator_on_insert_and_the_updater_on_a_change()
+    {
+        using (var context = NewContext())
+        {
+            var inserted = context.Controller.Single();
+            Assert.Equal(UserName, inserted.CreatedBy);
+            Assert.Equal(UserName, inserted.LastUpdatedBy);
+            Assert.Equal(inserted.CreatedDate, inserted.LastUpdatedDate);
+            Assert.All(context.Circuit, c => Assert.Equal(UserName, c.CreatedBy));
+        }
+
+        InUnitOfWork(s =>
+        {
+            var repository = s.GetRequiredService<IControllerRepository>();
+            var controller = repository.GetById(ControllerId, false);
+            controller.Rename("TC-1 renamed");
+            repository.Update(controller);
+        });
+
+        using (var context = NewContext())
+        {
+            var renamed = context.Controller.Single();
+            Assert.Equal("TC-1 renamed", renamed.Name);
+            Assert.True(renamed.LastUpdatedDate > renamed.CreatedDate);
+        }
+    }
+
+    private void InUnitOfWork(Action<IServiceProvider> work)
+    {
+        using var scope = _services.CreateScope();
+        using var unitOfWork = scope.ServiceProvider.GetRequiredService<IUnitOfWorkFactory>().Create();
+        work(scope.ServiceProvider);
+        unitOfWork.Commit();
+    }
+
+    private EFContext NewContext() =>
+        new SqliteEfContext(new DbContextOptionsBuilder<EFContext>()
+                .UseSqlite(_connection)
+                .ConfigureWarnings(w => w.Ignore(RelationalEventId.AmbientTransactionWarning))
+                .Options,
+            new EmbryxUserProvider());
+
+    public void Dispose()
+    {
+        _services.Dispose();
+        _connection.Dispose();
+    }
+
+    private sealed class SqliteEfContextFactory(ControllerRepositoryTests test) : IEfContextFactory
+    {
+        public EFContext GetContext() => test.NewContext();
+    }
+
+    // SQLite cannot join the unit of work's TransactionScope (each SaveChanges commits on its own
+    // here), has no nvarchar(max) and cannot compare DateTimeOffset values; this test-only context
+    // leaves the column types to SQLite and stores DateTimeOffset as sortable numbers.
+    private sealed class SqliteEfContext(DbContextOptions options, IUserProvider userProvider) : EFContext(options, userProvider)
+    {
+        protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
+        {
+            configurationBuilder.Properties<DateTimeOffset>().HaveConversion<DateTimeOffsetToBinaryConverter>();
+        }
+
+        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        {
+            base.OnModelCreating(modelBuilder);
+            foreach (var property in modelBuilder.Model.GetEntityTypes().SelectMany(t => t.GetProperties()))
+            {
+                property.SetColumnType(null);
+            }
+        }
+    }
+}
