@@ -10,7 +10,6 @@ using Galvinia.TraceNetCloud.Dalrevik.Extensions;
 using Galvinia.TraceNetCloud.Domain.ValueObjects;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms.Models;
 using Galvinia.TraceNetCloud.Query.Services;
-using Galvinia.Util.Extensions;
 
 namespace Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms;
 

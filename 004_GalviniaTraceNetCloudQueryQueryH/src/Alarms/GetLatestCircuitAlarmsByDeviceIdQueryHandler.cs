@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using Galvinia.Logging;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Alarms;
-using Galvinia.TraceNetCloud.Dalrevik.Messages.Gateway;
 
 namespace Galvinia.TraceNetCloud.Query.QueryHandlers.Alarms;
 

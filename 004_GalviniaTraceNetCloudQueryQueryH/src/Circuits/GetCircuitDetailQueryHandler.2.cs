@@ -37,7 +37,7 @@ namespace Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits
             // The connection stays open for the whole method because the settings service reuses
             // it and the alarm grid is read last.
             using var connection = new SqlConnection(_connectionStringProvider.DecryptedGenesisServerConnectionString);
-            using var results = connection.QueryMultiple(Sql, new { Id = query.CircuitId });
+            using var results = connection.QueryMultiple(Sql, new { circuitId = query.CircuitId });
 
             dynamic circuitDatum = null;
             // SingleOrDefault yields null when no row matches and throws when more than one does.

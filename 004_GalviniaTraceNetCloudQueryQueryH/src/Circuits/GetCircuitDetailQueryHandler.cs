@@ -6,12 +6,8 @@ using Galvinia.TraceNetCloud.Core.Database;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Helpers;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.Services.Location;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Queries;
 using Galvinia.TraceNetCloud.Query.Services;
-using static Galvinia.TraceNetCloud.Query.Helpers.Helpers;
-using static Galvinia.TraceNetCloud.Query.QueryHandlers.Controllers.ConstraintTagHelper;
-using static Galvinia.TraceNetCloud.Query.QueryHandlers.Helpers.NullHandlingHelper;
 
 namespace Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits;
 

@@ -138,7 +138,7 @@ WHERE
                 if (Enum.TryParse(r.ControllerType, out DeviceType deviceType))
                 {
                     // This makes one options lookup per circuit, so cost grows with the row count.
-                    r.PowerStateOptions = _getDeviceSettingOptionsQueryHandler.Handle(new GetSettingOptionsByControllerTypeAndSettingTypeQuery(deviceType, EmbryxCircuitSetting.SystemPowerState.ToString()));
+                    r.PowerStateOptions = _getDeviceSettingOptionsQueryHandler.Handle(new GetSettingOptionsByControllerTypeAndSettingTypeQuery(deviceType, EmbryxCircuitSetting.PowerState.ToString()));
                 }
             });
 

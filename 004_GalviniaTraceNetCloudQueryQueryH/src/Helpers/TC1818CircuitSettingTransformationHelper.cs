@@ -33,7 +33,7 @@ namespace Galvinia.TraceNetCloud.Query.QueryHandlers.Helpers
             // Under TripOnHigh, the alarm and trip objects swap both their slots and their
             // SettingType. Each object keeps its value but takes the other's type label. Any other
             // value, or a missing key, leaves them unchanged.
-            if (controllerSettings.TryGetValue(EmbryxControllerSetting.HighCurrentTripManagement.ToString(), out var highCurrentAlarm) &&
+            if (controllerSettings.TryGetValue(EmbryxControllerSetting.CurrentAlarmsTripManagement.ToString(), out var highCurrentAlarm) &&
                 highCurrentAlarm.Value == TripManagementSetting.TripOnHigh.ToString())
             {
                 var currentAlarm = circuitDetail.HighCurrentAlarm;
@@ -45,7 +45,7 @@ namespace Galvinia.TraceNetCloud.Query.QueryHandlers.Helpers
             }
 
             // Same swap for the high ground current pair.
-            if (controllerSettings.TryGetValue(EmbryxControllerSetting.HighCurrentGroundTripManagement.ToString(), out var highCurrentGroundAlarm) &&
+            if (controllerSettings.TryGetValue(EmbryxControllerSetting.GroundCurrentAlarmsTripManagement.ToString(), out var highCurrentGroundAlarm) &&
                 highCurrentGroundAlarm.Value == TripManagementSetting.TripOnHigh.ToString())
             {
                 var currentAlarm = circuitDetail.HighGroundCurrentAlarm;
@@ -57,7 +57,7 @@ namespace Galvinia.TraceNetCloud.Query.QueryHandlers.Helpers
             }
 
             // Same swap for the high temperature pair.
-            if (controllerSettings.TryGetValue(EmbryxControllerSetting.HighTemperatureTripManagement.ToString(), out var highTemperatureAlarm) &&
+            if (controllerSettings.TryGetValue(EmbryxControllerSetting.TemperatureAlarmsTripManagement.ToString(), out var highTemperatureAlarm) &&
                 highTemperatureAlarm.Value == TripManagementSetting.TripOnHigh.ToString())
             {
                 var currentAlarm = circuitDetail.HighTemperatureAlarm;

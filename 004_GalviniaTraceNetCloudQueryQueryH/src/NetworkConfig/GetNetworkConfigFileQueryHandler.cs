@@ -199,9 +199,9 @@ WHERE
 		        // other value is written as stored.
 		        var value = networkDeviceSetting switch
 		        {
-			        EmbryxNetworkDeviceSetting.MessageBrokerUserName
+			        EmbryxNetworkDeviceSetting.MqttUser
 				        when swordfishSetting.CurrentValue.IsNullOrEmpty() => _genesisServerSettingsProvider.GetAppSettings().MessageBrokerSettings.UserName.Decrypt(),
-			        EmbryxNetworkDeviceSetting.MessageBrokerPassword
+			        EmbryxNetworkDeviceSetting.MqttPassword
 				        when swordfishSetting.CurrentValue.IsNullOrEmpty() => _genesisServerSettingsProvider.GetAppSettings().MessageBrokerSettings.Password.Decrypt(),
 			        _ => swordfishSetting.CurrentValue.AsCasing(networkDeviceSettingMetadata.ConfigCasing),
 		        };
@@ -263,7 +263,7 @@ WHERE
 				        }
 				        
 				        // For the invert variant, a Swordfish value of "Yes" gives false.
-				        if (networkDeviceSettingMetadata.InheritFrom == InheritFrom.SwordFishInvertBoolean)
+				        if (networkDeviceSettingMetadata.InheritFrom == InheritFrom.ParentInverse)
 				        {
 					        boolValue = !boolValue;
 				        }
@@ -299,14 +299,14 @@ WHERE
 			        {
 				        case InheritFrom.None:
 					        continue;
-				        case InheritFrom.SwordFish:
-				        case InheritFrom.SwordFishInvertBoolean:
+				        case InheritFrom.Parent:
+				        case InheritFrom.ParentInverse:
 					        // InheritedValue is narrowed to byte before the cast, so setting ids
 					        // must fit 0 to 255.
 					        AddSwordfishSetting((EmbryxNetworkDeviceSetting)(byte)networkDeviceSettingMetadata.InheritedValue);
 					        continue;
-				        case InheritFrom.SystemSettings:
-				        case InheritFrom.SystemSettingsInvertBoolean:
+				        case InheritFrom.Self:
+				        case InheritFrom.SelfInverse:
 					        var inheritedSettingName = ((EmbryxNetworkDeviceSetting)(byte)networkDeviceSettingMetadata.InheritedValue).ToString();
 					        // SystemSettings inherit from another setting of the same Bonefish
 					        // device.
@@ -326,7 +326,7 @@ WHERE
 							        boolValue = systemSetting.CurrentValue == "Yes";
 						        }
 				        
-						        if (networkDeviceSettingMetadata.InheritFrom == InheritFrom.SystemSettingsInvertBoolean)
+						        if (networkDeviceSettingMetadata.InheritFrom == InheritFrom.SelfInverse)
 						        {
 							        boolValue = !boolValue;
 						        }

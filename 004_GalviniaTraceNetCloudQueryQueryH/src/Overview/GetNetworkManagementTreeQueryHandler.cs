@@ -142,7 +142,7 @@ FROM
                     PendingFirmwareVersion = o.PendingFirmwareVersion,
                     FirmwareUpdateProgressPercentage = o.FirmwareUpdateProgressPercentage,
                     CommStatus = o.IsAvailable ? CommStatus.Normal : CommStatus.Fail,
-                    RegistrationStatus = o.RegistrationStatus ?? DeviceRegistrationStatus.Authorized,
+                    RegistrationStatus = o.RegistrationStatus ?? DeviceRegistrationStatus.Registered,
                     LastUpdatedDate = o.LastUpdatedDate.UtcDateTime,
                     AlertMessage = o.AlertMessage
                 };

@@ -84,7 +84,7 @@ public class GetSiteOverviewPanelQueryHandler : IQueryHandler<GetSiteOverviewPan
                     // Converts each circuit's reading into the site's display temperature unit.
                     // Circuits are updated in place, so the panel's Value and Unit, taken from
                     // firstCircuit below, are already converted.
-                    UnitValue unitValue = new UnitValue(circuit.Unit, circuit.Value).ConvertTemperatureValue(_siteSettingsProvider.TemperatureUnitDisplay, useShortUnit: false);
+                    UnitValue unitValue = new UnitValue(circuit.Unit, circuit.Value).ConvertTemperatureValue(_siteSettingsProvider.TemperatureUnitDisplay, false);
                     circuit.Value = unitValue!.Value;
                     circuit.Unit = unitValue!.Unit;
                 }

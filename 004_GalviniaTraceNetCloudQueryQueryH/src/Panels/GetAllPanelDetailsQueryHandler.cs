@@ -20,7 +20,6 @@ using Galvinia.TraceNetCloud.Query.QueryHandlers.Panels.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Models;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Services;
 using Galvinia.TraceNetCloud.Query.Services;
-using AlarmState = Galvinia.TraceNetCloud.Dalrevik.Enumerations.AlarmState;
 
 namespace Galvinia.TraceNetCloud.Query.QueryHandlers.Panels;
 
@@ -197,8 +196,8 @@ public class GetAllPanelDetailsQueryHandler : IQueryHandler<GetAllPanelDetailsQu
 			// This runs after every field above is filled, and it needs this controller's
 			// settings, which were added at the start of setCircuit.
 			CircuitSettingTransformer.TransformCircuitSettings(
-				circuitViewModel: circuitDetailView,
-				controllerUnitSize: controllerType,
+				circuitDetail: circuitDetailView,
+				controllerType: controllerType,
 				controllerSettings: controllers[circuit.ControllerId]
 			);
 			

@@ -1,16 +1,13 @@
 using Dapper;
-using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Panels;
 using ServiceStack;
 using Microsoft.Data.SqlClient;
 using Galvinia.TraceNetCloud.Core;
 using Galvinia.TraceNetCloud.Core.Cqrs;
-using Galvinia.TraceNetCloud.Core.LogMessage;
 using Galvinia.TraceNetCloud.Core.Database;
 using Galvinia.TraceNetCloud.Core.Exceptions;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Panels.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Panels.Models;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Panels.Queries;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.Panels.Exceptions;
 
 namespace Galvinia.TraceNetCloud.Query.QueryHandlers.Panels;
 

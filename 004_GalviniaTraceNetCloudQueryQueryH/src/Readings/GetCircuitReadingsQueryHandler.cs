@@ -171,7 +171,7 @@ public class GetCircuitReadingsQueryHandler : IQueryHandler<GetCircuitReadingsQu
         var temperatureUnitDisplay = _siteSettingsProvider.TemperatureUnitDisplay;
         // Values are only converted when the site display unit is not Celsius, so stored readings
         // are taken to be Celsius whenever that setting is in effect.
-        if (temperatureUnitDisplay != Embryx.Enumerations.Settings.Values.TemperatureUnitSetting.Celsius)
+        if (temperatureUnitDisplay != Dalrevik.Enumerations.Settings.Values.TemperatureUnitSetting.degC)
         {
             // The Select is lazy, so the conversion runs when the view is enumerated, and again on
             // every enumeration.
@@ -186,7 +186,7 @@ public class GetCircuitReadingsQueryHandler : IQueryHandler<GetCircuitReadingsQu
     private IEnumerable<SetpointValueViewItem> UpdateTemperatureUnits(IEnumerable<SetpointValueViewItem> setPointTempHistory)
     {
         var temperatureUnitDisplay = _siteSettingsProvider.TemperatureUnitDisplay;
-        if (temperatureUnitDisplay != Embryx.Enumerations.Settings.Values.TemperatureUnitSetting.Celsius)
+        if (temperatureUnitDisplay != Dalrevik.Enumerations.Settings.Values.TemperatureUnitSetting.degC)
         {
             return setPointTempHistory.Select(setting => DoTemperatureConversion(
                 (Unit)(int)Units.UnitsStringToValue[temperatureUnitDisplay.ToString()],
@@ -204,7 +204,7 @@ public class GetCircuitReadingsQueryHandler : IQueryHandler<GetCircuitReadingsQu
         => new()
         {
             DateTime = reading.DateTime,
-            Value = Embryx.Helper.UnitConverter.Convert(reading.Value, (Unit)(int)reading.Units, toUnit, isDelta),
+            Value = Dalrevik.Helper.UnitConverter.Convert(reading.Value, (Unit)(int)reading.Units, toUnit, isDelta),
             Units = (byte)toUnit,
             ReadingType = reading.ReadingType,
             DeviceIndex = reading.DeviceIndex,
@@ -216,17 +216,17 @@ public class GetCircuitReadingsQueryHandler : IQueryHandler<GetCircuitReadingsQu
     /// </summary>
     private SetpointValueViewItem DoTemperatureConversion(Unit toUnit, SetpointValueViewItem setting, bool isDelta)
     {
-        var fromUnit = Embryx.Extensions.UnitExtensions.UnitFromEmbryxString(setting.SetpointUnits);
+        var fromUnit = Dalrevik.Extensions.UnitExtensions.UnitFromEmbryxString(setting.SetpointUnits);
 
         // The setting is returned unchanged when its unit is not a temperature, when the source
         // and target unit types differ, or when the value does not parse as a number. This covers
         // current setpoints, which the same query returns.
-        if (Embryx.Extensions.UnitExtensions.UnitType(fromUnit) != Embryx.Extensions.UnitExtensions.UnitType(toUnit) || Embryx.Extensions.UnitExtensions.UnitType(fromUnit) != Embryx.Enumerations.UnitType.Temperature || !double.TryParse(setting.SetPointValue, out var setpoint))
+        if (Dalrevik.Extensions.UnitExtensions.UnitType(fromUnit) != Dalrevik.Extensions.UnitExtensions.UnitType(toUnit) || Dalrevik.Extensions.UnitExtensions.UnitType(fromUnit) != Dalrevik.Enumerations.UnitType.Temperature || !double.TryParse(setting.SetPointValue, out var setpoint))
             return setting;
 
         return new SetpointValueViewItem()
         {
-            SetPointValue = Embryx.Helper.UnitConverter.Convert(setpoint, fromUnit, toUnit, isDelta).ToString(CultureInfo.InvariantCulture),
+            SetPointValue = Dalrevik.Helper.UnitConverter.Convert(setpoint, fromUnit, toUnit, isDelta).ToString(CultureInfo.InvariantCulture),
             DeviceIndex = setting.DeviceIndex,
             SettingType = setting.SettingType,
             SetpointUnits = setting.SetpointUnits,

@@ -42,25 +42,25 @@ public class GetLatestCircuitReadingsByDeviceIdQueryHandler : IQueryHandler<GetL
             
             // If there are no rows, or the controller type does not parse, All is used and
             // SupportsDevice is checked against it.
-            var controllerType = Embryx.Enumerations.DeviceType.All;
+            var controllerType = Dalrevik.Enumerations.DeviceType.AllDevices;
             // The controller type is taken from the first row only, since every row comes from the
             // same circuit. Parsing is case-sensitive.
-            if (Enum.TryParse(typeof(Embryx.Enumerations.DeviceType), 
+            if (Enum.TryParse(typeof(Dalrevik.Enumerations.DeviceType), 
                     result.FirstOrDefault()?.ControllerType,
                     false, out var controllertype))
             {
-                controllerType = (Embryx.Enumerations.DeviceType)controllertype;
+                controllerType = (Dalrevik.Enumerations.DeviceType)controllertype;
             }
 
             foreach (var (ControllerType, ReadingType, Value, Unit, OccurredAt, DeviceIndex) in result)
             {
                 // Reading types the enum does not know are skipped, as are types that are not
                 // supported for this controller type.
-                if (Enum.TryParse(typeof(Embryx.Enumerations.Readings.EmbryxReadingType), ReadingType, false, out var readingType))
+                if (Enum.TryParse(typeof(Dalrevik.Enumerations.Readings.EmbryxReadingType), ReadingType, false, out var readingType))
                 {
-                    if (((Embryx.Enumerations.Readings.EmbryxReadingType)readingType).SupportsDevice(controllerType))
+                    if (((Dalrevik.Enumerations.Readings.EmbryxReadingType)readingType).SupportsDevice(controllerType))
                     {
-                        var EmbryxReadingMetadata = ((Embryx.Enumerations.Readings.EmbryxReadingType)readingType).EmbryxReadingMetadata();
+                        var EmbryxReadingMetadata = ((Dalrevik.Enumerations.Readings.EmbryxReadingType)readingType).EmbryxReadingMetadata();
                         // The value is formatted for display through the reading metadata before
                         // the unit conversion runs.
                         string convertedValue = EmbryxReadingMetadata.FromReading(Value);

@@ -42,7 +42,7 @@ public class GetDeviceCreationSettingsQueryHandler : IQueryHandler<GetDeviceCrea
             return new List<ConfigurationSetting>();
         }
 
-        var settings = deviceType.GetSupportedValuesForDevice<DeviceCreationSettings>();
+        var settings = SettingsHelper.GetSupportedValuesForDevice<DeviceCreationSettings>(deviceType);
 
         var newSettings = new List<ConfigurationSetting>();
 
@@ -75,8 +75,8 @@ public class GetDeviceCreationSettingsQueryHandler : IQueryHandler<GetDeviceCrea
                 {
                     DeviceCreationSettings.Name => query.Name,
                     DeviceCreationSettings.StartingCircuitNumber => GetDefaultStartingPanelCircuitNumber(query.ParentId).ToString(),
-                    DeviceCreationSettings.StartingCanbusAddress => GetDefaultStartingBusAddress(query.ParentId, GetMinAddress()).ToString(),
-                    DeviceCreationSettings.StartingCommunicationsBusAddress => GetDefaultStartingBusAddress(query.ParentId).ToString(),
+                    DeviceCreationSettings.CANbusAddress => GetDefaultStartingBusAddress(query.ParentId, GetMinAddress()).ToString(),
+                    DeviceCreationSettings.ModbusAddress => GetDefaultStartingBusAddress(query.ParentId).ToString(),
                     _ => newSetting.Value
                 };
             }
@@ -94,9 +94,9 @@ public class GetDeviceCreationSettingsQueryHandler : IQueryHandler<GetDeviceCrea
         // For NGC 40 lets at the last second apply current canbus addresses.
         switch (deviceType)
         {
-            case DeviceType.Ngc40TccMaster:
-            case DeviceType.Ngc40ControlMaster:
-                if (newSettings.TryGetSingle(setting => setting.SettingType == EmbryxControllerSetting.CanbusAddress.ToString(), out var canbusAddress))
+            case DeviceType.HTC:
+            case DeviceType.HTC3:
+                if (newSettings.TryGetSingle(setting => setting.SettingType == DeviceCreationSettings.HardwareId.ToString(), out var canbusAddress))
                 {
                     canbusAddress.Options = _ngc40CanbusAddressOptionsQueryHandler.Handle(new GetNgc40CanbusAddressOptionsQuery(query.ParentId));
                     // With no free address left, the field is locked and the placeholder explains
@@ -119,7 +119,7 @@ public class GetDeviceCreationSettingsQueryHandler : IQueryHandler<GetDeviceCrea
         // options from its metadata.
         var options = setting switch
         {
-            DeviceCreationSettings.CanbusAddress => _ngc40CanbusAddressOptionsQueryHandler.Handle(new GetNgc40CanbusAddressOptionsQuery(parentId)),
+            DeviceCreationSettings.HardwareId => _ngc40CanbusAddressOptionsQueryHandler.Handle(new GetNgc40CanbusAddressOptionsQuery(parentId)),
             _ => SettingsHelper.GetDeviceSettingOptions(deviceType, metadata).ToList()
         };
 

@@ -4,11 +4,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Core.Cqrs;
-using Embryx.Enumerations.Settings;
-using Embryx.Extensions;
+using Dalrevik.Enumerations.Settings;
+using Dalrevik.Extensions;
 using Galvinia.Logging.Interface;
-using Embryx.Helper;
-using Embryx.Model;
+using Dalrevik.Helper;
+using Dalrevik.Model;
 using Queries;
 
 /// <summary>

@@ -161,8 +161,8 @@ public enum DeviceType : ulong
     Limiter = 0b1UL << 40,
 
     /// <summary>
-    /// Controller kinds with no context of the old model; they take the free bits below 50, so
-    /// AllControllers covers them.
+    /// Further controller kinds the domain creates, converts to or reads back; they take free bits
+    /// below 50, so AllControllers covers them.
     /// </summary>
     Genesis = 0b1 << 14,
     Blueprint = 0b1 << 15,
@@ -191,6 +191,11 @@ public enum DeviceType : ulong
     /// Controllers whose alarms need human intervention.
     /// </summary>
     CurrentSignControllers = 0b1UL << 46,
+
+    /// <summary>
+    /// Controller whose temperature gauge shows a maximum.
+    /// </summary>
+    Kapillar = 0b1UL << 47,
 
     /// <summary>
     /// Starts in 2021.1
@@ -266,6 +271,10 @@ public enum DeviceRegistrationStatus : byte
 {
     NotRegistered,
     Registered,
+    /// <summary>
+    /// Registration requested again and not yet confirmed.
+    /// </summary>
+    Pending = 2,
     Configured = 3,
     Failed = 10,
     TimedOut,

@@ -22,4 +22,9 @@ public static class ObjectExtensions
             ? null
             : (T)attributes[0];
     }
+
+    /// <summary>
+    /// Passes the value to func and returns its result, so a conversion can be chained.
+    /// </summary>
+    public static R Let<T, R>(this T value, Func<T, R> func) => func(value);
 }

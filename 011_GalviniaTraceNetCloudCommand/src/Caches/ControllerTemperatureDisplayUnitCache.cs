@@ -4,6 +4,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Galvinia.TraceNetCloud.Core.Constants;
 using Galvinia.TraceNetCloud.Core.Database;
 using Galvinia.TraceNetCloud.Core.Utilities;

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Dapper;
 using Microsoft.Data.SqlClient;
 using Microsoft.Extensions.DependencyInjection;
@@ -21,7 +22,7 @@ using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Extensions;
 using Galvinia.TraceNetCloud.Dalrevik.Interfaces;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
-using Galvinia.Util.Exceptions;
+using Galvinia.TraceNetCloud.Command.Productions;
 using Galvinia.Util.Interfaces;
 using EmbryxEnums = Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums;
 
@@ -165,7 +166,7 @@ ORDER BY CreatedDate";
             {
                 // Only completion of the device in flight advances the queue; completion of any
                 // other device is ignored here.
-                if (_currentExternalId == externalId && newStatus == DeviceRegistrationStatus.Complete)
+                if (_currentExternalId == externalId && newStatus == DeviceRegistrationStatus.Registered)
                 {
                     _timeoutTimer.Stop();
                     ReleaseNextAddChildMessage();

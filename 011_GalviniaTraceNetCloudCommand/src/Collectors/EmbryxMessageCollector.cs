@@ -4,7 +4,6 @@ using System.Linq;
 using Galvinia.TraceNetCloud.Command.Interfaces;
 using Galvinia.TraceNetCloud.Command.Productions;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
-using Galvinia.Util.Exceptions;
 using Galvinia.Util.Interfaces;
 
 namespace Galvinia.TraceNetCloud.Command.Collectors

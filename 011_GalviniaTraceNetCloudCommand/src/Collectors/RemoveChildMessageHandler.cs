@@ -2,9 +2,11 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Newtonsoft.Json.Linq;
 using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.Command.Interfaces;
+using Galvinia.TraceNetCloud.Command.Productions;
 using Galvinia.TraceNetCloud.Core.Configuration.Interfaces;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
@@ -99,7 +101,7 @@ namespace Galvinia.TraceNetCloud.Command.Collectors
             {
                 // Only a completion for the controller currently in flight advances the queue;
                 // other registration events are ignored.
-                if (_currentExternalId == externalId && newStatus == DeviceRegistrationStatus.Completed)
+                if (_currentExternalId == externalId && newStatus == DeviceRegistrationStatus.Registered)
                 {
                     ReleaseNextRemoveChildMessage();
                 }

@@ -20,9 +20,9 @@ public static class CircuitSettingTransmogrifier
     private static readonly IReadOnlyDictionary<EmbryxCircuitSetting, SettingReplacementInfo> _transmogrificationDefinitions = new Dictionary<EmbryxCircuitSetting, SettingReplacementInfo>
     {
         {
-            EmbryxCircuitSetting.HighAlarmTripManagement,
+            EmbryxCircuitSetting.TemperatureAlarmsTripManagement,
             new(
-                EmbryxControllerSetting.HighAlarmTripManagement,
+                EmbryxControllerSetting.TemperatureAlarmsTripManagement,
                 EmbryxCircuitSetting.TemperatureTimelyTripManagement,
                 TripManagementSetting.LatchOff.ToString()
             )
@@ -36,9 +36,9 @@ public static class CircuitSettingTransmogrifier
             )
         },
         {
-            EmbryxCircuitSetting.MoreThanCurrentAlarmTripManagement,
+            EmbryxCircuitSetting.CurrentAlarmsTripManagement,
             new(
-                EmbryxControllerSetting.MoreThanCurrentAlarmTripManagement,
+                EmbryxControllerSetting.CurrentAlarmsTripManagement,
                 EmbryxCircuitSetting.MoreThanCurrentTimelyTripManagement,
                 TripManagementSetting.LatchOff.ToString()
             )

@@ -3,6 +3,7 @@ using Galvinia.TraceNetCloud.Core.Configuration.Interfaces;
 using System;
 using System.Threading.Tasks;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using RestSharp;
 
 namespace Galvinia.TraceNetCloud.Command.Helpers;

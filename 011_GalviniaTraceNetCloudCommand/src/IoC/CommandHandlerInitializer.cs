@@ -80,6 +80,7 @@ public static class CommandHandlerInitializer
         // second handler that listens for registrations but never handles messages.
         services.AddSingleton(o => o.GetRequiredService<AddChildMessageHandler>() as IAddChildMessageHandler);
         services.AddSingleton(o => o.GetRequiredService<AddChildMessageHandler>() as IDeviceRegistrationListener);
+        services.AddSingleton(o => o.GetRequiredService<AddChildMessageHandler>() as IEmbryxMessageHandler);
     }
 
     private static void RegisterRemoveChildMessageHandler(this IServiceCollection services)
@@ -89,6 +90,7 @@ public static class CommandHandlerInitializer
         // twice, once per handler, so resolving IEnumerable of it yields both.
         services.AddSingleton(o => o.GetRequiredService<RemoveChildMessageHandler>() as IRemoveChildMessageHandler);
         services.AddSingleton(o => o.GetRequiredService<RemoveChildMessageHandler>() as IDeviceRegistrationListener);
+        services.AddSingleton(o => o.GetRequiredService<RemoveChildMessageHandler>() as IEmbryxMessageHandler);
     }
 
     private static void RegisterCaches(this IServiceCollection services)

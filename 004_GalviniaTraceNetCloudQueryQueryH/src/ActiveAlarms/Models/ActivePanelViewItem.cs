@@ -5,7 +5,7 @@ namespace Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms.Models;
 /// <summary>
 /// Panel row returned as the first result set of procGetActiveAlarms.
 /// </summary>
-public class ActivePanelViewItem
+public partial class ActivePanelViewItem
 {
     public Guid PanelId { get; init; }
 

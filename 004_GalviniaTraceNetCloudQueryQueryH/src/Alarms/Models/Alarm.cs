@@ -1,7 +1,6 @@
 using Galvinia.Logging;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Alarms;
-using Galvinia.TraceNetCloud.Dalrevik.Messages.Gateway;
 
 namespace Galvinia.TraceNetCloud.Query.QueryHandlers.Alarms.Models;
 

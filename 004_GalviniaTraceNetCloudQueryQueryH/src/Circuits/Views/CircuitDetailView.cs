@@ -48,7 +48,7 @@ public class CircuitDetailView: IComparable<CircuitDetailView>
     public UnitValue Voltage { get; set; } = new();
     public UnitValue Resistance { get; set; } = new();
     public UnitValue Power { get; set; } = new();
-    public ConfigurationSetting CircuitStatus { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.CircuitPowerState, Value = CircuitPowerStateSetting.Unspecified.ToString() };
+    public ConfigurationSetting CircuitStatus { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.PowerState, Value = CircuitPowerStateSetting.Invalid.ToString() };
     /// <summary>
     /// Matches any status value that begins with "Disabled"; a null status or null value counts as
     /// not disabled.
@@ -56,15 +56,15 @@ public class CircuitDetailView: IComparable<CircuitDetailView>
     public bool IsDisabled => CircuitStatus?.Value?.StartsWith("Disabled") == true;
     public bool IsNotDisabled => !IsDisabled;
     public bool ShowInList { get; set; } = true;
-    public ConfigurationSetting LowTemperatureAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.LowTemperatureAlarm };
-    public ConfigurationSetting? HighTemperatureAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.HighTemperatureAlarm };
-    public ConfigurationSetting? HighTemperatureTrip { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.HighTemperatureTrip };
-    public ConfigurationSetting LowCurrentAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.LowCurrentAlarm };
-    public ConfigurationSetting? HighCurrentAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.HighCurrentAlarm };
-    public ConfigurationSetting? HighCurrentTrip { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.HighCurrentTrip };
-    public ConfigurationSetting? HighGroundCurrentAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.HighGroundCurrentAlarm };
-    public ConfigurationSetting? HighGroundCurrentTrip { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.HighGroundCurrentTrip };
-    public ConfigurationSetting? MaintainTemperature { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.MaintainTemperature };
+    public ConfigurationSetting LowTemperatureAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.TemperatureLowAlarm };
+    public ConfigurationSetting? HighTemperatureAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.TemperatureHighAlarm };
+    public ConfigurationSetting? HighTemperatureTrip { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.TemperatureHighTrip };
+    public ConfigurationSetting LowCurrentAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.CurrentLowAlarm };
+    public ConfigurationSetting? HighCurrentAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.CurrentHighAlarm };
+    public ConfigurationSetting? HighCurrentTrip { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.CurrentHighTrip };
+    public ConfigurationSetting? HighGroundCurrentAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.GroundCurrentHighAlarm };
+    public ConfigurationSetting? HighGroundCurrentTrip { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.GroundCurrentHighTrip };
+    public ConfigurationSetting? MaintainTemperature { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.TemperatureMaintain };
     /// <summary>
     /// Computed on every read and never stored, so LoadDataFrom and CompareTo leave it out; the
     /// result carries no SettingEnum.
@@ -86,16 +86,16 @@ public class CircuitDetailView: IComparable<CircuitDetailView>
             return result;
         }
     }
-    public ConfigurationSetting? ControlBand { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.ControlBand };
-    public ConfigurationSetting? MaintainLimiter { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.MaintainLimiter };
-    public ConfigurationSetting? MaxLimiter { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.MaxLimiter };
-    public ConfigurationSetting? LimiterTrip { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.LimiterTrip };
-    public ConfigurationSetting LowVoltageAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.LowVoltageAlarm };
-    public ConfigurationSetting? HighVoltageAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.HighVoltageAlarm };
-    public ConfigurationSetting? NominalResistance { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.NominalResistance };
-    public ConfigurationSetting LowResistanceAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.LowResistanceAlarm };
-    public ConfigurationSetting? HighResistanceAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.HighResistanceAlarm };
-    public ConfigurationSetting? MaintainPower { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.MaintainPower };
+    public ConfigurationSetting? ControlBand { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.TemperatureMaximum };
+    public ConfigurationSetting? MaintainLimiter { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.TemperatureLimiter };
+    public ConfigurationSetting? MaxLimiter { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.TemperatureLimiterMaximum };
+    public ConfigurationSetting? LimiterTrip { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.TemperatureLimiterTrip };
+    public ConfigurationSetting LowVoltageAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.VoltageLowAlarm };
+    public ConfigurationSetting? HighVoltageAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.VoltageHighAlarm };
+    public ConfigurationSetting? NominalResistance { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.ResistanceNominal };
+    public ConfigurationSetting LowResistanceAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.ResistanceLowAlarm };
+    public ConfigurationSetting? HighResistanceAlarm { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.ResistanceHighAlarm };
+    public ConfigurationSetting? MaintainPower { get; set; } = new() { SettingEnum = EmbryxCircuitSetting.PowerMaximum };
     public bool Loaded { get; set; } = false;
     /// <summary>
     /// A single shared instance, so any caller that mutates it changes it for every other user.

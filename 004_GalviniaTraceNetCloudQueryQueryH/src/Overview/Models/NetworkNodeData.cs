@@ -23,7 +23,7 @@ namespace Galvinia.TraceNetCloud.Query.QueryHandlers.Overview.Models
 
 		public string AlertMessage { get; set; } = string.Empty;
 
-		public DeviceRegistrationStatus RegistrationStatus { get; set; } = DeviceRegistrationStatus.Unassigned;
+		public DeviceRegistrationStatus RegistrationStatus { get; set; } = DeviceRegistrationStatus.NotRegistered;
 
 		public CommStatus CommStatus { get; set; }
 

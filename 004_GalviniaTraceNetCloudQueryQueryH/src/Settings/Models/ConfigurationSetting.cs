@@ -269,7 +269,7 @@ public class ConfigurationSetting : IComparable<ConfigurationSetting>
       // An unknown unit string throws even when no conversion follows.
       Unit settingUnit = (Unit)Units.UnitsStringToValue[Unit.ToEmbryxUnit()];
 
-      if (controllerTemperatureDisplaySetting != TemperatureUnitSetting.Default &&
+      if (controllerTemperatureDisplaySetting != TemperatureUnitSetting.None &&
            settingUnit.UnitType() == UnitType.Temperature &&
            double.TryParse(Value, out double tempValue))
       {

@@ -18,5 +18,5 @@ public class NetworkNodeSettings
    public List<ConfigurationSetting> NodeSettings { get; set; } = new();
    public List<SerialNumberMapping> InstalledDevices { get; set; } = new();
    public List<CircuitSetting> CircuitSettings { get; set; } = new();
-   public DeviceRegistrationStatus Status { get; set; } = DeviceRegistrationStatus.Voided;
+   public DeviceRegistrationStatus Status { get; set; } = DeviceRegistrationStatus.NotRegistered;
 }

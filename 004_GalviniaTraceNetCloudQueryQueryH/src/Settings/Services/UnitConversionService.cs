@@ -61,7 +61,7 @@ public class UnitConversionService(
          {
             // A unit string that is not a key of UnitsStringToValue throws KeyNotFoundException.
             // Blank units become "".
-            setting.Unit = string.IsNullOrWhiteSpace(setting.Unit) ? "" : ((Embryx.Enumerations.Unit)Units.UnitsStringToValue[setting.Unit.ToEmbryxUnit()]).DisplayString();
+            setting.Unit = string.IsNullOrWhiteSpace(setting.Unit) ? "" : ((Dalrevik.Enumerations.Unit)Units.UnitsStringToValue[setting.Unit.ToEmbryxUnit()]).DisplayString();
          }
 
          return;
@@ -71,11 +71,11 @@ public class UnitConversionService(
       TemperatureUnitSetting temperatureUnitSetting = _siteSettingsProvider.TemperatureUnitDisplay;
 
       // Default means no site-wide preference, so values stay in the device's own unit.
-      if (temperatureUnitSetting == TemperatureUnitSetting.Default)
+      if (temperatureUnitSetting == TemperatureUnitSetting.None)
       {
          foreach (ConfigurationSetting setting in settings)
          {
-            setting.Unit = string.IsNullOrWhiteSpace(setting.Unit) ? "" : ((Embryx.Enumerations.Unit)Units.UnitsStringToValue[setting.Unit.ToEmbryxUnit()]).DisplayString();
+            setting.Unit = string.IsNullOrWhiteSpace(setting.Unit) ? "" : ((Dalrevik.Enumerations.Unit)Units.UnitsStringToValue[setting.Unit.ToEmbryxUnit()]).DisplayString();
          }
 
          return;
@@ -83,16 +83,16 @@ public class UnitConversionService(
 
       // The setting's enum name is used as the lookup key, so every non-Default member must exist
       // in UnitsStringToValue.
-      Embryx.Enumerations.Unit replaceUnit = (Embryx.Enumerations.Unit)Units.UnitsStringToValue[temperatureUnitSetting.ToString()];
+      Dalrevik.Enumerations.Unit replaceUnit = (Dalrevik.Enumerations.Unit)Units.UnitsStringToValue[temperatureUnitSetting.ToString()];
 
       // Blank units are skipped here and keep their original, possibly whitespace, text.
       foreach (ConfigurationSetting setting in settings.Where(o => !string.IsNullOrWhiteSpace(o.Unit)))
       {
-         Embryx.Enumerations.Unit unit = (Embryx.Enumerations.Unit)Units.UnitsStringToValue[setting.Unit.ToEmbryxUnit()];
+         Dalrevik.Enumerations.Unit unit = (Dalrevik.Enumerations.Unit)Units.UnitsStringToValue[setting.Unit.ToEmbryxUnit()];
 
          // Settings already in the target unit, or with a different unit type (for example a
          // current against a temperature), are only relabelled.
-         if (replaceUnit == Embryx.Enumerations.Unit.None || unit == replaceUnit || unit.UnitType() != replaceUnit.UnitType())
+         if (replaceUnit == Dalrevik.Enumerations.Unit.None || unit == replaceUnit || unit.UnitType() != replaceUnit.UnitType())
          {
             setting.Unit = unit.DisplayString();
             continue;
@@ -129,7 +129,7 @@ public class UnitConversionService(
       {
          foreach (CircuitReadingObject setting in readings)
          {
-            setting.Unit = string.IsNullOrWhiteSpace(setting.Unit) ? "" : ((Embryx.Enumerations.Unit)Units.UnitsStringToValue[setting.Unit.ToEmbryxUnit()]).DisplayString();
+            setting.Unit = string.IsNullOrWhiteSpace(setting.Unit) ? "" : ((Dalrevik.Enumerations.Unit)Units.UnitsStringToValue[setting.Unit.ToEmbryxUnit()]).DisplayString();
          }
 
          return;
@@ -138,21 +138,21 @@ public class UnitConversionService(
       // get unit settings to convert to
       TemperatureUnitSetting temperatureUnitSetting = _siteSettingsProvider.TemperatureUnitDisplay;
 
-      if (temperatureUnitSetting == TemperatureUnitSetting.Default)
+      if (temperatureUnitSetting == TemperatureUnitSetting.None)
       {
          foreach (CircuitReadingObject setting in readings)
          {
-            setting.Unit = string.IsNullOrWhiteSpace(setting.Unit) ? "" : ((Embryx.Enumerations.Unit)Units.UnitsStringToValue[setting.Unit.ToEmbryxUnit()]).DisplayString();
+            setting.Unit = string.IsNullOrWhiteSpace(setting.Unit) ? "" : ((Dalrevik.Enumerations.Unit)Units.UnitsStringToValue[setting.Unit.ToEmbryxUnit()]).DisplayString();
          }
 
          return;
       }
 
-      Embryx.Enumerations.Unit replaceUnit = (Embryx.Enumerations.Unit)Units.UnitsStringToValue[temperatureUnitSetting.ToString()];
+      Dalrevik.Enumerations.Unit replaceUnit = (Dalrevik.Enumerations.Unit)Units.UnitsStringToValue[temperatureUnitSetting.ToString()];
 
       foreach (CircuitReadingObject setting in readings.Where(o => !string.IsNullOrWhiteSpace(o.Unit)))
       {
-         Embryx.Enumerations.Unit unit = (Embryx.Enumerations.Unit)Units.UnitsStringToValue[setting.Unit.ToEmbryxUnit()];
+         Dalrevik.Enumerations.Unit unit = (Dalrevik.Enumerations.Unit)Units.UnitsStringToValue[setting.Unit.ToEmbryxUnit()];
          // There is no None guard here, unlike the settings path. A None target is handled only by
          // the unit-type check.
          if (unit == replaceUnit || unit.UnitType() != replaceUnit.UnitType())

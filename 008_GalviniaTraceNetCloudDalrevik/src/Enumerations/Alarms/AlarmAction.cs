@@ -13,5 +13,10 @@ public enum AlarmAction
 	/// for those whose alarms need an operator.
 	/// </summary>
 	ExcessTemperature,
-	HumanIntervention
+	HumanIntervention,
+
+	/// <summary>
+	/// A plain alarm activation entry, with nothing to acknowledge or clear yet.
+	/// </summary>
+	Activation
 }

@@ -119,5 +119,34 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings
         [EmbryxSettingMetadata(NameKey = "CANbus Address", NameLocKey = "", DescriptionKey = "", DescriptionLocKey = "", MinDataLength = 1, ValidationRegex = @"^[0-9A-Fa-f]{1,8}$")]
         [DeviceCompatibility(DeviceType.HTC | DeviceType.HTC3)]
         HardwareId = 14,
+
+        // Modem-connected controllers; kept when a controller is replaced
+        /// <summary>
+        /// Modem IP address
+        /// </summary>
+        [EmbryxSettingMetadata(NameKey = "Modem IP Address")]
+        [DeviceCompatibility(DeviceType.None)]
+        ModemIpAddress = 15,
+
+        /// <summary>
+        /// Modem DNS name
+        /// </summary>
+        [EmbryxSettingMetadata(NameKey = "Modem DNS Name")]
+        [DeviceCompatibility(DeviceType.None)]
+        ModemDnsName = 16,
+
+        /// <summary>
+        /// Modem DNS reverse lookup
+        /// </summary>
+        [EmbryxSettingMetadata(NameKey = "Modem DNS Reverse Lookup", DataType = typeof(bool))]
+        [DeviceCompatibility(DeviceType.None)]
+        ModemDnsReverseLookup = 17,
+
+        /// <summary>
+        /// Modem BSM ID
+        /// </summary>
+        [EmbryxSettingMetadata(NameKey = "Modem BSM ID")]
+        [DeviceCompatibility(DeviceType.None)]
+        ModemBsmId = 18,
     }
 }

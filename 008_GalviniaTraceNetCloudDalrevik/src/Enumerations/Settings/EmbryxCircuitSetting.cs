@@ -1502,6 +1502,23 @@ public enum EmbryxCircuitSetting : ushort
     [DeviceCompatibility(DeviceType.None)]
     SquelchSetting = 1253,
 
+    [EmbryxSettingMetadata(
+        "settings", "ct1", null, StringCasing.AllLower, "CT1", 1, null,
+        SettingCategory.Current, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(bool),
+        true, true, InheritFrom.None, null, -1, null, false, null, null, 0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    CT1 = 1254,
+
+    /// <summary>
+    /// Stands for a setting type name that names no member: no key, no device, not shown.
+    /// </summary>
+    [EmbryxSettingMetadata(
+        null, null, null, StringCasing.AllLower, "Unknown", 1, null,
+        SettingCategory.Other, SettingPermission.CanRead, SettingLevel.Advanced, typeof(string),
+        false, false, InheritFrom.None, null, -1, null, false, null, null, 0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(DeviceType.None)]
+    Unknown = 0,
+
     #endregion Other settings: 1250-1259
 
     #endregion Numbers: Attached Controller

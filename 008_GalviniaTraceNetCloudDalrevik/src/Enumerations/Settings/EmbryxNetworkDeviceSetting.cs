@@ -296,8 +296,9 @@ public enum EmbryxNetworkDeviceSetting : byte
     [DeviceCompatibility(deviceType:DeviceType.Gateway)]
     TemperatureUnitDisplay = 61,
     /// <summary>
-    /// Settings every new gateway is given empty; they stay in the cloud (not sent) and hidden.
-    /// IsDiversitySystem to SmsCenter take 90 to 103.
+    /// IsDiversitySystem (90, left out of the site settings page) and Password to SmsCenter (91 to
+    /// 103, given empty to every new gateway) stay in the cloud (not sent) and hidden. The site's
+    /// NetworkDevicesTimezone is 104.
     /// </summary>
     [EmbryxSettingMetadata(null, null, null, StringCasing.AllLower, "Diversity System", 1, null, SettingCategory.SiteSettings, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(bool), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
     [DeviceCompatibility(deviceType:DeviceType.Gateway)]
@@ -341,4 +342,7 @@ public enum EmbryxNetworkDeviceSetting : byte
     [EmbryxSettingMetadata("system", "config.smscenter", null, StringCasing.AllLower, "SMS Center", 1, null, SettingCategory.GenesisGateway, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(string), false, false, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
     [DeviceCompatibility(deviceType:DeviceType.Gateway)]
     SmsCenter,
+    [EmbryxSettingMetadata(null, null, null, StringCasing.AllLower, "Network Devices Timezone", 1, null, SettingCategory.SiteSettings, SettingPermission.ReadWrite, SettingLevel.Advanced, typeof(string), false, true, InheritFrom.None, null, -1, null, false, null, null, (byte)0, Unit.Empty, 0, 0, null)]
+    [DeviceCompatibility(deviceType:DeviceType.Gateway)]
+    NetworkDevicesTimezone,
 }

@@ -319,7 +319,22 @@ public enum SettingCategory : byte
     /// Signifies that the setting belongs to operating mode.
     /// </summary>
     [Description("Operating Mode")]
-    OperatingMode = 20
+    OperatingMode = 20,
+
+    /// <summary>
+    /// Signifies that the setting belongs to network; the web UI puts settings without a category
+    /// here.
+    /// </summary>
+    [Description("Network")]
+    Network = 21,
+
+    /// <summary>
+    /// Signifies that the setting belongs to data measurement. The web UI looks the category up by
+    /// DisplayName(), so the value metadata repeats the description.
+    /// </summary>
+    [Description("Data Measurement")]
+    [EmbryxEnumValueMetadata("Data Measurement")]
+    DataMeasurement = 22
 }
 
 /// <summary>

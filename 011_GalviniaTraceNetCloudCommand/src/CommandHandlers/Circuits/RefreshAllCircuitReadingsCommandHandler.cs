@@ -42,11 +42,11 @@ public class RefreshAllCircuitReadingsCommandHandler : CommandHandlerBase<Refres
         // what the device sends back.
         var message = new EmbryxPayload(new EmbryxPayloadData { Value = true });
         _messageCollector.EnqueueMessage(new(
-            gatewayId: _gatewayIdProvider.GetGatewayId(externalId),
-            group: externalId.GetObjectGroup(),
-            device: externalId,
-            objectKey: "readings",
-            actionVerb: "getAll",
-            payload: JsonConvert.SerializeObject(message)));
+            System: _gatewayIdProvider.GetGatewayId(externalId),
+            ObjectGroup: EmbryxIdHelper.GetObjectGroup(externalId),
+            ExternalId: externalId,
+            Subject: "readings",
+            Properties: "getAll",
+            Value: JsonConvert.SerializeObject(message)));
     }
 }

@@ -44,7 +44,7 @@ public class RefreshAllCircuitSettingsCommandHandler : CommandHandlerBase<Refres
         // gateway, group, device, key, verb, payload.
         _messageCollector.EnqueueMessage(new(
             _gatewayIdProvider.GetGatewayId(externalId),
-            externalId.GetObjectGroup(),
+            EmbryxIdHelper.GetObjectGroup(externalId),
             externalId,
             "settings",
             "getAll",

@@ -2,7 +2,6 @@ using Galvinia.TraceNetCloud.Command.CommandHandlers.GenesisPanels.Commands;
 using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.Core.Cqrs;
 using Galvinia.TraceNetCloud.Domain.Services.GenesisPanels.Definitions;
-using Galvinia.TraceNetCloud.Domain.Services.GenesisPanels.Implementations;
 
 namespace Galvinia.TraceNetCloud.Command.CommandHandlers.GenesisPanels;
 

@@ -1,7 +1,6 @@
 using Galvinia.TraceNetCloud.Command.CommandHandlers.NetworkDevices.Commands;
 using Galvinia.TraceNetCloud.Core.Cqrs;
 using Galvinia.TraceNetCloud.Domain.Services.NetworkDevices.Definitions;
-using Galvinia.TraceNetCloud.Messaging.Interfaces;
 
 namespace Galvinia.TraceNetCloud.Command.CommandHandlers.NetworkDevices
 {

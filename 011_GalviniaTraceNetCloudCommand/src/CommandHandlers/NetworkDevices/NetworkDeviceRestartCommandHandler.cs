@@ -3,7 +3,6 @@ using Galvinia.TraceNetCloud.Command.Interfaces;
 using Galvinia.TraceNetCloud.Core.Cqrs;
 using Galvinia.TraceNetCloud.Dalrevik.Interfaces;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
-using Galvinia.TraceNetCloud.Messaging.Interfaces;
 using Galvinia.Util.Interfaces;
 using Newtonsoft.Json;
 

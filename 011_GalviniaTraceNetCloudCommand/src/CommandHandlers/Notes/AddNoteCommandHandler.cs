@@ -2,7 +2,6 @@ using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Notes.Commands;
 using Galvinia.TraceNetCloud.Core.Cqrs;
 using Galvinia.TraceNetCloud.Domain.Services.Notes.Definitions;
-using Galvinia.TraceNetCloud.Messaging.Interfaces;
 
 namespace Galvinia.TraceNetCloud.Command.CommandHandlers.Notes
 {

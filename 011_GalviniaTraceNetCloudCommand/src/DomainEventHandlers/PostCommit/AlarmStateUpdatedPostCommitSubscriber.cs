@@ -96,7 +96,7 @@ namespace Galvinia.TraceNetCloud.Command.DomainEventHandlers.PostCommit
                     deviceId,
                     deviceIndex = e.DeviceIndex,
                     alarmType = e.Type.ToString(),
-                    alarmState = EmbryxAlarmState.Ack.ToString(),
+                    alarmState = EmbryxAlarmState.Acknowledging.ToString(),
                     dateTimeStamp = e.AckDateTime
                 },
                 ClearAlarmRequestedEvent e => new
@@ -105,7 +105,7 @@ namespace Galvinia.TraceNetCloud.Command.DomainEventHandlers.PostCommit
                     deviceId,
                     deviceIndex = e.DeviceIndex,
                     alarmType = e.Type.ToString(),
-                    alarmState = EmbryxAlarmState.Cleared.ToString(),
+                    alarmState = EmbryxAlarmState.Clearing.ToString(),
                     dateTimeStamp = e.AckDateTime
                 },
                 _ => new { }

@@ -35,7 +35,7 @@ public class OpenJoiningModeChangedPostCommitSubscriber : IPostCommitDomainEvent
 
     public void Handle(IDomainEvent domainEvent)
     {
-        if (domainEvent is not NetworkDeviceSettingChangedEvent eventInfo || eventInfo.SettingType != EmbryxNetworkDeviceSetting.OpenJoining)
+        if (domainEvent is not NetworkDeviceSettingChangedEvent eventInfo || eventInfo.SettingType != EmbryxNetworkDeviceSetting.OpenJoin)
         {
             return;
         }

@@ -55,7 +55,7 @@ public class ReadingPostCommitSubscriber : IPostCommitDomainEventSubscriber
         var eventInfo = (ReadingReceivedEvent) domainEvent;
         
         // Amps, wattage and level readings above this limit are treated as invalid and dropped.
-        if (eventInfo.NewReading.Type is EmbryxReadingType.Amps or EmbryxReadingType.Wattage or EmbryxReadingType.Level
+        if (eventInfo.NewReading.Type is EmbryxReadingType.Current or EmbryxReadingType.Power or EmbryxReadingType.PowerLevel
             && eventInfo.NewReading.Value > 1145)
         {
             return;

@@ -39,7 +39,7 @@ public class SensorRegisteredPostCommitSubscriber : IPostCommitDomainEventSubscr
         }
 
         // Send an 'UpdateConfig' Embryx message when the registration status is configured.
-        if (eventInfo.NewValue == Embryx.Enumerations.DeviceRegistrationStatus.Configured)
+        if (eventInfo.NewValue == Dalrevik.Enumerations.DeviceRegistrationStatus.Configured)
         {
             var commandData = new { UpdateConfig = new { }, State = "Configured" };
             // The gateway and object group are both derived from the sensor's external id, which

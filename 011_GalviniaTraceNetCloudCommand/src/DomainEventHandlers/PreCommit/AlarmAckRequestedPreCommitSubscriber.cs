@@ -33,7 +33,7 @@ public class AlarmAckRequestedPreCommitSubscriber(
             return;
 
         // With type None the alarm segment is left out of the topic.
-        var alarmType = ackRequestedEvent.Type == Embryx.Enumerations.Alarms.EmbryxAlarmType.None
+        var alarmType = ackRequestedEvent.Type == Dalrevik.Enumerations.Alarms.EmbryxAlarmType.None
             ? null
             : ackRequestedEvent.Type.ToEmbryxString();
 

@@ -30,10 +30,10 @@ public class BridgeSettingChangedPreCommitSubscriber(
         // NetworkDeviceSettingChangeRequestedEvent routed here is handled.
         if (domainEvent is not NetworkDeviceSettingChangeRequestedEvent settingChangedEvent) return;
         
-        var attribute = settingChangedEvent.SettingType.GetAttributeOfType<Embryx.Attributes.EmbryxSettingMetadataAttribute>();
+        var attribute = settingChangedEvent.SettingType.GetAttributeOfType<Dalrevik.Attributes.EmbryxSettingMetadataAttribute>();
 
         // Read-only settings are never sent to the device.
-        if (attribute.Permission == Embryx.Enumerations.Settings.SettingPermission.ReadOnly) return;
+        if (attribute.Permission == Dalrevik.Enumerations.Settings.SettingPermission.ReadOnly) return;
         
         //Note: We don't set TriggerAlert for network devices
 

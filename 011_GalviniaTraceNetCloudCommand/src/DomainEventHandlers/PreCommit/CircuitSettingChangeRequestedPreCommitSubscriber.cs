@@ -34,10 +34,10 @@ public class CircuitSettingChangeRequestedPreCommitSubscriber(
     {
         if (domainEvent is not CircuitSettingChangeRequestedEvent settingChangedEvent) return;
 
-        var attribute = settingChangedEvent.SettingType.GetAttributeOfType<Embryx.Attributes.EmbryxSettingMetadataAttribute>();
+        var attribute = settingChangedEvent.SettingType.GetAttributeOfType<Dalrevik.Attributes.EmbryxSettingMetadataAttribute>();
 
         // A read-only setting returns before both the device message and the controller update.
-        if (attribute.Permission == Embryx.Enumerations.Settings.SettingPermission.ReadOnly) return;
+        if (attribute.Permission == Dalrevik.Enumerations.Settings.SettingPermission.ReadOnly) return;
 
         // The value is sent in the server unit it was requested in.
         var state = new EmbryxPayload(attribute.ToEmbryxMessageData(settingChangedEvent.RequestedServerUnitValue.Value, settingChangedEvent.RequestedServerUnitValue.Unit));

@@ -32,7 +32,7 @@ public class ClearAlarmRequestedPreCommitSubscriber(
             return;
 
         // With type None the alarm segment is left out of the topic.
-        var alarmType = clearRequestedEvent.Type == Embryx.Enumerations.Alarms.EmbryxAlarmType.None
+        var alarmType = clearRequestedEvent.Type == Dalrevik.Enumerations.Alarms.EmbryxAlarmType.None
             ? null
             : clearRequestedEvent.Type.ToEmbryxString();
         // Gives "X.2.clear" for type X and index 2, "X.clear" for index 0, and just "clear" when

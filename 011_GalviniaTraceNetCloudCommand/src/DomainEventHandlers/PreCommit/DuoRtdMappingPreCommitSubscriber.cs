@@ -4,7 +4,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Core.Extensions;
-using Galvinia.TraceNetCloud.Domain.Entities.Services.Alarms;
 using Galvinia.TraceNetCloud.Domain.Events.Alarms;
 using Galvinia.TraceNetCloud.Domain.Events.Panels;
 using Galvinia.TraceNetCloud.Domain.Events.Sensors;

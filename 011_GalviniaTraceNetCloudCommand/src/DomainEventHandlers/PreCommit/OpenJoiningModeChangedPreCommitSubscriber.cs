@@ -30,7 +30,7 @@ public class OpenJoiningModeChangedPreCommitSubscriber : IPreCommitDomainEventSu
 
     public void Handle(IDomainEvent domainEvent)
     {
-        if(domainEvent is not NetworkDeviceSettingChangedEvent e || e.SettingType != EmbryxNetworkDeviceSetting.OpenJoiningMode)
+        if(domainEvent is not NetworkDeviceSettingChangedEvent e || e.SettingType != EmbryxNetworkDeviceSetting.OpenJoin)
         {
             return;
         }

@@ -279,7 +279,7 @@ namespace Galvinia.TraceNetCloud.Command.Sagas.T2000CardReplacement
                         string.IsNullOrEmpty(sagaComplete.AddedSerialNumber) ? "0" : sagaComplete.AddedSerialNumber;
                     AddCircuitSettingCommand updateMappedCircuitCommand = new AddCircuitSettingCommand(
                         _deviceIdCache.GetExternalId(sagaComplete.MappedCircuitId.Value),
-                        EmbryxCircuitSetting.FlatCryogenicControllerCircuitT2000, addedSerialNumberString, "none", 0);
+                        EmbryxCircuitSetting.SerialNumber, addedSerialNumberString, "none", 0);
 
                     addCircuitSettingCommandHandler.Handle(updateMappedCircuitCommand);
                 }
@@ -347,7 +347,7 @@ namespace Galvinia.TraceNetCloud.Command.Sagas.T2000CardReplacement
                 new EmbryxPayload(new EmbryxTimestampedUnitValue(serialNumber, "None"));
 
             EmbryxMessage message = new EmbryxMessage(_gatewayIdProvider.GetGatewayId(_currentState!.ControllerExternalId),
-                _currentState.ControllerExternalId.GetObjectGroup(), _currentState.ControllerExternalId, "info", property,
+                EmbryxIdHelper.GetObjectGroup(_currentState.ControllerExternalId), _currentState.ControllerExternalId, "info", property,
                 JsonConvert.SerializeObject(updateMessagePayload), 0);
             return message;
         }

@@ -5,8 +5,8 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values;
 /// <summary>
 /// Circuit power state as one byte on the wire. Values fall in bands by group: temperature control
 /// up to 0x40, power supervising from 0x46, ambient supervising from 0x50, dual supervising from
-/// 0x5A, and 0xFF for an unknown state. A new value belongs in its group's band so the groups stay
-/// apart.
+/// 0x5A, circuit status from 0xA0, and 0xFF for an unknown state. A new value belongs in its
+/// group's band so the groups stay apart.
 /// </summary>
 public enum CircuitPowerStateSetting : byte
 {
@@ -171,6 +171,124 @@ public enum CircuitPowerStateSetting : byte
     [DeviceCompatibility(DeviceType.None)]
     TrippedDual = 0x5D,
     #endregion // Dual Supervising    
+
+    #region Circuit Status
+    /// <summary>
+    /// States the web UI shows on the circuit status button. No model is offered them as options;
+    /// the third metadata argument is the byte value in decimal, as in the supervising groups.
+    /// </summary>
+    [EmbryxEnumValueMetadata("On", "Circuit is on.", 160)]
+    [DeviceCompatibility(DeviceType.None)]
+    On = 0xA0,
+
+    [EmbryxEnumValueMetadata("Power On", "Circuit is powered on.", 161)]
+    [DeviceCompatibility(DeviceType.None)]
+    PowerOn = 0xA1,
+
+    [EmbryxEnumValueMetadata("Auto Heat", "Circuit heats automatically.", 162)]
+    [DeviceCompatibility(DeviceType.None)]
+    AutoHeat = 0xA2,
+
+    [EmbryxEnumValueMetadata("On Override", "Circuit is on by override.", 163)]
+    [DeviceCompatibility(DeviceType.None)]
+    OnOverride = 0xA3,
+
+    [EmbryxEnumValueMetadata("On Forced", "Circuit is forced on.", 164)]
+    [DeviceCompatibility(DeviceType.None)]
+    OnForced = 0xA4,
+
+    [EmbryxEnumValueMetadata("On Manual", "Circuit is on manually.", 165)]
+    [DeviceCompatibility(DeviceType.None)]
+    OnManual = 0xA5,
+
+    [EmbryxEnumValueMetadata("On Automatic", "Circuit is on automatically.", 166)]
+    [DeviceCompatibility(DeviceType.None)]
+    OnAutomatic = 0xA6,
+
+    [EmbryxEnumValueMetadata("On Schedule", "Circuit is on by schedule.", 167)]
+    [DeviceCompatibility(DeviceType.None)]
+    OnSchedule = 0xA7,
+
+    [EmbryxEnumValueMetadata("On Remote", "Circuit is on remotely.", 168)]
+    [DeviceCompatibility(DeviceType.None)]
+    OnRemote = 0xA8,
+
+    [EmbryxEnumValueMetadata("On Test", "Circuit is on for a test.", 169)]
+    [DeviceCompatibility(DeviceType.None)]
+    OnTest = 0xA9,
+
+    [EmbryxEnumValueMetadata("On Digital", "Circuit is on by digital input.", 170)]
+    [DeviceCompatibility(DeviceType.None)]
+    OnDigital = 0xAA,
+
+    [EmbryxEnumValueMetadata("On IoT", "Circuit is on by IoT.", 171)]
+    [DeviceCompatibility(DeviceType.None)]
+    OnIot = 0xAB,
+
+    [EmbryxEnumValueMetadata("On Cloud", "Circuit is on by cloud.", 172)]
+    [DeviceCompatibility(DeviceType.None)]
+    OnCloud = 0xAC,
+
+    [EmbryxEnumValueMetadata("Float", "Circuit is floating.", 176)]
+    [DeviceCompatibility(DeviceType.None)]
+    Float = 0xB0,
+
+    [EmbryxEnumValueMetadata("Float Digital", "Circuit is floating by digital input.", 177)]
+    [DeviceCompatibility(DeviceType.None)]
+    FloatDigital = 0xB1,
+
+    [EmbryxEnumValueMetadata("Float IoT", "Circuit is floating by IoT.", 178)]
+    [DeviceCompatibility(DeviceType.None)]
+    FloatIot = 0xB2,
+
+    [EmbryxEnumValueMetadata("Float Cloud", "Circuit is floating by cloud.", 179)]
+    [DeviceCompatibility(DeviceType.None)]
+    FloatCloud = 0xB3,
+
+    [EmbryxEnumValueMetadata("Off Digital", "Circuit is off by digital input.", 184)]
+    [DeviceCompatibility(DeviceType.None)]
+    OffDigital = 0xB8,
+
+    [EmbryxEnumValueMetadata("Off IoT", "Circuit is off by IoT.", 185)]
+    [DeviceCompatibility(DeviceType.None)]
+    OffIot = 0xB9,
+
+    [EmbryxEnumValueMetadata("Off Cloud", "Circuit is off by cloud.", 186)]
+    [DeviceCompatibility(DeviceType.None)]
+    OffCloud = 0xBA,
+
+    [EmbryxEnumValueMetadata("Power Cycle", "Circuit is power cycling.", 187)]
+    [DeviceCompatibility(DeviceType.None)]
+    PowerCycle = 0xBB,
+
+    [EmbryxEnumValueMetadata("Over Current Trip", "Circuit tripped on over current.", 192)]
+    [DeviceCompatibility(DeviceType.None)]
+    OverCurrentTrip = 0xC0,
+
+    [EmbryxEnumValueMetadata("Ground Fault Trip", "Circuit tripped on ground fault.", 193)]
+    [DeviceCompatibility(DeviceType.None)]
+    GroundFaultTrip = 0xC1,
+
+    [EmbryxEnumValueMetadata("Trip Digital", "Circuit tripped by digital input.", 194)]
+    [DeviceCompatibility(DeviceType.None)]
+    TripDigital = 0xC2,
+
+    [EmbryxEnumValueMetadata("Trip IoT", "Circuit tripped by IoT.", 195)]
+    [DeviceCompatibility(DeviceType.None)]
+    TripIot = 0xC3,
+
+    [EmbryxEnumValueMetadata("Trip Cloud", "Circuit tripped by cloud.", 196)]
+    [DeviceCompatibility(DeviceType.None)]
+    TripCloud = 0xC4,
+
+    [EmbryxEnumValueMetadata("Contactor Error", "Circuit contactor error.", 197)]
+    [DeviceCompatibility(DeviceType.None)]
+    ContactorError = 0xC5,
+
+    [EmbryxEnumValueMetadata("Sensor Error", "Circuit sensor error.", 198)]
+    [DeviceCompatibility(DeviceType.None)]
+    SensorError = 0xC6,
+    #endregion // Circuit Status
 
     /// <summary>
     /// Invalid is hidden from UI selection yet listed for HTC and HTC3. An HTC device can report

@@ -12,14 +12,14 @@ namespace Galvinia.TraceNetCloud.Command.CommandHandlers.Circuits.Commands
     /// <param name="circuitId">The new Circuit Id.</param>
     /// <param name="circuitNumber">The Circuit Number.</param>
     /// <param name="circuitChannel">The Circuit Channel.</param>
-    /// <param name="circuitType">The Circuit Type. Optional, defaults to DeviceType.HeatTraceOnOff.</param>
+    /// <param name="circuitType">The Circuit Type. Optional, defaults to DeviceType.Circuit.</param>
 
     public class AddCircuitCommand(
         Guid controllerId,
         Guid circuitId,
         int circuitNumber,
         int circuitChannel,
-        DeviceType circuitType = DeviceType.HeatTraceOnOff,
+        DeviceType circuitType = DeviceType.Circuit,
         string circuitName = "",
         string processTagName = null,
         bool createRtd = true

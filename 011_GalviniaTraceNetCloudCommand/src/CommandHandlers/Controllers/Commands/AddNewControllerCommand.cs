@@ -22,7 +22,7 @@ public class AddNewControllerCommand : ICommand
     /// </summary>
     public bool CreateCircuits { get; } = true;
 
-    public AddNewControllerCommand(Guid controllerId, Guid parentId, Guid networkDeviceId, string controllerName, DeviceType controllerTypeCode, Dictionary<DeviceCreationSettings, object> creationSettings, bool createCircuits = true)
+    public AddNewControllerCommand(Guid controllerId, Guid parentId, Guid networkDeviceId, string controllerName, DeviceType controllerTypeCode, Dictionary<DeviceCreationSettings, object> creationSettings = null, bool createCircuits = true)
     {
         this.ControllerId = controllerId;
         this.ParentId = parentId;

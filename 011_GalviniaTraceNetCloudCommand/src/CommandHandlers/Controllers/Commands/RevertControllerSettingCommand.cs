@@ -1,3 +1,4 @@
+using Galvinia.TraceNetCloud.Core.Cqrs;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 
 namespace Galvinia.TraceNetCloud.Command.CommandHandlers.Controllers.Commands;

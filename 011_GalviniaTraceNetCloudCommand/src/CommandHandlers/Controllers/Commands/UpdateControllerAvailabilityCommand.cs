@@ -1,3 +1,5 @@
+using Galvinia.TraceNetCloud.Core.Cqrs;
+
 namespace Galvinia.TraceNetCloud.Command.CommandHandlers.Controllers.Commands;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using Galvinia.TraceNetCloud.Core.Cqrs;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 
 namespace Galvinia.TraceNetCloud.Command.CommandHandlers.Controllers.Commands;

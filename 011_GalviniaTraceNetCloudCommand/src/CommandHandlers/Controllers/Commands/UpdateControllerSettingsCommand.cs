@@ -1,3 +1,4 @@
+using Galvinia.TraceNetCloud.Core.Cqrs;
 using Galvinia.TraceNetCloud.Domain.ValueObjects;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Extensions;

@@ -3,6 +3,7 @@ using Microsoft.Data.SqlClient;
 using System;
 using System.Collections.Concurrent;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.Core.Database;
 using Galvinia.TraceNetCloud.Core.Utilities;

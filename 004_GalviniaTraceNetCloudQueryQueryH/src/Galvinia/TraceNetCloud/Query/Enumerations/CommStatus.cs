@@ -7,5 +7,10 @@ namespace Galvinia.TraceNetCloud.Query.Enumerations
     {
         Active = 0,
         Inactive = 1,
+        None = Active,
+        Normal = Active,
+        Communicating = Active,
+        Fail = Inactive,
+        LostComm = Inactive,
     }
 }

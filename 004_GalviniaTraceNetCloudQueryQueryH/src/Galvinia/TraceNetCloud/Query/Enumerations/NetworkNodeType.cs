@@ -3,7 +3,9 @@ namespace Galvinia.TraceNetCloud.Query.Enumerations
     public enum NetworkNodeType
     {
         Unknown = 0,
+        None = Unknown,
         Site = 1,
+        Swordfish = Site,
         Location = 2,
         Panel = 3,
         GenesisPanel = 4,

@@ -1,17 +1,6 @@
 using ServiceStack;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
-using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Circuit;
-using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Controller;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
-using Galvinia.TraceNetCloud.Dalrevik.Model.Commands.ControllerCommands.GetCommand;
-using Galvinia.TraceNetCloud.Dalrevik.Model.Commands.ControllerCommands.SetCommand;
-using Galvinia.TraceNetCloud.Dalrevik.Model.Commands.GatewayCommands.GetCommands;
-using Galvinia.TraceNetCloud.Dalrevik.Model.Commands.GatewayCommands.GetCommands.GetActiveAlarm;
-using Galvinia.TraceNetCloud.Dalrevik.Model.Commands.GatewayCommands.GetCommands.GetRecentAlerts;
-using Galvinia.TraceNetCloud.Dalrevik.Model.Commands.GatewayCommands.GetCommands.GetStatistics;
-using Galvinia.TraceNetCloud.Dalrevik.Model.Commands.GatewayCommands.PurgeData;
-using Galvinia.TraceNetCloud.Dalrevik.Model.Commands.GatewayCommands.SetCommands;
-using Galvinia.TraceNetCloud.Dalrevik.Model.Commands.GatewayCommands.SetCommands.SetSettings;
 using Galvinia.TraceNetCloud.Query.Caches.Interfaces;
 using Galvinia.Util.Interfaces.Processors;
 

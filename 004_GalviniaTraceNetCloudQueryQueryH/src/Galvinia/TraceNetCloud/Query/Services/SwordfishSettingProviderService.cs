@@ -20,7 +20,7 @@ public class SwordfishSettingProviderService : IGatewayIdProvider, ISiteIdProvid
 
     protected class QuerySwordfish
     {
-        public Guid SwordfishId { get; set; }
+        public Guid NetworkDeviceId { get; set; }
         public string SettingType { get; set; }
         public string CurrentValue { get; set; }
     }
@@ -97,7 +97,7 @@ SELECT NetworkDeviceId, SettingType, CurrentValue FROM swordfishSettings";
         // SingleOrDefault throws if the rows group into more than one id. It returns null when
         // there are no rows.
         var swordfishSetting = connection.Query<QuerySwordfish>(sql)
-            .GroupBy(o => o.SwordfishId)
+            .GroupBy(o => o.NetworkDeviceId)
             .ToList()
             .SingleOrDefault();
 
