@@ -239,7 +239,7 @@ public partial class AlarmStateCache : IAlarmStateCache, IDisposable
         _logHelper.LogTrace("Determining gateway requested alarm state.");
         return message.Suffix switch
         {
-            "clear" => EmbryxAlarmState.Cleared,
+            "clear" => EmbryxAlarmState.Normal,
             "ack" => EmbryxAlarmState.Acknowledged,
             _ => null
         };

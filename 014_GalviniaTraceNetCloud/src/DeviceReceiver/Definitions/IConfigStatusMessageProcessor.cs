@@ -1,4 +1,3 @@
-using Galvinia.TraceNetCloud.Domain.Models;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
 

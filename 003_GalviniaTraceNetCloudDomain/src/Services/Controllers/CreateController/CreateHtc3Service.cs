@@ -33,7 +33,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
             NGC40Panel ngc40Panel = GetPanel(panelId);
             // The address is normalised before lookup so that "0x1a" and "0000001A" both become
             // the same dictionary key.
-            string canbusAddress = FormatCanbusAddress(creationSettings[DeviceCreationSettings.CANbusAddress]);
+            string canbusAddress = FormatCanbusAddress(creationSettings[DeviceCreationSettings.HardwareId]);
             // This throws before anything is created, so an unmapped address leaves the panel
             // unchanged.
             CanbusAddressIsMapped(ngc40Panel, canbusAddress, out var slotNumber);

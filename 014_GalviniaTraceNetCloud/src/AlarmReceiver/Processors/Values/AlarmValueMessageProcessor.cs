@@ -4,7 +4,6 @@ namespace Galvinia.TraceNetCloud.AlarmReceiver.Processors.Values
     using Galvinia.TraceNetCloud.AlarmReceiver.Definitions;
     using Galvinia.TraceNetCloud.Dalrevik;
     using Galvinia.TraceNetCloud.Dalrevik.Model;
-    using Galvinia.Util.Interfaces.Processors;
 
     /// <summary>
     /// Routes value alarms by the context part of the message's external ID.
@@ -29,9 +28,8 @@ namespace Galvinia.TraceNetCloud.AlarmReceiver.Processors.Values
             var embryxId = new EmbryxId(message.ExternalId);
             _logHelper.LogTrace($"Parsed EmbryxId with ContextId: {embryxId.ContextId}");
 
-            // Enum.Parse throws on a context name that matches no Contexts member, and the
-            // exception reaches the caller uncaught. The comparison is case-sensitive.
-            if (Enum.Parse<EmbryxEnums.Contexts>(embryxId.ContextId) == EmbryxEnums.Contexts.T2000)
+            // The context id is two hex digits (T2000 is "12").
+            if ((EmbryxEnums.Contexts)int.Parse(embryxId.ContextId, System.Globalization.NumberStyles.HexNumber) == EmbryxEnums.Contexts.T2000)
             {
                 _logHelper.LogTrace("Message context is T2000, forwarding to T2000AlarmValueMessageProcessor.");
                 _t2000AlarmValueMessageProcessor.ProcessMessage(message);

@@ -4,7 +4,6 @@ namespace Galvinia.TraceNetCloud.AlarmReceiver.Processors.Values.T2000
     using Galvinia.TraceNetCloud.AlarmReceiver.Definitions;
     using Galvinia.TraceNetCloud.DeviceReceiver.Definitions;
     using Galvinia.TraceNetCloud.Dalrevik.Model;
-    using Galvinia.Util.Interfaces.Processors;
 
     /// <summary>
     /// Sends T2000 value alarms to the config-status processor, which comes from the device

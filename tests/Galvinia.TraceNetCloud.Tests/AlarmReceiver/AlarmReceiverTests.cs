@@ -1,0 +1,158 @@
+extern alias AlarmReceiver;
+
+using System.Collections.Concurrent;
+using AlarmReceiver::Galvinia.TraceNetCloud.AlarmReceiver.IoC;
+using Galvinia.Logging.IoC;
+using Galvinia.TraceNetCloud.Command.CommandHandlers.Alarms.Commands;
+using Galvinia.TraceNetCloud.Command.CommandHandlers.Controllers.Commands;
+using Galvinia.TraceNetCloud.Command.IoC;
+using Galvinia.TraceNetCloud.Core.Cqrs;
+using Galvinia.TraceNetCloud.Core.Interface;
+using Galvinia.TraceNetCloud.Core.IoC;
+using Galvinia.TraceNetCloud.Dalrevik;
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Alarms;
+using Galvinia.TraceNetCloud.Dalrevik.Interfaces;
+using Galvinia.TraceNetCloud.Dalrevik.Model;
+using Galvinia.TraceNetCloud.Data.EntityFramework.IoC;
+using Galvinia.TraceNetCloud.Domain.IoC;
+using Galvinia.TraceNetCloud.Query.IoC;
+using Galvinia.Util.Interfaces.Processors;
+using Galvinia.Util.IoC;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace Galvinia.TraceNetCloud.Tests.AlarmReceiver;
+
+/// <summary>
+/// Alarm messages go through the AlarmReceiver's own processors and its alarm state cache, wired as
+/// its Program does; the command handlers (SQL) and the site/gateway-id providers are doubles.
+/// </summary>
+public class AlarmReceiverTests
+{
+    private const string CircuitId = "0A1B2C3D05000101";
+    private const string T2000CircuitId = "0A1B2C3D12000101";
+    private static readonly DateTimeOffset SentAt = DateTimeOffset.FromUnixTimeMilliseconds(1_700_000_000_000);
+
+    private readonly Recorder<AddAlarmStateCommand> _alarmStates = new();
+    private readonly Recorder<UpdateControllerAvailabilityCommand> _availabilities = new();
+    private readonly IGalviniaMessageProcessor _processor;
+
+    public AlarmReceiverTests()
+    {
+        var services = new ServiceCollection();
+        services.AddConfiguration();
+        services.AddSingleton<IUserProvider>(new EmbryxUserProvider());
+        services.AddLogHelper();
+        services.AddCoreServices();
+        services.AddUtilityServices();
+        services.AddEntityFrameworkRepositories();
+        services.AddDomainServices();
+        services.AddCommandHandlers();
+        services.AddQueryHandlers();
+        services.AddCaches();
+        services.AddMessageProcessors();
+        services.AddSingleton<ICommandHandler<AddAlarmStateCommand>>(_alarmStates);
+        services.AddSingleton<ICommandHandler<UpdateControllerAvailabilityCommand>>(_availabilities);
+        services.AddSingleton<ISiteIdProvider>(new TestSiteIdProvider());
+        services.AddSingleton<IGatewayIdProvider>(new TestGatewayIdProvider());
+
+        _processor = services.BuildServiceProvider().CreateScope().ServiceProvider
+            .GetRequiredService<IGalviniaMessageProcessor>();
+    }
+
+    private static EmbryxMessage Message(string topic, string value) =>
+        new(topic, $$"""{ "meta": {}, "data": { "value": "{{value}}" } }""", SentAt.ToUnixTimeMilliseconds());
+
+    private static EmbryxMessage HighTemperature(string value) =>
+        Message($"testsite.circuits.{CircuitId}.alarms.temperatureHigh.2", value);
+
+    [Fact]
+    public void An_active_alarm_is_recorded_with_its_type_and_state()
+    {
+        _processor.ProcessMessage(HighTemperature("active"));
+
+        var command = Assert.Single(_alarmStates.Commands);
+        Assert.Equal(CircuitId, command.ExternalId);
+        Assert.Equal(EmbryxAlarmType.TemperatureHigh, command.AlarmType);
+        Assert.Equal(EmbryxAlarmState.Active, command.AlarmState);
+        Assert.Equal(2, command.DeviceIndex);
+        Assert.Equal(SentAt, command.EventDate);
+    }
+
+    [Fact]
+    public void The_same_state_twice_is_recorded_once_and_a_new_state_again()
+    {
+        _processor.ProcessMessage(HighTemperature("active"));
+        _processor.ProcessMessage(HighTemperature("active"));
+        _processor.ProcessMessage(HighTemperature("normal"));
+
+        Assert.Equal(new[] { EmbryxAlarmState.Active, EmbryxAlarmState.Normal },
+            _alarmStates.Commands.Select(c => c.AlarmState));
+    }
+
+    [Fact]
+    public void A_clear_request_from_the_gateway_is_recorded_as_normal()
+    {
+        _processor.ProcessMessage(Message($"testgateway.circuits.{CircuitId}.alarms.temperatureHigh.2.clear", "{}"));
+
+        var command = Assert.Single(_alarmStates.Commands);
+        Assert.Equal(EmbryxAlarmType.TemperatureHigh, command.AlarmType);
+        Assert.Equal(EmbryxAlarmState.Normal, command.AlarmState);
+    }
+
+    [Fact]
+    public void A_comm_error_status_is_recorded_as_an_active_comm_error_alarm()
+    {
+        _processor.ProcessMessage(Message($"testsite.circuits.{CircuitId}.config.status", "comm_error"));
+
+        var command = Assert.Single(_alarmStates.Commands);
+        Assert.Equal(CircuitId, command.ExternalId);
+        Assert.Equal(EmbryxAlarmType.CommError, command.AlarmType);
+        Assert.Equal(EmbryxAlarmState.Active, command.AlarmState);
+    }
+
+    [Fact]
+    public void A_T2000_alarm_value_goes_to_the_config_status_processor()
+    {
+        _processor.ProcessMessage(Message($"testsite.circuits.{T2000CircuitId}.alarms.value", "comm_error"));
+
+        var command = Assert.Single(_availabilities.Commands);
+        Assert.Equal("0A1B2C3D12000100", command.ExternalId);
+        Assert.False(command.IsAvailable);
+        Assert.Empty(_alarmStates.Commands);
+    }
+
+    [Fact]
+    public void A_deleted_circuit_loses_its_cached_alarm_states()
+    {
+        _processor.ProcessMessage(HighTemperature("active"));
+        _processor.ProcessMessage(new GenesisServerDomainEventMessageV1(
+            "GenesisServer.v1.DomainEvent.CircuitDeletedEvent", $$"""{ "ExternalId": "{{CircuitId}}" }"""));
+        _processor.ProcessMessage(HighTemperature("active"));
+
+        Assert.Equal(2, _alarmStates.Commands.Count);
+    }
+
+    private sealed class Recorder<T> : ICommandHandler<T> where T : ICommand
+    {
+        public ConcurrentQueue<T> Commands { get; } = new();
+
+        public void Handle(T command) => Commands.Enqueue(command);
+    }
+
+    private sealed class TestSiteIdProvider : ISiteIdProvider
+    {
+        public HashSet<string> GetSiteIds() => new() { "testsite" };
+
+        public void ForcedRefreshSiteId() { }
+    }
+
+    private sealed class TestGatewayIdProvider : IGatewayIdProvider
+    {
+        public HashSet<string> GetGatewayIds() => new() { "testgateway" };
+
+        public string GetGatewayId(string externalId) => "testgateway";
+
+        public void SetRefreshGatewayId(string newGatewayId) { }
+    }
+}
