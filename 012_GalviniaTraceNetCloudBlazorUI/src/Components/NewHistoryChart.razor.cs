@@ -11,10 +11,6 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components
     using System.Linq;
     using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
     using Galvinia.TraceNetCloud.BlazorUI.Models;
-    using Galvinia.TraceNetCloud.Query.QueryHandlers.Config.Models;
-    using Galvinia.TraceNetCloud.Query.QueryHandlers.ExportCsv.Models;
-    using Galvinia.TraceNetCloud.Query.QueryHandlers.GetCircuitsByAssetId;
-    using Galvinia.TraceNetCloud.Query.QueryHandlers.History.Models;
     using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Models;
 
     using BlazorInputFile;

@@ -9,7 +9,6 @@ using MatToastType = MatBlazor.MatToastType;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Readings;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Overview.Views;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.Synchronization.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Models;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Models;
 using System.ComponentModel.Design;
@@ -520,10 +519,10 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components
 
                     chartObject.YAxisTitle = "Temperature";
                     chartObject.Unit = chartReadings.Units;
-                    chartObject.High = SetFlatSP(EmbryxCircuitSetting.HighAlarmSetPoint);
-                    chartObject.Low = SetFlatSP(EmbryxCircuitSetting.LowAlarmSetPoint);
-                    chartObject.HighTrip = SetFlatSP(EmbryxCircuitSetting.HighTripSetPoint);
-                    chartObject.Maintain = SetFlatSP(EmbryxCircuitSetting.SetPoint);
+                    chartObject.High = SetFlatSP(EmbryxCircuitSetting.TemperatureHighAlarm);
+                    chartObject.Low = SetFlatSP(EmbryxCircuitSetting.TemperatureLowAlarm);
+                    chartObject.HighTrip = SetFlatSP(EmbryxCircuitSetting.TemperatureHighTrip);
+                    chartObject.Maintain = SetFlatSP(EmbryxCircuitSetting.TemperatureMaintain);
                     chartObject.Data = dataAggregateList;
                     break;
                 case HistoryChartType.Current:
@@ -535,9 +534,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components
 
                     chartObject.YAxisTitle = "Current";
                     chartObject.Unit = chartReadings.Units;
-                    chartObject.High = SetFlatSP(EmbryxCircuitSetting.HighCurrentAlarmSetPoint);
-                    chartObject.Low = SetFlatSP(EmbryxCircuitSetting.LowCurrentAlarmSetPoint);
-                    chartObject.HighTrip = SetFlatSP(EmbryxCircuitSetting.HighCurrentTripSetPoint);
+                    chartObject.High = SetFlatSP(EmbryxCircuitSetting.CurrentHighAlarm);
+                    chartObject.Low = SetFlatSP(EmbryxCircuitSetting.CurrentLowAlarm);
+                    chartObject.HighTrip = SetFlatSP(EmbryxCircuitSetting.CurrentHighTrip);
                     chartObject.Data = dataAggregateList;
                     break;
                 case HistoryChartType.GroundCurrent:
@@ -547,8 +546,8 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components
                     tripSingle = SerializeSetting(currentCircuit?.HighGroundCurrentTrip);
                     chartObject.YAxisTitle = "Ground Current";
                     chartObject.Unit = chartReadings.Units;
-                    chartObject.High = SetFlatSP(EmbryxCircuitSetting.HighGroundCurrentAlarmSetPoint);
-                    chartObject.HighTrip = SetFlatSP(EmbryxCircuitSetting.HighGroundCurrentTripSetPoint);
+                    chartObject.High = SetFlatSP(EmbryxCircuitSetting.GroundCurrentHighAlarm);
+                    chartObject.HighTrip = SetFlatSP(EmbryxCircuitSetting.GroundCurrentHighTrip);
                     chartObject.Data = dataAggregateList;
                     break;
             }

@@ -5,6 +5,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Enumerations;
 [Flags]
 public enum DashboardStateFilters
 {
+    None = 0,
     Ack = 1,
     Unack = 2,
     LotoOn = 4,

@@ -19,5 +19,7 @@ public enum GaugeDiagramType
     [Display(Name = "Resistance")]
     Resistance,
     [Display(Name = "Power")]
-    Power
+    Power,
+    [Display(Name = "Temperature")]
+    TemperatureWithMax
 }

@@ -4,5 +4,7 @@ public enum LoadingStatus
 {
     Loaded,
     Loading,
-    Failed
+    Failed,
+    NotLoaded,
+    Complete = Loaded
 }

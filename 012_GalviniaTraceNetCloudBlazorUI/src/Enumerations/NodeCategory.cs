@@ -13,5 +13,8 @@ public enum NodeCategory
     Circuit,
     Sensor,
     Remove,
-    None
+    None,
+    // The gateway is the site node of the tree (NetworkNodeType.Swordfish is Site).
+    Gateway = Site,
+    Repeater
 }

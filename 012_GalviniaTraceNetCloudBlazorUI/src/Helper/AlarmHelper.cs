@@ -17,7 +17,7 @@ public static class AlarmHelper
 				return "text-danger";
 			case EmbryxAlarmState.Acknowledged:
 				return "text-warning";
-			case EmbryxAlarmState.Clear:
+			case EmbryxAlarmState.Normal:
 				return "text-success";
 		}
 
@@ -51,7 +51,7 @@ public static class AlarmHelper
 				return "14px";
 			case EmbryxAlarmState.Acknowledged:
 				return "14px";
-			case EmbryxAlarmState.Clear:
+			case EmbryxAlarmState.Normal:
 				return "14px";
 		}
 
@@ -68,7 +68,7 @@ public static class AlarmHelper
 		if (!circuitAlarmStates.Any())
 		{
 			// No alarms counts as Clear, which also keeps Max from throwing on an empty list.
-			return EmbryxAlarmState.Clear;
+			return EmbryxAlarmState.Normal;
 		}
 
 		return circuitAlarmStates.Max();
@@ -79,7 +79,7 @@ public static class AlarmHelper
 		var values = alarmsDict.Values.SelectMany(alarms => alarms.Values.Select(alarm => alarm.State)).ToList();
 		if (!values.Any())
 		{
-			return EmbryxAlarmState.Clear;
+			return EmbryxAlarmState.Normal;
 		}
 
 		return values.Max();
@@ -92,7 +92,7 @@ public static class AlarmHelper
 		var panelStates = circuits.Select(circuit => GetCircuitAlarmState(circuit)).ToList();
 
 		if (!panelStates.Any())
-			return EmbryxAlarmState.Clear; // In case panelStates list is empty to avoid exceptions
+			return EmbryxAlarmState.Normal; // In case panelStates list is empty to avoid exceptions
 
 		return panelStates.Max(); // Finds the maximum value in the list
 	}

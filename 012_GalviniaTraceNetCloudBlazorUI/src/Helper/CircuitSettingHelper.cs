@@ -28,7 +28,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
             {
                 // Each pair-valued setting counts as unchanged only when both the current and the
                 // requested value already match; a change in either one overwrites both.
-                case EmbryxCircuitSetting.CurrentHigh:
+                case EmbryxCircuitSetting.CurrentHighAlarm:
                     if (circuit.HighCurrentAlarm.Value == currentValue && circuit.HighCurrentAlarm.RequestedValue == requestedValue)
                         return false;
 
@@ -37,42 +37,42 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
                     return true;
                 // Every case follows the same pattern: compare both values first, then write both,
                 // so that an identical update reports no change.
-                case EmbryxCircuitSetting.HighCurrentTrip:
+                case EmbryxCircuitSetting.CurrentHighTrip:
                     if (circuit.HighCurrentTrip.Value == currentValue && circuit.HighCurrentTrip.RequestedValue == requestedValue)
                         return false;
 
                     circuit.HighCurrentTrip.Value = currentValue;
                     circuit.HighCurrentTrip.RequestedValue = requestedValue;
                     return true;
-                case EmbryxCircuitSetting.LowCurrentAlarm:
+                case EmbryxCircuitSetting.CurrentLowAlarm:
                     if (circuit.LowCurrentAlarm.Value == currentValue && circuit.LowCurrentAlarm.RequestedValue == requestedValue)
                         return false;
 
                     circuit.LowCurrentAlarm.Value = currentValue;
                     circuit.LowCurrentAlarm.RequestedValue = requestedValue;
                     return true;
-                case EmbryxCircuitSetting.HighGroundCurrentAlarm:
+                case EmbryxCircuitSetting.GroundCurrentHighAlarm:
                     if (circuit.HighGroundCurrentAlarm.Value == currentValue && circuit.HighGroundCurrentAlarm.RequestedValue == requestedValue)
                         return false;
 
                     circuit.HighGroundCurrentAlarm.Value = currentValue;
                     circuit.HighGroundCurrentAlarm.RequestedValue = requestedValue;
                     return true;
-                case EmbryxCircuitSetting.HighGroundCurrentTrip:
+                case EmbryxCircuitSetting.GroundCurrentHighTrip:
                     if (circuit.HighGroundCurrentTrip.Value == currentValue && circuit.HighGroundCurrentTrip.RequestedValue == requestedValue)
                         return false;
 
                     circuit.HighGroundCurrentTrip.Value = currentValue;
                     circuit.HighGroundCurrentTrip.RequestedValue = requestedValue;
                     return true;
-                case EmbryxCircuitSetting.MaintainPower:
+                case EmbryxCircuitSetting.PowerMaximum:
                     if (circuit.MaintainPower.Value == currentValue && circuit.MaintainPower.RequestedValue == requestedValue)
                         return false;
 
                     circuit.MaintainPower.Value = currentValue;
                     circuit.MaintainPower.RequestedValue = requestedValue;
                     return true;
-                case EmbryxCircuitSetting.CircuitStatus:
+                case EmbryxCircuitSetting.PowerState:
                     if (circuit.CircuitStatus.Value == currentValue && circuit.CircuitStatus.RequestedValue == requestedValue)
                         return false;
 
@@ -87,14 +87,14 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
 
                     circuit.ProcessTag = currentValue;
                     return true;
-                case EmbryxCircuitSetting.HighTemperatureAlarm:
+                case EmbryxCircuitSetting.TemperatureHighAlarm:
                     if (circuit.HighTemperatureAlarm.Value == currentValue && circuit.HighTemperatureAlarm.RequestedValue == requestedValue)
                         return false;
 
                     circuit.HighTemperatureAlarm.Value = currentValue;
                     circuit.HighTemperatureAlarm.RequestedValue = requestedValue;
                     return true;
-                case EmbryxCircuitSetting.HighTemperatureTrip:
+                case EmbryxCircuitSetting.TemperatureHighTrip:
                     if (circuit.HighTemperatureTrip.Value == currentValue && circuit.HighTemperatureTrip.RequestedValue == requestedValue)
                         return false;
 
@@ -104,14 +104,14 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
                 // The enum names for the limiter settings differ from the property names:
                 // TemperatureMaintainLimiter writes MaintainLimiter, TemperatureMaxLimiter writes
                 // MaxLimiter, and TemperatureLimiterTrip writes LimiterTrip.
-                case EmbryxCircuitSetting.TemperatureMaintainLimiter:
+                case EmbryxCircuitSetting.TemperatureLimiter:
                     if (circuit.MaintainLimiter.Value == currentValue && circuit.MaintainLimiter.RequestedValue == requestedValue)
                         return false;
 
                     circuit.MaintainLimiter.Value = currentValue;
                     circuit.MaintainLimiter.RequestedValue = requestedValue;
                     return true;
-                case EmbryxCircuitSetting.TemperatureMaxLimiter:
+                case EmbryxCircuitSetting.TemperatureLimiterMaximum:
                     if (circuit.MaxLimiter.Value == currentValue && circuit.MaxLimiter.RequestedValue == requestedValue)
                         return false;
 
@@ -125,28 +125,28 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
                     circuit.LimiterTrip.Value = currentValue;
                     circuit.LimiterTrip.RequestedValue = requestedValue;
                     return true;
-                case EmbryxCircuitSetting.LowTemperatureAlarm:
+                case EmbryxCircuitSetting.TemperatureLowAlarm:
                     if (circuit.LowTemperatureAlarm.Value == currentValue && circuit.LowTemperatureAlarm.RequestedValue == requestedValue)
                         return false;
 
                     circuit.LowTemperatureAlarm.Value = currentValue;
                     circuit.LowTemperatureAlarm.RequestedValue = requestedValue;
                     return true;
-                case EmbryxCircuitSetting.MaintainTemperature:
+                case EmbryxCircuitSetting.TemperatureMaintain:
                     if (circuit.MaintainTemperature.Value == currentValue && circuit.MaintainTemperature.RequestedValue == requestedValue)
                         return false;
 
                     circuit.MaintainTemperature.Value = currentValue;
                     circuit.MaintainTemperature.RequestedValue = requestedValue;
                     return true;
-                case EmbryxCircuitSetting.ControlBand:
+                case EmbryxCircuitSetting.TemperatureMaximum:
                     if (circuit.ControlBand.Value == currentValue && circuit.ControlBand.RequestedValue == requestedValue)
                         return false;
 
                     circuit.ControlBand.Value = currentValue;
                     circuit.ControlBand.RequestedValue = requestedValue;
                     return true;
-                case EmbryxCircuitSetting.HighVoltageAlarm:
+                case EmbryxCircuitSetting.VoltageHighAlarm:
                     if (circuit.HighVoltageAlarm.Value == currentValue && circuit.HighVoltageAlarm.RequestedValue == requestedValue)
                         return false;
 
@@ -160,7 +160,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
                     circuit.LockoutTagOut.Value = currentValue;
                     circuit.LockoutTagOut.RequestedValue = requestedValue;
                     return true;
-                case EmbryxCircuitSetting.HighResistanceAlarm:
+                case EmbryxCircuitSetting.ResistanceHighAlarm:
                     if (circuit.HighResistanceAlarm.Value == currentValue && circuit.HighResistanceAlarm.RequestedValue == requestedValue)
                         return false;
 
@@ -168,7 +168,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
                     circuit.HighResistanceAlarm.RequestedValue = requestedValue;
                     return true;
 
-                case EmbryxCircuitSetting.LowResistanceAlarm:
+                case EmbryxCircuitSetting.ResistanceLowAlarm:
                     if (circuit.LowResistanceAlarm.Value == currentValue && circuit.LowResistanceAlarm.RequestedValue == requestedValue)
                         return false;
 
@@ -176,7 +176,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
                     circuit.LowResistanceAlarm.RequestedValue = requestedValue;
                     return true;
 
-                case EmbryxCircuitSetting.LowVoltageAlarm:
+                case EmbryxCircuitSetting.VoltageLowAlarm:
                     if (circuit.LowVoltageAlarm.Value == currentValue && circuit.LowVoltageAlarm.RequestedValue == requestedValue)
                         return false;
 

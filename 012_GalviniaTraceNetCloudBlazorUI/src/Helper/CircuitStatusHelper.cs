@@ -23,7 +23,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
 
             switch (type)
             {
-                case EmbryxCircuitSetting.CircuitStatus:
+                case EmbryxCircuitSetting.PowerState:
                     if (circuit.PowerState.PowerStateValue == currentValue)
                         return false;
 

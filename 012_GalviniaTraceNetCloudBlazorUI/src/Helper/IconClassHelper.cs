@@ -31,57 +31,57 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
             switch (powerState)
             {
                 // Online
-                case CircuitPowerStateSetting.Online:                               // 0 - Online
-                case CircuitPowerStateSetting.OnlineAutoTimer:                      // 1 - Online + Auto Time
-                case CircuitPowerStateSetting.OnlineKeypad:                         // 2 - Online + Keypad
-                case CircuitPowerStateSetting.OnlineWebApp:                         // 3 - Online + Web App
+                case CircuitPowerStateSetting.Enabled:                               // 0 - Online
+                case CircuitPowerStateSetting.Enabled_on:                      // 1 - Online + Auto Time
+                case CircuitPowerStateSetting.Enabled_off:                         // 2 - Online + Keypad
+                case CircuitPowerStateSetting.Enabled_inStartup:                         // 3 - Online + Web App
                 // Process-only online
-                case CircuitPowerStateSetting.OnlineProcessOnly_Active:             // 60 - Online + Power - Active
-                case CircuitPowerStateSetting.OnlineProcessOnly_AutoTimer:          // 61 - Online + Power - Auto Timer
-                case CircuitPowerStateSetting.OnlineProcessOnly_Keypad:             // 62 - Online + Power - Keypad
-                case CircuitPowerStateSetting.OnlineProcessOnly_WebApp:             // 63 - Online + Power - WebApp
-                case CircuitPowerStateSetting.OnlineProcessOnly_PowerSwitch:        // 64 - Online + Power - PowerSwitch
-                case CircuitPowerStateSetting.OnlineReadyToOperate:                 // 70 - Online + Ready To Operate
-                case CircuitPowerStateSetting.InOverTemp:                           // 80 - Online + In Over Temp
-                case CircuitPowerStateSetting.InOverTemp_Aux:                       // 90 - Online + In Over Temp (Aux)
+                case CircuitPowerStateSetting.Proportional:             // 60 - Online + Power - Active
+                case CircuitPowerStateSetting.OnOff_Mech:          // 61 - Online + Power - Auto Timer
+                case CircuitPowerStateSetting.OnOff_SSR:             // 62 - Online + Power - Keypad
+                case CircuitPowerStateSetting.PASC_Mech:             // 63 - Online + Power - WebApp
+                case CircuitPowerStateSetting.PASC_SSR:        // 64 - Online + Power - PowerSwitch
+                case CircuitPowerStateSetting.EnabledPS:                 // 70 - Online + Ready To Operate
+                case CircuitPowerStateSetting.EnabledAmbient:                           // 80 - Online + In Over Temp
+                case CircuitPowerStateSetting.EnabledDual:                       // 90 - Online + In Over Temp (Aux)
                     className = "mdi mdi-power text-success";
                     break;
                 
                 // Offline
-                case CircuitPowerStateSetting.Offline:                              // 10 - Offline
-                case CircuitPowerStateSetting.OfflineReadyToOperate:                // 72 - Offline + Ready To Operate
-                case CircuitPowerStateSetting.OfflineOverTemp:                      // 82 - Offline + Over Temp
-                case CircuitPowerStateSetting.OfflineOverTemp_Aux:                  // 92 - Offline + Over Temp (Aux)
+                case CircuitPowerStateSetting.Disabled:                              // 10 - Offline
+                case CircuitPowerStateSetting.DisabledPS:                // 72 - Offline + Ready To Operate
+                case CircuitPowerStateSetting.DisabledAmbient:                      // 82 - Offline + Over Temp
+                case CircuitPowerStateSetting.DisabledDual:                  // 92 - Offline + Over Temp (Aux)
                     className = "mdi mdi-minus-circle-outline text-muted";
                     break;
                 
                 // Pumping
-                case CircuitPowerStateSetting.Pumping:                              // 30 - Pumping Mode
-                case CircuitPowerStateSetting.PumpingManualOn:                      // 32 - Pumping + Manual On
-                case CircuitPowerStateSetting.Pumping_ReadyToOperate:               // 71 - Pumping + Ready To Operate
-                case CircuitPowerStateSetting.Pumping_OverTemp:                     // 81 - Pumping + Over Temp
-                case CircuitPowerStateSetting.Pumping_OverTemp_Aux:                 // 91 - Pumping + Over Temp (Aux)
+                case CircuitPowerStateSetting.ForcedOn:                              // 30 - Pumping Mode
+                case CircuitPowerStateSetting.HardwareForcedOn:                      // 32 - Pumping + Manual On
+                case CircuitPowerStateSetting.ForcedOnPS:               // 71 - Pumping + Ready To Operate
+                case CircuitPowerStateSetting.ForcedOnAmbient:                     // 81 - Pumping + Over Temp
+                case CircuitPowerStateSetting.ForcedOnDual:                 // 91 - Pumping + Over Temp (Aux)
                     className = "mdi mdi-flash text-info";
                     break;
                 
                 // Pumping off
-                case CircuitPowerStateSetting.PumpingManualOff:                     // 31 - Pumping + Manual Off 
+                case CircuitPowerStateSetting.ForcedOff:                     // 31 - Pumping + Manual Off 
                 // The pumping-off states keep the flash icon of pumping but are muted.
-                case CircuitPowerStateSetting.PumpingOff:                           // 33 - Pumping Off
+                case CircuitPowerStateSetting.HardwareForcedOff:                           // 33 - Pumping Off
                     className = "mdi mdi-flash text-muted";
                     break;
                 
                 // Power off
-                case CircuitPowerStateSetting.PowerOff:                             // 40 - Power Off
+                case CircuitPowerStateSetting.Spare:                             // 40 - Power Off
                     className = "mdi mdi-power text-muted";
                     break;
                 
                 // Edit
-                case CircuitPowerStateSetting.Edit:                                 // 20 - Edit
-                case CircuitPowerStateSetting.ProcessOnlyEdit:                      // 50 - Edit (Process Only)
-                case CircuitPowerStateSetting.Edit_ReadyToOperate:                  // 73 - Edit + Ready To Operate
-                case CircuitPowerStateSetting.Edit_OverTemp:                        // 83 - Edit + Over Temp
-                case CircuitPowerStateSetting.Edit_OverTemp_Aux:                    // 93 - Edit + Over Temp (Aux)
+                case CircuitPowerStateSetting.Tripped:                                 // 20 - Edit
+                case CircuitPowerStateSetting.LoadShed:                      // 50 - Edit (Process Only)
+                case CircuitPowerStateSetting.TrippedPS:                  // 73 - Edit + Ready To Operate
+                case CircuitPowerStateSetting.TrippedAmbient:                        // 83 - Edit + Over Temp
+                case CircuitPowerStateSetting.TrippedDual:                    // 93 - Edit + Over Temp (Aux)
                     className = "mdi mdi-power-cycle text-danger";
                     break;
                 

@@ -12,7 +12,7 @@ public static class NetworkHelper
     /// Decides whether a dragged child may be dropped under a parent. Every rule below must pass;
     /// any failure returns false.
     /// </summary>
-    public static bool CanAddChild(NodeData parent,NodeData child)
+    public static bool CanAddChild(this NodeData parent,NodeData child)
     {
         // The category and type must both be allowed for this parent. Because each type list
         // includes None, untyped toolbox items pass the type check. A child whose ParentId already
@@ -177,7 +177,7 @@ public static class NetworkHelper
     /// </summary>
     public static IDictionary<NodeCategory, NodeData> GetToolboxItems()
     {
-        IDictionary<NodeCategory, NodeData> gridViewItems = new Dictionary<NodeCategory, NodeData>
+        IDictionary<NodeCategory, NodeData> gridViewItems = new Dictionary<NodeCategory, NodeData>(new[]
         {
             GetItem(NodeCategory.Location, NodeType.Location),
             GetItem(NodeCategory.Panel),
@@ -186,7 +186,7 @@ public static class NetworkHelper
             GetItem(NodeCategory.Controller),
             GetItem(NodeCategory.Device),
             GetItem(NodeCategory.Remove, NodeType.Remove)
-        };
+        });
         return gridViewItems;
     }
 
@@ -201,6 +201,6 @@ public static class NetworkHelper
     /// For example, Assigned=true with a ParentId set is draggable, and so is Assigned=false with
     /// ParentId empty. Assigned=true with ParentId empty is not draggable.
     /// </summary>
-    public static bool IsDraggable(NodeData item) => 
+    public static bool IsDraggable(this NodeData item) => 
         item.Type != NodeType.None && item.Assigned != (item.ParentId == Guid.Empty);
 }

@@ -119,9 +119,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
             // shows as Failed.
             var networtkStatus = node.RegistrationStatus switch
             {
-                Embryx.Enumerations.DeviceRegistrationStatus.Registered => NetworkItemStatus.Active,
-                Embryx.Enumerations.DeviceRegistrationStatus.Pending => NetworkItemStatus.Pending,
-                Embryx.Enumerations.DeviceRegistrationStatus.NotRegistered => NetworkItemStatus.New,
+                Dalrevik.Enumerations.DeviceRegistrationStatus.Registered => NetworkItemStatus.Active,
+                Dalrevik.Enumerations.DeviceRegistrationStatus.Pending => NetworkItemStatus.Pending,
+                Dalrevik.Enumerations.DeviceRegistrationStatus.NotRegistered => NetworkItemStatus.New,
                 _ => NetworkItemStatus.Failed
             };
 

@@ -1,6 +1,5 @@
 using Blazored.LocalStorage;
 using Scrutor;
-using Galvinia.TraceNetCloud.AlarmReceiver.Settings;
 using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
 using Galvinia.TraceNetCloud.BlazorUI.Messaging;
 using Galvinia.TraceNetCloud.BlazorUI.Services;
@@ -12,7 +11,6 @@ using Galvinia.TraceNetCloud.BlazorUI.Services.StateServices;
 using Galvinia.TraceNetCloud.BlazorUI.Settings;
 using Galvinia.TraceNetCloud.Core.Configuration;
 using Galvinia.TraceNetCloud.Core.Configuration.Interfaces;
-using Galvinia.TraceNetCloud.OpcServer.Services;
 using Galvinia.Util.Interfaces;
 using Galvinia.Util.Interfaces.Processors;
 using Galvinia.Util.RabbitMQ;
@@ -84,10 +82,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.IoC
             services.AddBlazoredLocalStorage();
             services.AddSingleton<IGenesisServerSettingsProvider, GenesisServerSettingsProvider>();
             services.AddSingleton<IApplicationSettingsProvider, ApplicationSettingsProvider>();
-			// Second registration for the same interface: a single resolve returns
-			// BlazorUISettingsProvider, while resolving IEnumerable of it yields both in
-			// registration order.
-			services.AddSingleton<IApplicationSettingsProvider, BlazorUISettingsProvider>();
+			// Second registration for the same interface (BlazorUISettingsProvider is
+			// ApplicationSettingsProvider): resolving IEnumerable of it yields both.
+			services.AddSingleton<IApplicationSettingsProvider, ApplicationSettingsProvider>();
             services.AddSingleton<IVersionNumberProvider, VersionNumberProvider>();
             services.AddScoped<IWebConsoleLogger, WebConsoleLogger>();
             services.AddScoped<IUserOptionsProvider, UserOptionsProvider>();

@@ -9,10 +9,8 @@ using Galvinia.TraceNetCloud.BlazorUI.Components.AlarmManagement;
 using Galvinia.TraceNetCloud.BlazorUI.Components.Shared;
 using Galvinia.TraceNetCloud.BlazorUI.Helper;
 using Galvinia.TraceNetCloud.BlazorUI.Models;
-using Galvinia.TraceNetCloud.Command.Panels;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Alarms;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values;
-using Galvinia.TraceNetCloud.Query.Queries.Overview;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Overview.Views;
 using NavigationManager = Microsoft.AspNetCore.Components.NavigationManager;
 

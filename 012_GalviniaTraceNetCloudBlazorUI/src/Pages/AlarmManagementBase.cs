@@ -149,7 +149,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
                 AlarmListType.ProcessTag =>
                     GetProcessTagAlarmState(),
                 _ =>
-                    EmbryxAlarmState.Okay,
+                    EmbryxAlarmState.Normal,
             };
 
         private SiteOverviewPanelView _selectedPanel = new();
@@ -479,7 +479,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
 
         protected MarkupString HighlightText(string text)
         {
-            return new MarkupString(text.HighlightKeyWords(Filter));
+            return new MarkupString(text.HighlightKeyWords(Filter, "orange"));
         }
 
         /// <summary>
@@ -488,7 +488,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
         /// </summary>
         private EmbryxAlarmState GetSiteAlarmState()
         {
-            var alarmState = EmbryxAlarmState.Okay;
+            var alarmState = EmbryxAlarmState.Normal;
 
             Panels?
                 .Where(o => o.Location == Location || Location == "All")
@@ -520,8 +520,8 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
         {
             return panel switch
             {
-                null => EmbryxAlarmState.Okay,
-                _ => (panel.NumActive + panel.NumPending) > 0 ? EmbryxAlarmState.Error : panel.NumAcknowledged > 0 ? EmbryxAlarmState.Warning : EmbryxAlarmState.Okay,
+                null => EmbryxAlarmState.Normal,
+                _ => (panel.NumActive + panel.NumPending) > 0 ? EmbryxAlarmState.Error : panel.NumAcknowledged > 0 ? EmbryxAlarmState.Warning : EmbryxAlarmState.Normal,
             };
         }
 
@@ -532,8 +532,8 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
         {
             return processTag switch
             {
-                null => EmbryxAlarmState.Okay,
-                _ => (processTag.NumActive) > 0 ? EmbryxAlarmState.Error : processTag.NumAcknowledged > 0 ? EmbryxAlarmState.Warning : EmbryxAlarmState.Okay,
+                null => EmbryxAlarmState.Normal,
+                _ => (processTag.NumActive) > 0 ? EmbryxAlarmState.Error : processTag.NumAcknowledged > 0 ? EmbryxAlarmState.Warning : EmbryxAlarmState.Normal,
             };
 
         }

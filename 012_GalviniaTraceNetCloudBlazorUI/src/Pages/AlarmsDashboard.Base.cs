@@ -402,11 +402,11 @@ public class AlarmsDashboardBase : ComponentBase, IDisposable
             .ToList();
 
         // Sort unacknowledged alarms by newest first.
-        var unackedState = TableEntries.Where(o => o.AlarmState == EmbryxAlarmState.Unacked)
+        var unackedState = TableEntries.Where(o => o.AlarmState == EmbryxAlarmState.Active)
             .OrderByDescending(o => o.AcknowledgingState ?? o.LastStateChangeDateTime)
             .ToList();
         // Sort acknowledged alarms by newest first.
-        var ackedState = TableEntries.Where(o => o.AlarmState == EmbryxAlarmState.Acked)
+        var ackedState = TableEntries.Where(o => o.AlarmState == EmbryxAlarmState.Acknowledged)
             .OrderByDescending(o => o.AcknowledgedState ?? o.LastStateChangeDateTime)
             .ToList();
 
@@ -478,12 +478,12 @@ public class AlarmsDashboardBase : ComponentBase, IDisposable
                 if (CurrentFilters.Filter.HasFlag(DashboardStateFilters.Ack))
                 {
                     dashboardViewItems =
-                        dashboardViewItems.Where(x => x.AlarmState == EmbryxAlarmState.Acked).ToList();
+                        dashboardViewItems.Where(x => x.AlarmState == EmbryxAlarmState.Acknowledged).ToList();
                 }
                 else if (CurrentFilters.Filter.HasFlag(DashboardStateFilters.Unack))
                 {
                     dashboardViewItems =
-                        dashboardViewItems.Where(x => x.AlarmState != EmbryxAlarmState.Acked).ToList();
+                        dashboardViewItems.Where(x => x.AlarmState != EmbryxAlarmState.Acknowledged).ToList();
                 }
 
                 break;

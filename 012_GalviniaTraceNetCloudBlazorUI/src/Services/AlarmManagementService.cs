@@ -112,7 +112,7 @@ public class AlarmManagementService : RefreshingDataServiceBase,
         // Warms the circuit status cache before reading active alarms; the result is discarded.
         var getCircuitStatusesQuery = new GetCircuitStatusesQuery(null);
 
-        _getCircuitStatuses.Handle(getCircuitStatusesQuery, forceRebuild: false);
+        _getCircuitStatuses.Handle(getCircuitStatusesQuery, forceRefresh: false);
 
         var query = new GetActiveAlarmsQuery();
         var activeAlarmView = _getAlarmsDeviceQueryHandler.Handle(query);

@@ -1,5 +1,4 @@
 using Galvinia.TraceNetCloud.Core.Configuration.Interfaces;
-using Galvinia.TraceNetCloud.Core.Configuration.Models;
 using Galvinia.Util.Interfaces;
 
 

@@ -1,7 +1,5 @@
 using Microsoft.JSInterop;
 using Galvinia.TraceNetCloud.BlazorUI.API.Parameters;
-using Galvinia.TraceNetCloud.BlazorUI.Extensions;
-using Galvinia.TraceNetCloud.BlazorUI.Factories;
 using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
 using Galvinia.TraceNetCloud.BlazorUI.Models;
 using Galvinia.TraceNetCloud.Core.Exceptions;
@@ -12,7 +10,6 @@ using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Isos.Models;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Isos.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Isos.Views;
-using Galvinia.TraceNetCloud.BlazorUI.API.Models.CommandParameters;
 
 namespace Galvinia.TraceNetCloud.BlazorUI.Services
 {

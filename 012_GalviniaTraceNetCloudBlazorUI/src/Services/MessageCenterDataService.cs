@@ -9,7 +9,6 @@ using Galvinia.TraceNetCloud.Query.QueryHandlers.MessageCenter.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.MessageCenter.Views;
 using Galvinia.TraceNetCloud.BlazorUI.Areas.Identity.Data;
 using System.Diagnostics.CodeAnalysis;
-using Galvinia.TraceNetCloud.Dalrevik.DataStore.Contexts;
 using Galvinia.TraceNetCloud.Core.Configuration.Interfaces;
 
 namespace Galvinia.TraceNetCloud.BlazorUI.Services

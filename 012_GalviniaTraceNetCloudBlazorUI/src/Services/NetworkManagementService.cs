@@ -23,7 +23,6 @@ using Galvinia.TraceNetCloud.Command.CommandHandlers.Panels.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Renamables.Commands;
 using Galvinia.TraceNetCloud.Core.Configuration.Interfaces;
 using Galvinia.TraceNetCloud.Core.Extensions;
-using Galvinia.TraceNetCloud.Core.Global;
 using Galvinia.TraceNetCloud.Core.Interface;
 using Galvinia.TraceNetCloud.Domain.ValueObjects;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
@@ -266,7 +265,7 @@ public class NetworkManagementService : RefreshingDataServiceBase, INetworkManag
         // tree is queried again, so the caller always gets a tree with a root site.
         if (_networkManagementTreeView.NetworkManagementTreeViewNodes.All(o => o.Type != NetworkNodeType.Swordfish))
         {
-            _addNewSwordfishCommandHandler.Handle(new AddNewSwordfishCommand(_identityGenerationService.GenerateNewGuid(), "0000000000000000", "site01"));
+            _addNewSwordfishCommandHandler.Handle(new AddNewSwordfishCommand(_identityGenerationService.GenerateNewGuid(), "0000000000000000", "site01", null));
             _networkManagementTreeView = _networkManagementQueryHandler.Handle(new GetNetworkManagementTreeQuery());
         }
 
@@ -795,11 +794,11 @@ public class NetworkManagementService : RefreshingDataServiceBase, INetworkManag
     {
         var newSettings =  new Dictionary<(string, byte), UnitValue>
         {
-            [(EmbryxCircuitSetting.Serial.ToString(), 0)] = new UnitValue(string.Empty, newSerialNumber)
+            [(EmbryxCircuitSetting.SerialNumber.ToString(), 0)] = new UnitValue(string.Empty, newSerialNumber)
         };
 
         var command = new UpdateCircuitSettingsCommand(circuitId,
-            newSettings, [(EmbryxCircuitSetting.Serial.ToString(), 0)], false);
+            newSettings, [(EmbryxCircuitSetting.SerialNumber.ToString(), 0)], false);
 
         return Task.Run(() =>
         {
@@ -1000,9 +999,9 @@ public class NetworkManagementService : RefreshingDataServiceBase, INetworkManag
         // Any registration status other than Active, Pending or New is shown as Failed.
         NetworkItemStatus networkItemStatus = newRegistrationStatus switch
         {
-            DeviceRegistrationStatus.Active => NetworkItemStatus.Active,
+            DeviceRegistrationStatus.Registered => NetworkItemStatus.Active,
             DeviceRegistrationStatus.Pending => NetworkItemStatus.Pending,
-            DeviceRegistrationStatus.New => NetworkItemStatus.New,
+            DeviceRegistrationStatus.NotRegistered => NetworkItemStatus.New,
             _ => NetworkItemStatus.Failed,
         };
 

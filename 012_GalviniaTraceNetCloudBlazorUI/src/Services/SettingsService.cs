@@ -21,7 +21,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services
     /// Loads one device's settings, keeps them keyed by (SettingType, Index), validates and saves
     /// edits, and applies live change messages from the setting event hub to the loaded settings.
     /// </summary>
-    public class SettingsService : RefreshingDataServiceBase, ISettingsService
+    public class SettingsService : RefreshingDataServiceBase, ISettingsService, IEventObserver<SettingChangeMessage>
     {
         private readonly IQueryHandlerInvoker<GetSettingsByDeviceIdQuery, ConfigurationSettings> _getDeviceSettingsQueryHandler;
         private readonly IQueryHandlerInvoker<GetSettingOptionsByControllerTypeAndSettingTypeQuery, List<SettingOption>> _getDeviceSettingOptionsQueryHandler;

@@ -142,7 +142,7 @@ public class PanelCircuitsPane: PanelCircuitsPaneBase
                         {
                             __builder3.OpenElement(63, "span");
                             __builder3.AddAttribute(64, "class", "mdi mdi-lock pr-1");
-                            __builder3.AddAttribute(65, "style", "font-size: " + AlarmHelper.GetAlarmStateFontSize(AlarmState.Cleared) + "; min-width:25px; margin-left: 2px;");
+                            __builder3.AddAttribute(65, "style", "font-size: " + AlarmHelper.GetAlarmStateFontSize(AlarmState.Normal) + "; min-width:25px; margin-left: 2px;");
                             __builder3.AddAttribute(66, "title", "Locked/Tagged Out");
                             __builder3.CloseElement();
                         }
@@ -168,15 +168,15 @@ public class PanelCircuitsPane: PanelCircuitsPaneBase
                         {
                             __builder3.OpenElement(75, "div");
                             __builder3.AddAttribute(76, "class", "mdi mdi-minus-circle-outline ml-auto d-inline-block text-muted");
-                            __builder3.AddAttribute(77, "style", "font-size: " + AlarmHelper.GetAlarmStateFontSize(AlarmState.Cleared) + "; min-width:25px; margin-left: -2px;");
+                            __builder3.AddAttribute(77, "style", "font-size: " + AlarmHelper.GetAlarmStateFontSize(AlarmState.Normal) + "; min-width:25px; margin-left: -2px;");
                             __builder3.AddAttribute(78, "title", "Disabled");
                             __builder3.CloseElement();
                         }
                         else if (circuit.NumberOfActiveAlarms == 0 && circuit.NumberOfPendingAlarms == 0 && circuit.NumberOfAcknowledgedAlarms == 0)
                         {
                             __builder3.OpenElement(79, "div");
-                            __builder3.AddAttribute(80, "class", "mdi mdi-checkbox-marked-circle ml-auto d-inline-block "+ AlarmHelper.GetAlarmStateColor(AlarmState.Cleared));
-                            __builder3.AddAttribute(81, "style", "font-size: " + AlarmHelper.GetAlarmStateFontSize(AlarmState.Cleared) + "; min-width:25px; margin-left: -2px;");
+                            __builder3.AddAttribute(80, "class", "mdi mdi-checkbox-marked-circle ml-auto d-inline-block "+ AlarmHelper.GetAlarmStateColor(AlarmState.Normal));
+                            __builder3.AddAttribute(81, "style", "font-size: " + AlarmHelper.GetAlarmStateFontSize(AlarmState.Normal) + "; min-width:25px; margin-left: -2px;");
                             __builder3.AddAttribute(82, "title", "No Alarms");
                             __builder3.CloseElement();
                         }

@@ -249,7 +249,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 			{
 				switch (alarm.AlarmAction)
 				{
-					case AlarmAction.Ack:							
+					case AlarmAction.Acknowledge:							
 						// Falls back to the alarm's device when no circuit was given; the value
 						// then sticks for later alarms.
 						CircuitId = (CircuitId == Guid.Empty) ? CircuitId = alarm.DeviceId : CircuitId;
@@ -323,9 +323,8 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 				{
 					AddNote note = new() { DeviceId = CircuitId, NoteText = AlarmNotes[alarm.Type].NoteText };
 
-					// Fire-and-forget: a failing AddNote is not caught here and the success toast
-					// shows regardless.
-					_ = NoteService.AddNote(note);
+					// A failing AddNote throws before the success toast.
+					NoteService.AddNote(note);
 					Toaster.Add("Alarm note saved!", MatToastType.Success, "Note Saved");
 				}
 				else

@@ -60,7 +60,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
         /// </summary>
         private static readonly HashSet<string> AllowedSettingsForControllerReplacement = new HashSet<string>
         {
-            DeviceCreationSettings.ControllerName.ToString(),
+            DeviceCreationSettings.Name.ToString(),
             DeviceCreationSettings.ModemIpAddress.ToString(),
             DeviceCreationSettings.ModemDnsName.ToString(),
             DeviceCreationSettings.ModemDnsReverseLookup.ToString(),
@@ -137,7 +137,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
             {
                 // Enum values are compared by name, since SettingEnum and DeviceCreationSettings
                 // may be different enum types.
-                var controllerNameSetting = Settings.SingleOrDefault(s => s.SettingEnum.ToString() == DeviceCreationSettings.ControllerName.ToString());
+                var controllerNameSetting = Settings.SingleOrDefault(s => s.SettingEnum.ToString() == DeviceCreationSettings.Name.ToString());
                 if (controllerNameSetting != null)
                     controllerNameSetting.Value = parentNode.Name;
 
@@ -256,7 +256,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
                 Node.CreationSettings = Settings.Where(s => AllowedSettingsForControllerReplacement.Contains(s.SettingType.ToString())).ToList();
 
                 // Ensure reference to the parent node in the settings
-                if (Node.CreationSettings.TryGetFirst(s => s.SettingType == DeviceCreationSettings.ControllerName.ToString(), out var controllerNameSetting))
+                if (Node.CreationSettings.TryGetFirst(s => s.SettingType == DeviceCreationSettings.Name.ToString(), out var controllerNameSetting))
                 {
                     controllerNameSetting.Value = Parent.Name;
                 }

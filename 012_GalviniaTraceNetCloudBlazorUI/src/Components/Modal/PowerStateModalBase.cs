@@ -122,7 +122,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
         protected ConfigurationSetting CircuitStatus { get; set; } = new()
         {
             SettingEnum = EmbryxCircuitSetting.PowerState,
-            Value = CircuitPowerStateSetting.Off.ToString()
+            Value = CircuitPowerStateSetting.Disabled.ToString()
         };
 
         protected UpdatingStatus UpdatingCircuitPowerState { get; set; } = UpdatingStatus.Updated;

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Galvinia.TraceNetCloud.BlazorUI.Enumerations;
-using Galvinia.TraceNetCloud.BlazorUI.Models.RtdMappingsObject;
+using static Galvinia.TraceNetCloud.BlazorUI.Models.RtdMappingsObject;
 
 namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 {

@@ -8,7 +8,7 @@ using Microsoft.AspNetCore.Components;
 using Galvinia.TraceNetCloud.BlazorUI.Enumerations;
 using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
 using Galvinia.TraceNetCloud.BlazorUI.Models;
-using Galvinia.TraceNetCloud.BlazorUI.Models.RtdMappingsObject;
+using static Galvinia.TraceNetCloud.BlazorUI.Models.RtdMappingsObject;
 using Galvinia.TraceNetCloud.BlazorUI.Services;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Controllers.Models;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Models;

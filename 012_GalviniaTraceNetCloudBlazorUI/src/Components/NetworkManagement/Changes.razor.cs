@@ -6,11 +6,6 @@ using Galvinia.TraceNetCloud.BlazorUI.Helper;
 using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
 using Galvinia.TraceNetCloud.BlazorUI.Models;
 using Galvinia.TraceNetCloud.BlazorUI.Services;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.Assignments.Models;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.Assignments.Queries;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.Network.Controller.Queries;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.Network.Panel.Queries;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.Network.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Queries;
 
 namespace Galvinia.TraceNetCloud.BlazorUI.Components.NetworkManagement

@@ -19,7 +19,6 @@ using Galvinia.TraceNetCloud.Dalrevik;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Views;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.Devices.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Queries;
 using MatToastType = MatBlazor.MatToastType;
 using Microsoft.AspNetCore.Mvc;
@@ -32,7 +31,6 @@ using System.Security.Claims;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Alarms.Models;
 using ServiceStack;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
-using Galvinia.TraceNetCloud.BlazorUI.Utilities;
 
 namespace Galvinia.TraceNetCloud.BlazorUI.Components.PanelDetail
 {
@@ -70,7 +68,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.PanelDetail
 		protected string CircuitNumberDisplay { get; set; }
 		protected string CircuitName { get; set; } = string.Empty;
 		protected Guid CircuitId { get; set; }
-		protected DeviceType CircuitType { get; set; } = DeviceType.NotDefined;
+		protected DeviceType CircuitType { get; set; } = DeviceType.None;
 		protected DeviceType ControllerType { get; set; }
 		protected string ProcessTag { get; set; } = string.Empty;
 		protected double HeaterPercentage { get; set; }
@@ -254,11 +252,11 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.PanelDetail
 			{
 				// A missing or unparseable value counts as Disabled, so the toggle then proposes
 				// Enabled.
-				LockoutTagOutValue currentLotoStatus = Enum.TryParse(LockoutTagOutStatus?.Value, out LockoutTagOutValue v) ? v : LockoutTagOutValue.Disabled;
+				LockoutTagOutValue currentLotoStatus = Enum.TryParse(LockoutTagOutStatus?.Value, out LockoutTagOutValue v) ? v : LockoutTagOutValue.Off;
 				// The button toggles between the two states: Enabled goes to Disabled, and
 				// anything else goes to Enabled.
-				LockoutTagOutValue newLotoStatus = currentLotoStatus == LockoutTagOutValue.Enabled ? LockoutTagOutValue.Disabled : LockoutTagOutValue.Enabled;
-				string promptMsg = newLotoStatus == LockoutTagOutValue.Enabled ? "Lockout this circuit?" : "Reenable this circuit?";
+				LockoutTagOutValue newLotoStatus = currentLotoStatus == LockoutTagOutValue.On ? LockoutTagOutValue.Off : LockoutTagOutValue.On;
+				string promptMsg = newLotoStatus == LockoutTagOutValue.On ? "Lockout this circuit?" : "Reenable this circuit?";
 				if (LockoutTagOutStatus == null) return;
 				MessageBoxDialogResult? result = await ModalDialog.ShowMessageBoxAsync(LockoutTagOutStatus.DisplayName + " Status Change", promptMsg);
 				if (result == MessageBoxDialogResult.Yes)

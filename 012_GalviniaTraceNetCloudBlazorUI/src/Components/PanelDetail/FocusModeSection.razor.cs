@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MatBlazor;
-using Galvinia.TraceNetCloud.BlazorUI.Formatters;
 
 namespace Galvinia.TraceNetCloud.BlazorUI.Components.PanelDetail
 {

@@ -19,7 +19,6 @@ using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Alarms.Models;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
-using Galvinia.TraceNetCloud.BlazorUI.Extensions;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Models;
 
 
@@ -98,7 +97,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
 
         protected ConfigurationSetting LockoutTagOutStatus { get; set; } = new ConfigurationSetting
         {
-            SettingEnum = EmbryxCircuitSetting.LockoutTagOutStatus,
+            SettingEnum = EmbryxCircuitSetting.LockoutTagOut,
         };
 
         protected UpdatingStatus UpdatingCircuitPowerState { get; set; } = UpdatingStatus.Updated;
@@ -299,8 +298,8 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
                     {
                         // A value that does not parse counts as unlocked, so the toggle below
                         // locks it.
-                        var previousValue = Enum.TryParse<LockoutTagOutValue>(item.LockoutTagOutValue, out var tmpStatusEnum) ? tmpStatusEnum : LockoutTagOutValue.UnLockedTaggedOut;
-                        var newValue = previousValue == LockoutTagOutValue.LockedOutTaggedout ? LockoutTagOutValue.UnLockedTaggedOut : LockoutTagOutValue.LockedOutTaggedout;
+                        var previousValue = Enum.TryParse<LockoutTagOutValue>(item.LockoutTagOutValue, out var tmpStatusEnum) ? tmpStatusEnum : LockoutTagOutValue.Off;
+                        var newValue = previousValue == LockoutTagOutValue.On ? LockoutTagOutValue.Off : LockoutTagOutValue.On;
 
                         await SettingsService.ChangeCircuitLockoutTagOutState(item.CircuitId, newValue);
                     }
@@ -443,7 +442,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
 
                 var options = await SettingsService.GetControllerSettingOptions(deviceType, "PowerState");
 
-                return ControllerType == DeviceType.TC1177 ? ProcessTC1818Options(options) : options;
+                return ControllerType == DeviceType.TC1818 ? ProcessTC1818Options(options) : options;
             }
             catch (Exception ex)
             {

@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
-using Galvinia.TraceNetCloud.Domain.Models;
 
 namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
 {

@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components;
-using Galvinia.TraceNetCloud.Command.Models.Commands.Sites;
 using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
 using Galvinia.TraceNetCloud.BlazorUI.Models;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values;

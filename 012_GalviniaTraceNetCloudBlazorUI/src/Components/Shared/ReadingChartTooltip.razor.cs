@@ -8,7 +8,6 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using Galvinia.TraceNetCloud.BlazorUI.Components.PanelDetail;
 using Galvinia.TraceNetCloud.BlazorUI.Services;
-using Galvinia.TraceNetCloud.BlazorUI.Utilities;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms.Models;
 
 namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared

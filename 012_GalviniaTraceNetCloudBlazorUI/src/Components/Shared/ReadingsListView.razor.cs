@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using Galvinia.TraceNetCloud.BlazorUI.Components.PanelDetail;
 using Galvinia.TraceNetCloud.BlazorUI.Models;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Enums;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Models;
 
@@ -163,7 +162,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
             }
             // If no circuit matches DeviceId, no reading is marked as averaged.
             var circuit = Circuits.FirstOrDefault(x => x.CircuitId == DeviceId);
-            return circuit != null && circuit.ControllerType == ControllerType.TraceNetEcm && reading.DeviceIndex == 0;
+            return circuit != null && circuit.ControllerType == TraceNetCloud.Dalrevik.Enumerations.DeviceType.ECM && reading.DeviceIndex == 0;
         }
     }
 }

@@ -5,7 +5,6 @@ using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Models;
 using Galvinia.TraceNetCloud.BlazorUI.Models;
-using Galvinia.TraceNetCloud.BlazorUI.Services.Caching;
 
 namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
 {
@@ -62,10 +61,10 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
         /// MAP_FOUR, and [3] is Index 1 and maps to MAP_ONE. If the list is reordered or resized,
         /// this mapping and the one in OnInitializedAsync must change with it.
         /// </summary>
-        public SensorMapSetting RtdMap => (AvailableRtds[0].IsChecked ? SensorMapSetting.MAP_FOUR : 0)
-            | (AvailableRtds[1].IsChecked ? SensorMapSetting.MAP_THREE : 0)
-            | (AvailableRtds[2].IsChecked ? SensorMapSetting.MAP_TWO : 0)
-            | (AvailableRtds[3].IsChecked ? SensorMapSetting.MAP_ONE : 0);
+        public SensorMapSetting RtdMap => (AvailableRtds[0].IsChecked ? SensorMapSetting.Sensor4 : 0)
+            | (AvailableRtds[1].IsChecked ? SensorMapSetting.Sensor3 : 0)
+            | (AvailableRtds[2].IsChecked ? SensorMapSetting.Sensor2 : 0)
+            | (AvailableRtds[3].IsChecked ? SensorMapSetting.Sensor1 : 0);
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
@@ -239,10 +238,10 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
             // IsChecked defaults.
             if (Enum.TryParse(Setting.Value, out SensorMapSetting sensorMap))
             {
-                AvailableRtds[0].IsChecked = sensorMap.HasFlag(SensorMapSetting.MAP_FOUR);
-                AvailableRtds[1].IsChecked = sensorMap.HasFlag(SensorMapSetting.MAP_THREE);
-                AvailableRtds[2].IsChecked = sensorMap.HasFlag(SensorMapSetting.MAP_TWO);
-                AvailableRtds[3].IsChecked = sensorMap.HasFlag(SensorMapSetting.MAP_ONE);
+                AvailableRtds[0].IsChecked = sensorMap.HasFlag(SensorMapSetting.Sensor4);
+                AvailableRtds[1].IsChecked = sensorMap.HasFlag(SensorMapSetting.Sensor3);
+                AvailableRtds[2].IsChecked = sensorMap.HasFlag(SensorMapSetting.Sensor2);
+                AvailableRtds[3].IsChecked = sensorMap.HasFlag(SensorMapSetting.Sensor1);
             }
         }
 

@@ -53,7 +53,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
                     // whether or not it has options.
                     foreach (ConfigurationSetting setting in SettingCategories[str].Settings.Where(delegate (ConfigurationSetting setting)
                     {
-                        if (setting.SettingType == (TraceNetCloud.Embryx.Enumerations.Settings.EmbryxCircuitSetting.CT1).ToString())
+                        if (setting.SettingType == (TraceNetCloud.Dalrevik.Enumerations.Settings.EmbryxCircuitSetting.CT1).ToString())
                         {
                             var options = setting.Options;
                             return options != null && options.Any();

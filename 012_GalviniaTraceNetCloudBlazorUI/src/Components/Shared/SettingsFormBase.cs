@@ -10,6 +10,7 @@ using MatBlazor;
 using System.Threading.Tasks;
 using System;
 using System.Collections.Generic;
+using SettingCategory = Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.SettingCategory;
 
 namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
 {
@@ -114,10 +115,10 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
             }
         }
 
-        public CardManagementOperationValues CardManagementOperationValues { get; }
+        public global::CardManagementOperation[] CardManagementOperationValues { get; } = Enum.GetValues<global::CardManagementOperation>();
 
-        protected Dictionary<string, SettingCategory>? SettingCategories { get; set; } =
-            new Dictionary<string, SettingCategory>();
+        protected Dictionary<string, Models.SettingCategory>? SettingCategories { get; set; } =
+            new Dictionary<string, Models.SettingCategory>();
 
         protected List<string> CategoryKeys  { get; set; } = new List<string>();
 
@@ -134,7 +135,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
         protected override void OnParametersSet()
         {
             // The categories are rebuilt from scratch on every parameter set, so none carry over.
-            SettingCategories = new Dictionary<string, SettingCategory>();
+            SettingCategories = new Dictionary<string, Models.SettingCategory>();
 
             foreach (var setting in NewSettings)
             {
@@ -145,7 +146,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
 
                 if (!SettingCategories.ContainsKey(key))
                 {
-                    var category = new SettingCategory();
+                    var category = new Models.SettingCategory();
                     category.Settings.Add(setting);
                     SettingCategories.Add(key, category);
                 }
@@ -170,7 +171,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
 
                 if (!SettingCategories.ContainsKey(key))
                 {
-                    var category = new SettingCategory();
+                    var category = new Models.SettingCategory();
                     category.FileUploaders.Add(fileUploader);
                     SettingCategories.Add(key, category);
                 }
@@ -188,7 +189,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
 
                 if (!SettingCategories.ContainsKey(key))
                 {
-                    var category = new SettingCategory();
+                    var category = new Models.SettingCategory();
                     category.SelectLists.Add(selectList);
                     SettingCategories.Add(key, category);
                 }

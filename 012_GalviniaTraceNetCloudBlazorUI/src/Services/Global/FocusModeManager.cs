@@ -4,6 +4,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
 using Galvinia.TraceNetCloud.BlazorUI.Models;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Circuits.Commands;
@@ -54,7 +55,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.Global
         public void Register(IFocusCircuit focusCircuit)
         {
             _observers
-                .AddOrUpdate(focusCircuit.CircuitId, new() { focusCircuit },
+                .AddOrUpdate(focusCircuit.CircuitId, new List<IFocusCircuit> { focusCircuit },
                     (key, oldValue) =>
                     {
                         oldValue.Add(focusCircuit);

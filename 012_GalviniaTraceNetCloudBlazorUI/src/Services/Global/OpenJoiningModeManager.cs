@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.BlazorUI.API.EventMessages;
 using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
@@ -129,7 +130,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.Global
             
             var settings = new Dictionary<(string setting, byte portId), UnitValue>
             {
-                { (EmbryxNetworkDeviceSetting.OJMState.ToString(), 0), new UnitValue(value.ToString().ToLower()) }
+                { (EmbryxNetworkDeviceSetting.OpenJoin.ToString(), 0), new UnitValue(value.ToString().ToLower()) }
             };
 
             using var scope = _serviceScopeFactory.CreateScope();

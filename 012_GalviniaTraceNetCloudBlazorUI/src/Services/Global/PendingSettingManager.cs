@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Microsoft.Extensions.DependencyInjection;
 using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.BlazorUI.API.EventMessages;
@@ -133,7 +134,7 @@ public class PendingSettingManager : IEventObserver<SettingChangeMessage>, IPend
         using var scope = _serviceScopeFactory.CreateScope();
         switch (settingChangeMessage.DeviceType)
         {
-            case nameof(Embryx.API.Devices.Sensor):
+            case "Sensor":
                 var revertSensorSettingsCommandHandler =
                     scope.ServiceProvider
                         .GetService<ICommandHandler<RevertSensorSettingCommand>>();
@@ -151,7 +152,7 @@ public class PendingSettingManager : IEventObserver<SettingChangeMessage>, IPend
                     revertSensorSettingsCommandHandler!.Handle(revertSensorSettingCommand);
                 });
                 break;
-            case nameof(Embryx.API.Devices.Circuit):
+            case "Circuit":
                 var revertCircuitSettingsCommandHandler =
                     scope.ServiceProvider
                         .GetService<ICommandHandler<RevertCircuitSettingCommand>>();
@@ -168,7 +169,7 @@ public class PendingSettingManager : IEventObserver<SettingChangeMessage>, IPend
                     revertCircuitSettingsCommandHandler!.Handle(revertCircuitSettingCommand);
                 });
                 break;
-            case nameof(Embryx.API.Devices.Controller):
+            case "Controller":
                 var revertControllerSettingsCommandHandler =
                     scope.ServiceProvider
                         .GetService<ICommandHandler<RevertControllerSettingCommand>>();
@@ -187,8 +188,8 @@ public class PendingSettingManager : IEventObserver<SettingChangeMessage>, IPend
                 });
                 break;
             // Bridges and gateways share the network device revert command.
-            case nameof(Embryx.API.Devices.Bridge):
-            case nameof(Embryx.API.Devices.Gateway):
+            case "Bridge":
+            case "Gateway":
                 var revertNetworkDeviceSettingsCommandHandler =
                     scope.ServiceProvider
                         .GetService<ICommandHandler<RevertNetworkDeviceSettingCommand>>();

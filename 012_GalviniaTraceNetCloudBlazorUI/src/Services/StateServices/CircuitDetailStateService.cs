@@ -2,7 +2,6 @@ using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.BlazorUI.API.EventMessages;
 using Galvinia.TraceNetCloud.BlazorUI.Helper;
 using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
-using Galvinia.TraceNetCloud.BlazorUI.Interfaces.Api;
 using Galvinia.TraceNetCloud.BlazorUI.Interfaces.Observers;
 using Galvinia.TraceNetCloud.BlazorUI.Services.Global;
 using Galvinia.TraceNetCloud.Core.Cqrs;
@@ -13,7 +12,6 @@ using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Views;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Alarms;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Alarms.Models;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
-using TraceNetSettings = Galvinia.TraceNetCloud.Query.QueryHandlers.TraceNetSettings.Views.TraceNetSettingsView;
 
 namespace Galvinia.TraceNetCloud.BlazorUI.Services.StateServices;
 

@@ -1,7 +1,6 @@
 using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.BlazorUI.API.EventMessages;
 using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
-using Galvinia.TraceNetCloud.BlazorUI.Interfaces.Api;
 using Galvinia.TraceNetCloud.BlazorUI.Interfaces.Observers;
 using Galvinia.TraceNetCloud.BlazorUI.Services.Global;
 using Galvinia.TraceNetCloud.Core.Cqrs;

@@ -3,20 +3,13 @@ using System;
 using System.Threading.Tasks;
 using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
-using TraceNetSettings = Galvinia.TraceNetCloud.Query.QueryHandlers.TraceNetSettings.Views.TraceNetSettingsView;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.Alarms.Views;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.TraceNetSettings.Repository;
-using Galvinia.TraceNetCloud.BlazorUI.Interfaces.Api;
 using Galvinia.TraceNetCloud.BlazorUI.Services.Global;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms.Views;
 using Galvinia.TraceNetCloud.Core.Configuration.Interfaces;
 using Microsoft.Extensions.Configuration;
 using Galvinia.TraceNetCloud.Core.Utilities;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.Devices.Queries;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.Devices.Views;
 using System.Net.NetworkInformation;
-using Galvinia.TraceNetCloud.Core.Start;
 using System.IO.Compression;
 
 namespace Galvinia.TraceNetCloud.BlazorUI.Services.StateServices

@@ -1,13 +1,10 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using Galvinia.TraceNetCloud.BlazorUI.Components.Panel;
 using Galvinia.TraceNetCloud.BlazorUI.Components.Shared;
 using Galvinia.TraceNetCloud.BlazorUI.Enumerations;
 using Galvinia.TraceNetCloud.BlazorUI.Helper;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Views;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.CircuitSeriesCommErrorTimeline.Views;
-using Galvinia.TraceNetCloud.Query.QueryHandlers.CircuitSeriesTemperatureTimeline.Views;
 
 namespace Galvinia.TraceNetCloud.BlazorUI.Components.PanelDetail.PanelOverview
 {

@@ -24,12 +24,12 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Areas.Identity.Pages.Account.Manage
     {
         private readonly UserManager<TraceNetIdentityUser> _userManager;
         private readonly RoleManager<IdentityRole> _roleManager;
-        private readonly ILogger<AddUserModel> _logger;
+        private readonly ILogger<UserProfileModel> _logger;
 
         public UserProfileModel(
             UserManager<TraceNetIdentityUser> userManager,
             RoleManager<IdentityRole> roleManager,
-            SignInManager<TraceNetIdentityUser> signInManager,ILogger<AddUserModel> logger)
+            SignInManager<TraceNetIdentityUser> signInManager,ILogger<UserProfileModel> logger)
         {
             _userManager = userManager;
             _roleManager = roleManager;
