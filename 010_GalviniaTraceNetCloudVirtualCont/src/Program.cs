@@ -7,7 +7,6 @@ using Microsoft.Extensions.Hosting;
 using Galvinia.Logging;
 using Galvinia.Logging.Interface;
 using Galvinia.Logging.IoC;
-using Galvinia.TraceNetCloud.Core.Configuration.IoC;
 using Galvinia.TraceNetCloud.Core.Interface;
 using Galvinia.TraceNetCloud.Core.IoC;
 using Galvinia.TraceNetCloud.Core.ServiceBase;

@@ -33,7 +33,7 @@ public class HealthMonitorProcessor
         _logHelper = logHelper;
         _queryRunner = queryRunner;
         var healthMonitorSettings  = applicationSettingsProvider.ReceiverServiceSettings as HealthMonitorSettings;
-        _healthMonitorSettings = healthMonitorSettings ?? new HealthMonitorSettings();
+        _healthMonitorSettings = healthMonitorSettings ?? new HealthMonitorSettings { QueueTopicFilters = [] };
         _healthMonitorServices = healthMonitorServices.ToList();
 
         // At construction every live alert is reset to Inactive with severity None, so alerts left

@@ -14,6 +14,7 @@ using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
 using Galvinia.TraceNetCloud.VirtualControllerServer.Definitions;
 using Galvinia.TraceNetCloud.VirtualControllerServer.Models;
+using UnitValue = Galvinia.TraceNetCloud.VirtualControllerServer.Models.UnitValue;
 using Galvinia.TraceNetCloud.VirtualControllerServer.Models.SetPointStrategies;
 using Galvinia.TraceNetCloud.VirtualControllerServer.Models.TemperatureStrategies;
 using Timer = System.Timers.Timer;

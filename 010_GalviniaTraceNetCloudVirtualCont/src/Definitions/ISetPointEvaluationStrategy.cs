@@ -10,6 +10,6 @@ namespace Galvinia.TraceNetCloud.VirtualControllerServer.Definitions
         /// <summary>
         /// Returns true when the calculated temperatures meet the supplied set point value.
         /// </summary>
-        bool Evaluate((UnitValue SteamTemperature, UnitValue ReturnTemperature) calculatedTemperatures, UnitValue setPointUnitValue);
+        bool Evaluate((UnitValue Low, UnitValue High) calculatedTemperatures, UnitValue setPointUnitValue);
     }
 }

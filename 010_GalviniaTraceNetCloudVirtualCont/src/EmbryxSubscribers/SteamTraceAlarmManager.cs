@@ -7,6 +7,7 @@ using Galvinia.TraceNetCloud.Dalrevik.Model;
 using Galvinia.TraceNetCloud.VirtualControllerServer.Caches;
 using Galvinia.TraceNetCloud.VirtualControllerServer.Definitions;
 using Galvinia.TraceNetCloud.VirtualControllerServer.Models;
+using UnitValue = Galvinia.TraceNetCloud.VirtualControllerServer.Models.UnitValue;
 using Galvinia.Util.Interfaces;
 using Galvinia.Util.Interfaces.Processors;
 

@@ -5,14 +5,14 @@ namespace Galvinia.TraceNetCloud.VirtualControllerServer.Models
 {
     /// <summary>
     /// Alarm state is held as two flags, active and acknowledged; a fresh set point is inactive and
-    /// acknowledged, which reads as Released.
+    /// acknowledged, which reads as Normal.
     /// </summary>
     public record SetPoint
     {
         private bool _isActive = false;
         private bool _isAcked = true;
 
-        public SetPoint(Setting setting, ISetPointEvaluationStrategy evaluationStrategy, EmbryxAlarmState alarmState)
+        public SetPoint(Setting setting, ISetPointEvaluationStrategy evaluationStrategy, EmbryxAlarmState alarmState = EmbryxAlarmState.Normal)
         {
             this.Setting = setting;
             // Drops the trailing "Alarm" from the setting type name, so a type named "HighAlarm"
@@ -30,18 +30,18 @@ namespace Galvinia.TraceNetCloud.VirtualControllerServer.Models
         {
             private init
             {
-                // Released and AcknowledgedActivated start acknowledged; any other state starts
-                // unacknowledged, and only Released starts inactive.
-                this._isAcked = value == EmbryxAlarmState.Released || value == EmbryxAlarmState.AcknowledgedActivated;
-                this._isActive = value != EmbryxAlarmState.Released;
+                // Normal and Acknowledged start acknowledged; any other state starts
+                // unacknowledged, and only Normal starts inactive.
+                this._isAcked = value == EmbryxAlarmState.Normal || value == EmbryxAlarmState.Acknowledged;
+                this._isActive = value != EmbryxAlarmState.Normal;
             }
 
             get
             {
 
                 return this._isActive ?
-                     this._isAcked ? EmbryxAlarmState.AcknowledgedActivated : EmbryxAlarmState.UnacknowledgedActivated
-                    : EmbryxAlarmState.Released;
+                     this._isAcked ? EmbryxAlarmState.Acknowledged : EmbryxAlarmState.Active
+                    : EmbryxAlarmState.Normal;
 
 
             }
@@ -57,7 +57,7 @@ namespace Galvinia.TraceNetCloud.VirtualControllerServer.Models
 
             this._isActive = isActive;
             // Becoming active always needs a new acknowledgement, while clearing counts as
-            // acknowledged so the state reads Released.
+            // acknowledged so the state reads Normal.
             this._isAcked = !this._isActive;
 
             return true;

@@ -1,0 +1,160 @@
+using System.Collections.Concurrent;
+using Galvinia.Logging.IoC;
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
+using Galvinia.TraceNetCloud.Dalrevik.Interfaces;
+using Galvinia.TraceNetCloud.Dalrevik.Model;
+using Galvinia.TraceNetCloud.VirtualControllerServer.Definitions;
+using Galvinia.TraceNetCloud.VirtualControllerServer.IoC;
+using Galvinia.TraceNetCloud.VirtualControllerServer.Models;
+using Galvinia.TraceNetCloud.VirtualControllerServer.Models.SetPointStrategies;
+using Galvinia.TraceNetCloud.VirtualControllerServer.Models.TemperatureStrategies;
+using Galvinia.Util.Interfaces;
+using Galvinia.Util.Interfaces.Processors;
+using Galvinia.Util.RabbitMQ;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+using UnitValue = Galvinia.TraceNetCloud.VirtualControllerServer.Models.UnitValue;
+
+namespace Galvinia.TraceNetCloud.Tests.VirtualControllerServer;
+
+/// <summary>
+/// Device messages through the program's converter, GalviniaMessageProcessor and subscribers as its
+/// initializer wires them. The steam trace that SteamTraceCache would load from SQL Server is given
+/// directly; the site and gateway ids that come from SQL are fixed; published messages are recorded.
+/// </summary>
+public sealed class SteamTraceTests : IDisposable
+{
+    private const string Site = "testsite";
+    private const string Gateway = "testgateway";
+    private const string Circuit = "AB12CD3410000101";
+    private const string Rtd1 = "5500AA0113300101";
+    private const string Rtd2 = "5500AA0113300102";
+
+    private readonly RecordingSubmitter _published = new();
+    private readonly ServiceProvider _services;
+
+    public SteamTraceTests()
+    {
+        var at = DateTimeOffset.UtcNow;
+        var trace = new SteamTrace(Circuit,
+            [new SetPoint(new Setting(Circuit, EmbryxCircuitSetting.TemperatureHighAlarm, new UnitValue(100, "degC")), new HighTemperatureStrategy())],
+            new ConcurrentDictionary<RtdAddress, Reading>(new Dictionary<RtdAddress, Reading>
+            {
+                [Rtd1] = new(new UnitValue(80, "degC"), at),
+                [Rtd2] = new(new UnitValue(70, "degC"), at),
+            }),
+            new MinMaxTemperatureStrategy());
+
+        var services = new ServiceCollection();
+        services.AddLogHelper();
+        services.AddMessageProcessors();
+        services.AddSingleton<ISteamTraceCache>(new OneTraceCache(trace));
+        services.AddSingleton<IEmbryxMessageSubmitter>(_published);
+        services.AddSingleton<ISiteIdProvider>(new Ids(Site));
+        services.AddSingleton<IGatewayIdProvider>(new Ids(Gateway));
+        _services = services.BuildServiceProvider();
+    }
+
+    public void Dispose() => _services.Dispose();
+
+    [Fact]
+    public void A_reading_above_the_high_set_point_raises_the_alarm_and_one_back_in_range_releases_it()
+    {
+        var alarmTopic = $"{Site}.circuits.{Circuit}.alarms.temperatureHigh";
+
+        Receive($"{Site}.sensors.{Rtd1}.reading.temperature", 150);
+        Assert.Equal("active", Assert.Single(_published.Alarms(alarmTopic)));
+
+        Receive($"{Site}.sensors.{Rtd1}.reading.temperature", 60);
+        Assert.Equal(new[] { "active", "normal" }, _published.Alarms(alarmTopic));
+    }
+
+    [Fact]
+    public void An_acknowledgement_from_the_gateway_acknowledges_the_active_alarm()
+    {
+        var alarmTopic = $"{Site}.circuits.{Circuit}.alarms.temperatureHigh";
+        Receive($"{Site}.sensors.{Rtd2}.reading.temperature", 120);
+
+        Receive($"{Gateway}.circuits.{Circuit}.alarms.temperatureHigh.ack", 1);
+
+        Assert.Equal(new[] { "active", "acknowledged" }, _published.Alarms(alarmTopic));
+    }
+
+    [Fact]
+    public void A_getAll_request_is_answered_once_per_rtd_of_the_trace()
+    {
+        Receive($"{Gateway}.circuits.{Circuit}.readings.getAll", 0);
+
+        var replies = _published.Messages.Select(m => m.Topic).OrderBy(t => t).ToArray();
+        Assert.Equal(new[]
+        {
+            $"{Gateway}.circuits.5500AA0113000101.readings.getAll",
+            $"{Gateway}.circuits.5500AA0113000102.readings.getAll",
+        }, replies);
+    }
+
+    private void Receive(string topic, double value)
+    {
+        using var scope = _services.CreateScope();
+        var message = scope.ServiceProvider.GetRequiredService<IMessageConverter>().FromRabbitMqMessage(new RabbitMqMessage
+        {
+            Topic = topic,
+            Data = $$$"""{"meta":{},"data":{"value":{{{value}}},"units":"degC","timestamp":"2024-03-01_10:00:00.000"}}""",
+        });
+        scope.ServiceProvider.GetRequiredService<IGalviniaMessageProcessor>().ProcessMessage(message);
+    }
+
+    private sealed class OneTraceCache(SteamTrace trace) : ISteamTraceCache
+    {
+        public IEnumerable<SteamTrace> GetAllSteamTraces() => [trace];
+
+        public IEnumerable<SteamTrace> GetSteamTracesByRtdAddress(RtdAddress rtdAddress) =>
+            trace.RtdAddresses.Contains(rtdAddress) ? [trace] : [];
+
+        public bool TryGetSteamTraceByAddress(DeviceAddress deviceAddress, out SteamTrace steamTrace)
+        {
+            steamTrace = trace;
+            return trace.DeviceAddress == deviceAddress;
+        }
+    }
+
+    private sealed class Ids(string id) : ISiteIdProvider, IGatewayIdProvider
+    {
+        public HashSet<string> GetSiteIds() => [id];
+        public void ForcedRefreshSiteId() { }
+        public HashSet<string> GetGatewayIds() => [id];
+        public string GetGatewayId(string externalId) => id;
+        public void SetRefreshGatewayId(string newGatewayId) { }
+    }
+
+    private sealed class RecordingSubmitter : IEmbryxMessageSubmitter
+    {
+        private readonly ConcurrentQueue<EmbryxMessage> _messages = new();
+
+        public IReadOnlyList<EmbryxMessage> Messages => _messages.ToList();
+
+        /// <summary>The alarm states published on a topic, read back as a receiver reads them.</summary>
+        public string[] Alarms(string topic) => _messages.Where(m => m.Topic == topic)
+            .Select(m => new EmbryxMessage(m.Topic, m.Payload).Value?.ToString() ?? "").ToArray();
+
+        public bool TryPublishTransientMessage(EmbryxMessage message, out Exception ex)
+        {
+            ex = null!;
+            _messages.Enqueue(message);
+            return true;
+        }
+
+        public bool TryPublishTransientMessages(IEnumerable<EmbryxMessage> messages, out Exception ex) => Each(messages, out ex);
+        public bool TryPublishPersistentMessage(EmbryxMessage message, out Exception ex) => TryPublishTransientMessage(message, out ex);
+        public bool TryPublishPersistentMessages(IEnumerable<EmbryxMessage> messages, out Exception ex) => Each(messages, out ex);
+        public bool TryPublishTransientData(string topic, byte[] data, out Exception ex) => throw new NotSupportedException();
+        public bool TryPublishPersistentData(string topic, byte[] data, out Exception ex) => throw new NotSupportedException();
+
+        private bool Each(IEnumerable<EmbryxMessage> messages, out Exception ex)
+        {
+            ex = null!;
+            foreach (var message in messages) _messages.Enqueue(message);
+            return true;
+        }
+    }
+}
