@@ -5,6 +5,7 @@ using Galvinia.TraceNetCloud.Dalrevik.Model;
 using Galvinia.TraceNetCloud.MessageReceiver.Services.Definitions;
 using Galvinia.Util.Interfaces;
 using System.Text;
+using Timer = System.Timers.Timer;
 
 namespace Galvinia.TraceNetCloud.MessageReceiver.Services
 {

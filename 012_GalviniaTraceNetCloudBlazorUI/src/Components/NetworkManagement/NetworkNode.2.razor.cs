@@ -51,7 +51,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.NetworkManagement
                 // children are rendered even when the node itself would fail the filter.
                 __builder.OpenComponent<NetworkTemplate<NodeData>>(0);
                 __builder.AddComponentParameter(1, "Items", Data.Children);
-                __builder.AddComponentParameter(2, "ChildContent", passthroughTemplate);
+                __builder.AddComponentParameter(2, "NetworkTemplateItem", passthroughTemplate);
                 __builder.CloseComponent();
                 return;
             }
@@ -236,7 +236,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.NetworkManagement
                     // the order stays fixed for Blazor's diffing of the render tree.
                     __builder.OpenComponent<NetworkTemplate<NodeData>>(89);
                     __builder.AddComponentParameter(90, "Items", Data.Children);
-                    __builder.AddComponentParameter(91, "ChildContent", childTemplate);
+                    __builder.AddComponentParameter(91, "NetworkTemplateItem", childTemplate);
                     __builder.CloseComponent();
                 }
 
