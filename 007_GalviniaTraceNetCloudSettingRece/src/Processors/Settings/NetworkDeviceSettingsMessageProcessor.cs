@@ -68,7 +68,7 @@ public class NetworkDeviceSettingsMessageProcessor : INetworkDeviceSettingsMessa
         {
             // The model code is the one setting not decoded through its metadata; it is parsed as
             // an unsigned number and expanded into a model code string.
-            if (setting == EmbryxNetworkDeviceSetting.DeviceModelCode)
+            if (setting == EmbryxNetworkDeviceSetting.ModelCode)
             {
                 // Convert.ToUInt32 throws on text that is not a non-negative integer within uint
                 // range, which lands in the catch below.

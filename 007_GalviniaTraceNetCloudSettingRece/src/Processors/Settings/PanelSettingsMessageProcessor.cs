@@ -3,6 +3,7 @@ using Galvinia.TraceNetCloud.Core.Cqrs;
 using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.Core.Extensions;
 using Galvinia.TraceNetCloud.Domain.ValueObjects;
+using UnitValue = Galvinia.TraceNetCloud.Domain.ValueObjects.UnitValue;
 using Galvinia.TraceNetCloud.Dalrevik;
 using Galvinia.TraceNetCloud.Dalrevik.Extensions;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
@@ -85,7 +86,7 @@ public class PanelSettingsMessageProcessor : IPanelSettingsMessageProcessor
                 {( setting, message.DeviceIndex ), unitValue }
             }; 
             var addPanelSettingsCommand = new AddPanelSettingsCommand(
-                embryxId: message.ExternalId,
+                externalId: message.ExternalId,
                 settings: pannelSetting);
             _addPanelSettingsCommandHandler.Handle(addPanelSettingsCommand);
 

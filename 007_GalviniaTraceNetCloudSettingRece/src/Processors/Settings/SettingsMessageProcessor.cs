@@ -16,6 +16,7 @@ public class SettingsMessageProcessor : ISettingsMessageProcessor
     private readonly IControllerSettingsMessageProcessor _controllerSettingsMessageProcessor;
     private readonly ICircuitSettingsMessageProcessor _circuitSettingsMessageProcessor;
     private readonly ISensorSettingsMessageProcessor _sensorSettingsMessageProcessor;
+    private readonly IPanelSettingsMessageProcessor _panelSettingsMessageProcessor;
     private readonly ISettingCache _settingCache;
 
     public SettingsMessageProcessor(
@@ -23,12 +24,14 @@ public class SettingsMessageProcessor : ISettingsMessageProcessor
         IControllerSettingsMessageProcessor controllerSettingsMessageProcessor,
         ICircuitSettingsMessageProcessor circuitSettingsMessageProcessor,
         ISensorSettingsMessageProcessor sensorSettingsMessageProcessor,
+        IPanelSettingsMessageProcessor panelSettingsMessageProcessor,
         ISettingCache settingCache)
     {
         _networkDeviceSettingsMessageProcessor = networkDeviceSettingsMessageProcessor;
         _controllerSettingsMessageProcessor = controllerSettingsMessageProcessor;
         _circuitSettingsMessageProcessor = circuitSettingsMessageProcessor;
         _sensorSettingsMessageProcessor = sensorSettingsMessageProcessor;
+        _panelSettingsMessageProcessor = panelSettingsMessageProcessor;
         _settingCache = settingCache;
     }
     public void ProcessMessage(EmbryxMessage message)
@@ -55,6 +58,8 @@ public class SettingsMessageProcessor : ISettingsMessageProcessor
         processor = 
             embryxId.IsNetworkDevice()
             ? _networkDeviceSettingsMessageProcessor 
+            : embryxId.IsController() && embryxId.ContextId.Equals(19.ToString("X"), StringComparison.InvariantCultureIgnoreCase)
+            ? _panelSettingsMessageProcessor
             : embryxId.IsController()
               ? _controllerSettingsMessageProcessor
               : embryxId.IsCircuit()

@@ -6,9 +6,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Core.Database;
-using Galvinia.TraceNetCloud.Core.Logging;
 using Galvinia.TraceNetCloud.Core.Configuration.Settings;
 using Galvinia.TraceNetCloud.DeviceReceiver.Definitions;
 
@@ -122,7 +122,7 @@ namespace Galvinia.TraceNetCloud.DeviceReceiver.Caches
             {
                 // The query runs outside the lock, so readers are blocked only for the reference
                 // swap.
-                var results = _queryRunner.Query<(Guid Id, DeviceRegistrationStatus Status)>(_sqlFetchRegistrationStatuses, _connectionString).ToList();
+                var results = _queryRunner.Query<(Guid Id, DeviceRegistrationStatus Status)>(_sqlFetchRegistrationStatuses, connectionString: _connectionString).ToList();
 
                 lock (_cacheLock)
                 {

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Data;
 using System.Linq;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Galvinia.TraceNetCloud.Core.Database;
 using Galvinia.Util.Interfaces;
 using Galvinia.TraceNetCloud.Core.Configuration.Settings;
@@ -76,7 +77,7 @@ namespace Galvinia.TraceNetCloud.DeviceReceiver.Caches
 
                     // Unlike DeviceRegistrationCache, the query runs inside the lock, so every
                     // cache call waits on the database for up to the 3-second timeout.
-                    var externalIds = _queryRunner.Query<string>(_fetchKnownGenesisDuoControllerExternalIds, _connectionStringProvider.DecryptedGenesisServerConnectionString + 
+                    var externalIds = _queryRunner.Query<string>(_fetchKnownGenesisDuoControllerExternalIds, connectionString: _connectionStringProvider.DecryptedGenesisServerConnectionString + 
                                                                                      ";Connection Timeout=3")?.ToList() ?? new();
                     // Ids returned by the database become confirmed, including ids that were
                     // unconfirmed before.

@@ -47,8 +47,8 @@ namespace Galvinia.TraceNetCloud.DeviceReceiver.DomainEventSubscribers
 
             // ControllerType is compared with the enum names exactly as ToString renders them, so
             // any change in case or spelling makes the event be ignored.
-            if (full.ControllerType != DeviceType.Duo.ToString() &&
-                full.ControllerType != DeviceType.SmartIO.ToString())
+            if (full.ControllerType != DeviceType.GenesisDuo.ToString() &&
+                full.ControllerType != DeviceType.GenesisDuoWithLimiter.ToString())
             {
                 return;
             }

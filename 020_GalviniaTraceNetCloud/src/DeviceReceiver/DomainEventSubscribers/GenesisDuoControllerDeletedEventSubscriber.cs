@@ -41,8 +41,8 @@ namespace Galvinia.TraceNetCloud.DeviceReceiver.DomainEventSubscribers
             if (full == null)
                 return;
 
-            if (full.ControllerType != DeviceType.Duo.ToString() &&
-                full.ControllerType != DeviceType.SmartIO.ToString())
+            if (full.ControllerType != DeviceType.GenesisDuo.ToString() &&
+                full.ControllerType != DeviceType.GenesisDuoWithLimiter.ToString())
             {
                 return;
             }

@@ -1,12 +1,6 @@
-using Galvinia.TraceNetCloud.Dalrevik.Model;
-
 namespace Galvinia.Util.Interfaces.Processors.Settings
 {
-    public interface ICircuitSettingsMessageProcessor
+    public interface ICircuitSettingsMessageProcessor : IEmbryxMessageProcessor
     {
-        /// <summary>
-        /// Handles one settings message of a circuit.
-        /// </summary>
-        void ProcessMessage(EmbryxMessage message);
     }
 }

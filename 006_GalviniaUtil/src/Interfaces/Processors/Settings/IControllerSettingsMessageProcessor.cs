@@ -1,12 +1,6 @@
-using Galvinia.TraceNetCloud.Dalrevik.Model;
-
 namespace Galvinia.Util.Interfaces.Processors.Settings
 {
-    public interface IControllerSettingsMessageProcessor
+    public interface IControllerSettingsMessageProcessor : IEmbryxMessageProcessor
     {
-        /// <summary>
-        /// Handles one settings message of a controller.
-        /// </summary>
-        void ProcessMessage(EmbryxMessage message);
     }
 }

@@ -1,12 +1,6 @@
-using Galvinia.TraceNetCloud.Dalrevik.Model;
-
 namespace Galvinia.Util.Interfaces.Processors.Settings
 {
-    public interface INetworkDeviceSettingsMessageProcessor
+    public interface INetworkDeviceSettingsMessageProcessor : IEmbryxMessageProcessor
     {
-        /// <summary>
-        /// Handles one settings or config message of a network device.
-        /// </summary>
-        void ProcessMessage(EmbryxMessage message);
     }
 }

@@ -1,12 +1,6 @@
-using Galvinia.TraceNetCloud.Dalrevik.Model;
-
 namespace Galvinia.Util.Interfaces.Processors.Settings
 {
-    public interface IPanelSettingsMessageProcessor
+    public interface IPanelSettingsMessageProcessor : IEmbryxMessageProcessor
     {
-        /// <summary>
-        /// Handles one settings message of a panel.
-        /// </summary>
-        void ProcessMessage(EmbryxMessage message);
     }
 }

@@ -1,12 +1,6 @@
-using Galvinia.TraceNetCloud.Dalrevik.Model;
-
 namespace Galvinia.Util.Interfaces.Processors.Settings
 {
-    public interface ISensorSettingsMessageProcessor
+    public interface ISensorSettingsMessageProcessor : IEmbryxMessageProcessor
     {
-        /// <summary>
-        /// Handles one settings message of a sensor.
-        /// </summary>
-        void ProcessMessage(EmbryxMessage message);
     }
 }

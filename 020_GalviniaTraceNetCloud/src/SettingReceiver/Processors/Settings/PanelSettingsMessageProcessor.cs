@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Panels.Commands;
 using Galvinia.TraceNetCloud.Domain.ValueObjects;
+using UnitValue = Galvinia.TraceNetCloud.Domain.ValueObjects.UnitValue;
 using Galvinia.TraceNetCloud.Dalrevik.Attributes;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Extensions;

@@ -3,7 +3,6 @@ using Microsoft.Data.SqlClient;
 using Newtonsoft.Json;
 using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Circuits.Commands;
-using Galvinia.TraceNetCloud.Command.Extensions;
 using Galvinia.TraceNetCloud.Command.Interfaces;
 using Galvinia.TraceNetCloud.Core.Cqrs;
 using Galvinia.TraceNetCloud.DeviceReceiver.Definitions;
@@ -41,8 +40,8 @@ public class InstalledDeviceInfoMessageProcessor : IInstalledDeviceInfoMessagePr
 	private static readonly HashSet<DeviceRegistrationStatus> UpdatableStates = new()
 		{
 			DeviceRegistrationStatus.NotRegistered,
-			DeviceRegistrationStatus.RegistrationInProgress,
-			DeviceRegistrationStatus.RegistrationFailed,
+			DeviceRegistrationStatus.Pending,
+			DeviceRegistrationStatus.Failed,
 		};
 
 	private const string T2000ContextId = "12";
@@ -139,12 +138,12 @@ public class InstalledDeviceInfoMessageProcessor : IInstalledDeviceInfoMessagePr
 						new AddCircuitSettingCommand(
 							installingCircuitId.ExternalId,
 							EmbryxCircuitSetting.PowerState,
-							CircuitPowerStateSetting.Disable.ToString(),
-							message.Unit));
+							CircuitPowerStateSetting.Disabled.ToString(),
+							message.Unit, 0));
 				}
 				
 				// The message value is sent back in as a serial-number circuit setting, wrapped as
-				// JSON like {"Value": ...}.
+				// JSON like {"value": ...}.
 				SendSerialNumberSettingMessage(installingCircuitId);
 
 				_t2000Mapper.UpdateMaps();
@@ -166,7 +165,7 @@ public class InstalledDeviceInfoMessageProcessor : IInstalledDeviceInfoMessagePr
 				circuitAddress.ExternalId,
 				EmbryxObjectGroup.settings,
 				EmbryxCircuitSetting.SerialNumber.ToEmbryxString(),
-				JsonConvert.SerializeObject(new { message.Value }),
+				JsonConvert.SerializeObject(new { value = message.Value }),
 				0);
 
 			_circuitSettingsMessageProcessor.ProcessMessage(embryxMessage);

@@ -59,7 +59,7 @@ public class NetworkDeviceInfoMessageProcessor : INetworkDeviceInfoMessageProces
             
 		// AddGenesisDuoId must return true for the work to run, which stops the same id being
 		// handled twice. Every path after it ends in Confirm or Reject.
-		if (networkDeviceSetting == EmbryxNetworkDeviceSetting.DeviceType &&
+		if (networkDeviceSetting == EmbryxNetworkDeviceSetting.ModelCode &&
 			EmbryxIdHelper.IsDuoBridgeId(message.ExternalId) &&
 			_genesisDuoCache.AddGenesisDuoId(message.ExternalId))
 		{
