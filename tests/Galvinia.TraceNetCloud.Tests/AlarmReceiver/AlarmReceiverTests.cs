@@ -1,23 +1,14 @@
 extern alias AlarmReceiver;
 
-using System.Collections.Concurrent;
 using AlarmReceiver::Galvinia.TraceNetCloud.AlarmReceiver.IoC;
-using Galvinia.Logging.IoC;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Alarms.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Controllers.Commands;
-using Galvinia.TraceNetCloud.Command.IoC;
 using Galvinia.TraceNetCloud.Core.Cqrs;
-using Galvinia.TraceNetCloud.Core.Interface;
-using Galvinia.TraceNetCloud.Core.IoC;
-using Galvinia.TraceNetCloud.Dalrevik;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Alarms;
 using Galvinia.TraceNetCloud.Dalrevik.Interfaces;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
-using Galvinia.TraceNetCloud.Data.EntityFramework.IoC;
-using Galvinia.TraceNetCloud.Domain.IoC;
-using Galvinia.TraceNetCloud.Query.IoC;
 using Galvinia.Util.Interfaces.Processors;
-using Galvinia.Util.IoC;
+using Galvinia.TraceNetCloud.Tests.Shared;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -39,16 +30,7 @@ public class AlarmReceiverTests
 
     public AlarmReceiverTests()
     {
-        var services = new ServiceCollection();
-        services.AddConfiguration();
-        services.AddSingleton<IUserProvider>(new EmbryxUserProvider());
-        services.AddLogHelper();
-        services.AddCoreServices();
-        services.AddUtilityServices();
-        services.AddEntityFrameworkRepositories();
-        services.AddDomainServices();
-        services.AddCommandHandlers();
-        services.AddQueryHandlers();
+        var services = ReceiverServices.Create();
         services.AddCaches();
         services.AddMessageProcessors();
         services.AddSingleton<ICommandHandler<AddAlarmStateCommand>>(_alarmStates);
@@ -131,28 +113,5 @@ public class AlarmReceiverTests
         _processor.ProcessMessage(HighTemperature("active"));
 
         Assert.Equal(2, _alarmStates.Commands.Count);
-    }
-
-    private sealed class Recorder<T> : ICommandHandler<T> where T : ICommand
-    {
-        public ConcurrentQueue<T> Commands { get; } = new();
-
-        public void Handle(T command) => Commands.Enqueue(command);
-    }
-
-    private sealed class TestSiteIdProvider : ISiteIdProvider
-    {
-        public HashSet<string> GetSiteIds() => new() { "testsite" };
-
-        public void ForcedRefreshSiteId() { }
-    }
-
-    private sealed class TestGatewayIdProvider : IGatewayIdProvider
-    {
-        public HashSet<string> GetGatewayIds() => new() { "testgateway" };
-
-        public string GetGatewayId(string externalId) => "testgateway";
-
-        public void SetRefreshGatewayId(string newGatewayId) { }
     }
 }

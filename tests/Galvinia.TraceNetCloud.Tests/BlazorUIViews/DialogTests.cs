@@ -67,7 +67,8 @@ public sealed class DialogTests : ViewTestContext
         text.Input("Insulation replaced");
         text.Blur();
 
-        Assert.Equal(rows.Select(r => (r.CircuitId, "Insulation replaced")), notes.Commands.Select(n => (n.DeviceId, n.NoteText)));
+        // The notes are saved after the blur is handled, on the renderer's own schedule.
+        container.WaitForAssertion(() => Assert.Equal(rows.Select(r => (r.CircuitId, "Insulation replaced")), notes.Commands.Select(n => (n.DeviceId, n.NoteText))), TimeSpan.FromSeconds(5));
     }
 
     [Fact]

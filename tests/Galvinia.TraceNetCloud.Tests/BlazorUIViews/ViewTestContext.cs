@@ -1,18 +1,12 @@
-using System.Collections.Concurrent;
 using Blazor.ModalDialog;
 using Bunit;
 using Bunit.TestDoubles;
-using Galvinia.Logging.IoC;
 using Galvinia.TraceNetCloud.BlazorUI.IoC;
 using Galvinia.TraceNetCloud.BlazorUI.Security;
-using Galvinia.TraceNetCloud.Command.IoC;
 using Galvinia.TraceNetCloud.Core.Cqrs;
 using Galvinia.TraceNetCloud.Core.Interface;
 using Galvinia.TraceNetCloud.Core.IoC;
-using Galvinia.TraceNetCloud.Data.EntityFramework.IoC;
-using Galvinia.TraceNetCloud.Domain.IoC;
-using Galvinia.TraceNetCloud.Query.IoC;
-using Galvinia.Util.IoC;
+using Galvinia.TraceNetCloud.Tests.Shared;
 using MatBlazor;
 using Microsoft.Extensions.DependencyInjection;
 using Tewr.Blazor.FileReader;
@@ -32,13 +26,7 @@ public abstract class ViewTestContext : TestContext
         Services.AddLogging();
         Services.AddMemoryCache();
         Services.AddConfiguration();
-        Services.AddLogHelper();
-        Services.AddCoreServices();
-        Services.AddUtilityServices();
-        Services.AddEntityFrameworkRepositories();
-        Services.AddDomainServices();
-        Services.AddCommandHandlers();
-        Services.AddQueryHandlers();
+        Services.AddLibraryServices();
         Services.AddBlazorServices();
         Services.AddScoped<IUserProvider, UserProvider>();
         Services.AddMatToaster();
@@ -48,9 +36,9 @@ public abstract class ViewTestContext : TestContext
         JSInterop.Mode = JSRuntimeMode.Loose;
     }
 
-    protected CommandRecorder<T> Record<T>(Action<T>? onHandle = null) where T : ICommand
+    protected Recorder<T> Record<T>(Action<T>? onHandle = null) where T : ICommand
     {
-        var recorder = new CommandRecorder<T>(onHandle);
+        var recorder = new Recorder<T>(onHandle);
         Services.AddSingleton<ICommandHandler<T>>(recorder);
         return recorder;
     }
@@ -69,17 +57,6 @@ public abstract class ViewTestContext : TestContext
         container.InvokeAsync(() => result = Services.GetRequiredService<IModalDialogService>()
             .ShowDialogAsync<TDialog>(title, new ModalDialogOptions { Style = "liquid-modal-dialog alarm-modal-body", BackgroundClickToClose = false }, parameters));
         return (container, result);
-    }
-}
-
-public sealed class CommandRecorder<T>(Action<T>? onHandle) : ICommandHandler<T> where T : ICommand
-{
-    public ConcurrentQueue<T> Commands { get; } = new();
-
-    public void Handle(T command)
-    {
-        onHandle?.Invoke(command);
-        Commands.Enqueue(command);
     }
 }
 

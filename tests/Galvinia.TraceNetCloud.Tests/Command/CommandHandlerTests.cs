@@ -1,4 +1,3 @@
-using Galvinia.Logging.IoC;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Notes.Commands;
 using Galvinia.TraceNetCloud.Command.IoC;
 using Galvinia.TraceNetCloud.Core.Configuration.Interfaces;
@@ -7,20 +6,10 @@ using Galvinia.TraceNetCloud.Core.Cqrs;
 using Galvinia.TraceNetCloud.Core.Exceptions;
 using Galvinia.TraceNetCloud.Core.Extensions;
 using Galvinia.TraceNetCloud.Core.Interface;
-using Galvinia.TraceNetCloud.Core.IoC;
 using Galvinia.TraceNetCloud.Dalrevik;
-using Galvinia.TraceNetCloud.Dalrevik.Model;
-using Galvinia.TraceNetCloud.Data.EntityFramework;
-using Galvinia.TraceNetCloud.Data.EntityFramework.IoC;
 using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
-using Galvinia.TraceNetCloud.Domain.IoC;
-using Galvinia.TraceNetCloud.Query.IoC;
-using Galvinia.Util.IoC;
+using Galvinia.TraceNetCloud.Tests.Shared;
 using Galvinia.Util.Interfaces;
-using Microsoft.Data.Sqlite;
-using Microsoft.EntityFrameworkCore;
-using Microsoft.EntityFrameworkCore.Diagnostics;
-using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -35,20 +24,14 @@ namespace Galvinia.TraceNetCloud.Tests.Command;
 /// </summary>
 public sealed class CommandHandlerTests : IDisposable
 {
-    private readonly SqliteConnection _connection = new("DataSource=:memory:");
+    private readonly SqliteEfDatabase _database = new();
     private readonly RecordingSubmitter _submitter = new();
     private readonly ServiceProvider _services;
 
     public CommandHandlerTests()
     {
-        _connection.Open();
-        using (var context = NewContext())
-        {
-            context.Database.EnsureCreated();
-        }
-
         var services = ProgramServices();
-        services.AddScoped<IEfContextFactory>(_ => new SqliteEfContextFactory(this));
+        services.AddScoped<IEfContextFactory>(_ => _database.NewFactory());
         services.AddSingleton<IEmbryxMessageSubmitter>(_submitter);
         _services = services.BuildServiceProvider();
     }
@@ -60,7 +43,7 @@ public sealed class CommandHandlerTests : IDisposable
 
         Handle(new AddNoteCommand(deviceId, "Heat trace checked"));
 
-        using (var context = NewContext())
+        using (var context = _database.NewContext())
         {
             var note = Assert.Single(context.Notes);
             Assert.Equal(deviceId, note.DeviceId);
@@ -111,13 +94,7 @@ public sealed class CommandHandlerTests : IDisposable
         services.AddSingleton<IGenesisServerSettingsProvider, TestSettingsProvider>();
         services.AddSingleton<IApplicationSettingsProvider, TestApplicationSettingsProvider>();
         services.AddSingleton<IUserProvider, EmbryxUserProvider>();
-        services.AddLogHelper();
-        services.AddCoreServices();
-        services.AddUtilityServices();
-        services.AddEntityFrameworkRepositories();
-        services.AddDomainServices();
-        services.AddCommandHandlers();
-        services.AddQueryHandlers();
+        services.AddLibraryServices();
         return services;
     }
 
@@ -127,41 +104,10 @@ public sealed class CommandHandlerTests : IDisposable
         scope.ServiceProvider.GetRequiredService<ICommandHandler<T>>().Handle(command);
     }
 
-    private EFContext NewContext() =>
-        new SqliteEfContext(new DbContextOptionsBuilder<EFContext>()
-                .UseSqlite(_connection)
-                .ConfigureWarnings(w => w.Ignore(RelationalEventId.AmbientTransactionWarning))
-                .Options,
-            new EmbryxUserProvider());
-
     public void Dispose()
     {
         _services.Dispose();
-        _connection.Dispose();
-    }
-
-    private sealed class SqliteEfContextFactory(CommandHandlerTests test) : IEfContextFactory
-    {
-        public EFContext GetContext() => test.NewContext();
-    }
-
-    // SQLite has no nvarchar(max) and cannot compare DateTimeOffset values: this test-only context
-    // leaves the column types to SQLite and stores DateTimeOffset as numbers.
-    private sealed class SqliteEfContext(DbContextOptions options, IUserProvider userProvider) : EFContext(options, userProvider)
-    {
-        protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
-        {
-            configurationBuilder.Properties<DateTimeOffset>().HaveConversion<DateTimeOffsetToBinaryConverter>();
-        }
-
-        protected override void OnModelCreating(ModelBuilder modelBuilder)
-        {
-            base.OnModelCreating(modelBuilder);
-            foreach (var property in modelBuilder.Model.GetEntityTypes().SelectMany(t => t.GetProperties()))
-            {
-                property.SetColumnType(null);
-            }
-        }
+        _database.Dispose();
     }
 
     /// <summary>
@@ -194,23 +140,5 @@ public sealed class CommandHandlerTests : IDisposable
     private sealed class TestApplicationSettingsProvider(IGenesisServerSettingsProvider settings) : IApplicationSettingsProvider
     {
         public IReceiverServiceSettings ReceiverServiceSettings { get; } = settings.GetConfigSettings().MessageReceiverSettings;
-    }
-
-    private sealed class RecordingSubmitter : IEmbryxMessageSubmitter
-    {
-        public List<EmbryxMessage> Messages { get; } = new();
-
-        public bool TryPublishTransientMessage(EmbryxMessage message, out Exception ex)
-        {
-            Messages.Add(message);
-            ex = null!;
-            return true;
-        }
-
-        public bool TryPublishTransientMessages(IEnumerable<EmbryxMessage> messages, out Exception ex) => throw new NotSupportedException();
-        public bool TryPublishTransientData(string topic, byte[] data, out Exception ex) => throw new NotSupportedException();
-        public bool TryPublishPersistentMessage(EmbryxMessage message, out Exception ex) => throw new NotSupportedException();
-        public bool TryPublishPersistentMessages(IEnumerable<EmbryxMessage> messages, out Exception ex) => throw new NotSupportedException();
-        public bool TryPublishPersistentData(string topic, byte[] data, out Exception ex) => throw new NotSupportedException();
     }
 }

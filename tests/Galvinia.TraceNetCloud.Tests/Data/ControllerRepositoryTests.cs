@@ -2,17 +2,13 @@ using Galvinia.Logging.IoC;
 using Galvinia.TraceNetCloud.Core.Database;
 using Galvinia.TraceNetCloud.Core.Interface;
 using Galvinia.TraceNetCloud.Dalrevik;
-using Galvinia.TraceNetCloud.Data.EntityFramework;
 using Galvinia.TraceNetCloud.Data.EntityFramework.IoC;
 using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices;
 using Galvinia.TraceNetCloud.Domain.Repositories;
-using Microsoft.Data.Sqlite;
-using Microsoft.EntityFrameworkCore;
-using Microsoft.EntityFrameworkCore.Diagnostics;
-using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+using Galvinia.TraceNetCloud.Tests.Shared;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -28,22 +24,16 @@ public sealed class ControllerRepositoryTests : IDisposable
     private static readonly Guid ControllerId = Guid.NewGuid();
     private static readonly string UserName = new EmbryxUserProvider().GetUserName();
 
-    private readonly SqliteConnection _connection = new("DataSource=:memory:");
+    private readonly SqliteEfDatabase _database = new();
     private readonly ServiceProvider _services;
 
     public ControllerRepositoryTests()
     {
-        _connection.Open();
-        using (var context = NewContext())
-        {
-            context.Database.EnsureCreated();
-        }
-
         var services = new ServiceCollection();
         services.AddLogHelper();
         services.AddSingleton<IUserProvider, EmbryxUserProvider>();
         services.AddEntityFrameworkRepositories();
-        services.AddScoped<IEfContextFactory>(_ => new SqliteEfContextFactory(this));
+        services.AddScoped<IEfContextFactory>(_ => _database.NewFactory());
         _services = services.BuildServiceProvider();
 
         InUnitOfWork(s =>
@@ -71,7 +61,7 @@ public sealed class ControllerRepositoryTests : IDisposable
     [Fact]
     public void Saving_stamps_the_creator_on_insert_and_the_updater_on_a_change()
     {
-        using (var context = NewContext())
+        using (var context = _database.NewContext())
         {
             var inserted = context.Controller.Single();
             Assert.Equal(UserName, inserted.CreatedBy);
@@ -88,7 +78,7 @@ public sealed class ControllerRepositoryTests : IDisposable
             repository.Update(controller);
         });
 
-        using (var context = NewContext())
+        using (var context = _database.NewContext())
         {
             var renamed = context.Controller.Single();
             Assert.Equal("TC-1 renamed", renamed.Name);
@@ -104,41 +94,9 @@ public sealed class ControllerRepositoryTests : IDisposable
         unitOfWork.Commit();
     }
 
-    private EFContext NewContext() =>
-        new SqliteEfContext(new DbContextOptionsBuilder<EFContext>()
-                .UseSqlite(_connection)
-                .ConfigureWarnings(w => w.Ignore(RelationalEventId.AmbientTransactionWarning))
-                .Options,
-            new EmbryxUserProvider());
-
     public void Dispose()
     {
         _services.Dispose();
-        _connection.Dispose();
-    }
-
-    private sealed class SqliteEfContextFactory(ControllerRepositoryTests test) : IEfContextFactory
-    {
-        public EFContext GetContext() => test.NewContext();
-    }
-
-    // SQLite cannot join the unit of work's TransactionScope (each SaveChanges commits on its own
-    // here), has no nvarchar(max) and cannot compare DateTimeOffset values; this test-only context
-    // leaves the column types to SQLite and stores DateTimeOffset as sortable numbers.
-    private sealed class SqliteEfContext(DbContextOptions options, IUserProvider userProvider) : EFContext(options, userProvider)
-    {
-        protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
-        {
-            configurationBuilder.Properties<DateTimeOffset>().HaveConversion<DateTimeOffsetToBinaryConverter>();
-        }
-
-        protected override void OnModelCreating(ModelBuilder modelBuilder)
-        {
-            base.OnModelCreating(modelBuilder);
-            foreach (var property in modelBuilder.Model.GetEntityTypes().SelectMany(t => t.GetProperties()))
-            {
-                property.SetColumnType(null);
-            }
-        }
+        _database.Dispose();
     }
 }

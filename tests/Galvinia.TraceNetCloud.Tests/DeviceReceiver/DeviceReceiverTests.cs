@@ -5,29 +5,21 @@ using DeviceReceiver::Galvinia.TraceNetCloud.DeviceReceiver.Definitions;
 using DeviceReceiver::Galvinia.TraceNetCloud.DeviceReceiver.IoC;
 using DeviceReceiver::Galvinia.TraceNetCloud.SettingReceiver.Caches;
 using DeviceReceiver::Galvinia.TraceNetCloud.SettingReceiver.Definitions;
-using Galvinia.Logging.IoC;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Circuits.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Controllers.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.NetworkDevices.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Sensors.Commands;
 using Galvinia.TraceNetCloud.Command.Interfaces;
-using Galvinia.TraceNetCloud.Command.IoC;
 using Galvinia.TraceNetCloud.Core.Cqrs;
 using Galvinia.TraceNetCloud.Core.Database;
 using Galvinia.TraceNetCloud.Core.Interface;
-using Galvinia.TraceNetCloud.Core.IoC;
-using Galvinia.TraceNetCloud.Dalrevik;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values;
 using Galvinia.TraceNetCloud.Dalrevik.Interfaces;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
-using Galvinia.TraceNetCloud.Data.EntityFramework.IoC;
-using Galvinia.TraceNetCloud.Domain.IoC;
 using Galvinia.TraceNetCloud.Query.Caches.Interfaces;
-using Galvinia.TraceNetCloud.Query.IoC;
 using Galvinia.Util.Interfaces.Processors;
-using Galvinia.Util.IoC;
 using Microsoft.Extensions.DependencyInjection;
 using Galvinia.TraceNetCloud.Tests.Shared;
 using Xunit;
@@ -59,16 +51,7 @@ public class DeviceReceiverTests
 
     public DeviceReceiverTests()
     {
-        var services = new ServiceCollection();
-        services.AddConfiguration();
-        services.AddSingleton<IUserProvider>(new EmbryxUserProvider());
-        services.AddLogHelper();
-        services.AddCoreServices();
-        services.AddUtilityServices();
-        services.AddEntityFrameworkRepositories();
-        services.AddDomainServices();
-        services.AddCommandHandlers();
-        services.AddQueryHandlers();
+        var services = ReceiverServices.Create();
         services.AddMessageProcessors();
         services.AddSingleton<ICommandHandler<AddNewBonefishCommand>>(_newBridges);
         services.AddSingleton<ICommandHandler<AddNewSensorCommand>>(_newSensors);
@@ -151,20 +134,6 @@ public class DeviceReceiverTests
             (powerState.ExternalId, powerState.SettingType, (string)powerState.Value));
         Assert.Contains(new SettingDto(CircuitDeviceId, nameof(EmbryxCircuitSetting.SerialNumber), "12345", "", 0), _accumulator.Settings);
         Assert.Equal(1, _t2000Mapper.Updates);
-    }
-
-    private sealed class Recorder<T> : ICommandHandler<T> where T : ICommand
-    {
-        public ConcurrentQueue<T> Commands { get; } = new();
-
-        public void Handle(T command) => Commands.Enqueue(command);
-    }
-
-    private sealed class TestSiteIdProvider : ISiteIdProvider
-    {
-        public HashSet<string> GetSiteIds() => new() { "testsite" };
-
-        public void ForcedRefreshSiteId() { }
     }
 
     private sealed class RecordingAccumulator : ISettingAccumulator

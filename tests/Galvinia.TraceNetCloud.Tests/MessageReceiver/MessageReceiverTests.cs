@@ -1,31 +1,23 @@
-using System.Collections.Concurrent;
 using System.Reflection;
-using Galvinia.Logging.IoC;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Circuits.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Controllers.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Firmware.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Messages.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.NetworkDevices.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Sensors.Commands;
-using Galvinia.TraceNetCloud.Command.IoC;
 using Galvinia.TraceNetCloud.Core.Configuration.Interfaces;
 using Galvinia.TraceNetCloud.Core.Cqrs;
 using Galvinia.TraceNetCloud.Core.Interface;
-using Galvinia.TraceNetCloud.Core.IoC;
 using Galvinia.TraceNetCloud.Dalrevik;
 using Galvinia.TraceNetCloud.Dalrevik.Interfaces;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
-using Galvinia.TraceNetCloud.Data.EntityFramework.IoC;
-using Galvinia.TraceNetCloud.Domain.IoC;
 using Galvinia.TraceNetCloud.MessageReceiver.IoC;
 using Galvinia.TraceNetCloud.MessageReceiver.Processors;
 using Galvinia.TraceNetCloud.MessageReceiver.Services;
 using Galvinia.TraceNetCloud.MessageReceiver.Services.Definitions;
-using Galvinia.TraceNetCloud.Query.IoC;
 using Galvinia.TraceNetCloud.Tests.Shared;
 using Galvinia.Util.Interfaces;
 using Galvinia.Util.Interfaces.Processors;
-using Galvinia.Util.IoC;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -43,21 +35,12 @@ public class MessageReceiverTests
     private readonly Recorder<SetDeviceFirmwareVersionCommand> _firmwareVersions = new();
     private readonly Recorder<UpdateNetworkDeviceAvailabilityCommand> _availabilities = new();
     private readonly Recorder<AddMessageCommand> _loggedMessages = new();
-    private readonly PublishRecorder _published = new();
+    private readonly RecordingSubmitter _published = new();
     private readonly ServiceProvider _provider;
 
     public MessageReceiverTests()
     {
-        var services = new ServiceCollection();
-        services.AddConfiguration();
-        services.AddSingleton<IUserProvider>(new EmbryxUserProvider());
-        services.AddLogHelper();
-        services.AddCoreServices();
-        services.AddUtilityServices();
-        services.AddEntityFrameworkRepositories();
-        services.AddDomainServices();
-        services.AddCommandHandlers();
-        services.AddQueryHandlers();
+        var services = ReceiverServices.Create();
         services.AddMessageProcessors();
         services.AddSingleton<ICommandHandler<SetDeviceFirmwareVersionCommand>>(_firmwareVersions);
         services.AddSingleton<ICommandHandler<UpdateNetworkDeviceAvailabilityCommand>>(_availabilities);
@@ -169,37 +152,5 @@ public class MessageReceiverTests
         var deadline = DateTime.UtcNow.AddSeconds(10);
         while (!condition() && DateTime.UtcNow < deadline) await Task.Delay(50);
         Assert.True(condition(), "timed out");
-    }
-
-    private sealed class Recorder<T> : ICommandHandler<T> where T : ICommand
-    {
-        public ConcurrentQueue<T> Commands { get; } = new();
-
-        public void Handle(T command) => Commands.Enqueue(command);
-    }
-
-    private sealed class TestSiteIdProvider : ISiteIdProvider
-    {
-        public HashSet<string> GetSiteIds() => new() { "testsite" };
-
-        public void ForcedRefreshSiteId() { }
-    }
-
-    private sealed class PublishRecorder : IEmbryxMessageSubmitter
-    {
-        public ConcurrentQueue<(string Topic, byte[] Data)> Data { get; } = new();
-
-        public bool TryPublishTransientData(string topic, byte[] data, out Exception ex)
-        {
-            Data.Enqueue((topic, data));
-            ex = null!;
-            return true;
-        }
-
-        public bool TryPublishTransientMessage(EmbryxMessage message, out Exception ex) => throw new NotSupportedException();
-        public bool TryPublishTransientMessages(IEnumerable<EmbryxMessage> messages, out Exception ex) => throw new NotSupportedException();
-        public bool TryPublishPersistentMessage(EmbryxMessage message, out Exception ex) => throw new NotSupportedException();
-        public bool TryPublishPersistentMessages(IEnumerable<EmbryxMessage> messages, out Exception ex) => throw new NotSupportedException();
-        public bool TryPublishPersistentData(string topic, byte[] data, out Exception ex) => throw new NotSupportedException();
     }
 }

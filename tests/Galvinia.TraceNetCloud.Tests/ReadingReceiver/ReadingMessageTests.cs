@@ -1,19 +1,11 @@
-using Galvinia.Logging.IoC;
 using Galvinia.TraceNetCloud.Command.Interfaces;
-using Galvinia.TraceNetCloud.Command.IoC;
-using Galvinia.TraceNetCloud.Core.Interface;
-using Galvinia.TraceNetCloud.Core.IoC;
-using Galvinia.TraceNetCloud.Dalrevik;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Readings;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
-using Galvinia.TraceNetCloud.Data.EntityFramework.IoC;
-using Galvinia.TraceNetCloud.Domain.IoC;
-using Galvinia.TraceNetCloud.Query.IoC;
 using Galvinia.TraceNetCloud.ReadingReceiver.Caches;
 using Galvinia.TraceNetCloud.ReadingReceiver.Definitions;
 using Galvinia.TraceNetCloud.ReadingReceiver.IoC;
 using Galvinia.Util.Interfaces.Processors;
-using Galvinia.Util.IoC;
+using Galvinia.TraceNetCloud.Tests.Shared;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -34,16 +26,7 @@ public class ReadingMessageTests
 
     public ReadingMessageTests()
     {
-        var services = new ServiceCollection();
-        services.AddConfiguration();
-        services.AddSingleton<IUserProvider>(new EmbryxUserProvider());
-        services.AddLogHelper();
-        services.AddCoreServices();
-        services.AddUtilityServices();
-        services.AddEntityFrameworkRepositories();
-        services.AddDomainServices();
-        services.AddCommandHandlers();
-        services.AddQueryHandlers();
+        var services = ReceiverServices.Create();
         services.AddMessageProcessors();
         services.AddSingleton<IDeviceIdCache>(new OneDeviceIdCache());
         services.AddSingleton<IReadingAccumulator>(_accumulator);

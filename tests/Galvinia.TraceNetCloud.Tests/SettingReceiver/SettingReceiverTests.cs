@@ -1,22 +1,14 @@
 using System.Collections.Concurrent;
-using Galvinia.Logging.IoC;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Panels.Commands;
 using Galvinia.TraceNetCloud.Command.Interfaces;
-using Galvinia.TraceNetCloud.Command.IoC;
 using Galvinia.TraceNetCloud.Core.Cqrs;
-using Galvinia.TraceNetCloud.Core.Interface;
-using Galvinia.TraceNetCloud.Core.IoC;
-using Galvinia.TraceNetCloud.Dalrevik;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
-using Galvinia.TraceNetCloud.Data.EntityFramework.IoC;
-using Galvinia.TraceNetCloud.Domain.IoC;
-using Galvinia.TraceNetCloud.Query.IoC;
 using Galvinia.TraceNetCloud.SettingReceiver.Caches;
 using Galvinia.TraceNetCloud.SettingReceiver.Definitions;
 using Galvinia.TraceNetCloud.SettingReceiver.IoC;
 using Galvinia.Util.Interfaces.Processors;
-using Galvinia.Util.IoC;
+using Galvinia.TraceNetCloud.Tests.Shared;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -34,21 +26,12 @@ public class SettingReceiverTests
     private static readonly Guid DeviceId = Guid.NewGuid();
 
     private readonly RecordingAccumulator _accumulator = new();
-    private readonly PanelCommandRecorder _panelCommands = new();
+    private readonly Recorder<AddPanelSettingsCommand> _panelCommands = new();
     private readonly IEmbryxMessageProcessor _processor;
 
     public SettingReceiverTests()
     {
-        var services = new ServiceCollection();
-        services.AddConfiguration();
-        services.AddSingleton<IUserProvider>(new EmbryxUserProvider());
-        services.AddLogHelper();
-        services.AddCoreServices();
-        services.AddUtilityServices();
-        services.AddEntityFrameworkRepositories();
-        services.AddDomainServices();
-        services.AddCommandHandlers();
-        services.AddQueryHandlers();
+        var services = ReceiverServices.Create();
         services.AddMessageProcessors();
         services.AddSingleton<IDeviceIdCache>(new OneDeviceIdCache());
         services.AddSingleton<ISettingAccumulator>(_accumulator);
@@ -123,13 +106,6 @@ public class SettingReceiverTests
         public void SetCancellationToken(CancellationToken cancellationToken) { }
 
         public void AddSetting(SettingDto setting) => Settings.Enqueue(setting);
-    }
-
-    private sealed class PanelCommandRecorder : ICommandHandler<AddPanelSettingsCommand>
-    {
-        public ConcurrentQueue<AddPanelSettingsCommand> Commands { get; } = new();
-
-        public void Handle(AddPanelSettingsCommand command) => Commands.Enqueue(command);
     }
 
     private sealed class OneDeviceIdCache : IDeviceIdCache

@@ -6,6 +6,7 @@ using Galvinia.TraceNetCloud.Core.Configuration.Settings;
 using Galvinia.TraceNetCloud.Core.Extensions;
 using Galvinia.TraceNetCloud.Dalrevik.Interfaces;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
+using Galvinia.TraceNetCloud.Tests.Shared;
 using Galvinia.Util.Helpers;
 using Galvinia.Util.Interfaces;
 using Galvinia.Util.Interfaces.Processors;
@@ -71,7 +72,7 @@ public sealed class RabbitMqBrokerTests : IDisposable
         services.AddSingleton<ILogHelper>(new LogHelper());
         services.AddSingleton<IGenesisServerSettingsProvider>(new FixedSettingsProvider(appSettings));
         services.AddSingleton<IApplicationSettingsProvider>(new FixedApplicationSettingsProvider(receiverSettings));
-        services.AddSingleton<ISiteIdProvider>(new FixedSiteIdProvider("testsite"));
+        services.AddSingleton<ISiteIdProvider>(new TestSiteIdProvider());
         services.AddSingleton<IGatewayIdProvider>(new NoGatewayIdProvider());
         services.AddSingleton<IMessageConverter>(new RabbitMqMessageConverter());
         services.AddSingleton<IGalviniaMessageProcessor>(_processor);
@@ -219,12 +220,6 @@ public sealed class RabbitMqBrokerTests : IDisposable
     private sealed class FixedApplicationSettingsProvider(IReceiverServiceSettings settings) : IApplicationSettingsProvider
     {
         public IReceiverServiceSettings ReceiverServiceSettings => settings;
-    }
-
-    private sealed class FixedSiteIdProvider(string siteId) : ISiteIdProvider
-    {
-        public HashSet<string> GetSiteIds() => new() { siteId };
-        public void ForcedRefreshSiteId() { }
     }
 
     private sealed class NoGatewayIdProvider : IGatewayIdProvider

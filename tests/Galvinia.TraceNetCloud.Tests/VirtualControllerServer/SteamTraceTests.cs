@@ -3,6 +3,7 @@ using Galvinia.Logging.IoC;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Interfaces;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
+using Galvinia.TraceNetCloud.Tests.Shared;
 using Galvinia.TraceNetCloud.VirtualControllerServer.Definitions;
 using Galvinia.TraceNetCloud.VirtualControllerServer.IoC;
 using Galvinia.TraceNetCloud.VirtualControllerServer.Models;
@@ -50,8 +51,8 @@ public sealed class SteamTraceTests : IDisposable
         services.AddMessageProcessors();
         services.AddSingleton<ISteamTraceCache>(new OneTraceCache(trace));
         services.AddSingleton<IEmbryxMessageSubmitter>(_published);
-        services.AddSingleton<ISiteIdProvider>(new Ids(Site));
-        services.AddSingleton<IGatewayIdProvider>(new Ids(Gateway));
+        services.AddSingleton<ISiteIdProvider>(new TestSiteIdProvider(Site));
+        services.AddSingleton<IGatewayIdProvider>(new TestGatewayIdProvider(Gateway));
         _services = services.BuildServiceProvider();
     }
 
@@ -85,7 +86,7 @@ public sealed class SteamTraceTests : IDisposable
     {
         Receive($"{Gateway}.circuits.{Circuit}.readings.getAll", 0);
 
-        var replies = _published.Messages.Select(m => m.Topic).OrderBy(t => t).ToArray();
+        var replies = _published.AllMessages.Select(m => m.Topic).OrderBy(t => t).ToArray();
         Assert.Equal(new[]
         {
             $"{Gateway}.circuits.5500AA0113000101.readings.getAll",
@@ -115,46 +116,6 @@ public sealed class SteamTraceTests : IDisposable
         {
             steamTrace = trace;
             return trace.DeviceAddress == deviceAddress;
-        }
-    }
-
-    private sealed class Ids(string id) : ISiteIdProvider, IGatewayIdProvider
-    {
-        public HashSet<string> GetSiteIds() => [id];
-        public void ForcedRefreshSiteId() { }
-        public HashSet<string> GetGatewayIds() => [id];
-        public string GetGatewayId(string externalId) => id;
-        public void SetRefreshGatewayId(string newGatewayId) { }
-    }
-
-    private sealed class RecordingSubmitter : IEmbryxMessageSubmitter
-    {
-        private readonly ConcurrentQueue<EmbryxMessage> _messages = new();
-
-        public IReadOnlyList<EmbryxMessage> Messages => _messages.ToList();
-
-        /// <summary>The alarm states published on a topic, read back as a receiver reads them.</summary>
-        public string[] Alarms(string topic) => _messages.Where(m => m.Topic == topic)
-            .Select(m => new EmbryxMessage(m.Topic, m.Payload).Value?.ToString() ?? "").ToArray();
-
-        public bool TryPublishTransientMessage(EmbryxMessage message, out Exception ex)
-        {
-            ex = null!;
-            _messages.Enqueue(message);
-            return true;
-        }
-
-        public bool TryPublishTransientMessages(IEnumerable<EmbryxMessage> messages, out Exception ex) => Each(messages, out ex);
-        public bool TryPublishPersistentMessage(EmbryxMessage message, out Exception ex) => TryPublishTransientMessage(message, out ex);
-        public bool TryPublishPersistentMessages(IEnumerable<EmbryxMessage> messages, out Exception ex) => Each(messages, out ex);
-        public bool TryPublishTransientData(string topic, byte[] data, out Exception ex) => throw new NotSupportedException();
-        public bool TryPublishPersistentData(string topic, byte[] data, out Exception ex) => throw new NotSupportedException();
-
-        private bool Each(IEnumerable<EmbryxMessage> messages, out Exception ex)
-        {
-            ex = null!;
-            foreach (var message in messages) _messages.Enqueue(message);
-            return true;
         }
     }
 }

@@ -9,14 +9,11 @@ public enum AlarmAction
 	Clear,
 
 	/// <summary>
-	/// What an active alarm calls for: ExcessTemperature for most controllers, HumanIntervention
-	/// for those whose alarms need an operator.
+	/// The query side's names for what an active alarm calls for: an excess temperature alarm is
+	/// acknowledged, one that needs an operator is cleared; a dashboard activation entry is
+	/// acknowledged. The alarm dialog acts on Acknowledge and Clear.
 	/// </summary>
-	ExcessTemperature,
-	HumanIntervention,
-
-	/// <summary>
-	/// A plain alarm activation entry, with nothing to acknowledge or clear yet.
-	/// </summary>
-	Activation
+	ExcessTemperature = Acknowledge,
+	HumanIntervention = Clear,
+	Activation = Acknowledge
 }
