@@ -21,9 +21,11 @@ namespace Galvinia.TraceNetCloud.MessageReceiver.Processors
         private readonly INetworkDeviceCommunicationMonitor _networkDeviceCommunicationMonitor;
         private readonly IGatewaySystemMessageProcessor _gatewaySystemMessageProcessor;
         private readonly IFirmwareInformationProcessor _firmwareInformationProcessor;
+        private readonly IEmbryxMessageFileProcessor _embryxMessageFileProcessor;
         private readonly ISiteIdProvider _siteIdProvider;
         private readonly bool _receivesGatewayMessages;
         private readonly bool _logMessagesToDatabase;
+        private readonly bool _logMessagesToFile;
 
         private const string ComponentName = "MessageReceiverService";
         private const string SentBy = "Embryx";
@@ -36,7 +38,8 @@ namespace Galvinia.TraceNetCloud.MessageReceiver.Processors
             INetworkDeviceCommunicationMonitor networkDeviceCommunicationMonitor,
             IGatewaySystemMessageProcessor gatewaySystemMessageProcessor,
             IFirmwareInformationProcessor firmwareInformationProcessor,
-            ISiteIdProvider siteIdProvider)
+            ISiteIdProvider siteIdProvider,
+            IEmbryxMessageFileProcessor embryxMessageFileProcessor)
         {
             _logger = logger;
             _identityGenerationService = identityGenerationService;
@@ -45,15 +48,18 @@ namespace Galvinia.TraceNetCloud.MessageReceiver.Processors
             _gatewaySystemMessageProcessor = gatewaySystemMessageProcessor;
             _firmwareInformationProcessor = firmwareInformationProcessor;
             _siteIdProvider = siteIdProvider;
+            _embryxMessageFileProcessor = embryxMessageFileProcessor;
             var settings = genesisServerSettingsProvider.GetConfigSettings();
             _receivesGatewayMessages = settings.MessageReceiverSettings.ProcessGatewayMessages;
             _logMessagesToDatabase = settings.MessageReceiverSettings.LogMessagesToDatabase;
+            _logMessagesToFile = settings.MessageReceiverSettings.LogMessagesToFile;
         }
 
         public void ProcessMessage(EmbryxMessage message)
         {
             // Every message is recorded before the site filter, so messages for other sites still
-            // reach the database when logging is enabled.
+            // reach the message file and the database when their logging is enabled.
+            if (_logMessagesToFile) { _embryxMessageFileProcessor.LogMessage(message); }
             RecordToDatabase(message);
             // When gateway processing is on, messages whose routing token is not one of this
             // installation's site ids stop here.

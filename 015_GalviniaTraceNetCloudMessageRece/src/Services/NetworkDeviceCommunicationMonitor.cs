@@ -105,19 +105,16 @@ WHERE
 
         private void EvaluateMessageForCommErrors(EmbryxMessage message)
         {
-            // A status message with value "comm_error" flags the device; any later non-status
-            // message from a flagged device clears the flag and marks it available.
+            // A status message with value "comm_error" flags the device under its own id; any later
+            // non-status message from that device clears the flag and marks it available.
             if (message.Subject == "config" && message.Properties == "status")
             {
                 if ("comm_error".Equals(message.Value.ToString()))
                 {
-                    // The flag is stored under the raw id, but the lookup below uses the padded
-                    // id, so the two keys match only when the raw id is already in the padded
-                    // form.
                     _deviceCommErrors.AddOrUpdate(message.ExternalId, _ => true, (_, _) => true);
                 }
             }
-            else if (_deviceCommErrors.ContainsKey(message.ExternalId.Substring(0, 8).PadRight(16, '0')))
+            else if (_deviceCommErrors.ContainsKey(message.ExternalId))
             {
                 _deviceCommErrors.TryRemove(message.ExternalId, out _);
                 MarkDeviceAvailable(message);

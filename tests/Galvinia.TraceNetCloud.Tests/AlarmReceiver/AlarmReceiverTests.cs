@@ -24,12 +24,14 @@ public class AlarmReceiverTests
     private const string T2000CircuitId = "0A1B2C3D12000101";
     private static readonly DateTimeOffset SentAt = DateTimeOffset.FromUnixTimeMilliseconds(1_700_000_000_000);
 
-    private readonly Recorder<AddAlarmStateCommand> _alarmStates = new();
+    private readonly Recorder<AddAlarmStateCommand> _alarmStates;
+    private int _failingWrites;
     private readonly Recorder<UpdateControllerAvailabilityCommand> _availabilities = new();
     private readonly IGalviniaMessageProcessor _processor;
 
     public AlarmReceiverTests()
     {
+        _alarmStates = new(_ => { if (_failingWrites-- > 0) throw new InvalidOperationException("no database"); });
         var services = ReceiverServices.Create();
         services.AddCaches();
         services.AddMessageProcessors();
@@ -94,13 +96,28 @@ public class AlarmReceiverTests
     }
 
     [Fact]
-    public void A_T2000_alarm_value_goes_to_the_config_status_processor()
+    public void A_comm_error_whose_write_failed_is_written_by_the_next_one()
     {
-        _processor.ProcessMessage(Message($"testsite.circuits.{T2000CircuitId}.alarms.value", "comm_error"));
+        _failingWrites = 1;
+        _processor.ProcessMessage(Message($"testsite.circuits.{CircuitId}.config.status", "comm_error"));
+        _processor.ProcessMessage(Message($"testsite.circuits.{CircuitId}.config.status", "comm_error"));
+
+        var command = Assert.Single(_alarmStates.Commands);
+        Assert.Equal(EmbryxAlarmType.CommError, command.AlarmType);
+        Assert.Equal(EmbryxAlarmState.Active, command.AlarmState);
+    }
+
+    [Theory]
+    [InlineData("\"comm_error\"", false)]
+    [InlineData("3", true)]
+    public void A_T2000_alarm_value_goes_to_the_config_status_processor(string value, bool isAvailable)
+    {
+        _processor.ProcessMessage(new EmbryxMessage($"testsite.circuits.{T2000CircuitId}.alarms.value",
+            $$"""{ "meta": {}, "data": { "value": {{value}} } }""", SentAt.ToUnixTimeMilliseconds()));
 
         var command = Assert.Single(_availabilities.Commands);
         Assert.Equal("0A1B2C3D12000100", command.ExternalId);
-        Assert.False(command.IsAvailable);
+        Assert.Equal(isAvailable, command.IsAvailable);
         Assert.Empty(_alarmStates.Commands);
     }
 

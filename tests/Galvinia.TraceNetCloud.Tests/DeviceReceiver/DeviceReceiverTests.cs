@@ -101,10 +101,13 @@ public class DeviceReceiverTests
         Assert.Equal(ControllerId, availability.ExternalId);
     }
 
-    [Fact]
-    public void A_config_status_other_than_available_registers_nothing()
+    [Theory]
+    [InlineData("\"comm_error\"")]
+    [InlineData("3")]
+    public void A_config_status_other_than_available_registers_nothing(string value)
     {
-        _processor.ProcessMessage(Message($"testsite.devices.{ControllerId}.config.status", "comm_error"));
+        _processor.ProcessMessage(new EmbryxMessage($"testsite.devices.{ControllerId}.config.status",
+            $$"""{ "meta": {}, "data": { "value": {{value}} } }""", SentAt.ToUnixTimeMilliseconds()));
 
         Assert.Empty(_controllerRegistrations.Commands);
         Assert.Single(_availabilities.Commands);

@@ -31,10 +31,15 @@ namespace Galvinia.TraceNetCloud.Tests.MessageReceiver;
 public class MessageReceiverTests
 {
     private const string BridgeId = "0A1B2C3D00000000";
+    // On another bridge than BridgeId, so the monitor-timer test sees only its own bridge.
+    private const string ControllerId = "0B1B2C3D12000100";
 
     private readonly Recorder<SetDeviceFirmwareVersionCommand> _firmwareVersions = new();
-    private readonly Recorder<UpdateNetworkDeviceAvailabilityCommand> _availabilities = new();
+    // The monitors' timer and device map are static, so each test's monitor checks every test's
+    // devices: all get the same timings and this one recorder.
+    private static readonly Recorder<UpdateNetworkDeviceAvailabilityCommand> _availabilities = new();
     private readonly Recorder<AddMessageCommand> _loggedMessages = new();
+    private readonly Recorder<UpdateControllerAvailabilityCommand> _controllerAvailabilities = new();
     private readonly RecordingSubmitter _published = new();
     private readonly ServiceProvider _provider;
 
@@ -48,13 +53,16 @@ public class MessageReceiverTests
         services.AddSingleton<ICommandHandler<SetDeviceFirmwareDateCommand>>(new Recorder<SetDeviceFirmwareDateCommand>());
         services.AddSingleton<ICommandHandler<UpdateFirmwareCompletionDateCommand>>(new Recorder<UpdateFirmwareCompletionDateCommand>());
         services.AddSingleton<ICommandHandler<RecordFirmwareUpdateProgressCommand>>(new Recorder<RecordFirmwareUpdateProgressCommand>());
-        services.AddSingleton<ICommandHandler<UpdateControllerAvailabilityCommand>>(new Recorder<UpdateControllerAvailabilityCommand>());
+        services.AddSingleton<ICommandHandler<UpdateControllerAvailabilityCommand>>(_controllerAvailabilities);
         services.AddSingleton<ICommandHandler<UpdateCircuitAvailabilityCommand>>(new Recorder<UpdateCircuitAvailabilityCommand>());
         services.AddSingleton<ICommandHandler<UpdateSensorAvailabilityCommand>>(new Recorder<UpdateSensorAvailabilityCommand>());
         services.AddSingleton<ISiteIdProvider>(new TestSiteIdProvider());
         services.AddSingleton<IEmbryxMessageSubmitter>(_published);
         services.AddSingleton<IIdentityGenerationService>(new NewGuidService());
         _provider = services.BuildServiceProvider();
+        var settings = _provider.GetRequiredService<IGenesisServerSettingsProvider>().GetConfigSettings().MessageReceiverSettings;
+        settings.CommsErrorCheckIntervalMilliseconds = 100;
+        settings.CommsErrorTimeoutMilliseconds = 1000;
     }
 
     private static EmbryxMessage Message(string topic, string data) =>
@@ -101,9 +109,6 @@ public class MessageReceiverTests
     [Fact]
     public async Task A_silent_bridge_is_made_unavailable_and_available_again_by_its_next_message()
     {
-        var settings = _provider.GetRequiredService<IGenesisServerSettingsProvider>().GetConfigSettings().MessageReceiverSettings;
-        settings.CommsErrorCheckIntervalMilliseconds = 100;
-        settings.CommsErrorTimeoutMilliseconds = 1000;
         var processor = ResolveWithoutTheDatabaseLoad();
 
         processor.ProcessMessage(Message($"testsite.devices.{BridgeId}.status.heartbeat", """{ "value": "available" }"""));
@@ -114,6 +119,33 @@ public class MessageReceiverTests
         processor.ProcessMessage(Message($"testsite.devices.{BridgeId}.status.heartbeat", """{ "value": "available" }"""));
         await WaitFor(() => _availabilities.Commands.Count(c => c.ExternalId == BridgeId) == 2);
         Assert.True(_availabilities.Commands.Last(c => c.ExternalId == BridgeId).IsAvailable);
+    }
+
+    [Fact]
+    public void A_controller_that_talks_again_after_a_comm_error_is_marked_available()
+    {
+        var processor = ResolveWithoutTheDatabaseLoad();
+
+        processor.ProcessMessage(Message($"testsite.devices.{ControllerId}.config.status", """{ "value": "comm_error" }"""));
+        Assert.Empty(_controllerAvailabilities.Commands);
+        processor.ProcessMessage(Message($"testsite.devices.{ControllerId}.status.heartbeat", """{ "value": "available" }"""));
+
+        var command = Assert.Single(_controllerAvailabilities.Commands);
+        Assert.Equal(ControllerId, command.ExternalId);
+        Assert.True(command.IsAvailable);
+    }
+
+    [Fact]
+    public void With_LogMessagesToFile_each_message_is_written_to_the_message_file()
+    {
+        _provider.GetRequiredService<IGenesisServerSettingsProvider>().GetConfigSettings().MessageReceiverSettings.LogMessagesToFile = true;
+        var value = Guid.NewGuid().ToString();
+
+        ResolveWithoutTheDatabaseLoad().ProcessMessage(Message("testsite.devices.0C1B2C3D00000000.status.heartbeat", $$"""{ "value": "{{value}}" }"""));
+
+        NLog.LogManager.Flush();
+        using var file = new FileStream(Path.Combine(AppContext.BaseDirectory, "logs", "messages.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+        Assert.Contains(value, new StreamReader(file).ReadToEnd());
     }
 
     /// <summary>

@@ -25,4 +25,21 @@ public partial class AlarmStateCache
             _cacheLock.ExitReadLock();
         }
     }
+
+    /// <summary>
+    /// Removes the entry under that compound key; unlike RemoveEntry(message) it parses nothing
+    /// from a message, so it never throws for a value that is no alarm state.
+    /// </summary>
+    public void RemoveEntry(EmbryxAlarmType alarmType, string externalId, int deviceIndex)
+    {
+        _cacheLock.EnterWriteLock();
+        try
+        {
+            _alarmStates.TryRemove($"{externalId}{alarmType}{deviceIndex}", out _);
+        }
+        finally
+        {
+            _cacheLock.ExitWriteLock();
+        }
+    }
 }

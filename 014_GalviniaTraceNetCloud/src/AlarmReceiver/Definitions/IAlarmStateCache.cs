@@ -16,6 +16,7 @@ public interface IAlarmStateCache
     void InvalidateCache();
     void RemoveEntriesForDevice(string deviceAddress);
     void RemoveEntry(EmbryxMessage alarmMessage);
+    void RemoveEntry(EmbryxAlarmType alarmType, string externalId, int deviceIndex);
     bool TryGetCurrentAlarmState(EmbryxMessage alarmMessage,
         out EmbryxAlarmState alarmState);
     bool TryGetCurrentAlarmState(EmbryxAlarmType alarmType, string externalId, int deviceIndex,

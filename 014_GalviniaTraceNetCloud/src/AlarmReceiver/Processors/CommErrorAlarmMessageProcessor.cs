@@ -89,12 +89,12 @@ namespace Galvinia.TraceNetCloud.AlarmReceiver.Processors
             }
             catch (Exception ex)
             {
-                // The cache entry is removed when the command fails so the next message is not
-                // treated as a duplicate and the state can be written again.
+                // The CommError entry for this device and index is removed when the command fails so
+                // the next message is not treated as a duplicate and the state can be written again.
                 _logger.LogTrace("Exception occurred while handling AddAlarmStateCommand, logging and removing cache entry.");
 
                 _logger.LogException("An error occurred while attempting to add an alarm state", ex);
-                _alarmStateCache.RemoveEntry(message);
+                _alarmStateCache.RemoveEntry(alarmType, message.ExternalId, (int)message.DeviceIndex);
             }
         }
     }

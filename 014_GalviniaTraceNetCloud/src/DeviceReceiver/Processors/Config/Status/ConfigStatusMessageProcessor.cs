@@ -99,8 +99,8 @@ namespace Galvinia.TraceNetCloud.DeviceReceiver.Processors.Config.Status
 
             // Availability is false only for "comm_error" or "active" in any case; any other
             // value, including "available", counts as available.
-            var isAvailable = !"comm_error".Equals((string)message.Value, StringComparison.InvariantCultureIgnoreCase) &&
-                              !"active".Equals((string)message.Value, StringComparison.InvariantCultureIgnoreCase);
+            var isAvailable = !"comm_error".Equals(message.Value?.ToString(), StringComparison.InvariantCultureIgnoreCase) &&
+                              !"active".Equals(message.Value?.ToString(), StringComparison.InvariantCultureIgnoreCase);
 
             _updateControllerAvailabilityCommandHandler.Handle(
                 new UpdateControllerAvailabilityCommand(

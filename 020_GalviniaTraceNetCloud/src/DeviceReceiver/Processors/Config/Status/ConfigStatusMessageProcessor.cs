@@ -78,8 +78,8 @@ namespace Galvinia.TraceNetCloud.DeviceReceiver.Processors.Config.Status
 
             // Only "comm_error" and "active" (any case) count as online, so "available" itself
             // sets isOffline to true.
-            var isOffline = !"comm_error".Equals((string)message.Value, StringComparison.InvariantCultureIgnoreCase) &&
-                            !"active".Equals((string)message.Value, StringComparison.InvariantCultureIgnoreCase);
+            var isOffline = !"comm_error".Equals(message.Value?.ToString(), StringComparison.InvariantCultureIgnoreCase) &&
+                            !"active".Equals(message.Value?.ToString(), StringComparison.InvariantCultureIgnoreCase);
             // Circuits and sensors report availability for their parent controller through
             // ToControllerId.
             _updateControllerAvailabilityCommandHandler.Handle(new UpdateControllerAvailabilityCommand(embryxId.ToControllerId().ExternalId, isOffline, message.MessageTimeStamp));
