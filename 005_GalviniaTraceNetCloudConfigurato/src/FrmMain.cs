@@ -10,7 +10,7 @@ namespace Galvinia.TraceNetCloud.Configurator
 {
     /// <summary>
     /// Main window: one tab per settings section. A section counts as edited once its control
-    /// clears autoPopulated; Save validates the edited sections, then writes all of them into the
+    /// clears autoPopulated; Save validates the edited sections, then writes only those into the
     /// JSON settings files of Global.JsonAppSettingsFiles and Global.JsonConfigFiles.
     /// </summary>
     public partial class FrmMain : Form
@@ -36,6 +36,12 @@ namespace Galvinia.TraceNetCloud.Configurator
             databaseInputControl.mainForm = this;
             messagingInputControl.mainForm = this;
             genesisServerSettingsControl.mainForm = this;
+
+            // Every field marks its section edited, also those the controls leave unwatched (the
+            // credentials, the OPC database, the certificate, its passphrase and the TLS switch).
+            foreach (var box in databaseInputControl.Descendants<TextBox>()) box.TextChanged += (_, _) => { databaseInputControl.autoPopulated = false; UpdateIcons(); };
+            foreach (var box in messagingInputControl.Descendants<TextBox>()) box.TextChanged += (_, _) => { messagingInputControl.autoPopulated = false; UpdateIcons(); };
+            foreach (var tls in messagingInputControl.Descendants<TlsOptionsInputControl>()) tls.TlsCheckedChanged += (_, _) => { messagingInputControl.autoPopulated = false; UpdateIcons(); };
         }
 
         /// <summary>
@@ -85,7 +91,7 @@ namespace Galvinia.TraceNetCloud.Configurator
                 control.WriteToJson(_item);
             }
 
-            if (!TrySaveSettings(out var error))
+            if (!TrySaveSettings(_item, out var error))
             {
                 Functions.LogToErrorLogFile(error);
             }
@@ -104,12 +110,12 @@ namespace Galvinia.TraceNetCloud.Configurator
         private IEnumerable<string> SettingsFiles() =>
             Global.JsonAppSettingsFiles.Concat(Global.JsonConfigFiles).Where(File.Exists);
 
-        private bool TrySaveSettings(out Exception error)
+        private bool TrySaveSettings(Item item, out Exception error)
         {
             error = null;
             foreach (var file in SettingsFiles())
             {
-                if (!Functions.TrySaveJson(file, _item, out error)) return false;
+                if (!Functions.TrySaveJson(file, item, out error)) return false;
             }
 
             return true;
@@ -122,6 +128,11 @@ namespace Galvinia.TraceNetCloud.Configurator
             try
             {
                 await SaveEditedSections();
+            }
+            catch (Exception ex)
+            {
+                Functions.LogToErrorLogFile(ex);
+                MessageBox.Show(this, ex.Message, "Settings not saved", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -151,13 +162,14 @@ namespace Galvinia.TraceNetCloud.Configurator
                 return;
             }
 
-            // Every section is written: the files take each member of the item where its key exists.
-            foreach (var control in this.Descendants<IWriteToJsonItem>())
-            {
-                control.WriteToJson(_item);
-            }
+            // Only the edited sections are written: the other sections' members stay null, and the
+            // files keep those sections as they are.
+            var item = new Item();
+            if (databaseEdited) databaseInputControl.WriteToJson(item);
+            if (messagingEdited) messagingInputControl.WriteToJson(item);
+            if (webEdited) genesisServerSettingsControl.WriteToJson(item);
 
-            if (!TrySaveSettings(out var error))
+            if (!TrySaveSettings(item, out var error))
             {
                 Functions.LogToErrorLogFile(error);
                 MessageBox.Show(this, error.Message, "Settings not saved", MessageBoxButtons.OK, MessageBoxIcon.Error);

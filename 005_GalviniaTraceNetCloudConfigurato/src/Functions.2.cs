@@ -108,8 +108,8 @@ namespace Galvinia.TraceNetCloud.Configurator
             }
             // Both switches are reassigned on every call and fall back to false when their key is
             // absent, whatever item held before.
-            item.AlarmNoteRequired = jsonFile.SelectToken("AlarmNoteRequired") ?? false;
-            item.LoggingEnabled = jsonFile.SelectToken("LoggingEnabled") ?? false;
+            item.AlarmNoteRequired = jsonFile.SelectToken("BlazorUISettings.AlarmNoteRequired") ?? false;
+            item.LoggingEnabled = jsonFile.SelectToken("BlazorUISettings.LoggingEnabled") ?? false;
 
         }
     }

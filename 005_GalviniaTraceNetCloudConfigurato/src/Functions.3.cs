@@ -12,15 +12,16 @@ namespace Galvinia.TraceNetCloud.Configurator
         /// Writes the entered values into an already parsed settings document, and only where the
         /// path already exists. SelectToken returns null for a missing path, so absent sections and
         /// keys are never created and the file keeps its shape. Each check is independent, so one
-        /// missing key does not stop the others. Nothing is saved here; the caller must serialize
-        /// the document afterwards.
+        /// missing key does not stop the others. A section the item holds no value for (null, as
+        /// for a section not edited) is left as it is. Nothing is saved here; the caller must
+        /// serialize the document afterwards.
         /// </summary>
         private static void SaveValuesToItem(dynamic jsonFile, Item item)
         {
             #region CONNECTION STRINGS
 
             // SECTION
-            if (null != jsonFile.SelectToken("ConnectionStrings"))
+            if (null != jsonFile.SelectToken("ConnectionStrings") && item.DefaultConnection != null)
             {
                 // ITEM
                 if (jsonFile.SelectToken("ConnectionStrings.DefaultConnection") != null)
@@ -40,7 +41,7 @@ namespace Galvinia.TraceNetCloud.Configurator
             #region MQTT
 
             // SECTION
-            if (null != jsonFile.SelectToken("MessageBrokerSettings"))
+            if (null != jsonFile.SelectToken("MessageBrokerSettings") && item.MqttHostName != null)
             {
                 // ITEM
                 if (jsonFile.SelectToken("MessageBrokerSettings.HostName") != null)
@@ -76,7 +77,7 @@ namespace Galvinia.TraceNetCloud.Configurator
             #region UI
 
             // SECTION
-            if (null != jsonFile.SelectToken("BlazorUISettings"))
+            if (null != jsonFile.SelectToken("BlazorUISettings") && item.BaseUrl != null)
             {
                 // ITEM
                 if (jsonFile.SelectToken("BlazorUISettings.BaseUrl") != null)
@@ -92,7 +93,7 @@ namespace Galvinia.TraceNetCloud.Configurator
             #region API
 
             // SECTION
-            if (jsonFile.SelectToken("RestUrl") != null)
+            if (jsonFile.SelectToken("RestUrl") != null && item.RestUrl != null)
             {
                 // This is the top-level RestUrl key and is separate from BlazorUISettings.RestUrl
                 // above. The whole token is replaced, whatever type it held before.
@@ -104,7 +105,7 @@ namespace Galvinia.TraceNetCloud.Configurator
             #region CLIENT SETTINGS
 
             // SECTION
-            if (jsonFile.SelectToken("ClientSite") != null)
+            if (jsonFile.SelectToken("ClientSite") != null && item.ClientSite != null)
             {
                 // ClientSite is replaced as a single value, so any nested content it had is
                 // dropped.
@@ -116,7 +117,7 @@ namespace Galvinia.TraceNetCloud.Configurator
             #region CORS
 
             // SECTION
-            if (jsonFile.SelectToken("CORS") != null && jsonFile.SelectToken("CORS.AllowedOrigins[0]") != null)
+            if (jsonFile.SelectToken("CORS") != null && jsonFile.SelectToken("CORS.AllowedOrigins[0]") != null && item.AllowedOrigins != null)
             {
                 // Only the first entry of AllowedOrigins is overwritten, so any further origins in
                 // the file stay as they were. An empty array fails the [0] check and is left
@@ -129,11 +130,13 @@ namespace Galvinia.TraceNetCloud.Configurator
             #region ALARM
 
             // SECTION
-            if (jsonFile.SelectToken("AlarmNoteRequired") != null)
+            // The web UI reads both switches from BlazorUISettings; they are written with the web
+            // section's address.
+            if (jsonFile.SelectToken("BlazorUISettings.AlarmNoteRequired") != null && item.BaseUrl != null)
             {
                 // The existing token is replaced by the item's value, so the file takes that
                 // value's JSON type.
-                jsonFile["AlarmNoteRequired"] = item.AlarmNoteRequired;
+                jsonFile["BlazorUISettings"]["AlarmNoteRequired"] = item.AlarmNoteRequired;
             }
 
             #endregion
@@ -141,10 +144,10 @@ namespace Galvinia.TraceNetCloud.Configurator
             #region LOGGING
 
             // SECTION
-            if (jsonFile.SelectToken("LoggingEnabled") != null)
+            if (jsonFile.SelectToken("BlazorUISettings.LoggingEnabled") != null && item.BaseUrl != null)
             {
-                // This follows the same top-level replacement rule as AlarmNoteRequired.
-                jsonFile["LoggingEnabled"] = item.LoggingEnabled;
+                // This follows the same replacement rule as AlarmNoteRequired.
+                jsonFile["BlazorUISettings"]["LoggingEnabled"] = item.LoggingEnabled;
             }
 
             #endregion

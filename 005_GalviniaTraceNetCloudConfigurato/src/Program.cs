@@ -46,9 +46,7 @@ namespace Galvinia.TraceNetCloud.Configurator
             // the main window is open.
             using var provider = services.BuildServiceProvider();
             var mainForm = provider.GetRequiredService<FrmMain>();
-            // The parsed auto flag is not passed here; auto-configuration is always requested with
-            // false.
-            mainForm.AutoConfigure(false);
+            mainForm.AutoConfigure(_auto);
             Application.Run(mainForm);
         }
 

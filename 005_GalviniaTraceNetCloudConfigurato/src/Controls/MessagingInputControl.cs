@@ -38,9 +38,9 @@ namespace Galvinia.TraceNetCloud.Configurator.Controls
         /// <returns></returns>
         public bool Validate(out string validationFailureMessage)
         {
-            // The connection test runs only when the credentials pass; whichever check runs last
-            // sets the message.
-            return pwdControl.Validate(out validationFailureMessage) && TestConnection(out validationFailureMessage);
+            // The connection test runs only when the credentials and TLS options pass; whichever
+            // check runs last sets the message.
+            return pwdControl.Validate(out validationFailureMessage) && tlsOptionsInputControl1.Validate(out validationFailureMessage) && TestConnection(out validationFailureMessage);
         }
 
         /// <summary>

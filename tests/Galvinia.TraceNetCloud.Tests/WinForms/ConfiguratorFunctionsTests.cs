@@ -67,6 +67,22 @@ public class ConfiguratorFunctionsTests : IDisposable
     }
 
     [Fact]
+    public void WebSwitches_LoadAndSave_UnderBlazorUISettings()
+    {
+        File.WriteAllText(_file, """{ "BlazorUISettings": { "BaseUrl": "http://a", "AlarmNoteRequired": true, "LoggingEnabled": false } }""");
+        var item = new Item();
+        Functions.LoadJsonIntoItem(_file, item);
+        Assert.Equal((true, false), (item.AlarmNoteRequired, item.LoggingEnabled));
+
+        // The web section writes the switches with its address.
+        (item.BaseUrl, item.AlarmNoteRequired, item.LoggingEnabled) = ("http://a", false, true);
+        Assert.True(Functions.TrySaveJson(_file, item, out _));
+
+        var saved = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(_file))!["BlazorUISettings"]!;
+        Assert.Equal((false, true), ((bool)saved["AlarmNoteRequired"]!, (bool)saved["LoggingEnabled"]!));
+    }
+
+    [Fact]
     public void Save_ToMissingFile_ReturnsFalseWithTheError()
     {
         Assert.False(Functions.TrySaveJson(_file + ".missing", new Item(), out var error));

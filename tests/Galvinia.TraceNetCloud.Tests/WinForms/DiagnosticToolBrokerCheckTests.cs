@@ -67,7 +67,7 @@ public class DiagnosticToolBrokerCheckTests
         }
     }
 
-    private static string Run(string file, string workingDirectory, string? monoPath, string arguments)
+    internal static string Run(string file, string workingDirectory, string? monoPath, string arguments)
     {
         var start = new ProcessStartInfo(file, arguments)
         {
