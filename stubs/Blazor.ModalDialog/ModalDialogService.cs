@@ -13,7 +13,10 @@ public interface IModalDialogService
     /// </summary>
     Task<ModalDialogResult> ShowDialogAsync<TComponent>(string title, ModalDialogOptions options = null, ModalDialogParameters parameters = null) where TComponent : IComponent;
 
-    Task<MessageBoxDialogResult> ShowMessageBoxAsync(string title, string message, MessageBoxButtons buttons = MessageBoxButtons.OK, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1);
+    /// <summary>
+    /// Without buttons given the box asks Yes or No: the callers that leave them out go on only on Yes.
+    /// </summary>
+    Task<MessageBoxDialogResult> ShowMessageBoxAsync(string title, string message, MessageBoxButtons buttons = MessageBoxButtons.YesNo, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1);
 
     /// <summary>
     /// Closes the topmost dialog.
@@ -53,7 +56,7 @@ public class ModalDialogService : IModalDialogService
     public Task<ModalDialogResult> ShowDialogAsync<TComponent>(string title, ModalDialogOptions options = null, ModalDialogParameters parameters = null) where TComponent : IComponent
         => Show(typeof(TComponent), title, options, parameters);
 
-    public async Task<MessageBoxDialogResult> ShowMessageBoxAsync(string title, string message, MessageBoxButtons buttons = MessageBoxButtons.OK, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
+    public async Task<MessageBoxDialogResult> ShowMessageBoxAsync(string title, string message, MessageBoxButtons buttons = MessageBoxButtons.YesNo, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
     {
         var parameters = new ModalDialogParameters
         {

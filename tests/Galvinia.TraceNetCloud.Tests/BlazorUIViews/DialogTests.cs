@@ -4,6 +4,7 @@ using Galvinia.TraceNetCloud.BlazorUI.Components.Modal;
 using Galvinia.TraceNetCloud.BlazorUI.Components.PanelDetail;
 using Galvinia.TraceNetCloud.BlazorUI.Components.Shared;
 using Galvinia.TraceNetCloud.BlazorUI.Enumerations;
+using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
 using Galvinia.TraceNetCloud.BlazorUI.Models;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Alarms.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Circuits.Commands;
@@ -15,10 +16,15 @@ using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Alarms;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Alarms.Models;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Alarms.Queries;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Isos.Models;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Isos.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Isos.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Models;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Queries;
+using Microsoft.Extensions.DependencyInjection;
+using System.Collections.Concurrent;
 using Xunit;
 
 namespace Galvinia.TraceNetCloud.Tests.BlazorUIViews;
@@ -158,5 +164,25 @@ public sealed class DialogTests : ViewTestContext
         isometrics.FindAll(".modal-footer button").First(b => b.TextContent == "Yes").Click();
 
         Assert.Equal(42, Assert.Single(deletes.Commands).IsoId);
+    }
+
+    [Fact]
+    public void Locking_out_a_circuit_from_its_header_asks_yes_or_no_and_sends_the_change_on_yes()
+    {
+        var changes = Record<ChangeCircuitLockoutTagOutCommand>();
+        Answer<GetSettingOptionsByControllerTypeAndSettingTypeQuery, List<SettingOption>>(_ => []);
+        Answer<GetLatestCircuitAlarmsByDeviceIdQuery, ConcurrentDictionary<string, ConcurrentDictionary<byte, Alarm>>>(_ => new());
+        Authorization.SetRoles("Admin");
+        Services.GetRequiredService<ICircuitDetailService>().Circuit = new CircuitDetailView { CircuitId = _circuitId, LockoutTagOut = new ConfigurationSetting { DisplayName = "Lockout/Tagout", Value = "Off" } };
+        var container = RenderComponent<ModalDialogContainer>();
+        var header = RenderComponent<CircuitOverviewHeader>();
+
+        header.Find(".lockoutTagOutStatus").Click();
+        container.WaitForElements(".message-box-buttons button").First(b => b.TextContent == "Yes").Click();
+
+        // The change is sent in the background after the dialog closes, with no render to wait on.
+        SpinWait.SpinUntil(() => changes.Commands.Count == 1, TimeSpan.FromSeconds(5));
+        var change = Assert.Single(changes.Commands);
+        Assert.Equal((_circuitId, LockoutTagOutValue.On), (change.CircuitId, change.Setting));
     }
 }

@@ -32,9 +32,11 @@ public abstract class ViewTestContext : TestContext
         Services.AddMatToaster();
         Services.AddModalDialog();
         Services.AddFileReaderService();
-        this.AddTestAuthorization().SetAuthorized("operator");
+        Authorization = this.AddTestAuthorization().SetAuthorized("operator");
         JSInterop.Mode = JSRuntimeMode.Loose;
     }
+
+    protected TestAuthorizationContext Authorization { get; }
 
     protected Recorder<T> Record<T>(Action<T>? onHandle = null) where T : ICommand
     {
