@@ -23,7 +23,7 @@ public class AlarmManagementService : RefreshingDataServiceBase,
     IEventObserver<AlarmStateUpdatedMessage>,
     IEventObserver<PanelChangedMessage>,
     IEventObserver<ControllerChangedMessage>,
-    IEventObserver<DeviceRegistrationChangedMessage>
+    IEventObserver<DeviceRegistrationChangedMessage>, IDisposable
 {
     private readonly IPersistentCachingQueryHandlerInvoker<GetSiteOverviewQuery, SiteOverviewView> _getSiteOverviewQueryHandler;
     private readonly ITransientCachingQueryHandlerInvoker<GetSiteOverviewPanelQuery, SiteOverviewView> _getSiteOverviewPanelQueryHandler;
@@ -277,8 +277,8 @@ public class AlarmManagementService : RefreshingDataServiceBase,
     }
 
     /// <summary>
-    /// Hides the base Dispose instead of overriding it, so the observers are unregistered only when
-    /// it is called through this type.
+    /// Because this class lists IDisposable itself, disposing through that interface reaches this
+    /// method.
     /// </summary>
     public new void Dispose()
     {

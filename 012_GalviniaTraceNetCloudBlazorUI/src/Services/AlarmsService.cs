@@ -14,7 +14,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services;
 /// Tracks alarms for the one device last requested. The timer re-queries that device, and live
 /// events pass only for it.
 /// </summary>
-public class AlarmsService : RefreshingDataServiceBase, IAlarmsService, IEventObserver<AlarmStateUpdatedMessage>
+public class AlarmsService : RefreshingDataServiceBase, IAlarmsService, IEventObserver<AlarmStateUpdatedMessage>, IDisposable
 {
     private readonly IQueryHandlerInvoker<GetLatestCircuitAlarmsByDeviceIdQuery, ConcurrentDictionary<string, ConcurrentDictionary<byte, Alarm>>> _getLatestCircuitAlarmsQueryHandler;
 
@@ -100,7 +100,8 @@ public class AlarmsService : RefreshingDataServiceBase, IAlarmsService, IEventOb
     }
 
     /// <summary>
-    /// Hides the base Dispose; unregistration runs only when called through this type.
+    /// Because this class lists IDisposable itself, disposing through that interface reaches this
+    /// method.
     /// </summary>
     public new void Dispose()
     {

@@ -21,7 +21,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services
     /// Loads one device's settings, keeps them keyed by (SettingType, Index), validates and saves
     /// edits, and applies live change messages from the setting event hub to the loaded settings.
     /// </summary>
-    public class SettingsService : RefreshingDataServiceBase, ISettingsService, IEventObserver<SettingChangeMessage>
+    public class SettingsService : RefreshingDataServiceBase, ISettingsService, IEventObserver<SettingChangeMessage>, IDisposable
     {
         private readonly IQueryHandlerInvoker<GetSettingsByDeviceIdQuery, ConfigurationSettings> _getDeviceSettingsQueryHandler;
         private readonly IQueryHandlerInvoker<GetSettingOptionsByControllerTypeAndSettingTypeQuery, List<SettingOption>> _getDeviceSettingOptionsQueryHandler;
@@ -303,8 +303,8 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services
         }
 
         /// <summary>
-        /// Hides the base Dispose with new, so this body runs only when called through this type or
-        /// an interface that maps to it.
+        /// Because this class lists IDisposable itself, disposing through that interface reaches
+        /// this method.
         /// </summary>
         public new void Dispose()
         {

@@ -65,9 +65,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.MessageObservers
                 Task.Run(() =>
                 {
                     var cachedPanelDetails = _getAllPanelDetailsQueryHandler.Handle(new GetAllPanelDetailsQuery(), false);
-                    // DeviceId is used both as the panel key and as the circuit key, so only
-                    // entries whose panel and circuit share that id get updated.
-                    if (!cachedPanelDetails.TryGetValue(eventMessage.DeviceId, out var panelView))
+                    // DeviceId is the circuit's id; the panel is the one whose circuits hold it.
+                    var panelView = cachedPanelDetails.Values.FirstOrDefault(panel => panel.Circuits.ContainsKey(eventMessage.DeviceId));
+                    if (panelView == null)
                         return;
 
                     if (!panelView.Circuits.TryGetValue(eventMessage.DeviceId, out var circuitView))

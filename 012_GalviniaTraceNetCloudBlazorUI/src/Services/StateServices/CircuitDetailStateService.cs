@@ -24,7 +24,7 @@ internal class CircuitDetailStateService : RefreshingDataServiceBase,ICircuitDet
     IEventObserver<NewReadingMessage>,
     IEventObserver<SettingChangeMessage>,
     IEventObserver<AlarmStateUpdatedMessage>,
-    IDeviceCommunicationStatusObserver
+    IDeviceCommunicationStatusObserver, IDisposable
 {
     private readonly IQueryHandler<GetCircuitDetailQuery, CircuitDetailView> _getCircuitDetailQueryHandler;
     private readonly IGenesisServerSettingsProvider _settingsProvider;
@@ -201,8 +201,8 @@ internal class CircuitDetailStateService : RefreshingDataServiceBase,ICircuitDet
     }
 
     /// <summary>
-    /// Hides the base Dispose instead of overriding it, so this body runs only when called through
-    /// this class type; disposing through a base reference leaves the hub registrations in place.
+    /// Because this class lists IDisposable itself, disposing through that interface reaches this
+    /// method.
     /// </summary>
     public new void Dispose()
     {

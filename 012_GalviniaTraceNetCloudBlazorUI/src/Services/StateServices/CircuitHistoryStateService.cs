@@ -24,7 +24,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.StateServices;
 /// </summary>
 public class CircuitHistoryStateService : RefreshingDataServiceBase, ICircuitHistoryService,
     IEventObserver<NewReadingMessage>,
-    IEventObserver<SettingChangeMessage>
+    IEventObserver<SettingChangeMessage>, IDisposable
 {
     private readonly IQueryHandler<GetCircuitReadingsQuery, CircuitReadingsView> _getCircuitReadingsQueryHandler;
     private readonly IQueryHandler<GetCircuitDetailQuery, CircuitDetailView> _getCircuitDetailQueryHandler;

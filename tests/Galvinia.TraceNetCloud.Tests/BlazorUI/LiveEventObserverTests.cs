@@ -1,0 +1,65 @@
+using System.Collections;
+using System.Reflection;
+using Galvinia.TraceNetCloud.BlazorUI.API.EventMessages;
+using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
+using Galvinia.TraceNetCloud.BlazorUI.Services.Global;
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Alarms;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms.Queries;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms.Views;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Views;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Panels.Queries;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Panels.Views;
+using Galvinia.TraceNetCloud.Tests.BlazorUIViews;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace Galvinia.TraceNetCloud.Tests.BlazorUI;
+
+/// <summary>
+/// The event hubs and the observers the web program's services register with them.
+/// </summary>
+public sealed class LiveEventObserverTests : ViewTestContext
+{
+    [Fact]
+    public void An_alarm_state_reaches_the_cached_detail_of_the_panel_holding_the_circuit()
+    {
+        Guid panelId = Guid.NewGuid(), circuitId = Guid.NewGuid();
+        Answer<GetAllPanelDetailsQuery, Dictionary<Guid, PanelDetailView>>(_ => new() { [panelId] = new PanelDetailView { Circuits = { [circuitId] = new CircuitDetailView() } } });
+        Answer<GetActiveAlarmsQuery, ActiveAlarmView>(_ => new());
+        Services.GetRequiredService<IAlarmStateUpdatedMessageObserver>();
+
+        Services.GetRequiredService<AlarmEventHub>().ProcessNewEventMessage(new AlarmStateUpdatedMessage
+            { DeviceId = circuitId, DeviceIndex = 1, AlarmType = nameof(EmbryxAlarmType.TemperatureLow), AlarmState = nameof(EmbryxAlarmState.Active) });
+
+        var circuit = Services.GetRequiredService<IPersistentCachingQueryHandlerInvoker<GetAllPanelDetailsQuery, Dictionary<Guid, PanelDetailView>>>()
+            .Handle(new GetAllPanelDetailsQuery())[panelId].Circuits[circuitId];
+        Assert.True(SpinWait.SpinUntil(() => circuit.Alarms.TryGetValue(nameof(EmbryxAlarmType.TemperatureLow), out var alarms)
+                                             && alarms.TryGetValue(1, out var alarm) && alarm.State == EmbryxAlarmState.Active, 5000));
+    }
+
+    [Theory]
+    [InlineData(typeof(ISettingsService))]
+    [InlineData(typeof(IAlarmsService))]
+    [InlineData(typeof(IAlarmManagementService))]
+    [InlineData(typeof(ICircuitDetailService))]
+    [InlineData(typeof(ICircuitHistoryService))]
+    public void A_closed_circuit_scope_takes_its_service_off_every_hub(Type service)
+    {
+        var scope = Services.GetRequiredService<IServiceScopeFactory>().CreateScope();
+        var instance = scope.ServiceProvider.GetRequiredService(service);
+        Assert.Contains(instance, HubObservers());
+
+        scope.Dispose();
+
+        Assert.DoesNotContain(instance, HubObservers());
+    }
+
+    /// <summary>The observers every registered hub holds (its private observer list).</summary>
+    private List<object> HubObservers() => Services
+        .Where(d => d.ServiceType.Namespace == typeof(EventHub).Namespace && d.ServiceType.Name.EndsWith("EventHub"))
+        .Select(d => Services.GetRequiredService(d.ServiceType))
+        .SelectMany(hub => (hub.GetType().BaseType!.IsGenericType ? hub.GetType().BaseType! : hub.GetType())
+            .GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+            .Select(f => f.GetValue(hub)).OfType<IEnumerable>().SelectMany(list => list.Cast<object>()))
+        .ToList();
+}
