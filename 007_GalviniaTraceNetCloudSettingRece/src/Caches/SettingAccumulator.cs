@@ -125,7 +125,16 @@ public class SettingAccumulator : ISettingAccumulator
     private void ProcessSettings(List<SettingDto> readings)
     {
         using SqlConnection connection = new(_connectionStringProvider.DecryptedGenesisServerConnectionString);
-        connection.Open();
+        try
+        {
+            connection.Open();
+        }
+        catch (Exception e)
+        {
+            // A batch whose connection does not open is dropped like a failed one; the loop goes on.
+            Console.WriteLine(e);
+            return;
+        }
         using SqlTransaction transaction = connection.BeginTransaction();
         // A failure rolls back the whole batch, so none of its settings are recorded and they are
         // not retried.

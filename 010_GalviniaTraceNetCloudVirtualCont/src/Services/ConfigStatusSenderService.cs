@@ -46,7 +46,7 @@ FROM Circuit circuit
             _messageSubmitter = messageSubmitter;
             _siteIdProvider = siteIdProvider;
             _connectionStringProvider = connectionStringProvider;
-            // AutoReset is false; each send restarts the timer itself, so ticks never overlap.
+            // AutoReset is false; each send and the end of every cycle restart the timer.
             _sendStatusMessageTimer = new System.Timers.Timer
             {
                 Interval = TimeSpan.FromMinutes(2).TotalMilliseconds,
@@ -55,8 +55,19 @@ FROM Circuit circuit
             };
 
             // Runs on a thread-pool thread. An exception from the database query here is not
-            // caught.
-            _sendStatusMessageTimer.Elapsed += (_, _) => SendConfigStatusMessages();
+            // caught (the timer swallows it), but the timer is restarted after every cycle, also
+            // one that threw or found no steam traces.
+            _sendStatusMessageTimer.Elapsed += (_, _) =>
+            {
+                try
+                {
+                    SendConfigStatusMessages();
+                }
+                finally
+                {
+                    _sendStatusMessageTimer.Start();
+                }
+            };
         }
 
         private void SendConfigStatusMessages()

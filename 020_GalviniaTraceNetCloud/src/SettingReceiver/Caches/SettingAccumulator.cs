@@ -143,7 +143,16 @@ public class SettingAccumulator : ISettingAccumulator
     private void ProcessSettings(List<SettingDto> readings)
     {
         using var connection = new SqlConnection(_connectionStringProvider.DecryptedGenesisServerConnectionString);
-        connection.Open();
+        try
+        {
+            connection.Open();
+        }
+        catch (Exception e)
+        {
+            // A batch whose connection does not open is dropped like a failed one; the loop goes on.
+            Console.WriteLine(e);
+            return;
+        }
 
         using var transaction = connection.BeginTransaction();
         try

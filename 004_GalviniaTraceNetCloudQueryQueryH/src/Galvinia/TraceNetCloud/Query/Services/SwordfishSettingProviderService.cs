@@ -81,7 +81,8 @@ SELECT NetworkDeviceId, SettingType, CurrentValue FROM swordfishSettings";
     /// </summary>
     private void RefreshTimerTick()
     {
-        if (!_connectionStringTester.TryTestConnectionString(out _, (_genesisServerAppSettings.ConnectionStrings.DefaultConnection).Decrypt()))
+        // The tester decrypts the string it is given, so it takes the stored (encrypted) form.
+        if (!_connectionStringTester.TryTestConnectionString(out _, _genesisServerAppSettings.ConnectionStrings.DefaultConnection))
         {
             return;
         }

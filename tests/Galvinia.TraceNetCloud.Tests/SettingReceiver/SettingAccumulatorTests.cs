@@ -1,0 +1,32 @@
+using Galvinia.TraceNetCloud.Core.Database;
+using Galvinia.TraceNetCloud.SettingReceiver.Caches;
+using Galvinia.TraceNetCloud.SettingReceiver.Definitions;
+using Galvinia.TraceNetCloud.SettingReceiver.IoC;
+using Galvinia.TraceNetCloud.Tests.Shared;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace Galvinia.TraceNetCloud.Tests.SettingReceiver;
+
+/// <summary>
+/// The SettingReceiver's own accumulator (one setting a batch), wired as its Program does, writing to a
+/// database server that cannot be reached.
+/// </summary>
+public class SettingAccumulatorTests
+{
+    [Fact]
+    public void A_batch_whose_database_does_not_open_is_dropped_and_the_next_batch_is_still_tried()
+    {
+        var database = new UnreachableDatabase();
+        var services = ReceiverServices.Create();
+        services.AddMessageProcessors();
+        services.AddSingleton<IConnectionStringProvider>(database);
+        var accumulator = services.BuildServiceProvider().GetRequiredService<ISettingAccumulator>();
+        var setting = new SettingDto(Guid.NewGuid(), "TemperatureMaintain", "40.0", "degC", 0);
+
+        accumulator.AddSetting(setting);
+        accumulator.AddSetting(setting);
+
+        Assert.True(database.WaitForReads(2));
+    }
+}
