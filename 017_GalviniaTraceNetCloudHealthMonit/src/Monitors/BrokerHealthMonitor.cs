@@ -59,9 +59,9 @@ public class BrokerHealthMonitor : HealthMonitorBase
 
     private void EvaluateBrokerHealth(bool canConnect)
     {
-        // Active means healthy in this codebase: a successful connection sets the alert Active,
-        // and a failure sets it Inactive.
-        var alertState = canConnect ? SystemAlertState.Active : SystemAlertState.Inactive;
+        // A failure sets the alert Active, the state the web UI lists; a successful connection
+        // sets it Inactive.
+        var alertState = canConnect ? SystemAlertState.Inactive : SystemAlertState.Active;
 
         RecordSystemAlertState(AssociatedItem, SystemAlertType.RabbitMQConnectivity, alertState,
             SystemAlertSeverity.High);

@@ -118,15 +118,15 @@ public class BrokerQueueHealthMonitor : HealthMonitorBase
         // Medium, and 30 then 30 gives High.
         if (queueInfo.MessagesReady == 0 )
         {
-            RecordAlertResult(alertType, SystemAlertState.Active, SystemAlertSeverity.None);
+            RecordAlertResult(alertType, SystemAlertState.Inactive, SystemAlertSeverity.None);
         }
         else if (_queueReadyMessages.TryGetValue(queueInfo.Name, out var existingReadyCount) &&  existingReadyCount > queueInfo.MessagesReady  )
         {
-            RecordAlertResult(alertType, SystemAlertState.Inactive, SystemAlertSeverity.Medium);
+            RecordAlertResult(alertType, SystemAlertState.Active, SystemAlertSeverity.Medium);
         }
         else
         {
-            RecordAlertResult(alertType, SystemAlertState.Inactive, SystemAlertSeverity.High);
+            RecordAlertResult(alertType, SystemAlertState.Active, SystemAlertSeverity.High);
         }
 
         // The count is stored after the evaluation so the next run compares against this run's

@@ -20,7 +20,7 @@ namespace Galvinia.TraceNetCloud.HealthMonitor.Monitors;
 public class DatabaseDiskSpaceHealthMonitor : HealthMonitorBase
 {
     /// <summary>
-    /// FreeSpaceMB defaults to -1 so a row without a value falls outside the 0 to critical range
+    /// FreeSpaceMB defaults to -1 so a row without a value falls outside the 0 to warning range
     /// checked later.
     /// </summary>
     public class DbDriveInfo
@@ -155,13 +155,12 @@ DROP TABLE #DBInfo;
     private void RecordDiskSpaceAlert( DbDriveInfo dbDriveInfo)
     {
 
-        // Free space from 0 up to the critical threshold makes the alert Inactive, meaning
-        // unhealthy here; Between is assumed to be inclusive. Severity is then High below critical
-        // and Medium below warning. With critical 100 and warning 500, 80 MB is Inactive/High,
-        // while 300 MB is Active/None because the severity only applies when the state is
-        // Inactive.
-        var alertState = dbDriveInfo.FreeSpaceMB.Between(0, _alertThresholds.FreeSpaceMBCritical) ? SystemAlertState.Inactive : SystemAlertState.Active;
-        var alertSeverity = alertState == SystemAlertState.Inactive && dbDriveInfo.FreeSpaceMB < _alertThresholds.FreeSpaceMBWarning ? (dbDriveInfo.FreeSpaceMB < _alertThresholds.FreeSpaceMBCritical ? SystemAlertSeverity.High : SystemAlertSeverity.Medium) : SystemAlertSeverity.None;
+        // Free space from 0 up to, not including, the warning threshold makes the alert Active,
+        // the state the web UI lists. Severity is then High below critical and Medium below
+        // warning. With critical 100 and warning 500, 80 MB is Active/High, 300 MB is
+        // Active/Medium and 600 MB is Inactive/None.
+        var alertState = dbDriveInfo.FreeSpaceMB.Between(0, _alertThresholds.FreeSpaceMBWarning, maxValueInclusive: false) ? SystemAlertState.Active : SystemAlertState.Inactive;
+        var alertSeverity = alertState == SystemAlertState.Active && dbDriveInfo.FreeSpaceMB < _alertThresholds.FreeSpaceMBWarning ? (dbDriveInfo.FreeSpaceMB < _alertThresholds.FreeSpaceMBCritical ? SystemAlertSeverity.High : SystemAlertSeverity.Medium) : SystemAlertSeverity.None;
 
         RecordSystemAlertState($"SQL Available Space Low: {dbDriveInfo.DatabaseName}", SystemAlertType.SqlDriveSpaceAvailabilityLow, alertState, alertSeverity);
 

@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Net.Http.Headers;
+using System.Reflection;
 using System.Text;
 using Galvinia.Logging.IoC;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.SystemAlerts.Commands;
@@ -45,26 +46,35 @@ public sealed class HealthMonitorTests : IDisposable
         _connection.Dispose();
     }
 
-    [Fact]
-    public async Task The_broker_monitor_records_the_broker_reachable_as_Active()
+    /// <summary>The repository stores the state's name; the web UI lists the rows stored as 'Active'.</summary>
+    [Theory]
+    [InlineData(5672, "Inactive")]
+    [InlineData(5999, "Active")]
+    public async Task The_broker_monitor_records_a_failed_connection_in_the_state_the_web_UI_lists(int brokerPort, string storedState)
     {
-        await Monitor<BrokerHealthMonitor>(Services(5672)).RunHealthCheck();
+        await Monitor<BrokerHealthMonitor>(Services(brokerPort)).RunHealthCheck();
 
         var alert = Assert.Single(_recorded);
         Assert.Equal("RabbitMQ", alert.AssociatedItem);
         Assert.Equal(SystemAlertType.RabbitMQConnectivity, alert.SystemAlertType);
-        Assert.Equal(SystemAlertState.Active, alert.SystemAlertState);
+        Assert.Equal(storedState, alert.SystemAlertState.ToString());
+        Assert.Equal(SystemAlertSeverity.High, alert.SystemAlertSeverity);
     }
 
-    [Fact]
-    public async Task The_broker_monitor_records_a_broker_on_a_wrong_port_as_Inactive()
+    /// <summary>With warning 500 MB and critical 100 MB; the check's query needs SQL Server, so its row is handed in.</summary>
+    [Theory]
+    [InlineData(80, SystemAlertState.Active, SystemAlertSeverity.High)]
+    [InlineData(300, SystemAlertState.Active, SystemAlertSeverity.Medium)]
+    [InlineData(600, SystemAlertState.Inactive, SystemAlertSeverity.None)]
+    public void The_disk_space_monitor_raises_the_alert_below_the_warning_level(double freeSpaceMB, SystemAlertState state, SystemAlertSeverity severity)
     {
-        await Monitor<BrokerHealthMonitor>(Services(5999)).RunHealthCheck();
+        var monitor = Monitor<DatabaseDiskSpaceHealthMonitor>(Services(5672));
+        var row = new DatabaseDiskSpaceHealthMonitor.DbDriveInfo { DatabaseName = "GenesisServer", FreeSpaceMB = freeSpaceMB };
+        typeof(DatabaseDiskSpaceHealthMonitor).GetMethod("RecordDiskSpaceAlert", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(monitor, [row]);
 
         var alert = Assert.Single(_recorded);
-        Assert.Equal(SystemAlertType.RabbitMQConnectivity, alert.SystemAlertType);
-        Assert.Equal(SystemAlertState.Inactive, alert.SystemAlertState);
-        Assert.Equal(SystemAlertSeverity.High, alert.SystemAlertSeverity);
+        Assert.Equal(SystemAlertType.SqlDriveSpaceAvailabilityLow, alert.SystemAlertType);
+        Assert.Equal((state, severity), (alert.SystemAlertState, alert.SystemAlertSeverity));
     }
 
     [Fact]
@@ -78,7 +88,7 @@ public sealed class HealthMonitorTests : IDisposable
         var alert = Assert.Single(_recorded);
         Assert.Equal($"Queue Queue Backed Up: {_queue}", alert.AssociatedItem);
         Assert.Equal(SystemAlertType.BackedUpMessageBroker, alert.SystemAlertType);
-        Assert.Equal(SystemAlertState.Inactive, alert.SystemAlertState);
+        Assert.Equal(SystemAlertState.Active, alert.SystemAlertState);
         Assert.Equal(SystemAlertSeverity.High, alert.SystemAlertSeverity);
     }
 
@@ -123,7 +133,11 @@ public sealed class HealthMonitorTests : IDisposable
         var config = JObject.FromObject(new
         {
             ReadingReceiverSettings = new { QueueName = _queue, ExchangeName = "amq.topic", QueueTopicFilters = new[] { "#" } },
-            HealthMonitorSettings = new { QueueName = "HealthMonitor", QueueTopicFilters = Array.Empty<string>(), HealthMonitorRunIntervalMs = 60000 },
+            HealthMonitorSettings = new
+            {
+                QueueName = _queue + "-monitor", QueueTopicFilters = Array.Empty<string>(), HealthMonitorRunIntervalMs = 60000,
+                DatabaseDiskSpaceAlertThresholds = new { FreeSpaceMBWarning = 500, FreeSpaceMBCritical = 100 },
+            },
         }).ToObject<Config>()!;
 
         var services = new ServiceCollection();

@@ -52,10 +52,10 @@ namespace Galvinia.TraceNetCloud.Core.Enumerations.SystemAlerts
     public enum SystemAlertState : byte
     {
         Active = 0,
-        // The health monitor's names: Okay is the healthy state it otherwise writes as Active,
-        // Critical the faulted one it writes as Inactive.
-        Okay = Active,
+        // The health monitor's names: Critical is a failed check, written as Active so the web UI
+        // lists it; Okay a healthy one, written as Inactive.
+        Critical = Active,
         Inactive = 1,
-        Critical = Inactive,
+        Okay = Inactive,
     }
 }
