@@ -144,7 +144,7 @@ public class MessageReceiverTests
         ResolveWithoutTheDatabaseLoad().ProcessMessage(Message("testsite.devices.0C1B2C3D00000000.status.heartbeat", $$"""{ "value": "{{value}}" }"""));
 
         NLog.LogManager.Flush();
-        using var file = new FileStream(Path.Combine(AppContext.BaseDirectory, "logs", "messages.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+        using var file = new FileStream(Path.Combine(Environment.CurrentDirectory, "Common", "Logs", System.Diagnostics.Process.GetCurrentProcess().ProcessName, $"{DateTime.Now:yyyy-MM-dd}.messages.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         Assert.Contains(value, new StreamReader(file).ReadToEnd());
     }
 
