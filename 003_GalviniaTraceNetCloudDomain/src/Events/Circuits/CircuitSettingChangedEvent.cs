@@ -83,14 +83,14 @@ public class CircuitSettingChangedEvent : DomainEventBase<CircuitSettingChangedE
     {
         return new
         {
-            CircuitId,
-            CircuitName,
+            DeviceId = CircuitId,
+            DeviceName = CircuitName,
             DeviceType,
             ExternalId,
-            SettingName = SettingType.ToString(),
-            DisplayString = DisplayUnit.DisplayString(),
-            OldValue = ConvertToDisplayUnits(NewValue),
-            NewValue = ConvertToDisplayUnits(NewValue),
+            SettingType = SettingType.ToString(),
+            Unit = DisplayUnit.DisplayString(),
+            CurrentValue = ConvertToDisplayUnits(NewValue),
+            RequestedValue = ConvertToDisplayUnits(NewValue),
             DeviceIndex
         };
     }

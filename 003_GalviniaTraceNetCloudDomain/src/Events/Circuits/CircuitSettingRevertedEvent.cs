@@ -53,9 +53,9 @@ public class CircuitSettingRevertedEvent : DomainEventBase<CircuitSettingReverte
                 : "";
         return new
         {
-            Title = "Timed Out",
-            SeverityName = "Info",
-            AppMessage = $"{CircuitName} {SettingType} change timed out{portFirmwarePortion}"
+            MessageHeader = "Timed Out",
+            MessagePriority = "Info",
+            MessageText = $"{CircuitName} {SettingType} change timed out{portFirmwarePortion}"
         };
     }
 

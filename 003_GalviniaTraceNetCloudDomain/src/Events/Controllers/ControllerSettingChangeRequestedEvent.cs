@@ -43,12 +43,12 @@ namespace Galvinia.TraceNetCloud.Domain.Events.Controllers
         {
             return new
             {
-                ControllerId,
-                ControllerName,
+                DeviceId = ControllerId,
+                DeviceName = ControllerName,
                 DeviceType,
                 ExternalId,
                 SettingType = SettingType.ToString(),
-                Units = Unit.ToDisplayUnit(),
+                Unit = Unit.ToDisplayUnit(),
                 CurrentValue,
                 RequestedValue
             };

@@ -88,12 +88,12 @@ namespace Galvinia.TraceNetCloud.Domain.Events.Controllers
         {
             return new
             {
-                ControllerId,
-                ControllerName,
+                DeviceId = ControllerId,
+                DeviceName = ControllerName,
                 DeviceType,
                 ExternalId,
                 SettingType = SettingType.ToString(),
-                Units = Unit.ToDisplayUnit(),
+                Unit = Unit.ToDisplayUnit(),
                 CurrentValue = NewValue,
                 RequestedValue = NewValue
             };

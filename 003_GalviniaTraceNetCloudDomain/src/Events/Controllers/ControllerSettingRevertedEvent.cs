@@ -43,9 +43,9 @@ public class ControllerSettingRevertedEvent
     {
         return new
         {
-            AlertReason = $"Timed Out",
-            AlertLevel = "Info",
-            AlertDescription = $"{this.ControllerName} {this.SettingType} change timed out"
+            MessageHeader = $"Timed Out",
+            MessagePriority = "Info",
+            MessageText = $"{this.ControllerName} {this.SettingType} change timed out"
         };
     }
 }

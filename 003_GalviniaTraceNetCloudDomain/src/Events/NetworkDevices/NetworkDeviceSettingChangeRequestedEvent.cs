@@ -35,20 +35,20 @@ namespace Galvinia.TraceNetCloud.Domain.Events.NetworkDevices
 
         /// <summary>
         /// Builds the same notice shape as the changed event so that both can be shown the same
-        /// way. The current value maps to OldValue and the requested value maps to NewValue.
+        /// way.
         /// </summary>
         public object ToSettingChangeMessage()
         {
             return new
             {
-                NetworkDeviceId,
-                NetworkDeviceName,
+                DeviceId = NetworkDeviceId,
+                DeviceName = NetworkDeviceName,
                 DeviceType,
                 ExternalId,
                 SettingType = SettingType.ToString(),
-                OldSettingUnit = OldSettingUnit.ToDisplayUnit(),
-                OldValue = CurrentValue,
-                NewValue = RequestedValue
+                Unit = OldSettingUnit.ToDisplayUnit(),
+                CurrentValue,
+                RequestedValue
             };
         }
     }

@@ -40,20 +40,20 @@ namespace Galvinia.TraceNetCloud.Domain.Events.NetworkDevices
 
         /// <summary>
         /// Builds the user-facing change notice. The setting type goes out as its enum name, and
-        /// the unit goes out as its display form.
+        /// the unit goes out as its display form. Both values carry NewValue, as the change is applied.
         /// </summary>
         public object ToSettingChangeMessage()
         {
             return new
             {
-                NetworkDeviceId,
-                NetworkDeviceName,
+                DeviceId = NetworkDeviceId,
+                DeviceName = NetworkDeviceName,
                 DeviceType,
                 ExternalId,
                 SettingType = SettingType.ToString(),
                 Unit = Unit.ToString().ToDisplayUnit(),
-                OldValue = OldValue,
-                NewValue = NewValue
+                CurrentValue = NewValue,
+                RequestedValue = NewValue
             };
         }
     }

@@ -39,9 +39,9 @@ namespace Galvinia.TraceNetCloud.Domain.Events.NetworkDevices
         {
             return new
             {
-                Title = "Timed Out",
-                Subtype = "Info",
-                Details = $"{NetworkDeviceName} {SettingType} change timed out"
+                MessageHeader = "Timed Out",
+                MessagePriority = "Info",
+                MessageText = $"{NetworkDeviceName} {SettingType} change timed out"
             };
         }
     }

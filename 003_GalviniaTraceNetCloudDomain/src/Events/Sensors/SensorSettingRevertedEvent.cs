@@ -41,9 +41,9 @@ public class SensorSettingRevertedEvent : DomainEventBase<SensorSettingRevertedE
     {
         return new
         {
-            Title = "Timed Out",
-            Level = "Info",
-            Message = $"{SensorName} {SettingType} change timed out"
+            MessageHeader = "Timed Out",
+            MessagePriority = "Info",
+            MessageText = $"{SensorName} {SettingType} change timed out"
         };
     }
 }

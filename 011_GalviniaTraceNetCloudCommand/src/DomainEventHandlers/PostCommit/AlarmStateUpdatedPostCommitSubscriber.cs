@@ -83,30 +83,30 @@ namespace Galvinia.TraceNetCloud.Command.DomainEventHandlers.PostCommit
             {
                 AlarmStateUpdatedEvent e => new
                 {
-                    alarmExternalId = e.ExternalId,
+                    externalId = e.ExternalId,
                     deviceId,
                     deviceIndex = e.DeviceIndex,
                     alarmType = e.AlarmType.ToString(),
                     alarmState = e.AlarmState.ToString(),
-                    dateTimeStamp = e.EventDate,
+                    eventDate = e.EventDate,
                 },
                 AlarmAckRequestedEvent e => new
                 {
-                    alarmExternalId = e.ExternalId,
+                    externalId = e.ExternalId,
                     deviceId,
                     deviceIndex = e.DeviceIndex,
                     alarmType = e.Type.ToString(),
                     alarmState = EmbryxAlarmState.Acknowledging.ToString(),
-                    dateTimeStamp = e.AckDateTime
+                    eventDate = e.AckDateTime
                 },
                 ClearAlarmRequestedEvent e => new
                 {
-                    alarmExternalId = e.ExternalId,
+                    externalId = e.ExternalId,
                     deviceId,
                     deviceIndex = e.DeviceIndex,
                     alarmType = e.Type.ToString(),
                     alarmState = EmbryxAlarmState.Clearing.ToString(),
-                    dateTimeStamp = e.AckDateTime
+                    eventDate = e.AckDateTime
                 },
                 _ => new { }
             };

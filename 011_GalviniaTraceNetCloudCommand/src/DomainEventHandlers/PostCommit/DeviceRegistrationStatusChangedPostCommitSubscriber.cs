@@ -67,7 +67,7 @@ public class DeviceRegistrationStatusChangedPostCommitSubscriber : IPostCommitDo
         {
             DeviceId = deviceId,
             ExternalId = externalId,
-            RegistrationStatus = status
+            NewStatus = status
         };
         RestHelper.SendRestMessageAsync(_genesisServerAppSettings,  _applicationSettingsProvider.ReceiverServiceSettings, _logHelper, "v1/event/deviceregistrationchanged", dto);        
     }

@@ -51,11 +51,11 @@ public class FirmwareUpdateProgressChangedPostCommitSubscriber : IPostCommitDoma
         {
             FirmwareUpdateProgressReportedEvent reportEvent when reportEvent != null => new {reportEvent.DeviceId, reportEvent.ExternalId
                                                     , reportEvent.FirmwareUpdateProgress.Progress
-                                                    , reportEvent.FirmwareUpdateProgress.UpdateStartedDate, reportEvent.FirmwareUpdateProgress.VersionNumber, Status = reportEvent.FirmwareUpdateProgress.Status.ToString()},
+                                                    , reportEvent.FirmwareUpdateProgress.UpdateStartedDate, FirmwareVersion = reportEvent.FirmwareUpdateProgress.VersionNumber, UpdateStatus = reportEvent.FirmwareUpdateProgress.Status.ToString()},
             
             DeviceFirmwareUpdateCompletedEvent completedEvent when completedEvent != null => new { completedEvent.DeviceId, completedEvent.ExternalId
                                                     , completedEvent.FirmwareUpdateProgress.Progress
-                                                    , completedEvent.FirmwareUpdateProgress.UpdateStartedDate, completedEvent.FirmwareUpdateProgress.VersionNumber, Status = completedEvent.FirmwareUpdateProgress.Status.ToString()},
+                                                    , completedEvent.FirmwareUpdateProgress.UpdateStartedDate, FirmwareVersion = completedEvent.FirmwareUpdateProgress.VersionNumber, UpdateStatus = completedEvent.FirmwareUpdateProgress.Status.ToString()},
             _ => new { }
         };
         RestHelper.SendRestMessageAsync(_genesisServerAppSettings, _applicationSettingsProvider.ReceiverServiceSettings, _logHelper, "v1/event/firmwareUpdateProgressChanged", dto);

@@ -50,9 +50,9 @@ public class OpenJoiningModeChangedPostCommitSubscriber : IPostCommitDomainEvent
         // NetworkDeviceId is sent in the "D" format: lowercase hex, hyphen-separated, no braces.
         var dto = new
         {
-            NetworkDeviceId = eventInfo.NetworkDeviceId.ToString("D"),
+            DeviceId = eventInfo.NetworkDeviceId.ToString("D"),
             eventInfo.ExternalId,
-            IsEnabled = newModeValue
+            IsActive = newModeValue
         };
         RestHelper.SendRestMessageAsync(_genesisServerAppSettings, _applicationSettingsProvider.ReceiverServiceSettings, _logHelper, "v1/event/openjoiningmodechanged", dto);
     }

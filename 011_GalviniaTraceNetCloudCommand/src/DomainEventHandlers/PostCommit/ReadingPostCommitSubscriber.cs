@@ -72,8 +72,8 @@ public class ReadingPostCommitSubscriber : IPostCommitDomainEventSubscriber
                 DeviceId = deviceId,
                 eventInfo.NewReading.ExternalId,
                 eventInfo.NewReading.DeviceIndex,
-                Type = eventInfo.NewReading.Type.ToString(),
-                Value = new UnitValue()
+                ReadingType = eventInfo.NewReading.Type.ToString(),
+                Reading = new UnitValue()
                     {Unit = eventInfo.NewReading.DisplayUnit.DisplayString(), Value = Math.Round(eventInfo.NewReading.DisplayValue, 1).ToString()},
                 OccurredAt = eventInfo.NewReading.OccurredAt
             };

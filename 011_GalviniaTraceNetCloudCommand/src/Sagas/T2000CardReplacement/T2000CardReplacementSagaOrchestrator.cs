@@ -313,13 +313,13 @@ namespace Galvinia.TraceNetCloud.Command.Sagas.T2000CardReplacement
             // Fire and forget: the state machine does not wait for the REST call, and the call
             // handles its own errors through the log helper.
             Task.Run(async () =>
-                await RestUtility.SendRestMessageAsync(_restUrl, _logHelper, "v1/event/t2000cardupdatecomplete", new { sagaComplete.ControllerDeviceId, Completed = true }));
+                await RestUtility.SendRestMessageAsync(_restUrl, _logHelper, "v1/event/t2000cardupdatecomplete", new { sagaComplete.ControllerDeviceId, Success = true }));
         }
 
         private void NotifyUiOfFailure(SagaFailed sagaComplete)
         {
             Task.Run(async () =>
-                await RestUtility.SendRestMessageAsync(_restUrl, _logHelper, "v1/event/t2000cardupdatecomplete", new { sagaComplete.ControllerDeviceId, Completed = false }));
+                await RestUtility.SendRestMessageAsync(_restUrl, _logHelper, "v1/event/t2000cardupdatecomplete", new { sagaComplete.ControllerDeviceId, Success = false }));
         }
 
         private EmbryxMessage CreateRemoveCardMessage()

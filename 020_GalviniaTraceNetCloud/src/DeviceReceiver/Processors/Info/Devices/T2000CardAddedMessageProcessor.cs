@@ -24,7 +24,7 @@ internal class T2000CardAddedMessageProcessor : IT2000CardAddedMessageProcessor
 	{
 		// The value is converted to a string before the task starts, so a null value throws here,
 		// on the caller's thread.
-		var cardMessage = new { message.ExternalId, Value = message.Value.ToString() };
+		var cardMessage = new { message.ExternalId, Payload = message.Value.ToString() };
 		// The call is fire-and-forget: the caller doesn't wait for the send, and any exception in
 		// the task goes unobserved here.
 		Task.Run(async () =>
