@@ -32,13 +32,16 @@ public partial class AlarmStateCache
     /// </summary>
     public void RemoveEntry(EmbryxAlarmType alarmType, string externalId, int deviceIndex)
     {
+        var key = $"{externalId}{alarmType}{deviceIndex}";
         _cacheLock.EnterWriteLock();
         try
         {
-            _alarmStates.TryRemove($"{externalId}{alarmType}{deviceIndex}", out _);
+            _logHelper.LogTrace($"Attempting to remove cache entry with key: {key}");
+            _alarmStates.TryRemove(key, out _);
         }
         finally
         {
+            _logHelper.LogTrace("Exiting write lock after removing entry.");
             _cacheLock.ExitWriteLock();
         }
     }

@@ -278,19 +278,7 @@ public partial class AlarmStateCache : IAlarmStateCache, IDisposable
             return;
         }
 
-        var alarmType = GetAlarmType(alarmMessage);
-        var key = $"{alarmMessage.ExternalId}{alarmType}{alarmMessage.DeviceIndex}";
-        _cacheLock.EnterWriteLock();
-        try
-        {
-            _logHelper.LogTrace($"Attempting to remove cache entry with key: {key}");
-            _alarmStates.TryRemove(key, out _);
-        }
-        finally
-        {
-            _logHelper.LogTrace("Exiting write lock after removing entry.");
-            _cacheLock.ExitWriteLock();
-        }
+        RemoveEntry(GetAlarmType(alarmMessage), alarmMessage.ExternalId, alarmMessage.DeviceIndex);
     }
 
     public bool TryGetCurrentAlarmState(EmbryxMessage alarmMessage, out EmbryxAlarmState alarmState)
