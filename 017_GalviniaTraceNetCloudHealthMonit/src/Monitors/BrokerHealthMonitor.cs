@@ -46,7 +46,7 @@ public class BrokerHealthMonitor : HealthMonitorBase
                 Enabled = _messageBrokerSettings.UseTls, 
                 ServerName = _messageBrokerSettings.HostName,
                 CertPath = _messageBrokerSettings.CertPath,
-                CertPassphrase = _messageBrokerSettings.CertPassphrase
+                CertPassphrase = _messageBrokerSettings.CertPassphrase.Decrypt()
             }
         };
 

@@ -142,7 +142,7 @@ namespace Galvinia.TraceNetCloud.Command.Sagas.T2000CardReplacement
 
         private void StartProcessing()
         {
-            Thread thread = new Thread(ProcessStates);
+            Thread thread = new Thread(ProcessStates) { IsBackground = true };
             thread.Start();
         }
 
