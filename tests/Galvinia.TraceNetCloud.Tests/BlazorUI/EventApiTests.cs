@@ -150,6 +150,8 @@ public sealed class EventSenderTests : IClassFixture<EventSenderTests.WebProgram
             new[] { $"setting {Id} Bridge 1 Bridge {ExternalId} Name a b  0" } },
         { "circuit setting changed", web => Publish(web, new CircuitSettingChangedEvent(Id, "Circuit 1", ExternalId, EmbryxCircuitSetting.Voltage, "10", "20", Unit.Celsius, Unit.Celsius, 1)),
             new[] { $"setting {Id} Circuit 1 Circuit {ExternalId} Voltage 20 20 °C 1" } },
+        { "circuit setting requested", web => Publish(web, new CircuitSettingChangeRequestedEvent(Id, "Circuit 1", ExternalId, EmbryxCircuitSetting.TemperatureMaintain, 1, new("°C", "10"), new("°C", "20"))),
+            new[] { $"setting {Id} Circuit 1 Circuit {ExternalId} TemperatureMaintain 10 20 °C 1" } },
         { "controller setting requested", web => Publish(web, new ControllerSettingChangeRequestedEvent(Id, "Controller 1", ExternalId, EmbryxControllerSetting.Name, "a", "b", "degC", 0)),
             new[] { $"setting {Id} Controller 1 Controller {ExternalId} Name a b °C 0" } },
         { "firmware", web => Publish(web, new FirmwareUpdateProgressReportedEvent(Id, ExternalId, "Gateway", null!, new FirmwareUpdateProgress("2.1.0", 40, At, At, null, FirmwareUpdateStatus.InProgress))),

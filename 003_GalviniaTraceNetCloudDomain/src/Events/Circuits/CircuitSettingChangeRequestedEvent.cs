@@ -9,7 +9,7 @@ namespace Galvinia.TraceNetCloud.Domain.Events.Circuits;
 /// Request to change a circuit setting, keeping current and requested values in both server and
 /// display units.
 /// </summary>
-public class CircuitSettingChangeRequestedEvent : DomainEventBase<CircuitSettingChangeRequestedEvent>, IMutateCircuitSetting
+public class CircuitSettingChangeRequestedEvent : DomainEventBase<CircuitSettingChangeRequestedEvent>, IMutateCircuitSetting, ICreateSettingChangeMessage
 {
     public CircuitSettingChangeRequestedEvent(Guid circuitId,
         string circuitName,
@@ -60,14 +60,14 @@ public class CircuitSettingChangeRequestedEvent : DomainEventBase<CircuitSetting
     {
         return new
         {
-            CircuitId,
-            CircuitName,
+            DeviceId = CircuitId,
+            DeviceName = CircuitName,
             DeviceType,
             ExternalId,
-            SettingName = SettingType.ToString(),
+            SettingType = SettingType.ToString(),
             Unit= CurrentDisplayUnitValue.Unit,
-            OldValue = CurrentDisplayUnitValue.Value,
-            NewValue= RequestedDisplayUnitValue.Value,
+            CurrentValue = CurrentDisplayUnitValue.Value,
+            RequestedValue= RequestedDisplayUnitValue.Value,
             DeviceIndex
         };
     }
