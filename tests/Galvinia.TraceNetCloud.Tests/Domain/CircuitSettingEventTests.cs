@@ -4,6 +4,7 @@ using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Events.Circuits;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Galvinia.TraceNetCloud.Tests.Domain;
@@ -35,5 +36,18 @@ public class CircuitSettingEventTests
         circuit.AddSetting(EmbryxCircuitSetting.TemperatureMaintain, "10", Unit.Celsius, Unit.Celsius, 0);
 
         Assert.Empty(circuit.GetPendingEvents().OfType<CircuitSettingChangedEvent>());
+    }
+
+    [Fact]
+    public void ChangedAmbientSetpointGoesOutAsATemperatureAndDeadBandAsADifference()
+    {
+        var circuit = NewCircuit();
+
+        circuit.AddSetting(EmbryxCircuitSetting.AmbientTemperatureSetpoint, "20", Unit.Celsius, Unit.Fahrenheit, 0);
+        circuit.AddSetting(EmbryxCircuitSetting.SetPointDeadBandTemperature, "5", Unit.Celsius, Unit.Fahrenheit, 0);
+
+        var shown = circuit.GetPendingEvents().OfType<CircuitSettingChangedEvent>()
+            .Select(e => JObject.FromObject(e.ToSettingChangeMessage())["CurrentValue"]!.ToString());
+        Assert.Equal(new[] { "68.0", "9.0" }, shown);
     }
 }

@@ -114,10 +114,10 @@ public class CircuitSettingChangedEvent : DomainEventBase<CircuitSettingChangedE
         // prints "50" or "50.0".
         var format = settingMetadata.ValueType.IsIntegerType() ? "F0" : "F1";
         var num = double.Parse(value);
-        // Only the ambient temperature setpoint is converted as a temperature; every other setting
-        // gets the non-temperature conversion.
-        var isTemperature = SettingType == EmbryxCircuitSetting.AmbientTemperatureSetpoint;
-        var convertedValue = UnitConverter.Convert(num, ServerUnit, DisplayUnit, isTemperature);
+        // Only the dead band is a temperature difference, as on the query side; every other
+        // setting is converted as a value.
+        var isDelta = SettingType == EmbryxCircuitSetting.SetPointDeadBandTemperature;
+        var convertedValue = UnitConverter.Convert(num, ServerUnit, DisplayUnit, isDelta);
 
         return convertedValue.ToString(format);
     }

@@ -71,8 +71,8 @@ public class CircuitSettingRevertedEvent : DomainEventBase<CircuitSettingReverte
 
         var format = settingMetadata.ValueType.IsIntegerType() ? "F0" : "F1";
         var num = double.Parse(value);
-        var isTemperature = SettingType == EmbryxCircuitSetting.AmbientTemperatureSetpoint;
-        var convertedValue = UnitConverter.Convert(num, ServerUnit, DisplayUnit, isTemperature);
+        var isDelta = SettingType == EmbryxCircuitSetting.SetPointDeadBandTemperature;
+        var convertedValue = UnitConverter.Convert(num, ServerUnit, DisplayUnit, isDelta);
 
         return convertedValue.ToString(format);
     }
