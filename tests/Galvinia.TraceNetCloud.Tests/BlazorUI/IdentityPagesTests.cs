@@ -21,6 +21,7 @@ namespace Galvinia.TraceNetCloud.Tests.BlazorUI;
 public sealed class IdentityPagesTests : IAsyncLifetime
 {
     private const string AdminId = "63d1ea67-c273-426a-8a91-24e46cef1666";
+    private const string AdminPassword = "Heat-Trace1";
     private readonly SqliteConnection _identityDb = new("DataSource=:memory:");
     private WebApplication _app = null!;
     private HttpClient _client = null!;
@@ -39,10 +40,17 @@ public sealed class IdentityPagesTests : IAsyncLifetime
         _app.UseAuthentication();
         _app.UseAuthorization();
         _app.MapRazorPages();
-        // The seeded admin's password hash is a placeholder: it is signed in as the login page would.
-        _app.MapGet("/sign-in-admin", async (SignInManager<TraceNetIdentityUser> signIn) => await signIn.SignInAsync((await signIn.UserManager.FindByIdAsync(AdminId))!, false));
         using (var scope = _app.Services.CreateScope())
+        {
             scope.ServiceProvider.GetRequiredService<TraceNetIdentityContext>().Database.EnsureCreated();
+            // The seeded admin's password hash is a placeholder: the admin is given a password here, and
+            // the e-mail that the unique-email rule asks of every user that UserManager saves.
+            var users = scope.ServiceProvider.GetRequiredService<UserManager<TraceNetIdentityUser>>();
+            var admin = (await users.FindByIdAsync(AdminId))!;
+            admin.Email = "admin@example.com";
+            await users.RemovePasswordAsync(admin);
+            await users.AddPasswordAsync(admin, AdminPassword);
+        }
         await _app.StartAsync();
         _client = new HttpClient { BaseAddress = new Uri(_app.Urls.First()) };
     }
@@ -57,10 +65,12 @@ public sealed class IdentityPagesTests : IAsyncLifetime
     [Fact]
     public async Task An_account_manager_sees_the_users_opens_a_profile_and_saving_it_returns_to_the_users()
     {
-        Assert.Equal("/Identity/Account/Login", (await _client.GetAsync("/Identity/Account/Manage/ManageUsers")).RequestMessage!.RequestUri!.AbsolutePath);
-        await _client.GetAsync("/sign-in-admin");
+        var login = await _client.GetAsync("/Identity/Account/Manage/ManageUsers");
+        Assert.Equal("/Identity/Account/Login", login.RequestMessage!.RequestUri!.AbsolutePath);
+        var signedIn = await PostLoginAsync(login, AdminPassword);
 
-        Assert.Contains($"<a href=\"/Identity/Account/Manage/UserProfile?id={AdminId}\">admin</a>", await _client.GetStringAsync("/Identity/Account/Manage/ManageUsers"));
+        Assert.Equal("/Identity/Account/Manage/ManageUsers", signedIn.RequestMessage!.RequestUri!.AbsolutePath);
+        Assert.Contains($"<a href=\"/Identity/Account/Manage/UserProfile?id={AdminId}\">admin</a>", await signedIn.Content.ReadAsStringAsync());
         var profile = await _client.GetStringAsync($"/Identity/Account/Manage/UserProfile?id={AdminId}");
         Assert.Contains("value=\"Genesis Server Admin\"", profile);
         Assert.Contains("<option selected=\"selected\">Admin</option>", profile);
@@ -76,4 +86,22 @@ public sealed class IdentityPagesTests : IAsyncLifetime
         Assert.Contains("User profile has been updated", users);
         Assert.Contains("<td>Site Admin</td>", users);
     }
+
+    [Fact]
+    public async Task A_wrong_password_stays_on_the_login_page_signed_out()
+    {
+        var rejected = await PostLoginAsync(await _client.GetAsync("/Identity/Account/Login"), "Wrong-Pass1");
+
+        Assert.Equal("/Identity/Account/Login", rejected.RequestMessage!.RequestUri!.AbsolutePath);
+        Assert.Contains("Invalid login attempt.", await rejected.Content.ReadAsStringAsync());
+        Assert.Equal("/Identity/Account/Login", (await _client.GetAsync("/Identity/Account/Manage/ManageUsers")).RequestMessage!.RequestUri!.AbsolutePath);
+    }
+
+    /// <summary>Posts the login form the page served, with the admin's user name.</summary>
+    private async Task<HttpResponseMessage> PostLoginAsync(HttpResponseMessage loginPage, string password) =>
+        await _client.PostAsync(loginPage.RequestMessage!.RequestUri, new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["__RequestVerificationToken"] = Regex.Match(await loginPage.Content.ReadAsStringAsync(), "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value,
+            ["Input.UserName"] = "admin", ["Input.Password"] = password,
+        }));
 }
