@@ -16,14 +16,13 @@ public static class GenesisServerConfigurationWriter
 
     try
     {
-      // Any other filename writes an empty object, replacing the file's contents with "{}".
-      var file = new JObject();
+      // Any other filename is read from disk as is; a missing file starts from an empty object.
+      var file = File.Exists(Path.Combine(path, filename)) ? JObject.Parse(File.ReadAllText(Path.Combine(path, filename))) : new JObject();
       switch (filename)
       {
         case "appsettings.json":
-          // Rebuilt from the loaded settings, merged with the environment file, so environment
-          // overrides are written into the base file too.
-          file = JObject.Parse(JsonConvert.SerializeObject(new GenesisServerSettingsProvider().GetAppSettings()));
+          // Read from the base file itself, so environment overrides stay out of it.
+          file = JObject.Parse(File.ReadAllText(Path.Combine(path, filename)));
           break;
         case "config.json":
           file = JObject.Parse(JsonConvert.SerializeObject(new GenesisServerSettingsProvider().GetConfigSettings()));

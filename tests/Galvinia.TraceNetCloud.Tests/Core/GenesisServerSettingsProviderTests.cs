@@ -67,6 +67,19 @@ public class GenesisServerSettingsProviderTests : IDisposable
         Assert.Throws<FileNotFoundException>(() => new GenesisServerSettingsProvider());
     }
 
+    [Fact]
+    public void Updating_a_key_in_an_environment_file_keeps_its_other_settings()
+    {
+        var directory = Directory.CreateTempSubdirectory().FullName;
+        File.WriteAllText(Path.Combine(directory, "appsettings.Production.json"), """{ "RestUrl": "http://a", "LogLevel": "Info" }""");
+
+        GenesisServerConfigurationWriter.TryUpdateSettings(directory, "appsettings.Production.json", "RestUrl", "http://b", out var error);
+
+        Assert.Null(error);
+        Assert.Equal("""{"RestUrl":"http://b","LogLevel":"Info"}""",
+            Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(directory, "appsettings.Production.json"))).ToString(Newtonsoft.Json.Formatting.None));
+    }
+
     private static string InBaseDirectory(string fileName) =>
         Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
 }
