@@ -37,8 +37,16 @@ public class HealthMonitorProcessor
         _healthMonitorServices = healthMonitorServices.ToList();
 
         // At construction every live alert is reset to Inactive with severity None, so alerts left
-        // over from a previous run do not persist until the first check replaces them.
-        _queryRunner.ExecuteQuery("UPDATE LiveSystemAlert SET SystemAlertState = 'Inactive', SystemAlertSeverity = 'None', LastUpdatedDate = GETUTCDATE()");
+        // over from a previous run do not persist until the first check replaces them. A failed
+        // reset is logged, and the monitor still starts.
+        try
+        {
+            _queryRunner.ExecuteQuery("UPDATE LiveSystemAlert SET SystemAlertState = 'Inactive', SystemAlertSeverity = 'None', LastUpdatedDate = GETUTCDATE()");
+        }
+        catch (Exception ex)
+        {
+            _logHelper.LogError(ex);
+        }
 
         _timer.Interval = _healthMonitorSettings.HealthMonitorRunIntervalMs;
         // AutoReset is false, so the timer fires once per Start; Timer_Elapsed restarts it only

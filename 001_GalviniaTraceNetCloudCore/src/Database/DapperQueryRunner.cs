@@ -13,7 +13,7 @@ public class DapperQueryRunner : IQueryRunner
   }
 
   /// <summary>
-  /// Errors are swallowed, so a failed statement is indistinguishable from success.
+  /// Errors are passed on to the caller.
   /// </summary>
   public void ExecuteQuery(string queryText, object? param = null, string? connectionString = null)
   {
@@ -25,12 +25,13 @@ public class DapperQueryRunner : IQueryRunner
     }
     catch (Exception)
     {
-      // Swallow errors for now
+      // Pass errors on to the caller
+      throw;
     }
   }
 
   /// <summary>
-  /// Any error, including a bad connection, returns an empty list just like a query with no rows.
+  /// Any error, including a bad connection, is passed on to the caller.
   /// </summary>
   public List<T> Query<T>(string queryText, object? param = null, string? connectionString = null)
   {
@@ -41,7 +42,8 @@ public class DapperQueryRunner : IQueryRunner
     }
     catch (Exception)
     {
-      // Swallow errors for now
+      // Pass errors on to the caller
+      throw;
     }
 
     return new List<T>();
