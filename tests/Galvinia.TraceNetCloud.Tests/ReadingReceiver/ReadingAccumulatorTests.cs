@@ -33,4 +33,27 @@ public class ReadingAccumulatorTests
         // One read by the constructor's collation query, then one for each batch.
         Assert.True(database.WaitForReads(3));
     }
+
+    [Fact]
+    public void A_batch_still_being_filled_when_the_receiver_stops_is_written()
+    {
+        var database = new UnreachableDatabase();
+        var services = ReceiverServices.Create();
+        services.AddMessageProcessors();
+        services.AddSingleton<IConnectionStringProvider>(database);
+        var provider = services.BuildServiceProvider();
+        var settings = provider.GetRequiredService<IGenesisServerSettingsProvider>().GetConfigSettings().ReadingReceiverSettings;
+        settings.ReadingCacheMaxBatchSize = 100;
+        settings.ReadingCacheFlushIntervalMilliseconds = 60000;
+        var accumulator = provider.GetRequiredService<IReadingAccumulator>();
+        using var stop = new CancellationTokenSource();
+        accumulator.SetCancellationToken(stop.Token);
+
+        accumulator.AddReading(new ReadingDto(Guid.NewGuid(), 1, 1, "Temperature", 0, DateTimeOffset.UtcNow, 20, "degC", 2));
+        Thread.Sleep(1000);
+        stop.Cancel();
+
+        // The constructor's collation query, then the one batch.
+        Assert.True(database.WaitForReads(2));
+    }
 }

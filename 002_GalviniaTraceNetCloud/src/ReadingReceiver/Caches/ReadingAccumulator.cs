@@ -99,9 +99,16 @@ public class ReadingAccumulator : IReadingAccumulator
             {
                 // A timeout of -1 waits indefinitely, so the elapsed-time check only runs after a
                 // reading arrives. An idle batch therefore flushes when the next reading comes in.
-                if (_readings.TryTake(out var reading, -1, _cancellationToken))
+                try
                 {
-                    batch.Add(reading);
+                    if (_readings.TryTake(out var reading, -1, _cancellationToken))
+                    {
+                        batch.Add(reading);
+                    }
+                }
+                catch (OperationCanceledException)
+                {
+                    break;
                 }
                 if (stopwatch.Elapsed >= _flushInterval || _cancellationToken.IsCancellationRequested)
                 {
@@ -112,10 +119,11 @@ public class ReadingAccumulator : IReadingAccumulator
 
             if (batch.Count > 0)
             {
-                _batches.Add(batch, _cancellationToken);
+                _batches.Add(batch);
             }
         }
 
+        _batches.CompleteAdding();
         _ = Task.Run(DatabaseSubmission, _cancellationToken);
     }
 
@@ -142,18 +150,18 @@ public class ReadingAccumulator : IReadingAccumulator
                 if (_batches.Count == 0)
                 {
                     // Sleeps only when the queue is empty, so a backlog is processed back to back.
-                    Task.Delay(100, _cancellationToken).Wait(_cancellationToken);
+                    _cancellationToken.WaitHandle.WaitOne(100);
                 }
             }
             else
             {
-                Task.Delay(100, _cancellationToken).Wait(_cancellationToken);
+                _cancellationToken.WaitHandle.WaitOne(100);
             }
         }
 
         while (true)
         {
-            if (!_batches.TryTake(out var batch))
+            if (!_batches.TryTake(out var batch, -1))
             {
                 break;
             }
