@@ -1,6 +1,7 @@
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Events.Circuits;
@@ -49,5 +50,15 @@ public class CircuitSettingEventTests
         var shown = circuit.GetPendingEvents().OfType<CircuitSettingChangedEvent>()
             .Select(e => JObject.FromObject(e.ToSettingChangeMessage())["CurrentValue"]!.ToString());
         Assert.Equal(new[] { "68.0", "9.0" }, shown);
+    }
+
+    [Fact]
+    public void InProgressReportForTheRunningVersionWithNoTrackedUpdateIsIgnored()
+    {
+        var gateway = new Swordfish(Guid.NewGuid(), "gw", "0000000000000000", "1.0", null!, true, null);
+
+        gateway.RecordFirmwareUpdateProgress("1.0", 50, Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums.FirmwareUpdateStatus.InProgress, DateTimeOffset.UtcNow);
+
+        Assert.Null(gateway.FirmwareUpdateProgress);
     }
 }

@@ -43,9 +43,9 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices
       FirmwareVersion = firmwareVersion;
       FirmwareUpdateProgress = firmwareUpdateProgress;
       IsAvailable = isAvailable;
-      // ToDictionary throws on duplicate Setting keys, so at most one setting per type may be
-      // passed even when device indexes differ.
-      _settings = settings?.ToDictionary(o => o.Setting) ?? new Dictionary<EmbryxNetworkDeviceSetting, NetworkDeviceSetting>();
+      // Only one setting per type is kept here, the one with the lowest device index; all indexes
+      // are kept in _indexedSettings.
+      _settings = settings?.GroupBy(o => o.Setting).ToDictionary(g => g.Key, g => g.OrderBy(o => o.DeviceIndex).First()) ?? new Dictionary<EmbryxNetworkDeviceSetting, NetworkDeviceSetting>();
       // Stays null when no settings are given, unlike _settings which falls back to an empty
       // dictionary.
       _indexedSettings = settings?.GroupBy(o => o.Setting).ToDictionary(o => o.Key, o => (IReadOnlyDictionary<byte, SettingBase<EmbryxNetworkDeviceSetting>>)o.ToDictionary(a => a.DeviceIndex, v => (SettingBase<EmbryxNetworkDeviceSetting>)v));
@@ -144,6 +144,8 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices
       this.InitializeFirmwareUpdate(versionNumber, eventTimestamp);
       this._logHelper?.LogTrace(this.FirmwareUpdateProgress);
       var previous = FirmwareUpdateProgress;
+      if (previous is null)
+        return;
       this._logHelper?.LogTrace(null);
       // The start date is carried over from the previous progress so the whole update keeps one
       // start time.
