@@ -18,7 +18,7 @@ public class Swordfish : NetworkDeviceBase
 {
     public override string DeviceType => "Gateway";
 
-    public Swordfish(Guid deviceId, string name, string externalId, string firmwareVersion, FirmwareUpdateProgress firmwareUpdateProgress, bool isAvailable, Guid? locationId, IEnumerable<NetworkDeviceSetting> settings = null, ILogHelper logHelper = null) : base(deviceId, name, "0000000000000000", firmwareVersion, firmwareUpdateProgress, isAvailable, locationId, settings, logHelper)
+    public Swordfish(Guid deviceId, string name, string externalId, string firmwareVersion, FirmwareUpdateProgress firmwareUpdateProgress, bool isAvailable, Guid? locationId, IEnumerable<NetworkDeviceSetting> settings = null, ILogHelper logHelper = null) : base(deviceId, name, externalId, firmwareVersion, firmwareUpdateProgress, isAvailable, locationId, settings, logHelper)
     {
     }
 
