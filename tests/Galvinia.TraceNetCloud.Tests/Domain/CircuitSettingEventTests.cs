@@ -2,6 +2,7 @@ using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Events.Circuits;
@@ -60,5 +61,15 @@ public class CircuitSettingEventTests
         gateway.RecordFirmwareUpdateProgress("1.0", 50, Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums.FirmwareUpdateStatus.InProgress, DateTimeOffset.UtcNow);
 
         Assert.Null(gateway.FirmwareUpdateProgress);
+    }
+
+    [Fact]
+    public void AddSettingReplacesAnExistingPanelSetting()
+    {
+        var panel = new GenesisPanel(Guid.NewGuid(), "P1", Guid.NewGuid(), new[] { new PanelSetting(EmbryxPanelSetting.StartupDelay, "s", "10") });
+
+        panel.AddSetting(EmbryxPanelSetting.StartupDelay, "20", "s");
+
+        Assert.Equal("20", panel.Settings[(EmbryxPanelSetting.StartupDelay, 0)].CurrentValue);
     }
 }

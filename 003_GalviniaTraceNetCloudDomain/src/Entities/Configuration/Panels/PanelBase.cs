@@ -148,11 +148,15 @@ public abstract class PanelBase : DomainEntityBase, IRenamable
         else
         {
             settingType.EmbryxSettingMetadata().ValidateInput(newValue);
-            // Only missing entries are inserted; an existing entry is left as is here while the
-            // changed event still reports the new value.
+            // Missing entries are inserted and existing entries are replaced, so the stored value
+            // matches what the changed event reports.
             if (oldSetting == null)
             {
                 _settings.Add((settingType, index), new PanelSetting(settingType, unit, newValue, newValue, index));
+            }
+            else
+            {
+                _settings[(settingType, index)] = new PanelSetting(settingType, unit, newValue, newValue, index);
             }
 
             RaiseEvent(new PanelSettingChangedEvent(PanelId, Name, settingType, index, oldSetting?.CurrentValue, newValue, unit));
