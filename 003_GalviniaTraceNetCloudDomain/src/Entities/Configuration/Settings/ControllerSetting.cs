@@ -18,7 +18,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings
         /// </summary>
         public override SettingBase<EmbryxControllerSetting> Clone()
         {
-            return new ControllerSetting(Setting, Unit, CurrentValue, RequestedValue);
+            return new ControllerSetting(Setting, Unit, CurrentValue, RequestedValue, DeviceIndex);
         }
     }
 }
