@@ -6,6 +6,7 @@ using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Events.Circuits;
+using Galvinia.TraceNetCloud.Domain.Events.Controllers;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -71,5 +72,13 @@ public class CircuitSettingEventTests
         panel.AddSetting(EmbryxPanelSetting.StartupDelay, "20", "s");
 
         Assert.Equal("20", panel.Settings[(EmbryxPanelSetting.StartupDelay, 0)].CurrentValue);
+    }
+
+    [Fact]
+    public void ControllerCreatedEventWithoutEntityBuildsItsMessage()
+    {
+        var created = new ControllerCreatedEvent { ControllerId = Guid.NewGuid(), ControllerType = "GenesisDuo", Name = "C1" };
+
+        Assert.Equal("GenesisDuo", JObject.FromObject(created.ToControllerChangedMessage())["ControllerType"]!.ToString());
     }
 }

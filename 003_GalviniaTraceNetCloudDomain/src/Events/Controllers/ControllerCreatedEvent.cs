@@ -10,8 +10,8 @@ namespace Galvinia.TraceNetCloud.Domain.Events.Controllers
     public class ControllerCreatedEvent : DomainEventBase<ControllerCreatedEvent>, ICreateControllerChangedMessage
     {
         /// <summary>
-        /// The parameterless constructor leaves NewController null, so ToControllerChangedMessage
-        /// throws on such an instance.
+        /// The parameterless constructor leaves NewController null; ToControllerChangedMessage
+        /// reads the copied properties instead.
         /// </summary>
         public ControllerCreatedEvent()
         {
@@ -29,8 +29,8 @@ namespace Galvinia.TraceNetCloud.Domain.Events.Controllers
         }
 
         /// <summary>
-        /// Records the given device type instead of the controller's own, but
-        /// ToControllerChangedMessage still reports the controller's own type.
+        /// Records the given device type instead of the controller's own, and
+        /// ToControllerChangedMessage reports the recorded type.
         /// </summary>
         public ControllerCreatedEvent(ControllerBase newController, DeviceType controllerTypeOverride)
         {
@@ -64,17 +64,17 @@ namespace Galvinia.TraceNetCloud.Domain.Events.Controllers
         public Guid? PanelId { get; set; }
 
         /// <summary>
-        /// Reads from NewController rather than the copied properties, so it needs the entity and
-        /// ignores any type override.
+        /// Reads from the copied properties rather than NewController, so it works without the entity and
+        /// reports any type override.
         /// </summary>
         public object ToControllerChangedMessage()
         {
             return new
             {
                 EventName = GetType().Name,
-                ControllerId = NewController.ControllerId,
-                ControllerType = NewController.ControllerType.ToString(),
-                Name = NewController.Name
+                ControllerId = ControllerId,
+                ControllerType = ControllerType,
+                Name = Name
             };
         }
     }
