@@ -76,9 +76,9 @@ namespace Galvinia.TraceNetCloud.Domain.Events.Controllers
                     : default(Dalrevik.Enumerations.Unit);
 
         /// <summary>
-        /// Re-read on every access and not stored, so each read returns a different, later time.
+        /// Captured once when the event is created, so every read returns the same time.
         /// </summary>
-        public DateTimeOffset OriginalEventTimestamp => DateTimeOffset.UtcNow;
+        public DateTimeOffset OriginalEventTimestamp { get; } = DateTimeOffset.UtcNow;
 
         /// <summary>
         /// Both CurrentValue and RequestedValue carry NewValue, because once the change is applied
