@@ -56,7 +56,7 @@ namespace Galvinia.TraceNetCloud.Domain.Helpers
                     {
                         continue;
                     }
-                    allValid = allValid && Validate(embryxCircuitSettingMap[propertyName], circuit, property, validationResults[circuit.ID]);
+                    allValid = Validate(embryxCircuitSettingMap[propertyName], circuit, property, validationResults[circuit.ID]) && allValid;
                 }
             }
             return allValid;
@@ -75,6 +75,7 @@ namespace Galvinia.TraceNetCloud.Domain.Helpers
                 var actualValue = (string)info.GetValue(circuit);
                 if (!EmbryxCircuitSettingValidationHelper.CheckCircuitSettingValueType(embryxCircuitSetting, actualValue))
                 {
+                    validationDictionary.Add(embryxCircuitSetting, $"Validation for {embryxCircuitSetting} failed");
                     return false;
                 }
                 var isValid = !string.IsNullOrEmpty(EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(embryxCircuitSetting, actualValue));
