@@ -122,9 +122,9 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
 
                 for (var rtdIndex = 0; rtdIndex < controller.RtdsPerCircuit; rtdIndex++)
                 {
-                    // Circuit number 0 keeps the bare circuit name, so its RTDs share one name
-                    // when there is more than one per circuit.
-                    var rtdName = circuitNumber != 0 ? $"{circuitName}-{rtdIndex + 1}" : circuitName;
+                    // A single RTD keeps the bare circuit name; when there is more than one per
+                    // circuit, each RTD gets a numeric suffix.
+                    var rtdName = controller.RtdsPerCircuit > 1 ? $"{circuitName}-{rtdIndex + 1}" : circuitName;
                     // The RTD channel starts at 3, so the first RTD of a circuit uses channel 3.
                     _createSensorService.CreateDuoRtd(controller.ControllerId,
                                                       circuitId,
