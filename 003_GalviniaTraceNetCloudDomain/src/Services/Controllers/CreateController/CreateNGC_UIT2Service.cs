@@ -74,6 +74,8 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
             // Each distinct slot is handled once, so circuits that share a slot end up under the
             // same module.
             var distinctSlotNumbers = circuitNumbers.Select(i => i.Value).Distinct().ToList();
+            existingPanel = null;
+            existingCardSlots = null;
             if (panelId != null)
             {
                 existingPanel = _controllerBaseDependencies.PanelRepository.GetById((Guid)panelId, true);
@@ -100,6 +102,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
                 else
                 {
                     ValidateOrTransformAddress(networkDeviceId, panelId, controllerAddress);//if exist, then no create new card, just add new circuits
+                    ValidatePanelStartingCircuitNumber((Guid)panelId, new List<int>(), 0, 0);
                     var existingCircuits = existingCardSlots.Where(i => i.Value == currentSlot).ToList();
                     // Finds the module that already owns a circuit in this slot; the new circuits
                     // are attached to it.
