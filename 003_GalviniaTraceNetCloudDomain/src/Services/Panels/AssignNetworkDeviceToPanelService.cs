@@ -43,10 +43,9 @@ public class AssignNetworkDeviceToPanelService(
         if (!_networkDeviceRepository.Exists(networkDeviceId))
         {
             PanelBase newPanel = _panelRepository.GetById(panelId, loadChildren: true);
-            if(newPanel is not null)
+            if(newPanel is not null && newPanel.NetworkDeviceId is not null)
             {
-                // Throws if the panel has no bridge yet, since NetworkDeviceId is dereferenced
-                // with !.
+                // Skipped if the panel has no bridge yet, since there is nothing to relocate.
                 _relocateNetworkDeviceService.RelocateNetworkDevice(newPanel.NetworkDeviceId!.Value, networkDeviceId);
             }
             return;
