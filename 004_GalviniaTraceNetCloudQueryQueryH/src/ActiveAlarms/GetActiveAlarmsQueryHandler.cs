@@ -28,8 +28,8 @@ public class GetActiveAlarmsQueryHandler :
     }
 
     /// <summary>
-    /// Any failure, from the database or from parsing, yields an empty ActiveAlarmView instead of
-    /// an exception.
+    /// Any failure, from the database or from parsing, is propagated to the caller as an
+    /// exception.
     /// </summary>
     public ActiveAlarmView Handle(GetActiveAlarmsQuery query)
     {
@@ -84,7 +84,7 @@ public class GetActiveAlarmsQueryHandler :
         }
         catch
         {
-            return new ActiveAlarmView();
+            throw;
         }
     }
 
