@@ -126,6 +126,7 @@ public class CircuitDetailView: IComparable<CircuitDetailView>
         ProcessTag          = other.ProcessTag;
         ControllerType      = other.ControllerType;
         LockoutTagOut       = other.LockoutTagOut;
+        CommError           = other.CommError;
         HeaterPercentage    = other.HeaterPercentage;
         Temperature         = other.Temperature;
         Current             = other.Current;
