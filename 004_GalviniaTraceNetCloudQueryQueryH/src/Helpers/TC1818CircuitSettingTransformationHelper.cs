@@ -17,8 +17,8 @@ namespace Galvinia.TraceNetCloud.Query.QueryHandlers.Helpers
             DeviceType controllerType,
             IReadOnlyDictionary<string, ConfigurationSetting> controllerSettings)
         {
-            // HasFlag passes when controllerType's bits are contained in TC1818.
-            if (!DeviceType.TC1818.HasFlag(controllerType))
+            // HasFlag passes when TC1818's bits are contained in controllerType.
+            if (!controllerType.HasFlag(DeviceType.TC1818))
             {
                 return;
             }
