@@ -77,19 +77,19 @@ WHERE
                         .ToLookup(o => o.DeviceId);
 
 				    // SingleOrDefault throws if more than one Swordfish device is open; with none,
-				    // the dictionary is null.
+				    // the dictionary is empty.
 				    var swordfishSettings = swordfishLookup
                         .SingleOrDefault()?
-                        .ToDictionary(o => o.SettingType);
+                        .ToDictionary(o => o.SettingType) ?? new Dictionary<string, DeviceReadingModel>();
 
                     var deviceType = DeviceType.Swordfish;
 				    // The Swordfish settings are built even when only one Bonefish is requested,
 				    // because Bonefish files inherit values from them.
 				    var deviceReadingModels = GetNetworkDeviceConfigSettings(deviceType, swordfishSettings);
 
-				    // First throws when no Swordfish rows exist and a device id is given.
-				    if (!query.NetworkDeviceId.HasValue || 
-                        query.NetworkDeviceId.Value == swordfishLookup.First().Key)
+				    // Without Swordfish rows no gateway.config is written.
+				    if (swordfishLookup.Any() && (!query.NetworkDeviceId.HasValue || 
+                        query.NetworkDeviceId.Value == swordfishLookup.First().Key))
 				    {
 				        //add Swordfish Configuration
 					    AddSwordfishConfigFileToArchive(zipArchive, deviceReadingModels);
@@ -127,7 +127,6 @@ WHERE
 	        // With no stored rows, defaults carry the struct's default values: null strings and an
 	        // empty Guid.
 	        var defaultValues = default(DeviceReadingModel);
-	        // Dereferences deviceReadingModels, so a null dictionary throws here.
 	        if (deviceReadingModels.Values.Any())
 	        {
 		        defaultValues = deviceReadingModels.First().Value;
