@@ -15,6 +15,6 @@ namespace Galvinia.TraceNetCloud.Query.QueryHandlers.Notes.Models
 
         public string LastUpdatedBy { get; set; }
 
-        public DateTimeOffset? LastUpdatedDateUTC { get; set; } = DateTimeOffset.UtcNow;
+        public DateTimeOffset? LastUpdatedDateUTC { get; set; } = null;
     }
 }
