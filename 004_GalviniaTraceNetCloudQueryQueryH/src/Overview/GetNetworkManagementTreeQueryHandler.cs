@@ -51,9 +51,9 @@ DECLARE @siteId uniqueidentifier = (SELECT TOP 1 nd.NetworkDeviceId FROM dbo.Net
 			WHEN ds.CurrentValue IS NULL THEN
 				CONVERT(varchar(3), CONVERT(INT, CONVERT(varbinary, '0x' + RIGHT('00000000'+SUBSTRING(c.ExternalId, 13, 2), 8), 1)))
 			WHEN CONVERT(int, CONVERT(varbinary(8), '0x'+RIGHT('00000000'+SUBSTRING(ds.CurrentValue, 3, 8), 8), 1)) > 0xFFFFFF THEN
-				RIGHT('00000000'+ds.CurrentValue, 8)
+				RIGHT('00000000'+SUBSTRING(ds.CurrentValue, 3, LEN(ds.CurrentValue)), 8)
 			ELSE
-				RIGHT('000000'+ds.CurrentValue, 6)
+				RIGHT('000000'+SUBSTRING(ds.CurrentValue, 3, LEN(ds.CurrentValue)), 6)
 		END
     FROM dbo.vwActiveControllers c JOIN dbo.NetworkDevice nd ON nd.NetworkDeviceId = c.NetworkDeviceId
 		LEFT JOIN dbo.vwCurrentSettings ds ON ds.DeviceId = c.ControllerId AND c.ControllerType LIKE 'HTC%' AND ds.SettingType = 'HardwareId'
