@@ -131,7 +131,7 @@ SELECT
 FROM
 	dbo.vwCircuitDetails cd
 	LEFT JOIN dbo.Panel panel ON panel.PanelId = cd.PanelId
-WHERE @panelId IS NULL OR cd.PanelId = @panelId
+WHERE @panelId IS NULL OR ISNULL(cd.PanelId, cd.ControllerId) = @panelId
 
 ;WITH circuitAlarms AS (
 	   SELECT DISTINCT
