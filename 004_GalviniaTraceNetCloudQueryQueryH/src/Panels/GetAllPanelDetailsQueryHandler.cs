@@ -108,8 +108,8 @@ public class GetAllPanelDetailsQueryHandler : IQueryHandler<GetAllPanelDetailsQu
 		var controllers = new ConcurrentDictionary<Guid, Dictionary<string, ConfigurationSetting>>();
 		
 		var circuits = new ConcurrentDictionary<Guid, CircuitDetailView>();
-		// setCircuit runs on several threads while sharing one SqlConnection through
-		// DeviceSettingsService.
+		// setCircuit runs on several threads; each DeviceSettingsService call uses its own
+		// SqlConnection.
 		Parallel.ForEach(multi.Read<CircuitDto>(), circuit =>
 		{
 			// TryAdd keeps only the first row for a CircuitId; a later duplicate is dropped.
@@ -142,7 +142,11 @@ public class GetAllPanelDetailsQueryHandler : IQueryHandler<GetAllPanelDetailsQu
 
 			// Controller settings are loaded once per controller; later circuits on the same
 			// controller still make the query, but their result is discarded by TryAdd.
-			controllers.TryAdd(circuit.ControllerId,DeviceSettingsService.GetDeviceSettings<EmbryxControllerSetting>(connection, circuit.ControllerId, controllerType).ToDictionary(o => o.SettingType));
+			using (var settingsConnection = new SqlConnection(_connectionStringProvider.DecryptedGenesisServerConnectionString))
+			{
+				settingsConnection.Open();
+				controllers.TryAdd(circuit.ControllerId,DeviceSettingsService.GetDeviceSettings<EmbryxControllerSetting>(settingsConnection, circuit.ControllerId, controllerType).ToDictionary(o => o.SettingType));
+			}
 
 			// A stored name with an empty requested value falls back to the circuit table's name.
 			// The SQL default 'CircuitName||||' yields an empty value.
