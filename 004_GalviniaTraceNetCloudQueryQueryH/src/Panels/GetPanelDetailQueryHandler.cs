@@ -289,20 +289,24 @@ DROP TABLE #localPanel";
 		}
 
 
-		// Controller settings are fetched once per controller, but concurrent circuits of the same
-		// controller may each query before one TryAdd wins.
+		// Controller settings are kept once per controller; each circuit of the same controller
+		// queries them and the first TryAdd wins.
 		var controllers = new ConcurrentDictionary<Guid, Dictionary<string, ConfigurationSetting>>();
 		var circuits = new ConcurrentDictionary<Guid, CircuitDetailView>();
 
-		// Generate runs in parallel and issues further queries on the same open connection through
-		// DeviceSettingsService while the multi-result reader is still open on it.
-		Parallel.ForEach(reader.Read<CircuitDto>(), circuit =>
+		var circuitRows = reader.Read<CircuitDto>().ToList();
+		var alarmRows = reader.Read<CircuitAlarmHelper.AlarmDto>().ToList();
+		reader.Dispose();
+
+		// Generate issues further queries on the same connection through DeviceSettingsService,
+		// so circuits are built one at a time after the multi-result reader is closed.
+		foreach (var circuit in circuitRows)
 		{
 			circuits.TryAdd(circuit.CircuitId, Generate(circuit));
-		});
+		}
 
 		// Alarms for circuits that failed to appear in the circuit set are ignored.
-		Parallel.ForEach(reader.Read<CircuitAlarmHelper.AlarmDto>(), o =>
+		Parallel.ForEach(alarmRows, o =>
 		{
 			if (!circuits.ContainsKey(o.CircuitId))
 			{
@@ -386,7 +390,7 @@ DROP TABLE #localPanel";
 				ShowInList = ConfigurationSetting.FromDbString(circuit.CircuitId, parsedControllerType, circuit.SerialNumber, supportedSettings).Value != "0"
 			};
 
-			// The controllers entry exists here because this same call added it, or a parallel
+			// The controllers entry exists here because this same call added it, or an earlier
 			// call for the same controller did, before reaching this point.
 			CircuitSettingTransformer.TransformCircuitSettings(circuitView, parsedControllerType, controllers[circuit.ControllerId]);
 
