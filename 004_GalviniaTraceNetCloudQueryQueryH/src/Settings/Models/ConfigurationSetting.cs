@@ -240,8 +240,10 @@ public class ConfigurationSetting : IComparable<ConfigurationSetting>
       if (deviceIdComparison != 0)
          return deviceIdComparison;
 
-      // Enums of different types compare through Enum.CompareTo, which throws ArgumentException.
-      int settingEnumComparison = Comparer<Enum?>.Default.Compare(SettingEnum, other.SettingEnum);
+      // Enums of different types are ordered by type name, since Enum.CompareTo throws for them.
+      int settingEnumComparison = SettingEnum != null && other.SettingEnum != null && SettingEnum.GetType() != other.SettingEnum.GetType()
+         ? string.Compare(SettingEnum.GetType().FullName, other.SettingEnum.GetType().FullName, StringComparison.Ordinal)
+         : Comparer<Enum?>.Default.Compare(SettingEnum, other.SettingEnum);
       if (settingEnumComparison != 0)
          return settingEnumComparison;
 
