@@ -133,10 +133,9 @@ namespace Galvinia.TraceNetCloud.Configurator.Controls
 
     public bool Validate(out string validationFailureMessage)
     {
-      // TestConnection leaves errorMessage null or empty on success; only a null message counts as
-      // success here, so an empty one still returns false.
+      // TestConnection leaves errorMessage null or empty on success; either counts as success here.
       TestConnection(out validationFailureMessage);
-      if (validationFailureMessage is not null) return false;
+      if (!string.IsNullOrEmpty(validationFailureMessage)) return false;
 
       return pwdControl.Validate(out validationFailureMessage);
     }
@@ -338,7 +337,7 @@ namespace Galvinia.TraceNetCloud.Configurator.Controls
     private void cboSqlInstances_TextUpdate(object sender, EventArgs e)
     {
       // If localhost is specified and it's not in SqlInstances, select "."
-      if (cboSqlInstances.Text.StartsWith(@".\") && !cboSqlInstances.Items.Contains(cboSqlInstances.Text))
+      if (cboSqlInstances.Text.StartsWith(@".\") && !cboSqlInstances.Items.Contains(cboSqlInstances.Text) && cboSqlInstances.Items.Count > 0)
       {
         cboSqlInstances.SelectedIndex = 0;
       }

@@ -41,6 +41,7 @@ public class ConfiguratorWindowTests
                         saving = true;
                         var field = main.Controls.Find(args[0], true)[0].Controls.Find(args[1], true)[0];
                         if (field is CheckBox box) box.Checked = !box.Checked; else field.Text = args[2];
+                        if (field is ComboBox) typeof(ComboBox).GetMethod("OnTextUpdate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(field, new object[] { EventArgs.Empty });
                         main.BeginInvoke(new Action(((Button)save).PerformClick));
                     }
                 };
@@ -71,6 +72,7 @@ public class ConfiguratorWindowTests
     [InlineData("messagingInputControl", "tlsSwitch", "", "Settings not saved|Message Broker: Must specify a certification file")]
     [InlineData("messagingInputControl", "txtNewUserName", "nobody", "Settings not saved|Message Broker: ")]
     [InlineData("databaseInputControl", "txtOpcDatabase", "Other", "Settings not saved|Database: ")]
+    [InlineData("databaseInputControl", "cboSqlInstances", @".\SQLEXPRESS", "Settings not saved|Database: ")]
     public void Edit_IsValidated_AndOnlyItsSectionIsSaved(string section, string field, string value, string shown)
     {
         var (output, appSettings, config, _) = RunConfigurator(section, field, value);
