@@ -67,9 +67,10 @@ namespace Galvinia.TraceNetCloud.Configurator.Controls
     {
       var dInfo = new DirectoryInfo(directoryPath);
       var dSecurity = dInfo.GetAccessControl();
-      // The rule is set on the folder only, with no inheritance flags, so files and subfolders
-      // created later do not inherit it.
-      dSecurity.AddAccessRule(new FileSystemAccessRule(account, rRights, controlType));
+      // The rule is set with container and object inheritance, so files and subfolders
+      // inherit it.
+      dSecurity.AddAccessRule(new FileSystemAccessRule(account, rRights,
+        InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit, PropagationFlags.None, controlType));
       dInfo.SetAccessControl(dSecurity);
     }
 
