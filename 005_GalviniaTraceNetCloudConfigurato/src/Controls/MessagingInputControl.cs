@@ -113,12 +113,18 @@ namespace Galvinia.TraceNetCloud.Configurator.Controls
                 }));
             }
           
+            if (!int.TryParse(txtPort.Text, out int port))
+            {
+                validationFailureMessage = "The port must be a whole number.";
+                return false;
+            }
+
             // ServerName is the host text, so the name in the broker's TLS certificate must match
             // what was typed.
             var cf = new ConnectionFactory
             {
                 HostName = txtHostName.Text,
-                Port = int.Parse(txtPort.Text),
+                Port = port,
                 UserName = pwdControl.UserName,
                 Password = pwdControl.Password,
                 Ssl = new SslOption

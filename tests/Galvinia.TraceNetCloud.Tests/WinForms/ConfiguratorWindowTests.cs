@@ -68,7 +68,7 @@ public class ConfiguratorWindowTests
 
     [Theory]
     [InlineData("messagingInputControl", "txtHostName", "127.0.0.1", "Settings saved|")]
-    [InlineData("messagingInputControl", "txtPort", "", "Settings not saved|Input string was not in a correct format.")]
+    [InlineData("messagingInputControl", "txtPort", "", "Settings not saved|Message Broker: The port must be a whole number.")]
     [InlineData("messagingInputControl", "tlsSwitch", "", "Settings not saved|Message Broker: Must specify a certification file")]
     [InlineData("messagingInputControl", "txtNewUserName", "nobody", "Settings not saved|Message Broker: ")]
     [InlineData("databaseInputControl", "txtOpcDatabase", "Other", "Settings not saved|Database: ")]
