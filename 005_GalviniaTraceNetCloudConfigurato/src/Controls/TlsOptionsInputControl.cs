@@ -60,7 +60,7 @@ public partial class TlsOptionsInputControl : UserControl, IValidateInputs
         {
             validationFailureMessageBuilder.AppendLine("Certificate path is too long");
         }
-        else if (!System.IO.File.Exists(txtCertificatePath.Text))
+        else if (!CertificatePath.Split(';').All(p => System.IO.File.Exists(p)))
         {
             validationFailureMessageBuilder.AppendLine("Certificate file does not exist");
         }
@@ -97,7 +97,7 @@ public partial class TlsOptionsInputControl : UserControl, IValidateInputs
         using var fileDialog = new OpenFileDialog
         {
             Filter = @"Certificate Files (*.p12;*.pfx)|*.p12;*.pfx|All files (*.*)|*.*",
-            InitialDirectory = GetInitialPath(txtCertificatePath.Text),
+            InitialDirectory = GetInitialPath(CertificatePath.Split(';')[0]),
             Multiselect = true
         };
 
