@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 
 namespace Galvinia.TraceNetCloud.Configurator.Forms;
@@ -35,7 +36,8 @@ public class ProgressModal : Form
     {
         if (e.Error != null)
         {
-            throw e.Error;
+            Close();
+            ExceptionDispatchInfo.Capture(e.Error).Throw();
         }
 
         Close();
