@@ -28,8 +28,14 @@ public class SqlAdminPrompt : Form
         // Test credentials
         string sqlAdmin = UserName;
         string sqlPassword = Password;
-        string constr =
-            $"Server={server};initial catalog=master;User ID={sqlAdmin};Password={sqlPassword};Integrated Security={sqlAdmin?.Contains('\\')};MultipleActiveResultSets=true;Encrypt=false;";
+        var builder = new SqlConnectionStringBuilder(
+            $"Server={server};initial catalog=master;MultipleActiveResultSets=true;Encrypt=false;")
+        {
+            UserID = sqlAdmin ?? string.Empty,
+            Password = sqlPassword ?? string.Empty,
+            IntegratedSecurity = sqlAdmin?.Contains('\\') == true
+        };
+        string constr = builder.ConnectionString;
         try
         {
             using var conn = new SqlConnection(constr);
