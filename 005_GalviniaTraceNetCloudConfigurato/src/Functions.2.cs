@@ -86,7 +86,7 @@ namespace Galvinia.TraceNetCloud.Configurator
                 {
                     // Only the first origin is taken; any further entries in the array are
                     // dropped.
-                    config.AllowedOrigins = jsonFile.SelectToken("CORS.AllowedOrigins")[0] != null ? jsonFile.SelectToken("CORS.AllowedOrigins")[0].ToString() : null;
+                    config.AllowedOrigins = jsonFile.SelectToken("CORS.AllowedOrigins[0]") != null ? jsonFile.SelectToken("CORS.AllowedOrigins[0]").ToString() : null;
                 }
             }
             // BaseUrl, RestUrl and ClientSite sit at the root of the file and are read whatever

@@ -83,6 +83,18 @@ public class ConfiguratorFunctionsTests : IDisposable
     }
 
     [Fact]
+    public void Load_EmptyOrigins_LeavesTheOriginUnset()
+    {
+        File.WriteAllText(_file, """{ "CORS": { "AllowedOrigins": [] }, "RestUrl": "http://a" }""");
+        var item = new Item();
+
+        Functions.LoadJsonIntoItem(_file, item);
+
+        Assert.Null(item.AllowedOrigins);
+        Assert.Equal("http://a", item.RestUrl);
+    }
+
+    [Fact]
     public void Save_ToMissingFile_ReturnsFalseWithTheError()
     {
         Assert.False(Functions.TrySaveJson(_file + ".missing", new Item(), out var error));
