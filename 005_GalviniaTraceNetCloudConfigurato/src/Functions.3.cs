@@ -85,7 +85,7 @@ namespace Galvinia.TraceNetCloud.Configurator
 
                 // ITEM
                 if (jsonFile.SelectToken("BlazorUISettings.RestUrl") != null)
-                    jsonFile["BlazorUISettings"]["RestUrl"] = item.BaseUrl;
+                    jsonFile["BlazorUISettings"]["RestUrl"] = item.RestUrl;
             }
 
             #endregion
