@@ -99,9 +99,10 @@ namespace Galvinia.Util.Helpers
             });
 
                 // Binding changes go through the management API as well as the channel, so both
-                // must reach the same host; this blocks on the async call, and its false result is
-                // discarded.
-                _ = UpdateBindings(channel, factory, exchangeName, queueName, bindings).Result;
+                // must reach the same host; this blocks on the async call, and a false result
+                // fails the create.
+                if (!UpdateBindings(channel, factory, exchangeName, queueName, bindings).Result)
+                    throw new InvalidOperationException("Queue bindings could not be updated for " + queueName + ".");
 
                 return true;
             }
