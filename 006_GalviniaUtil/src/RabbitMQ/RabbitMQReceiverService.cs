@@ -291,7 +291,7 @@ namespace Galvinia.Util.RabbitMQ
                             // with a 60 s timeout and the last read 10 s ago, it sleeps about 55
                             // s. A read in the meantime pushes the deadline forward, and the loop
                             // sleeps again.
-                            Thread.Sleep((lastReadTimestamp.AddSeconds(messageIdleTimeoutSeconds) - DateTimeOffset.UtcNow.AddSeconds(-5)));
+                            token.WaitHandle.WaitOne((lastReadTimestamp.AddSeconds(messageIdleTimeoutSeconds) - DateTimeOffset.UtcNow.AddSeconds(-5)));
                         }
                         _logger.LogTrace(token.IsCancellationRequested
                             ? "Cancellation requested, exiting RunUntilCanceled loop."
