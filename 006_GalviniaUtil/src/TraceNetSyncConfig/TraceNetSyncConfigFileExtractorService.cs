@@ -57,6 +57,12 @@ public class TraceNetSyncConfigFileExtractorService : ITraceNetSyncConfigFileExt
             string filePath = Path.Combine(outputDir, fileName);
             filePath = FixPath(filePath);
 
+            string relativePath = Path.GetRelativePath(Path.GetFullPath(outputDir), Path.GetFullPath(filePath));
+            if (relativePath == ".." || relativePath.StartsWith(".." + Path.DirectorySeparatorChar, StringComparison.Ordinal) || Path.IsPathRooted(relativePath))
+            {
+                throw new InvalidDataException("Archive entry is outside the output directory: " + fileName);
+            }
+
             if (!Directory.Exists(Path.GetDirectoryName(filePath)))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(filePath));
@@ -68,13 +74,13 @@ public class TraceNetSyncConfigFileExtractorService : ITraceNetSyncConfigFileExt
                 //if the path is not the directory
                 if (fileName[fileName.Length - 1].ToString().Equals("/") == false)
                 {
-                    using (FileStream output = File.Open(filePath, FileMode.OpenOrCreate, FileAccess.Write))
+                    using (FileStream output = File.Open(filePath, FileMode.Create, FileAccess.Write))
                     {
                         Byte[] dataBuffer = new byte[size];
 
                         stream.Read(dataBuffer, 0, dataBuffer.Length);
                         output.Write(dataBuffer, 0, dataBuffer.Length);
-                        _fileDictionary.Add(fileName, stream);
+                        _fileDictionary.Add(fileName, new MemoryStream(dataBuffer));
                     }
                 }
             }
@@ -102,7 +108,7 @@ public class TraceNetSyncConfigFileExtractorService : ITraceNetSyncConfigFileExt
         if (filePath.IndexOf("/") != -1)
         {
             last = filePath.LastIndexOf("/");
-            return filePath.Substring(last + 1);
+            return filePath.Replace('/', Path.DirectorySeparatorChar);
         }
 
         return filePath;
