@@ -400,7 +400,7 @@ public class EmbryxSettingMetadataAttribute : Attribute
                 // The bounds come from the numeric type's MinValue and MaxValue fields, for
                 // example 0 and 255 for byte.
                 var min = long.Parse((ValueType.GetField("MinValue")?.GetValue(null) ?? long.MinValue).ToString() ?? long.MinValue.ToString(CultureInfo.InvariantCulture));
-                var max = long.Parse((ValueType.GetField("MaxValue")?.GetValue(null) ?? long.MinValue).ToString() ?? long.MaxValue.ToString(CultureInfo.InvariantCulture));
+                var max = long.TryParse((ValueType.GetField("MaxValue")?.GetValue(null) ?? long.MinValue).ToString() ?? long.MaxValue.ToString(CultureInfo.InvariantCulture), out var parsedMax) ? parsedMax : long.MaxValue;
 
                 if (newLong.CompareTo(min) < 0)
                 {
@@ -420,8 +420,8 @@ public class EmbryxSettingMetadataAttribute : Attribute
                     throw new TraceNetCloudException($"{newValue} is invalid for the setting {DisplayName}. Only numbers are allowed.");
                 }
 
-                var min = decimal.Parse((ValueType.GetField("MinValue")?.GetValue(null) ?? decimal.MinValue).ToString() ?? decimal.MinValue.ToString(CultureInfo.InvariantCulture));
-                var max = decimal.Parse((ValueType.GetField("MaxValue")?.GetValue(null) ?? decimal.MinValue).ToString() ?? decimal.MaxValue.ToString(CultureInfo.InvariantCulture));
+                var min = decimal.TryParse((ValueType.GetField("MinValue")?.GetValue(null) ?? decimal.MinValue).ToString() ?? decimal.MinValue.ToString(CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.CurrentCulture, out var parsedMin) ? parsedMin : decimal.MinValue;
+                var max = decimal.TryParse((ValueType.GetField("MaxValue")?.GetValue(null) ?? decimal.MinValue).ToString() ?? decimal.MaxValue.ToString(CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.CurrentCulture, out var parsedMax) ? parsedMax : decimal.MaxValue;
 
                 if (newDec.CompareTo(min) < 0)
                 {
