@@ -49,7 +49,7 @@ namespace Galvinia.TraceNetCloud.Dalrevik
             }
 
             // Zeroes the sensor-index digit, turning a sensor ID into its circuit ID.
-            return externalId.ReplaceCharAtIndex('0', 11);
+            return externalId.ReplaceCharAtIndex('0', 10);
         }
 
         public static string GetNetworkDeviceExternalId(string externalId)
@@ -71,9 +71,9 @@ namespace Galvinia.TraceNetCloud.Dalrevik
         public static string GetDtmRtdExternalId(string externalId, int sensorIndex, int rtdChannel)
         {
             ValidateExternalId(externalId);
-            // Swaps the sensor digit using decimal ToString, so indexes above 9 add a digit and
+            // Swaps the sensor digit using hex ToString, so indexes above 15 add a digit and
             // shift the rest of the ID.
-            var replaced = externalId.Remove(10, 1).Insert(10, sensorIndex.ToString()).Remove(14);
+            var replaced = externalId.Remove(10, 1).Insert(10, sensorIndex.ToString("x1")).Remove(14);
             return $"{replaced}{rtdChannel:x2}";
         }
 
