@@ -56,16 +56,19 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Model
             // RoutingToken is mandatory
             var i = 1;
 
-            // With two tokens this index runs past the end and throws.
+            // With two tokens there is no third token, so reading stops after the object group.
             ObjectGroup = tokens[i++];
 
             // The third token counts as an external ID only if it parses as hex; otherwise it is
             // the subject.
-            if (long.TryParse(tokens[i], NumberStyles.AllowHexSpecifier, null, out long deviceId))
+            if (i < tokens.Count && long.TryParse(tokens[i], NumberStyles.AllowHexSpecifier, null, out long deviceId))
             {
                 DeviceId = deviceId;
                 ExternalId = tokens[i++];
             }
+
+            if (i >= tokens.Count)
+                return;
 
             Subject = tokens[i++];
 
@@ -215,7 +218,7 @@ namespace Galvinia.TraceNetCloud.Dalrevik.Model
             }
 
             // If the timestamp is missing (this was added after modules and hubs shipped), return now()
-            if (Data.ContainsKey("timestamp") == false || string.IsNullOrWhiteSpace(Data["timestamp"].ToString()))
+            if (Data?.ContainsKey("timestamp") != true || string.IsNullOrWhiteSpace(Data["timestamp"]?.ToString()))
             {
                 // A payload with no timestamp is stamped with the time of reading, which changes
                 // on each access.

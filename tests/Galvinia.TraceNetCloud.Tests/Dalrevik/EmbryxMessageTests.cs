@@ -43,6 +43,16 @@ public class EmbryxMessageTests
     }
 
     [Fact]
+    public void A_two_token_topic_with_an_empty_body_still_builds_a_message()
+    {
+        var message = new EmbryxMessage("gw01.system", "");
+
+        Assert.Equal("system", message.ObjectGroup);
+        Assert.Null(message.Subject);
+        Assert.True(message.MessageTimeStamp > DateTimeOffset.UtcNow.AddMinutes(-1));
+    }
+
+    [Fact]
     public void A_body_that_is_not_json_is_kept_as_the_payload_with_no_value()
     {
         var message = new EmbryxMessage("site01.devices.0123abcd00000000.status.heartbeat", "available");
