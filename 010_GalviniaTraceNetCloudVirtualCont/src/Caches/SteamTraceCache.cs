@@ -55,8 +55,16 @@ internal class SteamTraceCache : ISteamTraceCache, IDisposable
 
     public IEnumerable<SteamTrace> GetAllSteamTraces()
     {
-        // No lock is taken here, so during a reload this can return an empty or partial list.
-        return _steamTraces.Values.ToList();
+        // The read lock keeps this from returning an empty or partial list during a reload.
+        _cacheLock.EnterReadLock();
+        try
+        {
+            return _steamTraces.Values.ToList();
+        }
+        finally
+        {
+            _cacheLock.ExitReadLock();
+        }
     }
 
     public IEnumerable<SteamTrace> GetSteamTracesByRtdAddress(RtdAddress messageExternalId)
@@ -107,7 +115,10 @@ internal class SteamTraceCache : ISteamTraceCache, IDisposable
             var steamTraceSetPoints = connection.Query<SteamTraceSetPointDto>(SqlSteamTraceSetPointDto)
                 .ToLookup(x => x.DeviceAddress);
 
-            GetSteamTraces(steamTraceDtos, steamTraceSetPoints)
+            var loadedSteamTraces = GetSteamTraces(steamTraceDtos, steamTraceSetPoints);
+            _steamTraces.Clear();
+            _rtdToSteamTraceMapping.Clear();
+            loadedSteamTraces
                 .ForEach(steamTrace =>
                 {
                     // TryAdd keeps the first entry when two circuits share an address, since the
@@ -134,10 +145,8 @@ internal class SteamTraceCache : ISteamTraceCache, IDisposable
         try
         {
             // Clearing and refilling under the write lock means readers that take the lock never
-            // see a half-built cache. If the load fails, both maps stay empty until the next
-            // successful reload.
-            _steamTraces.Clear();
-            _rtdToSteamTraceMapping.Clear();
+            // see a half-built cache. The maps are cleared only after the data has loaded, so if the
+            // load fails both maps keep their previous contents.
             LoadCacheData();
         }
         catch (Exception e)
