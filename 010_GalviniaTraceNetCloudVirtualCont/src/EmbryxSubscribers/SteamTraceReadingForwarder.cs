@@ -51,11 +51,15 @@ public class SteamTraceReadingForwarder : IEmbryxMessageSubscriber
         RtdAddress rtdAddress = steamTraceDeviceAddress.RtdAddresses
             .First(r => (StringHexadecimal16)message.ExternalId == r.Value);
 
-        PublishMessage(message, steamTraceDeviceAddress.DeviceAddress, rtdAddress.Index, CreatePayload(Convert.ToDouble(message.Value), message.Unit));
+        if (!double.TryParse(Convert.ToString(message.Value), out double readingValue))
+        {
+            return;
+        }
+
+        PublishMessage(message, steamTraceDeviceAddress.DeviceAddress, rtdAddress.Index, CreatePayload(readingValue, message.Unit));
 
         // The stored readings may not yet hold this message's value, so it is substituted for its
-        // RTD. If no readings are stored, Average throws on the empty sequence; an RTD not yet
-        // stored is left out of the average. Example: stored 100 and 120, with a new 110 for the
+        // RTD, or added to the average if that RTD is not yet stored. Example: stored 100 and 120, with a new 110 for the
         // second RTD, gives 105.
         double controlReading = CalculateControlReading(steamTraceDeviceAddress, message);
 
@@ -69,7 +73,8 @@ public class SteamTraceReadingForwarder : IEmbryxMessageSubscriber
 
     private double CalculateControlReading(SteamTrace steamTraceDeviceAddress, EmbryxMessage message)
     {
-        return steamTraceDeviceAddress.RtdReadings.Select(r => r.Key == (RtdAddress)message.ExternalId ? Convert.ToDouble(message.Value) : r.Value.UnitValue.Value).Average();
+        RtdAddress address = (RtdAddress)message.ExternalId;
+        return steamTraceDeviceAddress.RtdReadings.Where(r => !(r.Key == address)).Select(r => r.Value.UnitValue.Value).Append(Convert.ToDouble(message.Value)).Average();
     }
 
     private void PublishMessage(EmbryxMessage originalMessage, DeviceAddress deviceAddress, int index, EmbryxPayload payload)

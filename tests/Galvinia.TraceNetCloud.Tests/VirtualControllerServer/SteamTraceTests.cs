@@ -94,7 +94,15 @@ public sealed class SteamTraceTests : IDisposable
         }, replies);
     }
 
-    private void Receive(string topic, double value)
+    [Fact]
+    public void A_reading_that_is_not_a_number_is_ignored()
+    {
+        Receive($"{Site}.sensors.{Rtd1}.reading.temperature", "\"n/a\"");
+
+        Assert.Empty(_published.AllMessages);
+    }
+
+    private void Receive(string topic, object value)
     {
         using var scope = _services.CreateScope();
         var message = scope.ServiceProvider.GetRequiredService<IMessageConverter>().FromRabbitMqMessage(new RabbitMqMessage
