@@ -136,8 +136,8 @@ public class DeviceIdCache : IDeviceIdCache
                 // Proactively add any externalId we find to the deviceId cache before returning the result.
                 _deviceIdCache.AddOrUpdate(externalId, new HashSet<Guid>{deviceId}, (_, existing) =>
                 {
-                    existing.Add(deviceId);
-                    return existing;
+                    var updated = new HashSet<Guid>(existing) { deviceId };
+                    return updated;
                 });
             }
 
@@ -181,7 +181,7 @@ public class DeviceIdCache : IDeviceIdCache
     
     private void UpdateCaches(IReadOnlyCollection<(string ExternalId, Guid DeviceId)> results)
     {
-        var newDeviceIdMap = results.GroupBy(x => x.ExternalId).ToDictionary(g => g.Key, g => new HashSet<Guid>(g.Select(x => x.DeviceId)), StringComparer.InvariantCultureIgnoreCase);
+        var newDeviceIdMap = results.GroupBy(x => x.ExternalId, StringComparer.InvariantCultureIgnoreCase).ToDictionary(g => g.Key, g => new HashSet<Guid>(g.Select(x => x.DeviceId)), StringComparer.InvariantCultureIgnoreCase);
         // Throws if the bulk query returns the same DeviceId twice; the catch in RefreshCache then
         // logs and skips this refresh.
         var newExternalIdMap = results.ToDictionary(x => x.DeviceId, x => x.ExternalId);
