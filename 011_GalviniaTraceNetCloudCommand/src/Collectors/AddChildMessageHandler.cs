@@ -39,6 +39,7 @@ namespace Galvinia.TraceNetCloud.Command.Collectors
         private readonly IServiceScopeFactory _serviceScopeFactory;
         private readonly IConnectionStringProvider _connectionStringProvider;
         private string _currentExternalId;
+        private DateTime _currentSentAt;
         
         private readonly Timer _timeoutTimer;
         /// <summary>
@@ -218,17 +219,19 @@ ORDER BY CreatedDate";
 
         private void AddChildTimeout(object sender, ElapsedEventArgs e)
         {
-            // Captured before release, because releasing overwrites _currentExternalId with the
-            // next device.
-            var externalId = _currentExternalId;
+            string externalId;
             
             lock (_lock)
             {
+                // A signal raised before the current send, or with nothing in flight, is stale.
+                if (_currentExternalId == null || e.SignalTime < _currentSentAt) return;
+                // Captured before release, because releasing overwrites _currentExternalId with the
+                // next device.
+                externalId = _currentExternalId;
                 ReleaseNextAddChildMessage();
             }
 
-            // Runs outside the lock, so the status update does not block new enqueues. If the
-            // queue was empty when the timer elapsed, externalId may be null.
+            // Runs outside the lock, so the status update does not block new enqueues.
             ChildTimedOut(externalId);
         }
         
@@ -248,6 +251,7 @@ ORDER BY CreatedDate";
                 _currentExternalId = pair.Key;
                 // The publish result is ignored; a failed send is still covered by the timeout.
                 _embryxMessageSubmitter.TryPublishTransientMessage(pair.Value, out _);
+                _currentSentAt = DateTime.Now;
                 _timeoutTimer.Start();
             }
         }
