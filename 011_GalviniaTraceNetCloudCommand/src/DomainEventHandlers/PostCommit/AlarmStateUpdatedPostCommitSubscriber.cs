@@ -25,11 +25,12 @@ namespace Galvinia.TraceNetCloud.Command.DomainEventHandlers.PostCommit
         private readonly ILogHelper _logHelper;
         private readonly IAppSettings _genesisServerAppSettings;
         /// <summary>
-        /// Only AlarmStateUpdatedEvent is listed, so ack and clear events reach Handle only if they
-        /// are delivered some other way.
+        /// State updates, ack requests and clear requests are listed, so all three reach Handle.
         /// </summary>
         private static readonly IEnumerable<Type> _supportedEventTypes = new List<Type> {
-            typeof(AlarmStateUpdatedEvent)
+            typeof(AlarmStateUpdatedEvent),
+            typeof(AlarmAckRequestedEvent),
+            typeof(ClearAlarmRequestedEvent)
         };
 
         /// <summary>
