@@ -56,7 +56,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components
         private Guid _selectedCircuitId;
         protected bool InvalidSettings = false;
         /// <summary>
-        /// Created in OnInitializedAsync; Dispose assumes it was, so that method must run first.
+        /// Created in OnInitializedAsync; it may still be null if Dispose runs before that method completes.
         /// </summary>
         CancellationTokenSource cts = default!;
         bool domReload = false;
@@ -74,8 +74,8 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components
                 NavigationManager.NavigateTo("/Identity/Account/Login");
             }
 
-            // Created before the subscriptions and timers start, so the setter and Dispose always
-            // find a token source.
+            // Created before the subscriptions and timers start, so the setter finds a token
+            // source.
             cts = new System.Threading.CancellationTokenSource();
 
             //Subscribe to Service Updates
@@ -270,7 +270,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components
             SettingsService.SettingUpdated -= OnSettingUpdated;
             SettingsService.SettingsValidationUpdated -= OnSettingsValidationChanged;
             NavigationManager.LocationChanged -= OnLocationChanged;
-            cts.Dispose();
+            cts?.Dispose();
         }
     }
 }
