@@ -62,6 +62,22 @@ public sealed class DialogTests : ViewTestContext
     }
 
     [Fact]
+    public void A_note_from_a_badge_without_a_circuit_id_is_saved_against_the_alarm_s_device()
+    {
+        Record<RequestAlarmAcknowledgementCommand>();
+        var notes = Record<AddNoteCommand>();
+        var container = RenderComponent<ModalDialogContainer>();
+        var badge = RenderComponent<AlarmBadge>(p => p
+            .Add(b => b.Alarms, new List<Alarm> { new() { Name = "High Temperature Alarm", DeviceId = _circuitId, State = EmbryxAlarmState.Active, Type = EmbryxAlarmType.TemperatureHigh, AlarmAction = AlarmAction.Acknowledge } }));
+
+        badge.Find(".alarm-badge").Click();
+        container.Find("textarea.alarm-note").Input("High Temperature Alarm Active Alarm: heater checked");
+        container.Find("button.alarm-action").Click();
+
+        container.WaitForAssertion(() => Assert.Equal(_circuitId, Assert.Single(notes.Commands).DeviceId), TimeSpan.FromSeconds(5));
+    }
+
+    [Fact]
     public void A_note_written_in_the_notes_dialog_is_added_to_every_selected_circuit()
     {
         var notes = Record<AddNoteCommand>();

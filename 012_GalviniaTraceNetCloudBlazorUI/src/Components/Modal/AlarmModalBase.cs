@@ -22,7 +22,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 	/// Alarm dialog: acknowledges or clears alarms of one circuit, one at a time or all together,
 	/// and keeps one editable note per alarm type.
 	/// </summary>
-	public class AlarmModalBase : ComponentBase
+	public class AlarmModalBase : ComponentBase, IDisposable
 	{
 		[Inject]
 		protected IModalDialogService ModalDialogService { get; set; }
@@ -83,8 +83,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 
 		protected override void OnInitialized()
 		{
-			// Handlers subscribed here are never removed in this class, so the service keeps this
-			// dialog alive after it closes.
+			// The handler subscribed here is removed in Dispose when the dialog closes.
 			AlarmsService.AlarmUpdated += OnAlarmUpdated;
 
 			// Filter out alarm items with a state of NA
@@ -108,7 +107,15 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 		{
 			Alarms = await GetLatestAlarms();
 
-			await InvokeAsync(() => StateHasChanged());
+			await InvokeAsync(() =>
+			{
+				foreach (var latest in Alarms.Where(a => !AlarmNotes.TryGetValue(a.Type, out var note) || IsDefaultNoteText(a, note.NoteText)))
+				{
+					AddAlarmNote(latest);
+				}
+
+				StateHasChanged();
+			});
 		}
 
 		/// <summary>
@@ -194,10 +201,10 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 			var alarmsToProcess = this.AlarmsWithIndex == null ? this.Alarms : this.AlarmsWithIndex;
 
 			// Filter out alarm items that already acknowledge
-			var tasks = alarmsToProcess.Where(a => a.State == EmbryxAlarmState.Set).Select(alarm => Task.Run(() => InvokeAction(alarm) ));
+			var tasks = alarmsToProcess.Where(a => a.State == EmbryxAlarmState.Set).Select(alarm => Task.FromResult(InvokeAction(alarm)));
 
-			// Actions run in parallel on pool threads and share CircuitId, AlarmNotes and
-			// ErrorMessage without locking.
+			// Actions run one after another on the caller's thread, as they share CircuitId,
+			// AlarmNotes and ErrorMessage.
 			var results = await Task.WhenAll(tasks);
 
 			return results.All(result => result);
@@ -211,7 +218,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 			var alarmsToProcess =  await GetLatestAlarms(true);
 
 			// Filter out alarm items that already acknowledge
-			var tasks = alarmsToProcess.Where(a => a.State == EmbryxAlarmState.Set).Select(alarm => Task.Run(() => InvokeAction(alarm) ));
+			var tasks = alarmsToProcess.Where(a => a.State == EmbryxAlarmState.Set).Select(alarm => Task.FromResult(InvokeAction(alarm)));
 
 			var results = await Task.WhenAll(tasks);
 
@@ -319,9 +326,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 			{
 				// Do not add default alarm note text
 				if (AlarmNotes.TryGetValue(alarm.Type, out DeviceNotesViewItem alarmNote)
-					&& alarmNote.NoteText != $"{alarm.Name} {alarm.State} Alarm: ")
+					&& !IsDefaultNoteText(alarm, alarmNote.NoteText))
 				{
-					AddNote note = new() { DeviceId = CircuitId, NoteText = AlarmNotes[alarm.Type].NoteText };
+					AddNote note = new() { DeviceId = (CircuitId == Guid.Empty) ? alarm.DeviceId : CircuitId, NoteText = AlarmNotes[alarm.Type].NoteText };
 
 					// A failing AddNote throws before the success toast.
 					NoteService.AddNote(note);
@@ -379,6 +386,16 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 			}
 
 			AddAlarmNote(alarm);
+		}
+
+		private static bool IsDefaultNoteText(Alarm alarm, string noteText)
+		{
+			return Enum.GetValues(typeof(EmbryxAlarmState)).Cast<EmbryxAlarmState>().Any(state => noteText == $"{alarm.Name} {state} Alarm: ");
+		}
+
+		public void Dispose()
+		{
+			AlarmsService.AlarmUpdated -= OnAlarmUpdated;
 		}
 	}
 }
