@@ -141,8 +141,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
                 if (controllerNameSetting != null)
                     controllerNameSetting.Value = parentNode.Name;
 
-                var ipAddressSetting = Settings.SingleOrDefault(s => s.SettingEnum.ToString() == DeviceCreationSettings.ModemIpAddress.ToString() || s.SettingEnum.ToString() == DeviceCreationSettings.ModemDnsName.ToString());
-                if (ipAddressSetting != null)
+                foreach (var ipAddressSetting in Settings.Where(s => s.SettingEnum.ToString() == DeviceCreationSettings.ModemIpAddress.ToString() || s.SettingEnum.ToString() == DeviceCreationSettings.ModemDnsName.ToString()))
                     ipAddressSetting.Value = parentNode.Address;
 
                 var bsmIdSetting = Settings.SingleOrDefault(s => s.SettingEnum.ToString() == DeviceCreationSettings.ModemBsmId.ToString());
@@ -172,13 +171,12 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
                 errors.Add($"{setting.DisplayName} is required.");
             }
 
-            // Regex.Match throws on a null Value, so a setting with a pattern needs a value, even
-            // an empty string, before this runs.
+            // A null Value is matched as an empty string, since Regex.Match throws on null input.
             if (setting.RegExValidation != null)
             {
                 // This check determines whether the value string is a valid match for the regular expression (RegExValidation) in the setting.
                 //If the value does not match the regex, a default error message ("Invalid input") is added to the errors list and then triggers a UI update.
-                if (!Regex.Match(setting.Value, setting.RegExValidation).Success)
+                if (!Regex.Match(setting.Value ?? string.Empty, setting.RegExValidation).Success)
                 {
                     errors.Add($"Invalid input");
 
