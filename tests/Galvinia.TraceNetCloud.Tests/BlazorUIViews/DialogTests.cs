@@ -23,6 +23,7 @@ using Galvinia.TraceNetCloud.Query.QueryHandlers.Isos.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Isos.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Models;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Queries;
+using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using System.Collections.Concurrent;
 using Xunit;
@@ -152,6 +153,25 @@ public sealed class DialogTests : ViewTestContext
         // The dialog closes after the first circuit; the rest are sent without a render to wait on.
         SpinWait.SpinUntil(() => changes.Commands.Count == 2, TimeSpan.FromSeconds(5));
         Assert.Equal(rows.Select(r => (r.CircuitId, CircuitPowerStateSetting.Disabled)), changes.Commands.Select(c => (c.CircuitId, c.Setting)));
+    }
+
+    [Fact]
+    public async Task The_power_state_dialog_reloads_the_data_after_every_selected_circuit_is_changed()
+    {
+        var changes = Record<ChangeCircuitPowerStateCommand>();
+        var changedAtReload = new TaskCompletionSource<int>();
+        var rows = new List<DashboardViewItem> { new() { CircuitId = _circuitId, CircuitName = "HT-101" }, new() { CircuitId = Guid.NewGuid(), CircuitName = "HT-102" } };
+        var (container, _) = Open<PowerStateModal>("Power State Modal", new ModalDialogParameters
+        {
+            { "PowerStateOptions", new List<SettingOption> { new() { DisplayName = "Enabled", Value = CircuitPowerStateSetting.Enabled }, new() { DisplayName = "Disabled", Value = CircuitPowerStateSetting.Disabled } } },
+            { "SelectedDashboardItems", rows },
+            { "ReloadData", EventCallback.Factory.Create(this, () => changedAtReload.TrySetResult(changes.Commands.Count)) },
+        });
+
+        container.FindAll(".power-state-modal .bg-white")[1].Click();
+        container.WaitForElements(".message-box-buttons button").First(b => b.TextContent == "Yes").Click();
+
+        Assert.Equal(2, await changedAtReload.Task.WaitAsync(TimeSpan.FromSeconds(5)));
     }
 
     [Fact]

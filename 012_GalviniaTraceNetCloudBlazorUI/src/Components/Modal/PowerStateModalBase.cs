@@ -67,9 +67,8 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 
                 if (result == MessageBoxDialogResult.Yes)
                 {
-                    // ChangeCircuitStatus is async void and is not awaited, so ReloadData can run
-                    // before the per-circuit updates finish.
-                    ChangeCircuitStatus(SelectedCircuitStatus);
+                    // The per-circuit updates are awaited, so ReloadData runs after they finish.
+                    await ChangeCircuitStatusAsync(SelectedCircuitStatus);
                     await ReloadData.InvokeAsync(null);
                 }
             }
@@ -92,6 +91,11 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
         /// the loop moves on to the next.
         /// </summary>
         public async void ChangeCircuitStatus(CircuitPowerStateSetting value)
+        {
+            await ChangeCircuitStatusAsync(value);
+        }
+
+        private async Task ChangeCircuitStatusAsync(CircuitPowerStateSetting value)
         {
             foreach (var circuit in this.SelectedDashboardItems)
             {
