@@ -59,8 +59,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.NetworkManagement
         private bool isInvalid { get => ValidationErrors != null && ValidationErrors.Any(); }
         protected bool isStoppingFirmwareUpdate { get; set; }
         /// <summary>
-        /// Starts true so that the first click flips it to false and starts an upload; each later
-        /// click flips it again, and the click that makes it true again cancels.
+        /// Starts true so that the first click flips it to false and starts an upload; a click
+        /// during the upload flips it back to true and cancels. An upload that ends, or is
+        /// rejected for size, sets it back to true.
         /// </summary>
         private bool doCancel = true;
 
@@ -100,9 +101,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.NetworkManagement
             builder.AddAttribute(22, "type", "file");
             builder.AddAttribute(23, "placeholder", "Drop a file here or click to browse");
             builder.AddAttribute(24, "class", "custom-file-input " + (isInvalid ? "is-invalid" : ""));
-            // The file input is locked while progress has a value, i.e. during an upload and after
-            // it finishes, until a new selection clears it.
-            builder.AddAttribute(25, "disabled", progress.HasValue);
+            // The file input is locked while progress has a value and no upload has succeeded,
+            // i.e. during an upload.
+            builder.AddAttribute(25, "disabled", progress.HasValue && !uploadSucceeded);
             builder.AddAttribute(26, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, HandleFileSelected));
             builder.AddElementReferenceCapture(27, reference => FileInputElement = reference);
             builder.CloseElement();
@@ -154,8 +155,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.NetworkManagement
             builder.OpenElement(50, "div");
             builder.AddAttribute(51, "style", "margin-top: 35px;");
             // The spinner shows only while a stop is in progress and the node still has a pending
-            // firmware version; the stop handler clears that version first, so the button is shown
-            // instead.
+            // firmware version; the stop handler clears that version once the service call returns.
             if (isStoppingFirmwareUpdate && !string.IsNullOrEmpty(SelectedItem.PendingFirmwareVersion))
             {
                 builder.OpenElement(52, "div");
@@ -268,6 +268,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.NetworkManagement
                 // was selected.
                 if (fileInfo.Size > MaxFileSize)
                 {
+                    doCancel = true;
                     return;
                 }
 
@@ -308,6 +309,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.NetworkManagement
             }
             // Runs after success, failure or cancel, and the completion callback fires on every
             // path that reaches here.
+            doCancel = true;
             SelectedFile = null;
             
             OnUploadComplete();
@@ -315,12 +317,12 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.NetworkManagement
 
         protected async Task OnNetworkStopFirmwareUpdate()
         {
-            SelectedItem.PendingFirmwareVersion = null;
             isStoppingFirmwareUpdate = true;
             // Yielding briefly lets the spinner render before the service call.
             await Task.Delay(1);
 
             await NetworkManagementService.StopNetworkFirmwareUpdate();
+            SelectedItem.PendingFirmwareVersion = null;
 
             isStoppingFirmwareUpdate = false;
 
