@@ -104,8 +104,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.NetworkManagement
 
         protected override void OnParametersSet()
         {
-            // OnParametersSet runs on every parameter update, so the handler is attached again
-            // each time and can be invoked several times per event.
+            // OnParametersSet runs on every parameter update, so the handler is detached before
+            // being attached again to keep a single subscription.
+            NetworkManagementService.OnFirmwareUpdateProgressChanged -= OnFirmwareUpdateProgressChanged;
             NetworkManagementService.OnFirmwareUpdateProgressChanged += OnFirmwareUpdateProgressChanged;
         }
 
@@ -339,7 +340,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.NetworkManagement
 
         public void Dispose()
         {
-
+            NetworkManagementService.OnFirmwareUpdateProgressChanged -= OnFirmwareUpdateProgressChanged;
         }
     }
 
