@@ -238,10 +238,10 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.NetworkManagement
                 // Gather and add information to the settings object so the display is flexible and populated
                 if (SelectedItem.Type == NodeType.Site)
                 {
-                    var user = CheckUserRole();
-                    // Blocks on the authentication task; firmware controls are only added for
+                    var user = await CheckUserRole();
+                    // Waits for the authentication task; firmware controls are only added for
                     // Admin and Manager users.
-                    if (user.Result.IsInRole("Admin") || user.Result.IsInRole("Manager"))
+                    if (user.IsInRole("Admin") || user.IsInRole("Manager"))
                     {
                         await AddFirmwareControls();
                     }
@@ -434,13 +434,22 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.NetworkManagement
         /// </summary>
         protected async void SendResetMessage()
         {
-            // Set so the view can show a pending reset; it is cleared when the call finishes on
-            // the background thread.
+            // Set so the view can show a pending reset; it is cleared when the call finishes.
             AwaitingResetResponse = true;
 
-            await Task.Run(() => NetworkManagementService.SendResetNetworkDeviceMessage(SelectedItem.Id));
-
-            AwaitingResetResponse = false;
+            try
+            {
+                await Task.Run(() => NetworkManagementService.SendResetNetworkDeviceMessage(SelectedItem.Id));
+            }
+            catch (Exception e)
+            {
+                ErrorMessage = e.Message;
+            }
+            finally
+            {
+                AwaitingResetResponse = false;
+                await InvokeAsync(StateHasChanged);
+            }
         }
 
         /// <summary>
