@@ -40,6 +40,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components
         protected bool showShadedArea { get; set; } = true;
         public string panelName;
         private string svgElement;
+        private readonly TaskCompletionSource siteStatusLoaded = new();
 
         protected bool showPoints { get; set; } = true;
         protected bool showMainPoints { get; set; } = true;
@@ -112,16 +113,17 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components
 
             var status = await AlarmManagementService.GetSiteStatus();
             // Only the panel that contains the selected circuit contributes names, and only
-            // circuits flagged ShowInList are included. UpdateChart looks up names here, so a
-            // selected circuit missing from this map throws.
+            // circuits flagged ShowInList, plus the selected circuit, are included. UpdateChart
+            // looks up names here, so a selected circuit missing from this map throws.
             foreach (var panel in status.Panels.Where(panel => panel.Circuits.Select(x => x.CircuitId).Contains(selectedCircuitId)))
             {
                 panelName = panel.Name;
-                foreach (var c in panel.Circuits.Where(c => c.ShowInList))
+                foreach (var c in panel.Circuits.Where(c => c.ShowInList || c.CircuitId == selectedCircuitId))
                 {
                     circuits.Add(c.CircuitId, c.CircuitName);
                 }
             }
+            siteStatusLoaded.TrySetResult();
         }
 
         /// <summary>
@@ -132,6 +134,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components
         {
             if (firstRender)
             {
+                await siteStatusLoaded.Task;
                 await ChartSet();
             }
         }
@@ -423,13 +426,14 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components
                                   .ToList();
             var dataAggregateList = new List<List<object>>();
 
-            // Each pass removes at least the first element, because it always matches its own
-            // rounded value to within 0.05, so the loop terminates.
+            // Each pass removes at least the first element, because it always starts the run,
+            // so the loop terminates.
             while (timeValues.Count != 0)
             {
                 var first = timeValues.First();
                 var currentRun = (Value: Math.Round(first.Value, 1), Start: first.DateTime, Stop: first.DateTime);
                 var skipped = timeValues
+                    .Skip(1)
                     .SkipWhile(timeValue =>
                     {
                         // Comparison is against the rounded run value, so a reading of 20.04 after
@@ -445,7 +449,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components
 
                 // When every remaining reading belongs to the run, the span is set explicitly from
                 // the whole remaining list and the list is emptied to end the loop.
-                if (skipped.Count == timeValues.Count)
+                if (skipped.Count == 0)
                 {
                     currentRun = currentRun with { Start = timeValues.First().DateTime };
                     currentRun = currentRun with { Stop = timeValues.Last().DateTime };

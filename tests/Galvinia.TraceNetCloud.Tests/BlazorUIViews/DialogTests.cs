@@ -1,5 +1,6 @@
 using Blazor.ModalDialog;
 using Bunit;
+using Galvinia.TraceNetCloud.BlazorUI.Components;
 using Galvinia.TraceNetCloud.BlazorUI.Components.Modal;
 using Galvinia.TraceNetCloud.BlazorUI.Components.PanelDetail;
 using Galvinia.TraceNetCloud.BlazorUI.Components.Shared;
@@ -21,6 +22,12 @@ using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Isos.Models;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Isos.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Isos.Views;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Queries;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Overview.Queries;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Overview.Views;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Models;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Queries;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Models;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Queries;
 using Microsoft.AspNetCore.Components;
@@ -220,5 +227,22 @@ public sealed class DialogTests : ViewTestContext
         SpinWait.SpinUntil(() => changes.Commands.Count == 1, TimeSpan.FromSeconds(5));
         var change = Assert.Single(changes.Commands);
         Assert.Equal((_circuitId, LockoutTagOutValue.On), (change.CircuitId, change.Setting));
+    }
+
+    [Fact]
+    public void The_history_chart_of_an_unlisted_circuit_keeps_each_change_after_a_two_decimal_reading()
+    {
+        var start = DateTimeOffset.Now.AddHours(-2);
+        var site = new SiteOverviewView();
+        site.Panels.Add(new SiteOverviewPanelView { Name = "Panel A", Circuits = [new SiteOverviewCircuitView { CircuitId = _circuitId, ExternalId = "0001", CircuitName = "HT-101", ShowInList = false }] });
+        Answer<GetSiteOverviewQuery, SiteOverviewView>(_ => site);
+        Answer<GetCircuitDetailQuery, CircuitDetailView>(_ => new CircuitDetailView { CircuitId = _circuitId });
+        Answer<GetCircuitReadingsQuery, CircuitReadingsView>(_ => new CircuitReadingsView(
+            [new TimeValueViewItem { DateTime = start, Value = 20.04 }, new TimeValueViewItem { DateTime = start.AddHours(1), Value = 25.0 }], [], _circuitId, 0, []));
+
+        var chart = RenderComponent<NewHistoryChart>(p => p.Add(c => c.CircuitParameter, _circuitId.ToString()));
+
+        chart.WaitForAssertion(() => Assert.Equal([20.0, 20.0, 25.0, 25.0],
+            ((List<ChartObject>)JSInterop.VerifyInvoke("createChart").Arguments[2]!)[0].Data.Select(point => (double)point[1])));
     }
 }
