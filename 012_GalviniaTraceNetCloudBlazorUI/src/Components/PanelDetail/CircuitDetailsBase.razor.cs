@@ -25,7 +25,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.PanelDetail
     /// services raise update events, and runs the services' refresh timers only while the URL is a
     /// panel page.
     /// </summary>
-    public class CircuitDetailsBase : ComponentBase, IDisposable
+    public partial class CircuitDetailsBase : ComponentBase, IDisposable
     {
         [Inject]
         protected IMatToaster Toaster { get; set; }
