@@ -92,7 +92,8 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.PanelDetail
             builder.OpenComponent<AlarmBadge>(56);
             // "Other Alarms" shows every alarm whose name is not in _otherExclusionList, which
             // covers whatever the three named badges leave out.
-            builder.AddComponentParameter(57, "Alarms", LiveAlarmHelper.GetAlarmsListWithIndexByExclusionList(CircuitDetailService.Circuit, Alarms, _otherExclusionList));
+            builder.AddComponentParameter(57, "Alarms", LiveAlarmHelper.GetAlarmsListByExclusionList(CircuitDetailService.Circuit, Alarms, _otherExclusionList));
+            builder.AddComponentParameter(106, "AlarmsWithIndex", LiveAlarmHelper.GetAlarmsListWithIndexByExclusionList(CircuitDetailService.Circuit, Alarms, _otherExclusionList));
             builder.AddComponentParameter(58, "CircuitId", CircuitId);
             builder.AddComponentParameter(59, "IconPath", "/images/bell.png");
             builder.AddComponentParameter(60, "Title", "Other Alarms");
