@@ -32,8 +32,8 @@ public class FocusModeSectionBase : ComponentBase
 
     protected override void OnParametersSet()
     {
-        // Null when no circuit in SortedCircuits has this DeviceId; ToggleFocusMode then throws on
-        // Circuit.FocusModeActive.
+        // Null when no circuit in SortedCircuits has this DeviceId; ToggleFocusMode then skips
+        // setting Circuit.FocusModeActive.
         Circuit = PanelDetailService.SortedCircuits.FirstOrDefault(x => x.CircuitId == DeviceId);
     }
 
@@ -60,7 +60,7 @@ public class FocusModeSectionBase : ComponentBase
 
         // The local flag is set before the callback so the parent receives the parameters with the
         // circuit already marked.
-        Circuit.FocusModeActive = isToggled;
+        if (Circuit != null) Circuit.FocusModeActive = isToggled;
         await OnToggleFocusMode.InvokeAsync(FocusModeParameters);
     }
 }
