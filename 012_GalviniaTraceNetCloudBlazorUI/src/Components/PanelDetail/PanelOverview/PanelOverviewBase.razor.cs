@@ -138,6 +138,9 @@ public class PanelOverviewBase : ComponentBase, IDisposable
     {
         SortOption = option;
 
+        if (!PanelDetailService.SortedCircuits.Any())
+            return;
+
         Guid circuitId;
 
         switch (option)
@@ -190,6 +193,7 @@ public class PanelOverviewBase : ComponentBase, IDisposable
         await InvokeAsync(() =>
         {
             PanelOverviewAlarmState = AlarmHelper.GetPanelAlarmState(PanelDetailService.SortedCircuits);
+            StateHasChanged();
         });
     }
 
