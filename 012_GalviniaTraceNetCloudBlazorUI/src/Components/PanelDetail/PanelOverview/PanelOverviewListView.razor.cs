@@ -24,6 +24,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.PanelDetail.PanelOverview
                 foreach (CircuitDetailView circuit in Circuits.Where(c => c.ShowInList))
                 {
                     listBuilder.OpenElement(5, "div");
+                    listBuilder.SetKey(circuit.CircuitId);
                     listBuilder.AddAttribute(6, "id", "circuit-" + circuit.CircuitId.ToString() + "-container");
                     // The selected circuit gets a grey background; all others stay transparent.
                     listBuilder.AddAttribute(7, "style", "border-bottom: solid; border-width: 1px; border-color: darkgray; background:" + (circuit.CircuitId == SelectedCircuitId ? "#e9e9e9" : "transparent"));
