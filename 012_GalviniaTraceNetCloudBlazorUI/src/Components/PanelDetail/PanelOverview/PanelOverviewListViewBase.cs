@@ -164,7 +164,14 @@ public class PanelOverviewListViewBase : ComponentBase, IDisposable
         if (SelectedCircuitId != circuitId)
         {
             SelectedCircuitId = circuitId;
-            await ScrollCircuitIntoView();
+            try
+            {
+                await ScrollCircuitIntoView();
+            }
+            catch (Exception ex)
+            {
+                LogHelper.LogException(ex.Message, ex);
+            }
         }
     }
 
