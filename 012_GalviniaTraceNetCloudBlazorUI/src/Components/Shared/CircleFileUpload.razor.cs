@@ -79,10 +79,11 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
 
     private async Task OnUploadFiles()
     {
-      await UploadFile.InvokeAsync(selectedFiles);
+      var files = selectedFiles;
+      await UploadFile.InvokeAsync(files);
 
       // Dispose streams
-      foreach (var file in selectedFiles)
+      foreach (var file in files)
       {
         file?.Data.Dispose();
       }
