@@ -79,7 +79,12 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
                 }
                 else if (readingCategory.Readings.Count > 1)
                 {
-                    readingCategory.Readings.OrderBy(reading => reading.DisplayOrder).ThenBy(reading => reading.ReadingType).ThenBy(reading => reading.DeviceIndex);
+                    var sorted = readingCategory.Readings.OrderBy(reading => reading.DisplayOrder).ThenBy(reading => reading.ReadingType).ThenBy(reading => reading.DeviceIndex).ToList();
+                    readingCategory.Readings.Clear();
+                    foreach (var sortedReading in sorted)
+                    {
+                        readingCategory.Readings.Add(sortedReading);
+                    }
                 }
             }
         }
