@@ -243,9 +243,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
 
         protected void OnSettingChange(ConfigurationSetting setting)
         {
-            // Settings are matched by SettingType only. SingleOrDefault throws if two entries
-            // share a type.
-            var changedSetting = NewSettings.SingleOrDefault(s => s.SettingType == setting.SettingType);
+            // Settings are matched by SettingType and Index. SingleOrDefault throws if two entries
+            // share both.
+            var changedSetting = NewSettings.SingleOrDefault(s => s.SettingType == setting.SettingType && s.Index == setting.Index);
             if (changedSetting != null)
             {
                 changedSetting.Value = setting.Value;
