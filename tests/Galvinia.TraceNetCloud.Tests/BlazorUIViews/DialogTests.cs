@@ -30,6 +30,10 @@ using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Models;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Settings.Queries;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms.Queries;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms.Views;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Dashboard.Models;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Dashboard.Queries;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using System.Collections.Concurrent;
@@ -244,5 +248,19 @@ public sealed class DialogTests : ViewTestContext
 
         chart.WaitForAssertion(() => Assert.Equal([20.0, 20.0, 25.0, 25.0],
             ((List<ChartObject>)JSInterop.VerifyInvoke("createChart").Arguments[2]!)[0].Data.Select(point => (double)point[1])));
+    }
+
+    [Fact]
+    public void A_second_lockout_change_keeps_the_warning_bar_shown()
+    {
+        Answer<GetActiveAlarmsQuery, ActiveAlarmView>(_ => new());
+        Answer<GetCircuitStatusesQuery, IEnumerable<CircuitStatusView>>(_ => []);
+        var bar = RenderComponent<WarningBar>();
+        var lockedOut = Services.GetRequiredService<IAlarmsDashboardService>().CircuitsLockedOut;
+
+        bar.InvokeAsync(lockedOut);
+        bar.InvokeAsync(lockedOut);
+
+        Assert.Single(bar.FindAll(".yellow-bar"));
     }
 }

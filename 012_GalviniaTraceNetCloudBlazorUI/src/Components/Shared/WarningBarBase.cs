@@ -25,9 +25,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
 
 		public void ToggleBarVisibilityEvent()
 		{
-            // Each lock-out event flips the bar rather than setting it, so two events in a row
-            // hide it again.
-            ToggleBarVisibility(!barVisible);
+            // Each lock-out event shows the bar, so a further event while it is visible keeps
+            // it shown.
+            ToggleBarVisibility(true);
 		}
 
         public void ToggleBarVisibility(bool visible)
