@@ -41,7 +41,7 @@ public static class NetworkHelper
             NodeCategory.Location => new List<NodeCategory> { NodeCategory.NetworkDevice, NodeCategory.Bridge, NodeCategory.Panel },
             NodeCategory.Bridge => new List<NodeCategory> { NodeCategory.Controller, NodeCategory.Panel },
             NodeCategory.NetworkDevice => new List<NodeCategory> { NodeCategory.Controller, NodeCategory.Panel },
-            NodeCategory.Panel => new List<NodeCategory> { NodeCategory.Controller },
+            NodeCategory.Panel => new List<NodeCategory> { NodeCategory.Controller, NodeCategory.Device },
             NodeCategory.Controller => new List<NodeCategory> { NodeCategory.Controller, NodeCategory.Device },
             NodeCategory.Device => new List<NodeCategory>(),
             _ => new List<NodeCategory>(),
