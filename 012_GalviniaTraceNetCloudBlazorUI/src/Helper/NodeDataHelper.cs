@@ -93,13 +93,13 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
             // Categories sort by descending enum value, then address, type and name, so the
             // category order follows the NodeCategory declaration order.
             node.Children = node.Children
-                .OrderByDescending(o => o.Type.ToNodeCategory())
-                .ThenBy(o => o.Address)
-                .ThenBy(o => o.Type)
-                .ThenBy(o => o.Name)
+                .OrderByDescending(o => o?.Type.ToNodeCategory())
+                .ThenBy(o => o?.Address)
+                .ThenBy(o => o?.Type)
+                .ThenBy(o => o?.Name)
                 .ToList();
 
-            node.Children.ForEach(child => SortNodeData(child));
+            node.Children.ForEach(child => { if (child != null) { SortNodeData(child); } });
 
             return node;
         }
