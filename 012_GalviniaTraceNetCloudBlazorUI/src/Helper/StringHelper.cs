@@ -16,7 +16,8 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
                 return text;
             }
 
-            var words = keywords.Split(',', StringSplitOptions.RemoveEmptyEntries);
+            var words = keywords.Split(',', StringSplitOptions.RemoveEmptyEntries)
+                .Where(word => !string.IsNullOrWhiteSpace(word));
             // Keywords are trimmed and regex-escaped, so characters like "." match literally;
             // fullMatch adds word boundaries so "pump" skips "pumps".
             var patterns = words.Select(word =>
