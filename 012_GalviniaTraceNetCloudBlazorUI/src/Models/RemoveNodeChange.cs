@@ -167,6 +167,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Models
                 });
 
                 _unassignedItems.AddRange(node.Children);
+                node.Children.Clear();
                 // OrderBy returns a new sequence and its result is discarded, so _unassignedItems
                 // keeps the order items were added in.
                 _unassignedItems.OrderBy(o => o.Category == NodeCategory.Location)
