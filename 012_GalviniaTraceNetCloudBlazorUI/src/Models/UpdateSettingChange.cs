@@ -19,6 +19,7 @@ public class UpdateSettingChange(NetworkManagementService networkService, NodeDa
     private readonly NetworkManagementService _networkService = networkService;
     private readonly NodeData _item = item;
     private readonly ConfigurationSetting _setting = setting;
+    private readonly string _originalRequestedValue = setting.RequestedValue;
     /// <summary>
     /// The shared change list is stored but not read by any member of this class.
     /// </summary>
@@ -115,9 +116,8 @@ public class UpdateSettingChange(NetworkManagementService networkService, NodeDa
     {
         try
         {
-            // This copies RequestedValue back into Value, not the value the setting held before
-            // the save.
-            _setting.Value = _setting.RequestedValue;
+            // This sets RequestedValue back to the value it held before the save.
+            _setting.RequestedValue = _originalRequestedValue;
             return true;
         }
         catch
