@@ -73,9 +73,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
             builder.CloseComponent();
 
             builder.OpenComponent<PanelCircuitsPane>(22);
-            // Whichever selection matches the current list type must be non-null here, because its
-            // Name is read directly.
-            builder.AddComponentParameter(23, "HeaderId", ListType == AlarmListType.Panel ? SelectedPanel.Name : SelectedProcessTag.Name);
+            // Whichever selection matches the current list type supplies the header. It may still
+            // be null while loading, so its Name is read null-safely.
+            builder.AddComponentParameter(23, "HeaderId", ListType == AlarmListType.ProcessTag ? SelectedProcessTag?.Name : SelectedPanel?.Name);
             builder.AddComponentParameter(24, "SelectedItemAlarmState", SelectedItemAlarmState);
             builder.AddComponentParameter(25, "Circuits", Circuits);
             builder.AddComponentParameter(26, "ListType", ListType);
@@ -224,7 +224,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
                         BuildPanelRow(builder, panel, disabledCount, forcedOnCount);
                     }
                 }
-                if (ListType == AlarmListType.LOTO)
+                if (ListType == AlarmListType.LOTO && SelectedPanel != null)
                 {
                     foreach (var panel in Panels.Where(PanelMatchesFilter))
                     {
@@ -233,7 +233,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
                         BuildPanelRow(builder, panel, panel.Circuits.Count(c => c.IsDisabled), null);
                     }
                 }
-                if (ListType == AlarmListType.ForcedOn)
+                if (ListType == AlarmListType.ForcedOn && SelectedPanel != null)
                 {
                     foreach (var panel in Panels.Where(PanelMatchesFilter))
                     {
