@@ -360,12 +360,12 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
                             break;
                         case AlarmListType.LOTO:
                             Panels = !_ascending ?
-                                Panels.OrderByDescending(p => p.NumLockoutTagOut).ToList() :
+                                Panels.OrderByDescending(p => p.Name).ToList() :
                                 Panels.OrderBy(p => p.Name).ToList();
                             break;
                         case AlarmListType.ForcedOn:
                             Panels = !_ascending ?
-                                Panels.OrderByDescending(p => p.NumForcedOn).ToList() :
+                                Panels.OrderByDescending(p => p.Name).ToList() :
                                 Panels.OrderBy(p => p.Name).ToList();
                             break;
                         default:
@@ -494,7 +494,10 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
                 .Where(o => o.Location == Location || Location == "All")
                 .FirstOrDefault(o =>
                 {
-                    alarmState = GetHighestPanelAlarmState(o);
+                    var panelState = GetHighestPanelAlarmState(o);
+
+                    if (panelState != EmbryxAlarmState.Normal)
+                        alarmState = panelState;
 
                     return (alarmState == EmbryxAlarmState.Error);
                 });
