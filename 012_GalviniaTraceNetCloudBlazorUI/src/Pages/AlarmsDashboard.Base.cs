@@ -93,7 +93,6 @@ public class AlarmsDashboardBase : ComponentBase, IDisposable
         }
 
         TableEntries = DashboardHelper.PopulateDashboardViewItem(AlarmViewItems);
-        await LoadData();
 
         var alarmsDashboardCache =
             await LocalStorage.GetItemAsync<Dictionary<string, string>>(nameof(AlarmsDashboardCache));
@@ -130,6 +129,8 @@ public class AlarmsDashboardBase : ComponentBase, IDisposable
             {
             }
         }
+
+        await LoadData();
 
         // Column choices are stored per tab under the tab name, as a comma-separated list of enum
         // names, for example "Checkbox,Status,Circuit".
@@ -279,9 +280,10 @@ public class AlarmsDashboardBase : ComponentBase, IDisposable
             };
         }
 
-        // The column picker lists the current columns minus the Checkbox column, so its options
-        // follow the order of the tab's current columns.
-        ColumnOptions = Columns.Where(x => x != AlarmsDashboardColumns.Checkbox).ToList();
+        // The column picker lists the current columns followed by every other column, minus the
+        // Checkbox column, so its options follow the order of the tab's current columns.
+        ColumnOptions = Columns.Union(Enum.GetValues<AlarmsDashboardColumns>())
+            .Where(x => x != AlarmsDashboardColumns.Checkbox).ToList();
         await LoadData();
     }
 
@@ -571,12 +573,18 @@ public class AlarmsDashboardBase : ComponentBase, IDisposable
 
             // Extract alarmTypes
             var alarmTypes = new List<EmbryxAlarmType>();
-            // Alarm types are read back by name with TryParse. An element that is not a string, or
-            // not a known name, adds the enum's default value rather than being skipped.
+            // Alarm types stored as numbers are read back by value; a string element is read back by
+            // name with TryParse, and a name that is not known adds the enum's default value.
             if (root.TryGetProperty("alarmTypes", out var alarmTypesElement))
             {
                 foreach (var element in alarmTypesElement.EnumerateArray())
                 {
+                    if (element.ValueKind == JsonValueKind.Number)
+                    {
+                        alarmTypes.Add((EmbryxAlarmType)element.GetInt32());
+                        continue;
+                    }
+
                     Enum.TryParse(element.GetString(), out EmbryxAlarmType alarmType);
                     alarmTypes.Add(alarmType);
                 }
