@@ -231,7 +231,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
         /// </summary>
         protected async void ReloadData()
         {
-            await LoadDataAsync().ContinueWith(t => InvokeAsync(StateHasChanged));
+            await LoadDataAsync();
+            NetworkChanges.UpdateNetwork(Network);
+            await InvokeAsync(StateHasChanged);
         }
 
         protected async Task LoadDataAsync()
@@ -947,7 +949,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
             }
             else
             {
-                RefreshTimeRemaining = Math.Min(RefreshTimeRemaining, secondsRemaining);
+                RefreshTimeRemaining = RefreshTimeRemaining > 0 ? Math.Min(RefreshTimeRemaining, secondsRemaining) : secondsRemaining;
             }
 
             InvokeAsync(StateHasChanged);
@@ -969,7 +971,10 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
         {
             // Every subscription from OnInitializedAsync is removed here, so the long-lived
             // service does not keep calling a disposed component.
-            NetworkChanges.NetworkStateChanged -= StateHasChanged;
+            if (NetworkChanges != null)
+            {
+                NetworkChanges.NetworkStateChanged -= StateHasChanged;
+            }
             UndoAction -= ClearRtd;
             NetworkManagementService.OpenJoiningModeBegan -= OpenJoiningModeStarted;
             NetworkManagementService.OpenJoiningModeCountDownUpdated -= CountDownTick;
