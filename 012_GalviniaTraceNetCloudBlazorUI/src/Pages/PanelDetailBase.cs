@@ -161,9 +161,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
         /// </summary>
         public void ToggleFocusMode(FocusModeParameters parameters)
         {
-            // isToggled is one flag for the whole page, not one per circuit, so it is flipped with
-            // no regard to which circuit is selected.
-            isToggled = !isToggled;
+            // isToggled is one flag for the whole page, so it is taken from the focus state of the
+            // selected circuit before it is flipped.
+            isToggled = !FocusModeManager.FocusModeIsActive(SelectedCircuitId);
             Circuit = PanelDetailService.SortedCircuits.FirstOrDefault(x => x.CircuitId == SelectedCircuitId);
             // When no circuit matches SelectedCircuitId, Circuit is null and this line throws.
             Circuit.FocusModeActive = isToggled;
