@@ -148,8 +148,13 @@ public sealed class PersistentCachingQueryHandlerInvoker<TQuery, TReturn> : IPer
                 var query = JsonConvert.DeserializeObject<TQuery>(key);
                 var result = FetchData(query);
                 
-                // A failed fetch stores default, which replaces the previous value until the next
+                // A failed fetch returns default; the previous value is kept until the next
                 // successful refresh.
+                if (result is null)
+                {
+                    continue;
+                }
+
                 _cache.AddOrUpdate(key!, _ => result, (_, _) => result);
             }
 
