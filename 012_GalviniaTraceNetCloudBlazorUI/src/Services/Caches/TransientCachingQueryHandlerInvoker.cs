@@ -32,9 +32,9 @@ public class TransientCachingQueryHandlerInvoker<TQuery, TReturn> : ITransientCa
 
     public TReturn? Handle(TQuery query)
         {
-            // Keys are the query's JSON alone, without its type name, so two query types that
-            // serialize the same way share one entry in the shared IMemoryCache.
-            var key = JsonConvert.SerializeObject(query);
+            // Keys combine the query and return type names with the query's JSON, so two query types that
+            // serialize the same way keep separate entries in the shared IMemoryCache.
+            var key = typeof(TQuery).FullName + "|" + typeof(TReturn).FullName + "|" + JsonConvert.SerializeObject(query);
 
             // A stored null counts as a hit and is returned until it expires.
             if (_cache.TryGetValue(key, out TReturn cachedResult))
