@@ -28,17 +28,23 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.Global
                 eventObserver.Update(_latestEventMessage);
             }
 
-            if (!_observers.Contains(eventObserver))
+            lock (_observers)
             {
-                _observers.Add(eventObserver);
+                if (!_observers.Contains(eventObserver))
+                {
+                    _observers.Add(eventObserver);
+                }
             }
         }
 
         public void UnregisterObserver(IEventObserver<T> eventObserver)
         {
-            if (_observers.Contains(eventObserver))
+            lock (_observers)
             {
-                _observers.Remove(eventObserver);
+                if (_observers.Contains(eventObserver))
+                {
+                    _observers.Remove(eventObserver);
+                }
             }
         }
 
@@ -48,7 +54,12 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.Global
 
             // Each observer runs on its own task, so the call order between observers is not
             // fixed.
-            var tasks = _observers.Select(o => Task.Run(() => TryUpdateObserver(o, newEvent))).ToArray();
+            IEventObserver<T>[] observers;
+            lock (_observers)
+            {
+                observers = _observers.ToArray();
+            }
+            var tasks = observers.Select(o => Task.Run(() => TryUpdateObserver(o, newEvent))).ToArray();
             // Blocks the publisher until every observer has returned. Observer failures are
             // swallowed, so none reaches here.
             Task.WaitAll(tasks);
