@@ -75,7 +75,17 @@ public class PendingSettingManager : IEventObserver<SettingChangeMessage>, IPend
         if (_timers.TryAdd(TimerKey(eventMessage), new Timer(_timerLengthMilliseconds)))
         {
             var timer = _timers[TimerKey(eventMessage)];
-            timer.Elapsed += async (sender, e) => { await OnTimerElapsed(eventMessage); };
+            timer.Elapsed += async (sender, e) =>
+            {
+                try
+                {
+                    await OnTimerElapsed(eventMessage);
+                }
+                catch (Exception ex)
+                {
+                    _logHelper.LogException($"Setting revert failed for {TimerKey(eventMessage)}", ex);
+                }
+            };
             // One-shot timer: it fires once and is removed in the handler rather than repeating.
             timer.AutoReset = false;
             timer.Start();
