@@ -131,18 +131,21 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services
         private void NotifyDataChanged() => DataUpdated?.Invoke();
 
         /// <summary>
-        /// Runs outside the refresh lock. Does nothing when no user matches currentUsername.
+        /// Runs inside the refresh lock. Does nothing when no user matches currentUsername.
         /// </summary>
         public void MarkRead()
         {
-            var user = _userContext.Users.AsQueryable().SingleOrDefault(o => o.UserName == currentUsername);
-            if(user != null)
+            lock (_alarmUpdateLock)
             {
-                // Stored in UTC. The next refresh passes this value to the query as the last-read
-                // time.
-                user.MessageCenterLastRead = DateTimeOffset.UtcNow;
-                _userContext.Users.Update(user);
-                _userContext.SaveChanges();
+                var user = _userContext.Users.AsQueryable().SingleOrDefault(o => o.UserName == currentUsername);
+                if(user != null)
+                {
+                    // Stored in UTC. The next refresh passes this value to the query as the last-read
+                    // time.
+                    user.MessageCenterLastRead = DateTimeOffset.UtcNow;
+                    _userContext.Users.Update(user);
+                    _userContext.SaveChanges();
+                }
             }
         }
 
