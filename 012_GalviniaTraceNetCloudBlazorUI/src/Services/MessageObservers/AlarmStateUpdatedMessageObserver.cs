@@ -46,6 +46,8 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.MessageObservers
 
             // The active-alarm cache and the panel-detail cache are updated in parallel. Each
             // branch reads its own cache.
+            try
+            {
             await Task.WhenAll(
                 Task.Run(() =>
                 {
@@ -99,6 +101,11 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.MessageObservers
                         };
                     }
                 }));
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.TraceError(ex.ToString());
+            }
         }
         private static void UpdateAlarm(AlarmStateUpdatedMessage eventMessage, List<ActiveAlarmViewItem> activeAlarmViews, EmbryxAlarmState alarmState)
         {
@@ -127,8 +134,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.MessageObservers
                         activeAlarmView.ActiveState = eventMessage.EventDate;
                         break;
                     default:
-                        // Any state not listed throws, and the exception comes out of a Task.Run
-                        // in the async void Update.
+                        // Any state not listed throws; Update catches and logs the exception.
                         throw new ArgumentOutOfRangeException();
                 }
             }
