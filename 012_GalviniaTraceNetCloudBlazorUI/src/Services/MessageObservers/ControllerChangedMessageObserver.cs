@@ -18,6 +18,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.MessageObservers
         private readonly IPersistentCachingQueryHandlerInvoker<GetSiteOverviewQuery, SiteOverviewView> _siteOverviewCache;
         private readonly IPersistentCachingQueryHandlerInvoker<GetNetworkManagementTreeQuery, NetworkManagementTreeView> _networkTreeCache;
         private readonly SemaphoreSlim _semaphore = new(1, 1);
+        private volatile bool _reloadPending;
 
         public ControllerChangedMessageObserver(
             ControllerChangedEventHub eventHub,
@@ -33,26 +34,28 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.MessageObservers
 
         public async void Update(ControllerChangedMessage eventMessage)
         {
-            // WaitAsync(0) does not queue. A message that arrives while a reload is running is
-            // dropped, because that reload already fetches fresh data.
-            var lockAcquired = await _semaphore.WaitAsync(0);
-            if (!lockAcquired) return;
+            // WaitAsync(0) does not queue. A message that arrives while a reload is running marks
+            // a reload as pending, and the running caller reloads again once it has finished.
+            _reloadPending = true;
+            while (_reloadPending && await _semaphore.WaitAsync(0))
+            {
+                try
+                {
+                    _reloadPending = false;
+                    var siteOverviewTask = Task.Run(() => _siteOverviewCache.Handle(new GetSiteOverviewQuery(), true));
+                    var networkTreeTask = Task.Run(() => _networkTreeCache.Handle(new GetNetworkManagementTreeQuery(), true));
 
-            var siteOverviewTask = Task.Run(() => _siteOverviewCache.Handle(new GetSiteOverviewQuery(), true));
-            var networkTreeTask = Task.Run(() => _networkTreeCache.Handle(new GetNetworkManagementTreeQuery(), true));
-            
-            try
-            {
-                // Both reloads are awaited so the semaphore is released only after both finish.
-                // Failures are swallowed, which keeps async void from crashing the process.
-                await Task.WhenAll(siteOverviewTask, networkTreeTask);
-            }
-            catch
-            {
-            }
-            finally
-            {
-                _semaphore.Release();
+                    // Both reloads are awaited so the semaphore is released only after both finish.
+                    // Failures are swallowed, which keeps async void from crashing the process.
+                    await Task.WhenAll(siteOverviewTask, networkTreeTask);
+                }
+                catch
+                {
+                }
+                finally
+                {
+                    _semaphore.Release();
+                }
             }
         }
 
