@@ -32,9 +32,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.MessageObservers
 
         public async void Update(DeviceRegistrationChangedMessage eventMessage)
         {
-            // Non-blocking attempt: overlapping messages are skipped while a reload is already
-            // underway.
-            var lockAcquired = await _semaphore.WaitAsync(0);
+            // Waits for any reload already underway, so overlapping messages are applied in turn
+            // rather than skipped.
+            var lockAcquired = await _semaphore.WaitAsync(Timeout.Infinite);
             if (!lockAcquired) return;
 
             var siteOverviewTask = Task.Run(() => _siteOverviewCache.Handle(new GetSiteOverviewQuery(), true));
