@@ -116,6 +116,7 @@ public class NetworkManagementService : RefreshingDataServiceBase, INetworkManag
     /// updates.
     /// </summary>
     private NetworkNodeSettings? _selectedNodeSettings;
+    private Guid? _selectedNodeId;
     /// <summary>
     /// Keyed by node id and reused across refreshes through AddOrUpdate. Entries are never removed
     /// here, so a deleted device stays until the service is recreated.
@@ -445,6 +446,7 @@ public class NetworkManagementService : RefreshingDataServiceBase, INetworkManag
     public Task<NetworkNodeSettings> GetNetworkNodeSettings(Guid parentId, Guid id, NetworkNodeType type)
     {
         _selectedNodeSettings = _getNetworkNodeSettingsQueryHandler.Handle(new GetNetworkNodeSettingsQuery(parentId, id, type));
+        _selectedNodeId = id;
         return Task.FromResult(_selectedNodeSettings);
     }
 
@@ -904,14 +906,14 @@ public class NetworkManagementService : RefreshingDataServiceBase, INetworkManag
     }
 
     /// <summary>
-    /// Matches on SettingType alone within the selected node's settings, not on DeviceId or Index.
-    /// The event therefore updates the first setting of that type whatever device it came from.
+    /// Applies only to events from the selected node and matches on SettingType within its
+    /// settings, not on Index. The event therefore updates the first setting of that type.
     /// </summary>
     public void Update(SettingChangeMessage eventMessage)
     {
         var deviceId = eventMessage.DeviceId;
 
-        if (_selectedNodeSettings?.NodeSettings?.FirstOrDefault(s => s.SettingType == eventMessage.SettingType) is { } setting)
+        if (deviceId == _selectedNodeId && _selectedNodeSettings?.NodeSettings?.FirstOrDefault(s => s.SettingType == eventMessage.SettingType) is { } setting)
         {
             setting.Value = eventMessage.CurrentValue;
             setting.RequestedValue = eventMessage.RequestedValue;
