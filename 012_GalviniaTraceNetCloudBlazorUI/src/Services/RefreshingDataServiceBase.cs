@@ -101,8 +101,9 @@ public abstract class RefreshingDataServiceBase : IDisposable, IDataService
                 return;
             }
 
-            await LogEventAsync("Refresh Started").ContinueWith(_ => RefreshDataAsync())
-                .ContinueWith(_ => LogEventAsync("Refresh Complete"));
+            await LogEventAsync("Refresh Started");
+            await RefreshDataAsync();
+            await LogEventAsync("Refresh Complete");
         }
         catch (Exception)
         {
