@@ -110,8 +110,8 @@ internal class CircuitDetailStateService : RefreshingDataServiceBase,ICircuitDet
     }
 
     /// <summary>
-    /// A failed query is logged and turned into an empty view rather than thrown, so SetCircuit can
-    /// replace the held circuit with a blank one when the lookup fails.
+    /// A failed query is logged and the held view is returned rather than thrown, so SetCircuit keeps
+    /// the held circuit when its lookup fails; a failed lookup of another circuit gives an empty view.
     /// </summary>
     private Task<CircuitDetailView> GetCircuit(Guid circuitId)
     {
@@ -123,6 +123,7 @@ internal class CircuitDetailStateService : RefreshingDataServiceBase,ICircuitDet
         catch (Exception ex)
         {
             _logger.LogException(ex.Message, ex);
+            return Task.FromResult(Circuit.CircuitId == circuitId ? Circuit : new CircuitDetailView());
         }
 
         return Task.FromResult(view ?? new CircuitDetailView());
