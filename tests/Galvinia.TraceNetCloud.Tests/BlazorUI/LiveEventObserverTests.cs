@@ -37,6 +37,21 @@ public sealed class LiveEventObserverTests : ViewTestContext
                                              && alarms.TryGetValue(1, out var alarm) && alarm.State == EmbryxAlarmState.Active, 5000));
     }
 
+    [Fact]
+    public async Task A_panel_that_reaches_the_cache_after_it_was_selected_is_loaded_by_the_next_refresh()
+    {
+        Guid panelId = Guid.NewGuid();
+        var panels = new Dictionary<Guid, PanelDetailView>();
+        Answer<GetAllPanelDetailsQuery, Dictionary<Guid, PanelDetailView>>(_ => panels);
+        var service = Services.GetRequiredService<IPanelDetailService>();
+        await service.SetPanelDetail(panelId);
+
+        panels[panelId] = new PanelDetailView { PanelId = panelId, PanelName = "P1" };
+        await (Task)service.GetType().GetMethod("RefreshDataAsync", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(service, null)!;
+
+        Assert.Equal("P1", service.PanelName);
+    }
+
     [Theory]
     [InlineData(typeof(ISettingsService))]
     [InlineData(typeof(IAlarmsService))]

@@ -60,7 +60,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.StateServices
 
             // Reloads from the cache before notifying, so CircuitUpdated receives the fresh
             // circuit objects and not the ones held before.
-            await SetPanelDetail(PanelDetailView.PanelId);
+            await SetPanelDetail(CurrentPanelId);
 
             foreach (var circuit in PanelDetailView.Circuits.Values)
             {
