@@ -81,11 +81,6 @@ public partial class AlarmStateCache : IAlarmStateCache, IDisposable
         _cacheLock.EnterWriteLock();
         try
         {
-            _logHelper.LogTrace("Clearing current alarm states.");
-            // The clear and the reload happen under one write lock, so readers never see the
-            // half-empty cache between them.
-            _alarmStates.Clear();
-
             void LoadAlarmStates()
             {
                 try
@@ -100,20 +95,29 @@ public partial class AlarmStateCache : IAlarmStateCache, IDisposable
 
                     _logHelper.LogTrace($"Loaded {results.Count} alarm states from the database.");
 
-                    results                
+                    var parsedStates = results
+                        .Select(alarmState => (alarmState.Key, State: Enum.Parse<EmbryxAlarmState>(alarmState.AlarmState), alarmState.EventDate))
+                        .ToList();
+
+                    _logHelper.LogTrace("Clearing current alarm states.");
+                    // The clear and the reload happen under one write lock, so readers never see the
+                    // half-empty cache between them.
+                    _alarmStates.Clear();
+
+                    parsedStates
                         .ForEach(alarmState =>
                         {
                             _alarmStates.AddOrUpdate(alarmState.Key,
-                                _ => (Enum.Parse<EmbryxAlarmState>(alarmState.AlarmState), alarmState.EventDate),
-                                (_, _) => (Enum.Parse<EmbryxAlarmState>(alarmState.AlarmState), alarmState.EventDate));
+                                _ => (alarmState.State, alarmState.EventDate),
+                                (_, _) => (alarmState.State, alarmState.EventDate));
                         });
                     _logHelper.LogTrace("Alarm states added to cache.");
                 }
                 catch (Exception ex)
                 {
-                    // A failed query or an unparseable state is caught here, so the cache stays
-                    // empty until the next reload and the outer handler is not reached.
-                    Console.WriteLine(ex);
+                    // A failed query or an unparseable state is caught here, so the cache keeps its
+                    // previous contents until the next reload and the outer handler is not reached.
+                    _logHelper.LogException("An error occurred while loading alarm states from the database.", ex);
                 }
             }
 
