@@ -9,8 +9,7 @@ namespace Galvinia.TraceNetCloud.MessageReceiver.Processors
     public class CommunicationDetail
     {
         /// <summary>
-        /// Starts at creation time, so a detail built from the database counts as recently heard
-        /// from.
+        /// Starts at creation time unless a last communication date is given to the constructor.
         /// </summary>
         private DateTimeOffset _lastCommunicationDate = DateTimeOffset.UtcNow;
 
@@ -19,7 +18,7 @@ namespace Galvinia.TraceNetCloud.MessageReceiver.Processors
         public CommunicationDetail(string externalId, DateTimeOffset lastCommunicationDate)
         {
             ExternalId = externalId;
-            LastCommunicationDate = lastCommunicationDate;
+            _lastCommunicationDate = lastCommunicationDate;
         }
 
         public CommunicationDetail(string externalId, bool isAvailable)
