@@ -196,11 +196,13 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                             // one for the same CircuitId. The old external ID then stays in the
                             // history.
                             deviceEF.EndDate = DateTimeOffset.UtcNow;
-                            context.Entry(deviceEF).State = EntityState.Modified;
+                            if (context.Entry(deviceEF).State != EntityState.Added)
+                                context.Entry(deviceEF).State = EntityState.Modified;
 
                             var newDevice =
                                 DeviceHelper.AddDevice(circuit.CircuitId, externalId, circuit.GetType().Name);
                             context.Device.Add(newDevice);
+                            deviceEF = newDevice;
                         }
 
                         break;
@@ -221,11 +223,13 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                             var newExternalId = circuitAddressChangedEvent.NewExternalId;
 
                             deviceEF.EndDate = DateTimeOffset.UtcNow;
-                            context.Entry(deviceEF).State = EntityState.Modified;
+                            if (context.Entry(deviceEF).State != EntityState.Added)
+                                context.Entry(deviceEF).State = EntityState.Modified;
 
                             var newAddressDevice =
                                 DeviceHelper.AddDevice(circuit.CircuitId, newExternalId, circuit.GetType().Name);
                             context.Device.Add(newAddressDevice);
+                            deviceEF = newAddressDevice;
                         }
 
                         break;
@@ -261,9 +265,10 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                         // This runs whether or not a stored row was found, so deviceSetting can be
                         // null here.
                         DeviceHelper.UpdateDeviceSetting(_contextProvider, circuit.CircuitId, deviceSetting, type,
-                            circuitSettingChangeRequestedEvent.CurrentServerUnitValue.Value,
+                            circuitSettingChangeRequestedEvent.CurrentServerUnitValue?.Value,
                             circuitSettingChangeRequestedEvent.RequestedServerUnitValue.Value,
-                            circuitSettingChangeRequestedEvent.CurrentServerUnitValue.Unit,
+                            circuitSettingChangeRequestedEvent.CurrentServerUnitValue?.Unit ??
+                            circuitSettingChangeRequestedEvent.RequestedServerUnitValue.Unit,
                             circuitSettingChangeRequestedEvent.DeviceIndex);
 
                         break;
@@ -325,7 +330,9 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                         // For a nullable DateTimeOffset, default is null, so this finds the open
                         // device row. Unlike the other handlers, a missing row throws instead of
                         // being ignored.
-                        var deviceEfToUpdate = _contextProvider.CurrentContext.Device.FirstOrDefault(d =>
+                        var deviceEfToUpdate = _contextProvider.CurrentContext.Device.Local.FirstOrDefault(d =>
+                            d.DeviceId == circuitExternalIdChangedEvent.CircuitId && d.EndDate == default) ??
+                            _contextProvider.CurrentContext.Device.FirstOrDefault(d =>
                             d.DeviceId == circuitExternalIdChangedEvent.CircuitId && d.EndDate == default);
 
                         if (deviceEfToUpdate == null)
@@ -333,7 +340,8 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                                 $"Could not service Circuit ExternalId Changed Event, as one of the Device could not be loaded\n{circuitExternalIdChangedEvent}");
 
                         deviceEfToUpdate.EndDate = DateTimeOffset.UtcNow;
-                        _contextProvider.CurrentContext.Entry(deviceEfToUpdate).State = EntityState.Modified;
+                        if (_contextProvider.CurrentContext.Entry(deviceEfToUpdate).State != EntityState.Added)
+                            _contextProvider.CurrentContext.Entry(deviceEfToUpdate).State = EntityState.Modified;
 
                         // The new row keeps the old SerialNumber and DeviceType and changes only
                         // the ExternalId.
@@ -348,6 +356,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                         };
 
                         _contextProvider.CurrentContext.Device.Add(newDeviceEF);
+                        if (deviceEfToUpdate == deviceEF) deviceEF = newDeviceEF;
                         break;
 
                     case CircuitDeviceAddressChangedEvent circuitDeviceAddressChangedEvent:

@@ -86,6 +86,23 @@ public sealed class ControllerRepositoryTests : IDisposable
         }
     }
 
+    [Fact]
+    public void A_serial_number_and_an_external_id_change_in_one_update_leave_one_open_device_row()
+    {
+        InUnitOfWork(s =>
+        {
+            var circuits = s.GetRequiredService<ICircuitRepository>();
+            var circuit = circuits.FindByControllerId(ControllerId).Single(c => c.CircuitName == "HT-101");
+            circuit.ChangeSerialNumber("0a0b0c0e");
+            circuit.ChangeExternalId("0a0b0c0e00030101");
+            circuits.Update(circuit);
+        });
+
+        using var context = _database.NewContext();
+        var circuitId = context.Circuit.Single(c => c.CircuitName == "HT-101").CircuitId;
+        Assert.Equal("0a0b0c0e00030101", context.Device.Single(d => d.DeviceId == circuitId && d.EndDate == null).ExternalId);
+    }
+
     private void InUnitOfWork(Action<IServiceProvider> work)
     {
         using var scope = _services.CreateScope();
