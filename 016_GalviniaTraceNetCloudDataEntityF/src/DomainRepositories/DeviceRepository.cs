@@ -39,7 +39,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
             }
 
             // Keys are device ids, so the result has one entry per device id.
-            return retList.ToDictionary(i => i.DeviceId, i => i.ExternalId);
+            return retList.GroupBy(i => i.DeviceId).ToDictionary(g => g.Key, g => g.First().ExternalId);
         }
 
         public Guid GetDeviceIdForDeviceAddress(string deviceAddress)
