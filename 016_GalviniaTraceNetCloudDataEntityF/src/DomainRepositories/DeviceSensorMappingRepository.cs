@@ -118,7 +118,7 @@ WHERE
 
             //find all sensor maps associated with the device and sensor
             foreach (var deviceSensorMapping in context.DeviceSensorMapping.Where(dsm =>
-                dsm.DeviceId == sensorMapping.DeviceId && dsm.SensorId == sensorMapping.SensorId))
+                dsm.DeviceId == sensorMapping.DeviceId && dsm.SensorId == sensorMapping.SensorId && dsm.EndDate == null))
             {
                 deviceSensorMapping.EndDate = DateTimeOffset.Now;
                 context.Entry(deviceSensorMapping).State = EntityState.Modified;
