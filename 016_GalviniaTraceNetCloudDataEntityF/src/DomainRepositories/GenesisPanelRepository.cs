@@ -47,6 +47,7 @@ public class GenesisPanelRepository : IGenesisPanelRepository
         {
             PanelId = newGenesisPanel.PanelId,
             Name = newGenesisPanel.Name,
+            ExternalId = newGenesisPanel.ExternalId,
             NetworkDeviceId = newGenesisPanel.NetworkDeviceId
         };
 
@@ -54,7 +55,7 @@ public class GenesisPanelRepository : IGenesisPanelRepository
 
         // The device row reuses the panel id as its DeviceId, which is the key every query here
         // joins on. The device type is taken from the runtime type name.
-        var panelDevice = DeviceHelper.AddDevice(newGenesisPanel.PanelId, string.Empty, newGenesisPanel.GetType().Name);
+        var panelDevice = DeviceHelper.AddDevice(newGenesisPanel.PanelId, newGenesisPanel.ExternalId ?? string.Empty, newGenesisPanel.GetType().Name);
 
         efContext.Device.Add(panelDevice);
 
