@@ -184,7 +184,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                             // both sides are null and compare equal, so the swap still happens.
                             if (circuit.ProcessTagId.Equals(currentProcessTag?.ProcessTagId))
                             {
-                                circuit.ProcessTagId = newProcessTag.ProcessTagId;
+                                circuit.ProcessTagId = newProcessTag?.ProcessTagId;
                                 context.Entry(circuit).State = EntityState.Modified;
                             }
                             break;
@@ -279,7 +279,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                             // originalSetting is null when no stored row exists for this setting
                             // type and device index; that case goes straight through without the
                             // concurrency check.
-                            DeviceHelper.UpdateDeviceSetting(_contextProvider, limiterCircuit.CircuitId, originalSetting, currentSetting, isr.CurrentServerUnitValue.Value, isr.RequestedServerUnitValue.Value, isr.CurrentServerUnitValue.Unit, isr.DeviceIndex);
+                            DeviceHelper.UpdateDeviceSetting(_contextProvider, limiterCircuit.CircuitId, originalSetting, currentSetting, isr.CurrentServerUnitValue?.Value, isr.RequestedServerUnitValue.Value, isr.CurrentServerUnitValue?.Unit ?? isr.RequestedServerUnitValue.Unit, isr.DeviceIndex);
                             break;
                         }
                     case CircuitSettingChangedEvent icd:
