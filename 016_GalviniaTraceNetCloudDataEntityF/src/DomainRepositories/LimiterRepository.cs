@@ -83,8 +83,8 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
 
         /// <summary>
         /// Shared query behind the lookups. Each filter left null is ignored, so calling with no
-        /// arguments returns every controller with an open device row. Its type must parse as a
-        /// DeviceType, and anything other than Limiter throws.
+        /// arguments returns every Limiter controller with an open device row. Controllers of any
+        /// other type are excluded by the query.
         /// </summary>
         private IEnumerable<Limiter> GetLimiters(
             Guid? limiterId = null,
@@ -97,7 +97,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
 
             var limiters = db.Controller
                 .Join(db.Device, c => c.ControllerId, d => d.DeviceId, (c, d) => new {c, d})
-                .Where(c => c.d.EndDate == null)
+                .Where(c => c.d.EndDate == null && c.c.ControllerType == nameof(Limiter))
                 .Select(i => new
                 {
                     i.c.ControllerId,
