@@ -116,6 +116,8 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                 context.Update(networkDevice);
             }
 
+            context.SaveChanges();
+
             if (networkDevicesWithLocation.Any())
             {
                 throw new Exception("Can't delete NetworkDevice because one or more Network Devices still reference it.");
