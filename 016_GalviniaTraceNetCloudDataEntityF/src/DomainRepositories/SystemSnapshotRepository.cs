@@ -274,11 +274,15 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                 query = query.Where(s => s.SnapshotName.Equals(entityName));
 
             var result = new List<SystemSnapshot>();
+            var addedSnapshotIds = new HashSet<Guid>();
 
             foreach (var item in query)
             {
-                // Runs a second query per joined row, so a snapshot with three notes makes three
-                // rows and is added to the result three times, each copy holding all three notes.
+                // A snapshot with several notes makes several joined rows; only its first row is
+                // used, and a second query then collects all of its notes.
+                if (!addedSnapshotIds.Add(item.SnapshotId))
+                    continue;
+
                 var query2 = query.Where(s => s.SnapshotId == item.SnapshotId && s.Note != null);
                 var notes = new List<Note>();
 
