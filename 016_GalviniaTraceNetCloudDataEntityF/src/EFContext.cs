@@ -2,6 +2,8 @@ using Galvinia.TraceNetCloud.Core.Interface;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Galvinia.TraceNetCloud.Data.EntityFramework.Entities;
 using Galvinia.TraceNetCloud.Data.EntityFramework.Interfaces;
 
@@ -213,8 +215,8 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework
         public virtual DbSet<DeviceStatusEF> DeviceStatus { get; set; }
 
         /// <summary>
-        /// Only this SaveChanges overload stamps audit fields. The async overloads are not
-        /// overridden, so SaveChangesAsync skips the stamping below.
+        /// This SaveChanges overload stamps audit fields. The async save overload below stamps
+        /// them in the same way.
         /// </summary>
         public override int SaveChanges()
         {
@@ -239,6 +241,25 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework
             }
 
             return base.SaveChanges();
+        }
+
+        public override Task<int> SaveChangesAsync(bool acceptAllChangesOnSuccess, CancellationToken cancellationToken = default)
+        {
+            DateTimeOffset utcNow = DateTimeOffset.UtcNow;
+
+            foreach (var entity in ChangeTracker.Entries<ITrackCreated>().Where(s => s.State == EntityState.Added).Select(e => e.Entity))
+            {
+                entity.CreatedBy = _userProvider.GetUserName();
+                entity.CreatedDate = utcNow;
+            }
+
+            foreach (var entity in ChangeTracker.Entries<ITrackUpdated>().Where(s => s.State == EntityState.Modified || s.State == EntityState.Added).Select(e => e.Entity))
+            {
+                entity.LastUpdatedBy = _userProvider.GetUserName();
+                entity.LastUpdatedDate = utcNow;
+            }
+
+            return base.SaveChangesAsync(acceptAllChangesOnSuccess, cancellationToken);
         }
     }
 }
