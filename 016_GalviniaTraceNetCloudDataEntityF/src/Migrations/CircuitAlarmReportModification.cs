@@ -411,8 +411,8 @@ GO
 ";
 
         /// <summary>
-        /// Re-created when the migration is reverted. Its text carries the DeviceIndex lookup and
-        /// the six-argument procedure call.
+        /// Re-created when the migration is reverted. It finds report rows by circuit and alarm
+        /// type only and calls the procedure with five arguments.
         /// </summary>
         private const string _updateTrigger_Rollback = @"IF EXISTS(SELECT * FROM sys.objects WHERE object_id = OBJECT_ID(N'[dbo].[circuit_alarm_report_onUpdate]') AND type IN (N'TR'))
 BEGIN
@@ -436,14 +436,14 @@ begin
 	select @deviceId = DeviceId, @alarmType = AlarmType, @alarmState = AlarmState, @DeviceIndex = DeviceIndex, @eventDate = EventDate, @createdBy = LastUpdatedBy from inserted
 	select @previousAlarmType = AlarmType, @previousAlarmState = AlarmState from deleted
 	
-	select @lastSN = max(Id) from CircuitAlarmReport where CircuitId = @deviceId and AlarmType = @alarmType and DeviceIndex = @DeviceIndex
+	select @lastSN = max(Id) from CircuitAlarmReport where CircuitId = @deviceId and AlarmType = @alarmType
 
 	if (@alarmState = 'Active')
 	begin
 		if (@alarmState = @previousAlarmState)
 			update CircuitAlarmReport set ActiveState = @eventDate where Id = @lastSN
 		else
-			exec procCircuitAlarmReport @deviceId, @alarmType, @alarmState, @DeviceIndex, @eventDate, @createdBy
+			exec procCircuitAlarmReport @deviceId, @alarmType, @alarmState, @eventDate, @createdBy
 	end
 	else if (@alarmState = 'Acknowledging' or @alarmState = 'Clearing')
 	begin
