@@ -547,7 +547,7 @@ GO
 ";
 
         /// <summary>
-        /// This restores the insert trigger body that does not read DeviceIndex.
+        /// This restores the insert trigger body without the savepoint and catch block.
         /// </summary>
         private const string _insertTriggerRollback = @"IF EXISTS(SELECT * FROM sys.objects WHERE object_id = OBJECT_ID(N'[dbo].[circuit_alarm_report_onInsert]') AND type IN (N'TR'))
 BEGIN
@@ -565,11 +565,11 @@ as
 begin
 	set nocount on;
 
-	declare @deviceId uniqueidentifier, @alarmType varchar(50), @alarmState varchar(50), @eventDate datetime, @createdBy varchar(50)
+	declare @deviceId uniqueidentifier, @alarmType varchar(50), @alarmState varchar(50), @eventDate datetime, @createdBy varchar(50), @DeviceIndex int
 
-	select @deviceId = DeviceId, @alarmType = AlarmType, @alarmState = AlarmState, @eventDate = EventDate, @CreatedBy = CreatedBy from inserted
+	select @deviceId = DeviceId, @alarmType = AlarmType, @alarmState = AlarmState, @eventDate = EventDate, @DeviceIndex = DeviceIndex, @CreatedBy = CreatedBy from inserted
 
-	exec procCircuitAlarmReport @deviceId, @alarmType, @alarmState, @eventDate, @createdBy
+	exec procCircuitAlarmReport @deviceId, @alarmType, @alarmState, @DeviceIndex, @eventDate, @createdBy
 end
 
 GO
