@@ -264,7 +264,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.Migrations
 			JOIN Device controllerDevice ON controllerDevice.DeviceId = controller.ControllerId AND controllerDevice.EndDate IS NULL
 			JOIN @NGC40Data newData ON newData.OldCircuitId = circuit.CircuitId
 		WHERE
-			controllerDevice.DeviceType = 'HTC'
+			controllerDevice.DeviceType IN ('HTC', 'HTC3')
 	)
 	INSERT INTO @OldHtcIds
 	SELECT DISTINCT ControllerId FROM HtcCircuits
@@ -322,12 +322,12 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.Migrations
 	-- DeviceSetting
 		INSERT INTO DeviceSetting
 		SELECT DISTINCT
-			PanelId AS DeviceId, 'ExternalId' AS SettingType, NULL AS SettingUnit, ControllerExternalId AS CurrentValue, ControllerExternalId AS RequestedValue,
+			ControllerId AS DeviceId, 'ExternalId' AS SettingType, NULL AS SettingUnit, ControllerExternalId AS CurrentValue, ControllerExternalId AS RequestedValue,
 			ControllerStartDate AS StartDate, NULL AS EndDate, CreatedBy, CreatedDate, CreatedBy AS LastUpdatedBy, CreatedDate AS LastUpdatedDate, 0 AS DeviceIndex
 		FROM @NGC40Data
 		  UNION
 		SELECT DISTINCT
-			PanelId AS DeviceId, 'ModbusAddress' AS SettingType, NULL AS SettingUnit, CONVERT(nvarchar, ModbusAddressDecimal, 0) AS CurrentValue, CONVERT(nvarchar, ModbusAddressDecimal, 0) AS RequestedValue,
+			ControllerId AS DeviceId, 'ModbusAddress' AS SettingType, NULL AS SettingUnit, CONVERT(nvarchar, ModbusAddressDecimal, 0) AS CurrentValue, CONVERT(nvarchar, ModbusAddressDecimal, 0) AS RequestedValue,
 			ControllerStartDate AS StartDate, NULL AS EndDate, CreatedBy, CreatedDate, CreatedBy AS LastUpdatedBy, CreatedDate AS LastUpdatedDate, 0 AS DeviceIndex
 		FROM @NGC40Data
 		  UNION
