@@ -89,9 +89,9 @@ TRUNCATE TABLE LiveReading;
 , liveReadings (ExternalId, ReadingType, OccurredAt, Value, Unit, CreatedBy, CreatedDate, LastUpdatedBy, LastUpdatedDate) AS (
 SELECT r.ExternalId, r.ReadingType, r.OccurredAt, r.[Value], r.Unit, r2.CreatedBy, r2.CreatedDate, r.CreatedBy, r.CreatedDate
 FROM
-	Reading r
-	JOIN readingDates lrd ON lrd.ExternalId = r.ExternalId AND lrd.ReadingType = r.ReadingType AND lrd.LastOccurredAt = r.OccurredAt
-	JOIN Reading r2 ON lrd.ExternalId = r2.ExternalId AND lrd.ReadingType = r2.ReadingType AND lrd.FirstOccurredAt = r2.OccurredAt
+	readingDates lrd
+	CROSS APPLY (SELECT TOP 1 * FROM Reading x WHERE x.ExternalId = lrd.ExternalId AND x.ReadingType = lrd.ReadingType AND x.OccurredAt = lrd.LastOccurredAt ORDER BY x.ReadingId DESC) r
+	CROSS APPLY (SELECT TOP 1 * FROM Reading x WHERE x.ExternalId = lrd.ExternalId AND x.ReadingType = lrd.ReadingType AND x.OccurredAt = lrd.FirstOccurredAt ORDER BY x.ReadingId) r2
 )
 INSERT INTO LiveReading (ExternalId, ReadingType, OccurredAt, Value, Unit, CreatedBy, CreatedDate, LastUpdatedBy, LastUpdatedDate)
 SELECT * FROM liveReadings
@@ -116,9 +116,9 @@ TRUNCATE TABLE LiveAlarm;
 ,liveAlarms (ExternalId, AlarmType, EventDate, AlarmState, CreatedBy, CreatedDate, LastUpdatedBy, LastUpdatedDate) AS (
 	SELECT r.ExternalId, r.AlarmType, r.EventDate, r.AlarmState, r2.CreatedBy, r2.CreatedDate, r.CreatedBy, r.CreatedDate
 	FROM
-		Alarm r
-		JOIN alarmDates lrd ON lrd.ExternalId = r.ExternalId AND lrd.AlarmType = r.AlarmType AND lrd.LastOccurredAt = r.EventDate
-		JOIN Alarm r2 ON lrd.ExternalId = r2.ExternalId AND lrd.AlarmType = r2.AlarmType AND lrd.FirstOccurredAt = r2.EventDate
+		alarmDates lrd
+		CROSS APPLY (SELECT TOP 1 * FROM Alarm x WHERE x.ExternalId = lrd.ExternalId AND x.AlarmType = lrd.AlarmType AND x.EventDate = lrd.LastOccurredAt ORDER BY x.AlarmId DESC) r
+		CROSS APPLY (SELECT TOP 1 * FROM Alarm x WHERE x.ExternalId = lrd.ExternalId AND x.AlarmType = lrd.AlarmType AND x.EventDate = lrd.FirstOccurredAt ORDER BY x.AlarmId) r2
 )
 INSERT INTO LiveAlarm (ExternalId, AlarmType, EventDate, AlarmState, CreatedBy, CreatedDate, LastUpdatedBy, LastUpdatedDate)
 SELECT * FROM liveAlarms
