@@ -59,7 +59,7 @@ public class FirmwareInfoRepositoryEF : QueryableRepositoryBase<FirmwareInfoEF>,
 		// update.
 		var uncompletedUpdates = allProgress.Where(k => !completedVersions.Contains(k.VersionNumber)).OrderByDescending(i => i.UpdateStartedDate);
 
-		var currentVersion = allProgress.FirstOrDefault(o => o.Status == FirmwareUpdateStatus.InProgress)?.VersionNumber; // NB: The version currently being run by the DEVICE.
+		var currentVersion = allProgress.Where(o => o.UpdateCompletedDate != null).OrderByDescending(o => o.UpdateCompletedDate).FirstOrDefault()?.VersionNumber; // NB: The version currently being run by the DEVICE.
 
 		var currentUpdate = uncompletedUpdates.FirstOrDefault(); //	NB: Represents the ongoing update.
 
