@@ -62,8 +62,8 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork
         }
 
         /// <summary>
-        /// Safe to call more than once. Errors while disposing are logged and not thrown, so a
-        /// failed commit does not surface from the using block.
+        /// Safe to call more than once. Errors while disposing the context are logged and not
+        /// thrown, while a failed or in-doubt commit is logged and rethrown from the using block.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -73,6 +73,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork
                 return;
             }
 
+            IsDisposed = true;
             if (disposing)
             {
                 try
@@ -98,10 +99,12 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork
                 catch (TransactionInDoubtException tde)
                 {
                     _logHelper.LogException("Transaction in doubt during dispose.", tde);
+                    throw;
                 }
                 catch (Exception ex)
                 {
                     _logHelper.LogException("An error occurred during transaction dispose.", ex);
+                    throw;
                 }
             }
             // Set even after errors, so a failed dispose is never retried.
