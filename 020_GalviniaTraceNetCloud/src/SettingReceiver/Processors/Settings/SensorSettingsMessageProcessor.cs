@@ -48,7 +48,7 @@ namespace Galvinia.TraceNetCloud.SettingReceiver.Processors.Settings
         {
             // Lowercasing the incoming property matches the lowercased keys; a null Properties
             // throws here.
-            if (!_settingPropertyLookup.TryGetValue(message.Properties.ToLowerInvariant(), out var setting))
+            if (!_settingPropertyLookup.TryGetValue(message.Properties.ToLowerInvariant().RemoveChars('.', '/'), out var setting))
             {
                 _logHelper.Log("Received unknown Sensor Setting, or known Sensor Setting in an unexpected format: [" + message.Properties + "]");
                 return;
