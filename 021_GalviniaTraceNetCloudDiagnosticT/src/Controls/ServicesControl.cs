@@ -56,6 +56,7 @@ namespace Galvinia.TraceNetCloud.DiagnosticTool.Controls
         {
             ResetUI();
             this.Cursor = Cursors.WaitCursor;
+            string previousStatus = lblStatus.Text;
             lblStatus.Text = "...";
             btnRestart.Visible = false;
             imgRestartLoading.Visible = true;
@@ -70,6 +71,7 @@ namespace Galvinia.TraceNetCloud.DiagnosticTool.Controls
             if (s is not null)
             {
                 btnRestart.ImageIndex = 3;
+                lblStatus.Text = previousStatus;
                 ErrorForm form = new ErrorForm(new string[] { s.Message.ToString() + " Make sure to run Diagnostic Tool as Admin." });
                 form.ShowDialog();
             }
@@ -99,6 +101,7 @@ namespace Galvinia.TraceNetCloud.DiagnosticTool.Controls
 
             ResetUI();
             this.Cursor = Cursors.WaitCursor;
+            string previousStatus = lblStatus.Text;
             lblStatus.Text = "...";
             btnStart.Visible = false;
             imgStartLoading.Visible = true;
@@ -109,6 +112,7 @@ namespace Galvinia.TraceNetCloud.DiagnosticTool.Controls
             if (s is not null)
             {
                 btnStart.ImageIndex = 3;
+                lblStatus.Text = previousStatus;
                 ErrorForm form = new ErrorForm(new string[] { s.Message.ToString() + " Make sure to run Diagnostic Tool as Admin." });
                 form.ShowDialog();
             }
@@ -135,6 +139,7 @@ namespace Galvinia.TraceNetCloud.DiagnosticTool.Controls
 
             ResetUI();
             this.Cursor = Cursors.WaitCursor;
+            string previousStatus = lblStatus.Text;
             lblStatus.Text = "...";
             btnStop.Visible = false;
             imgStopLoading.Visible = true;
@@ -145,6 +150,7 @@ namespace Galvinia.TraceNetCloud.DiagnosticTool.Controls
             if (s is not null)
             {
                 btnStop.ImageIndex = 3;
+                lblStatus.Text = previousStatus;
                 ErrorForm form = new ErrorForm(new string[] { s.Message.ToString() + " Make sure to run Diagnostic Tool as Admin." });
                 form.ShowDialog();
             }
