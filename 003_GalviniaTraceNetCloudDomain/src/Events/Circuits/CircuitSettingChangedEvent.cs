@@ -96,9 +96,9 @@ public class CircuitSettingChangedEvent : DomainEventBase<CircuitSettingChangedE
     }
 
     /// <summary>
-    /// This timestamp is taken when the property is read, not when the event was created.
+    /// Captured once when the event is created, so every read returns the same time.
     /// </summary>
-    public DateTimeOffset OriginalEventTimestamp => DateTimeOffset.UtcNow;
+    public DateTimeOffset OriginalEventTimestamp { get; } = DateTimeOffset.UtcNow;
 
     /// <summary>
     /// Returns the input untouched when units match or the setting is not numeric; otherwise
