@@ -41,7 +41,7 @@ public class ControllerChangedPostCommitSubscriber : IPostCommitDomainEventSubsc
         // filter. Events whose controller id is Guid.Empty are dropped.
         switch (domainEvent.GetType().Name)
         {
-            case "ControllerCreatedEvent" when ((ControllerCreatedEvent)domainEvent).NewController.ControllerId == Guid.Empty:
+            case "ControllerCreatedEvent" when ((ControllerCreatedEvent)domainEvent).ControllerId == Guid.Empty:
             case "ControllerDeletedEvent" when ((ControllerDeletedEvent)domainEvent).ControllerId == Guid.Empty:
                 return;
         }
