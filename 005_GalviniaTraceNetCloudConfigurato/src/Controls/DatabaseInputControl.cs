@@ -265,12 +265,12 @@ namespace Galvinia.TraceNetCloud.Configurator.Controls
       userName ??= (SqlAdminPrompt.UserName ?? string.Empty);
       password ??= (SqlAdminPrompt.Password ?? string.Empty);
 
-      return $"Server={server};" +
-             $"initial catalog={catalog};" +
-             $"User ID={userName};" +
-             $"Password={password};" +
-             $"Integrated Security={userName.Contains('\\')};" + // Only windows-based logon should have integrated security
-             $"MultipleActiveResultSets=true;Encrypt=false;";
+      return new Microsoft.Data.SqlClient.SqlConnectionStringBuilder($"Server={server};initial catalog={catalog};MultipleActiveResultSets=true;Encrypt=false;")
+      {
+        UserID = userName,
+        Password = password,
+        IntegratedSecurity = userName.Contains('\\') // Only windows-based logon should have integrated security
+      }.ConnectionString;
     }
 
     public string Server => cboSqlInstances.Text;
