@@ -43,17 +43,22 @@ public class ReadingAccumulatorTests
         services.AddSingleton<IConnectionStringProvider>(database);
         var provider = services.BuildServiceProvider();
         var settings = provider.GetRequiredService<IGenesisServerSettingsProvider>().GetConfigSettings().ReadingReceiverSettings;
-        settings.ReadingCacheMaxBatchSize = 100;
+        settings.ReadingCacheMaxBatchSize = 2;
         settings.ReadingCacheFlushIntervalMilliseconds = 60000;
         var accumulator = provider.GetRequiredService<IReadingAccumulator>();
         using var stop = new CancellationTokenSource();
         accumulator.SetCancellationToken(stop.Token);
+        var reading = new ReadingDto(Guid.NewGuid(), 1, 1, "Temperature", 0, DateTimeOffset.UtcNow, 20, "degC", 2);
 
-        accumulator.AddReading(new ReadingDto(Guid.NewGuid(), 1, 1, "Temperature", 0, DateTimeOffset.UtcNow, 20, "degC", 2));
-        Thread.Sleep(1000);
+        // The constructor's collation query, then a first full batch, which shows the batch loop runs.
+        accumulator.AddReading(reading);
+        accumulator.AddReading(reading);
+        Assert.True(database.WaitForReads(2));
+        accumulator.AddReading(reading);
+        Thread.Sleep(300);
         stop.Cancel();
 
-        // The constructor's collation query, then the one batch.
-        Assert.True(database.WaitForReads(2));
+        // The batch that was still being filled.
+        Assert.True(database.WaitForReads(3));
     }
 }
