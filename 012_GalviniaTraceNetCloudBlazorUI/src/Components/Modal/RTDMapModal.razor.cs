@@ -41,13 +41,13 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
                 __builder.CloseElement();
                 // Iterating with the list enumerator means AvailableRtdPods must not change during
                 // render. Adding or removing a pod mid-enumeration makes MoveNext throw.
-                using (List<RtdPod>.Enumerator enumerator = AvailableRtdPods.GetEnumerator())
+                using (List<RtdPod>.Enumerator podEnumerator = AvailableRtdPods.GetEnumerator())
                 {
-                    while (enumerator.MoveNext())
+                    while (podEnumerator.MoveNext())
                     {
                         // Each pass declares its own rtdPod local, so each toggle lambda captures
                         // the pod of that row rather than the last one.
-                        RtdPod rtdPod = enumerator.Current;
+                        RtdPod rtdPod = podEnumerator.Current;
                         __builder.OpenElement(9, "div");
                         __builder.OpenElement(10, "div");
                         __builder.AddAttribute(11, "class", "checkbox-container");
@@ -71,11 +71,11 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
                         {
                             __builder.OpenElement(19, "div");
                             __builder.AddAttribute(20, "class", "collapsible-content");
-                            using (List<Dtm>.Enumerator enumerator2 = rtdPod.Dtms.GetEnumerator())
+                            using (List<Dtm>.Enumerator dtmEnumerator = rtdPod.Dtms.GetEnumerator())
                             {
-                                while (enumerator2.MoveNext())
+                                while (dtmEnumerator.MoveNext())
                                 {
-                                    Dtm dtm = enumerator2.Current;
+                                    Dtm dtm = dtmEnumerator.Current;
                                     __builder.OpenElement(21, "div");
                                     __builder.AddAttribute(22, "class", "checkbox-container");
                                     __builder.OpenElement(23, "span");
@@ -95,11 +95,11 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
                                         __builder.OpenElement(30, "div");
                                         __builder.AddAttribute(31, "class", "collapsible-content");
                                         __builder.AddAttribute(32, "style", "margin-left:30px");
-                                        using (List<Rtd>.Enumerator enumerator3 = dtm.Rtds.GetEnumerator())
+                                        using (List<Rtd>.Enumerator rtdEnumerator = dtm.Rtds.GetEnumerator())
                                         {
-                                            while (enumerator3.MoveNext())
+                                            while (rtdEnumerator.MoveNext())
                                             {
-                                                Rtd rtd = enumerator3.Current;
+                                                Rtd rtd = rtdEnumerator.Current;
                                                 __builder.OpenElement(33, "div");
                                                 __builder.AddAttribute(34, "class", "checkbox-container");
                                                 __builder.AddAttribute(35, "style", "margin-left:20px");
@@ -138,11 +138,11 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
                 __builder.AddAttribute(45, "style", "text-decoration:underline");
                 __builder.AddContent(46, this.Settings.Circuits[0].Name);
                 __builder.CloseElement();
-                using (List<Rtd>.Enumerator enumerator4 = FirstAvailableRtds.GetEnumerator())
+                using (List<Rtd>.Enumerator firstRtdEnumerator = FirstAvailableRtds.GetEnumerator())
                 {
-                    while (enumerator4.MoveNext())
+                    while (firstRtdEnumerator.MoveNext())
                     {
-                        Rtd rtd = enumerator4.Current;
+                        Rtd rtd = firstRtdEnumerator.Current;
                         __builder.OpenElement(47, "div");
                         __builder.AddAttribute(48, "class", "checkbox-container");
                         __builder.AddAttribute(49, "style", "margin-left:20px");
@@ -170,11 +170,11 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
                 __builder.CloseElement();
                 // This second list repeats the first block's markup with its own sequence numbers;
                 // both blocks must keep distinct numbers.
-                using (List<Rtd>.Enumerator enumerator4 = SecondAvailableRtds.GetEnumerator())
+                using (List<Rtd>.Enumerator secondRtdEnumerator = SecondAvailableRtds.GetEnumerator())
                 {
-                    while (enumerator4.MoveNext())
+                    while (secondRtdEnumerator.MoveNext())
                     {
-                        Rtd rtd = enumerator4.Current;
+                        Rtd rtd = secondRtdEnumerator.Current;
                         __builder.OpenElement(62, "div");
                         __builder.AddAttribute(63, "class", "checkbox-container");
                         __builder.AddAttribute(64, "style", "margin-left:20px");

@@ -55,11 +55,11 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
 
             if (isInvalid)
             {
-                foreach (string str in this.ValidationErrors)
+                foreach (string error in this.ValidationErrors)
                 {
                     __builder.OpenElement(17, "div");
                     __builder.AddAttribute(18, "class", "text-danger");
-                    __builder.AddContent(19, str);
+                    __builder.AddContent(19, error);
                     __builder.CloseElement();
                 }
             }

@@ -22,13 +22,13 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
         {
             // Every category in CategoryKeys must exist in SettingCategories, because the indexer
             // throws KeyNotFoundException for a missing key.
-            foreach (string str in CategoryKeys)
+            foreach (string categoryKey in CategoryKeys)
             {
 
                 // The collapsed flag is captured before the click handler is built, so a click
                 // sets the opposite of what this render showed, even if the state changes again
                 // before the handler runs.
-                bool collapsed = SettingCategories[str].Collapsed;
+                bool collapsed = SettingCategories[categoryKey].Collapsed;
 
                 __builder.OpenElement(0, "div");
                 __builder.AddAttribute(1, "class", "setting-category");
@@ -40,18 +40,18 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
 
                 __builder.AddAttribute(4, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, ()
                     => {
-                        SettingCategories[str].Collapsed = !collapsed;
+                        SettingCategories[categoryKey].Collapsed = !collapsed;
                     }));
 
-                __builder.AddContent(5, str);
+                __builder.AddContent(5, categoryKey);
                 __builder.CloseElement();
 
-                if (!SettingCategories[str].Collapsed)
+                if (!SettingCategories[categoryKey].Collapsed)
                 {
                     // A CT1 setting is shown only when it has at least one option, because it has
                     // nothing to offer otherwise. Every other setting type is always shown,
                     // whether or not it has options.
-                    foreach (ConfigurationSetting setting in SettingCategories[str].Settings.Where(delegate (ConfigurationSetting setting)
+                    foreach (ConfigurationSetting setting in SettingCategories[categoryKey].Settings.Where(delegate (ConfigurationSetting setting)
                     {
                         if (setting.SettingType == (TraceNetCloud.Dalrevik.Enumerations.Settings.EmbryxCircuitSetting.CT1).ToString())
                         {
@@ -81,24 +81,24 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
                         string sp = "SelectedItemId";
                         NodeData selectedItem = SelectedItem;
 
-                        string ack;
+                        string selectedItemId;
                         if (selectedItem == null)
                         {
-                            ack = (string)null;
+                            selectedItemId = (string)null;
                         }
                         else
                         {
 
-                            ack = selectedItem.Id.ToString("N");
+                            selectedItemId = selectedItem.Id.ToString("N");
                         }
-                        @or.AddComponentParameter(sn, sp, RuntimeHelpers.TypeCheck<string>(ack));
+                        @or.AddComponentParameter(sn, sp, RuntimeHelpers.TypeCheck<string>(selectedItemId));
                         __builder.AddComponentParameter(11, "EditDisabled", RuntimeHelpers.TypeCheck<bool>(EditDisabled));
                         __builder.CloseComponent();
                     }
                     // File uploaders are rendered only for expanded categories. Each uploader gets
                     // the current SelectedItem and calls back into Refresh when the network stop
                     // firmware refresh fires.
-                    foreach (FileUploadObject uploader in SettingCategories[str].FileUploaders)
+                    foreach (FileUploadObject uploader in SettingCategories[categoryKey].FileUploaders)
                     {
                         __builder.OpenElement(12, "div");
                         __builder.AddAttribute(13, "class", "form-group setting");
@@ -115,7 +115,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
                         __builder.CloseComponent();
                         __builder.CloseElement();
                     }
-                    foreach (SelectListObject selectList in SettingCategories[str].SelectLists)
+                    foreach (SelectListObject selectList in SettingCategories[categoryKey].SelectLists)
                     {
                         // An empty select list renders nothing at all, not even its label.
                         if (selectList.Items.Any<SelectListItem>())
@@ -258,13 +258,13 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
                                 // "0" and not in AssignedSerialNumbers. Except also drops
                                 // duplicates, so serials "12","12","0","34" with "34" assigned
                                 // leave just "12".
-                                foreach (string str3 in (from device in InstalledDevices
+                                foreach (string serialNumber in (from device in InstalledDevices
                                                         where device.SerialNumber != "0"
                                                         select device.SerialNumber).Except(AssignedSerialNumbers))
                                 {
                                     __builder.OpenElement(83, "option");
-                                    __builder.AddAttribute(84, "value", str3);
-                                    __builder.AddContent(85, str3);
+                                    __builder.AddAttribute(84, "value", serialNumber);
+                                    __builder.AddContent(85, serialNumber);
                                     __builder.CloseElement();
                                 }
                                 __builder.AddMarkupContent(86, ")\r\n                                        ");
@@ -295,13 +295,13 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
                                 __builder.SetUpdatesAttributeName("value");
                                 // Uses the same candidate filter as Replace: not "0", not
                                 // assigned, and duplicates removed.
-                                foreach (string str4 in (from device in InstalledDevices
+                                foreach (string serialNumber in (from device in InstalledDevices
                                                         where device.SerialNumber != "0"
                                                         select device.SerialNumber).Except(AssignedSerialNumbers))
                                 {
                                     __builder.OpenElement(102, "option");
-                                    __builder.AddAttribute(103, "value", str4);
-                                    __builder.AddContent(104, str4);
+                                    __builder.AddAttribute(103, "value", serialNumber);
+                                    __builder.AddContent(104, serialNumber);
                                     __builder.CloseElement();
                                 }
                                 __builder.AddMarkupContent(105, ")\r\n                                        ");
