@@ -150,11 +150,11 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
                         __builder.AddEventStopPropagationAttribute(51, "onclick", true);
                         __builder.OpenElement(52, "input");
                         __builder.AddAttribute(53, "type", "checkbox");
-                        // A sensor whose Id is in test and which is unchecked here is greyed out.
+                        // A sensor whose Id is in CheckedRtdIds and which is unchecked here is greyed out.
                         // A sensor already ticked stays enabled so it can still be unticked. For
-                        // example, an Id in test that is unchecked renders disabled=true; the same
+                        // example, an Id in CheckedRtdIds that is unchecked renders disabled=true; the same
                         // Id when checked renders disabled=false.
-                        __builder.AddAttribute(54, "disabled", this.test.Contains(rtd.Id) && !rtd.IsChecked);
+                        __builder.AddAttribute(54, "disabled", this.CheckedRtdIds.Contains(rtd.Id) && !rtd.IsChecked);
                         __builder.AddAttribute(55, "checked", rtd.IsChecked);
                         __builder.AddAttribute(56, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, (Action<ChangeEventArgs>) ((e) => OnRtdCheckedChange(rtd, e))));
                         __builder.CloseElement();
@@ -182,7 +182,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
                         __builder.AddEventStopPropagationAttribute(66, "onclick", true);
                         __builder.OpenElement(67, "input");
                         __builder.AddAttribute(68, "type", "checkbox");
-                        __builder.AddAttribute(69, "disabled", this.test.Contains(rtd.Id) && !rtd.IsChecked);
+                        __builder.AddAttribute(69, "disabled", this.CheckedRtdIds.Contains(rtd.Id) && !rtd.IsChecked);
                         __builder.AddAttribute(70, "checked", rtd.IsChecked);
                         __builder.AddAttribute(71, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, (Action<ChangeEventArgs>) ((e) => OnRtdCheckedChange(rtd, e))));
                         __builder.CloseElement();

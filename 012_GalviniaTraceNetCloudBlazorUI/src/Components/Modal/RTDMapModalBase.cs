@@ -57,7 +57,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 
         public List<Rtd> FirstAvailableRtds { get; set; } = new List<Rtd>();
 
-        public List<Guid> test { get; set; } = new List<Guid>();
+        public List<Guid> CheckedRtdIds { get; set; } = new List<Guid>();
         public List<Guid> AssignedRtds { get; set; } = new List<Guid>();
 
         protected override async Task OnInitializedAsync()
@@ -102,12 +102,12 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 
             if(rtd.IsChecked)
             {
-                this.test.Add(rtd.Id);
+                this.CheckedRtdIds.Add(rtd.Id);
                 this.UpdateSelectedRTDs(rtd);
             }
             else
             {
-                this.test.Remove(rtd.Id);
+                this.CheckedRtdIds.Remove(rtd.Id);
                 this.UndoRtdAssignment(rtd);
             }
 
