@@ -117,7 +117,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
 
             // Any registration status other than the three listed, including ones added later,
             // shows as Failed.
-            var networtkStatus = node.RegistrationStatus switch
+            var networkStatus = node.RegistrationStatus switch
             {
                 Dalrevik.Enumerations.DeviceRegistrationStatus.Registered => NetworkItemStatus.Active,
                 Dalrevik.Enumerations.DeviceRegistrationStatus.Pending => NetworkItemStatus.Pending,
@@ -135,7 +135,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Helper
                 Category = node.Type.ToNodeCategory(),
                 Type = node.Type.ToNodeType(),
                 CommStatus = node.CommStatus,
-                Status = networtkStatus,
+                Status = networkStatus,
                 AlertMessage = node.AlertMessage,
                 FirmwareVersion = node.FirmwareVersion,
                 PendingFirmwareVersion = node.PendingFirmwareVersion,

@@ -423,15 +423,15 @@ public class AlarmsDashboardBase : ComponentBase, IDisposable
         ActiveEntriesPerPanel = SelectedTab switch
         {
             DashboardTab.Alarms =>
-                AlarmViewItems?.GroupBy(csv => csv.PanelName)
-                    .ToDictionary(sdf => sdf.Key, sdf => sdf.Count(o => o.AlarmState != default)),
+                AlarmViewItems?.GroupBy(item => item.PanelName)
+                    .ToDictionary(panelGroup => panelGroup.Key, panelGroup => panelGroup.Count(o => o.AlarmState != default)),
             DashboardTab.LOTO =>
-                CircuitStatusView?.GroupBy(csv => csv.PanelName)
-                    .ToDictionary(sdf => sdf.Key, sdf => sdf.Count(o => o.LockoutTagOut.LockoutTagOutValue == "On")),
+                CircuitStatusView?.GroupBy(item => item.PanelName)
+                    .ToDictionary(panelGroup => panelGroup.Key, panelGroup => panelGroup.Count(o => o.LockoutTagOut.LockoutTagOutValue == "On")),
             DashboardTab.ForcedOn =>
-                CircuitStatusView?.GroupBy(csv => csv.PanelName)
-                    .ToDictionary(sdf => sdf.Key,
-                        sdf => sdf.Count(o => o.PowerState.PowerStateValue.StartsWith("Forced On"))),
+                CircuitStatusView?.GroupBy(item => item.PanelName)
+                    .ToDictionary(panelGroup => panelGroup.Key,
+                        panelGroup => panelGroup.Count(o => o.PowerState.PowerStateValue.StartsWith("Forced On"))),
             _ => ActiveEntriesPerPanel
         } ?? new Dictionary<string, int>();
     }

@@ -16,12 +16,12 @@ public class AlarmActionService : IAlarmActionService
     protected IWebConsoleLogger _webConsoleLogger { get; set; }
 
     public AlarmActionService(ICommandHandlerInvoker<RequestAlarmAcknowledgementCommand> requestAlarmAcknowledgementCommandHandler,
-        ICommandHandlerInvoker<RequestToClearAlarmCommand> requestToClearAlarmCommangeHandler,
+        ICommandHandlerInvoker<RequestToClearAlarmCommand> requestToClearAlarmCommandHandler,
         IWebConsoleLogger webConsoleLogger
     )
     {
         _requestAlarmAcknowledgementCommandHandler = requestAlarmAcknowledgementCommandHandler;
-        _requestToClearAlarmCommandHandler = requestToClearAlarmCommangeHandler;
+        _requestToClearAlarmCommandHandler = requestToClearAlarmCommandHandler;
         _webConsoleLogger = webConsoleLogger;
     }
 

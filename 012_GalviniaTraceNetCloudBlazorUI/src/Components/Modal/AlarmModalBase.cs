@@ -131,15 +131,15 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Modal
 				return new List<Alarm>();
 			}
 
-			var exlusionCollection = alarms.Where(alarm => !ExclusionList.Any(a => alarm.Key.StartsWith(a, StringComparison.CurrentCultureIgnoreCase)));
+			var includedAlarms = alarms.Where(alarm => !ExclusionList.Any(a => alarm.Key.StartsWith(a, StringComparison.CurrentCultureIgnoreCase)));
 
 			if (!allAlarms)
 			{
-				exlusionCollection = exlusionCollection.Where(alarm => alarm.Key.StartsWith(AlarmFilter, StringComparison.CurrentCultureIgnoreCase));
+				includedAlarms = includedAlarms.Where(alarm => alarm.Key.StartsWith(AlarmFilter, StringComparison.CurrentCultureIgnoreCase));
 			}
 			
 
-			return exlusionCollection
+			return includedAlarms
 				.SelectMany(a => a.Value.Values)
 				.Where(a => a.State != EmbryxAlarmState.NA)
 				.Select(alarm => new Alarm

@@ -51,10 +51,10 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
         {
             // The collapsed locations persist in browser storage under this key;
             // HandleCollapseClick writes the same key.
-            var collapasedLocations =
+            var collapsedLocations =
                 await LocalStorage.GetItemAsync<List<string>>("AlarmsDashboardTreeCache");
 
-            CollapasedLocations = collapasedLocations;
+            CollapasedLocations = collapsedLocations;
             // A first visit or a missing entry yields null, which is replaced with an empty list
             // so Contains and Add work.
             if (CollapasedLocations == null)
