@@ -376,9 +376,9 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components
                     Unit = chartReadings.Units,
                     YAxisTitle = chartType switch
                     {
-                        HistoryChartType.Temp => ((EmbryxReadingType)EmbryxReadingType.Temperature).DisplayName(),
-                        HistoryChartType.Current => ((EmbryxReadingType)EmbryxReadingType.Current).DisplayName(),
-                        HistoryChartType.GroundCurrent => ((EmbryxReadingType)EmbryxReadingType.GroundCurrent).DisplayName(),
+                        HistoryChartType.Temp => EmbryxReadingType.Temperature.DisplayName(),
+                        HistoryChartType.Current => EmbryxReadingType.Current.DisplayName(),
+                        HistoryChartType.GroundCurrent => EmbryxReadingType.GroundCurrent.DisplayName(),
                         _ => string.Empty
                     },
                     Data = [],

@@ -76,22 +76,19 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
                         // This block passes SelectedItemId to the child. It is null when nothing
                         // is selected, otherwise the item's Guid in "N" format: 32 hex digits with
                         // no hyphens.
-                        Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder @or = __builder;
-                        int sn = 10;
-                        string sp = "SelectedItemId";
                         NodeData selectedItem = SelectedItem;
 
                         string selectedItemId;
                         if (selectedItem == null)
                         {
-                            selectedItemId = (string)null;
+                            selectedItemId = null;
                         }
                         else
                         {
 
                             selectedItemId = selectedItem.Id.ToString("N");
                         }
-                        @or.AddComponentParameter(sn, sp, RuntimeHelpers.TypeCheck<string>(selectedItemId));
+                        __builder.AddComponentParameter(10, "SelectedItemId", RuntimeHelpers.TypeCheck<string>(selectedItemId));
                         __builder.AddComponentParameter(11, "EditDisabled", RuntimeHelpers.TypeCheck<bool>(EditDisabled));
                         __builder.CloseComponent();
                     }
@@ -241,8 +238,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
                         // Replace shows a removal select plus a new serial number input, Remove
                         // shows only the select, Add shows only the input, and None shows a spacer
                         // only.
-                        CardManagementOperation cardManagementOperation = this.CardManagementOperation;
-                        switch (cardManagementOperation)
+                        switch (this.CardManagementOperation)
                         {
                             case global::CardManagementOperation.Replace:
                                 __builder.AddMarkupContent(77, "<div style=\"width: 10px\"></div>\r\n                                        ");
