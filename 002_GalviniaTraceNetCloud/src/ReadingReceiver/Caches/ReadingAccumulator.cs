@@ -39,10 +39,10 @@ public class ReadingAccumulator : IReadingAccumulator
         _connectionStringProvider = connectionStringProvider;
         _loghelper = loghelper;
 
-        if (applicationSettingsProvider.ReceiverServiceSettings is ReadingReceiverSettings tcl)
+        if (applicationSettingsProvider.ReceiverServiceSettings is ReadingReceiverSettings settings)
         {
-            _batchSize = tcl.ReadingCacheMaxBatchSize;
-            _flushInterval = TimeSpan.FromMilliseconds(tcl.ReadingCacheFlushIntervalMilliseconds);
+            _batchSize = settings.ReadingCacheMaxBatchSize;
+            _flushInterval = TimeSpan.FromMilliseconds(settings.ReadingCacheFlushIntervalMilliseconds);
         }
 
         // Bounded at two batches' worth, so AddReading blocks the producer when the database falls

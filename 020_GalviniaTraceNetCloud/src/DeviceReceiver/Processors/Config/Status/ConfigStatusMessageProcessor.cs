@@ -76,13 +76,13 @@ namespace Galvinia.TraceNetCloud.DeviceReceiver.Processors.Config.Status
             if (embryxId.IsNetworkDevice())
                 return;
 
-            // Only "comm_error" and "active" (any case) count as online, so "available" itself
-            // sets isOffline to true.
-            var isOffline = !"comm_error".Equals(message.Value?.ToString(), StringComparison.InvariantCultureIgnoreCase) &&
-                            !"active".Equals(message.Value?.ToString(), StringComparison.InvariantCultureIgnoreCase);
+            // Availability is false only for "comm_error" or "active" in any case; any other
+            // value, including "available", counts as available.
+            var isAvailable = !"comm_error".Equals(message.Value?.ToString(), StringComparison.InvariantCultureIgnoreCase) &&
+                              !"active".Equals(message.Value?.ToString(), StringComparison.InvariantCultureIgnoreCase);
             // Circuits and sensors report availability for their parent controller through
             // ToControllerId.
-            _updateControllerAvailabilityCommandHandler.Handle(new UpdateControllerAvailabilityCommand(embryxId.ToControllerId().ExternalId, isOffline, message.MessageTimeStamp));
+            _updateControllerAvailabilityCommandHandler.Handle(new UpdateControllerAvailabilityCommand(embryxId.ToControllerId().ExternalId, isAvailable, message.MessageTimeStamp));
         }
     }
 }
