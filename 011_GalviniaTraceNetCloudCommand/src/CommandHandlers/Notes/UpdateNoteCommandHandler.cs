@@ -9,12 +9,12 @@ namespace Galvinia.TraceNetCloud.Command.CommandHandlers.Notes
     /// Handles UpdateNoteCommand inside a transaction. It passes the note id, device id and text
     /// through to the update service.
     /// </summary>
-    public class UpdateNoteCommandHandlercs : TransactedCommandHandlerBase<UpdateNoteCommand>
+    public class UpdateNoteCommandHandler : TransactedCommandHandlerBase<UpdateNoteCommand>
     {
         private readonly ILogHelper _logHelper;
         private readonly IUpdateNoteService _updateNoteService;
 
-        public UpdateNoteCommandHandlercs(
+        public UpdateNoteCommandHandler(
             IUpdateNoteService updateNoteService,
             ITransactedCommandHandlerDependencies baseDependencies)
             : base(baseDependencies)
