@@ -74,7 +74,7 @@ public static class CircuitSettingTransmogrifier
         // The comparison ignores case, so a controller value of "latchoff" also triggers the
         // replacement; a missing controller setting keeps the current type.
         if (controller.Settings.TryGetValue(replacementInfo.MatchSetting, out var controllerSetting)
-            && (replacementInfo.MatchValue ?? string.Empty).Equals(((SettingBase<EmbryxControllerSetting>)controllerSetting).CurrentValue, StringComparison.InvariantCultureIgnoreCase))
+            && (replacementInfo.MatchValue ?? string.Empty).Equals(controllerSetting.CurrentValue, StringComparison.InvariantCultureIgnoreCase))
             return replacementInfo.ReplacementSetting;
         // When several controllers share the parent id, each one is checked in turn against the
         // setting type already updated by the previous one.

@@ -46,6 +46,6 @@ public class BridgeSettingChangedPreCommitSubscriber(
             gatewayIdProvider.GetGatewayId(settingChangedEvent.ExternalId),
             EmbryxIdHelper.GetObjectGroup(settingChangedEvent.ExternalId),
             settingChangedEvent.ExternalId, 
-            attribute.TopicSubject, attribute.TopicProperty ?? "", JsonConvert.SerializeObject(state), (int)settingChangedEvent.DeviceIndex));
+            attribute.TopicSubject, attribute.TopicProperty ?? "", JsonConvert.SerializeObject(state), settingChangedEvent.DeviceIndex));
     }
 }

@@ -46,7 +46,7 @@ public class CircuitSettingChangeRequestedPreCommitSubscriber(
             gatewayIdProvider.GetGatewayId(settingChangedEvent.ExternalId),
             EmbryxIdHelper.GetObjectGroup(settingChangedEvent.ExternalId),
             settingChangedEvent.ExternalId, 
-            attribute.TopicSubject, attribute.TopicProperty ?? "", JsonConvert.SerializeObject(state), (int)settingChangedEvent.DeviceIndex));
+            attribute.TopicSubject, attribute.TopicProperty ?? "", JsonConvert.SerializeObject(state), settingChangedEvent.DeviceIndex));
         
         
         // Runs after the message is queued, so an exception here leaves that message already

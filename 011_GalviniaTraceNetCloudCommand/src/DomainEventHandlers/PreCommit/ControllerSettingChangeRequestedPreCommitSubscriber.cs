@@ -48,7 +48,7 @@ public class ControllerSettingChangeRequestedPreCommitSubscriber : IPreCommitDom
         // The device index is passed so that a setting on a multi-point device reaches the right
         // point.
         _messageCollector.EnqueueMessage(new EmbryxMessage(_gatewayIdProvider.GetGatewayId(settingChangeEvent.ExternalId), EmbryxIdHelper.GetObjectGroup(settingChangeEvent.ExternalId),
-            settingChangeEvent.ExternalId, metaData.TopicSubject, metaData.TopicProperty, JsonConvert.SerializeObject(payload), (int)settingChangeEvent.DeviceIndex)); 
+            settingChangeEvent.ExternalId, metaData.TopicSubject, metaData.TopicProperty, JsonConvert.SerializeObject(payload), settingChangeEvent.DeviceIndex)); 
     }
 
     public IEnumerable<Type> SupportedEventTypes { get { return _supportedEventTypes.ToList(); } }

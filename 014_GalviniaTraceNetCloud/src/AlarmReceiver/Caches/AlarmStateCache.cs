@@ -139,7 +139,7 @@ public partial class AlarmStateCache : IAlarmStateCache, IDisposable
         var alarmType = GetAlarmType(alarmMessage);
         var alarmState = GetAlarmState(alarmMessage);
 
-        return AddOrUpdate(alarmType, alarmState, alarmMessage.ExternalId, (int)alarmMessage.DeviceIndex, alarmMessage.MessageTimeStamp);
+        return AddOrUpdate(alarmType, alarmState, alarmMessage.ExternalId, alarmMessage.DeviceIndex, alarmMessage.MessageTimeStamp);
     }
 
     public bool AddOrUpdate(EmbryxAlarmType alarmType, EmbryxAlarmState? alarmState, string externalId, int deviceIndex, DateTimeOffset timeStamp)
@@ -227,7 +227,7 @@ public partial class AlarmStateCache : IAlarmStateCache, IDisposable
             return GetGatewayAlarmRequestedState(message);
         }
 
-        if (!Enum.TryParse(((object)message.Value)?.ToString(), true, out EmbryxAlarmState parsedAlarmState))
+        if (!Enum.TryParse(message.Value?.ToString(), true, out EmbryxAlarmState parsedAlarmState))
         {
             _logHelper.LogTrace($"Alarm state {message.Value} is not supported, throwing exception.");
             // Unlike the gateway path, an unparseable non-gateway value throws instead of
@@ -288,7 +288,7 @@ public partial class AlarmStateCache : IAlarmStateCache, IDisposable
     public bool TryGetCurrentAlarmState(EmbryxMessage alarmMessage, out EmbryxAlarmState alarmState)
     {
         var alarmType = GetAlarmType(alarmMessage);
-        return TryGetCurrentAlarmState(alarmType, alarmMessage.ExternalId, (int)alarmMessage.DeviceIndex, out alarmState);
+        return TryGetCurrentAlarmState(alarmType, alarmMessage.ExternalId, alarmMessage.DeviceIndex, out alarmState);
     }
 
     public void Dispose()

@@ -44,7 +44,7 @@ namespace Galvinia.TraceNetCloud.AlarmReceiver.Processors
                 case "comm_error":
 
                     // Return if the alarm state did not change
-                    if (_alarmStateCache.TryGetCurrentAlarmState(alarmType, message.ExternalId, (int)message.DeviceIndex, out alarmState) && alarmState != EmbryxAlarmState.Normal) { return; }
+                    if (_alarmStateCache.TryGetCurrentAlarmState(alarmType, message.ExternalId, message.DeviceIndex, out alarmState) && alarmState != EmbryxAlarmState.Normal) { return; }
 
                     // Alarm state changed, lets update it
                     alarmState = EmbryxAlarmState.Active;
@@ -53,7 +53,7 @@ namespace Galvinia.TraceNetCloud.AlarmReceiver.Processors
 
                     // A false result from the cache means no change was recorded, so no command is
                     // sent.
-                    if (!_alarmStateCache.AddOrUpdate(alarmType, alarmState, message.ExternalId, (int)message.DeviceIndex, message.MessageTimeStamp))
+                    if (!_alarmStateCache.AddOrUpdate(alarmType, alarmState, message.ExternalId, message.DeviceIndex, message.MessageTimeStamp))
                     {
                         _logger.LogTrace("Alarm state not updated in cache, skipping AddAlarmStateCommand creation."); 
                         return;
@@ -67,7 +67,7 @@ namespace Galvinia.TraceNetCloud.AlarmReceiver.Processors
                     alarmState = EmbryxAlarmState.Normal;
                     // The "available" value is always written to the cache; the cache's result
                     // alone decides whether a command is sent.
-                    if (!_alarmStateCache.AddOrUpdate(alarmType, alarmState, message.ExternalId, (int)message.DeviceIndex, message.MessageTimeStamp))
+                    if (!_alarmStateCache.AddOrUpdate(alarmType, alarmState, message.ExternalId, message.DeviceIndex, message.MessageTimeStamp))
                     {
                         _logger.LogTrace("Alarm state not updated in cache, skipping AddAlarmStateCommand creation.");
                         return;
@@ -94,7 +94,7 @@ namespace Galvinia.TraceNetCloud.AlarmReceiver.Processors
                 _logger.LogTrace("Exception occurred while handling AddAlarmStateCommand, logging and removing cache entry.");
 
                 _logger.LogException("An error occurred while attempting to add an alarm state", ex);
-                _alarmStateCache.RemoveEntry(alarmType, message.ExternalId, (int)message.DeviceIndex);
+                _alarmStateCache.RemoveEntry(alarmType, message.ExternalId, message.DeviceIndex);
             }
         }
     }

@@ -51,7 +51,7 @@ namespace Galvinia.TraceNetCloud.DeviceReceiver.Processors.Config.Status
         private void RegisterDevice(EmbryxId embryxId, EmbryxMessage message)
         {
             // A device may be "Available" for communication and not fully registered yet.
-            if (!"available".Equals((object)message.Value))
+            if (!"available".Equals(message.Value))
             {
                 return;
             }

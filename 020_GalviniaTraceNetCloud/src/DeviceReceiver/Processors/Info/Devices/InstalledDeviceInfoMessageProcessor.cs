@@ -94,7 +94,7 @@ public class InstalledDeviceInfoMessageProcessor : IInstalledDeviceInfoMessagePr
 			
 			// The circuit address comes from the controller id plus the device index, and the same
 			// address is used for every cached device id.
-			var installingCircuitId = registeredParentId.ToCircuitId((int)message.DeviceIndex);
+			var installingCircuitId = registeredParentId.ToCircuitId(message.DeviceIndex);
 				
 			// Get the device id from the cache
 			var circuitIds = _deviceIdCache.GetDeviceIds(installingCircuitId.ExternalId);
