@@ -88,13 +88,11 @@ namespace Galvinia.Util.RabbitMQ
             using (var connection = factory.CreateConnection())
             using (var channel = connection.CreateModel())
             {
-                var body = data;
-
                 channel.BasicPublish(
                     exchange: exchangeName,
                     routingKey: routingKey,
                     basicProperties: null,
-                    body: body);
+                    body: data);
             }
         }
     }

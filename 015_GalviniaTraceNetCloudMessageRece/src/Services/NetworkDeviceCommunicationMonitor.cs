@@ -136,10 +136,8 @@ WHERE
                 // This is the cutoff, not the current time: a device counts as available only if
                 // it has reported after now minus the timeout.
                 var now = DateTimeOffset.UtcNow - _commsErrorTimeout;
-                foreach (var (k, v) in _deviceAvailability)
+                foreach (var (id, detail) in _deviceAvailability)
                 {
-                    var id = k;
-                    var detail = v;
                     var isAvailable = _commsErrorTimeout.TotalMilliseconds == 0 || now < detail.LastCommunicationDate;
 
                     // Only changes are written, so steady devices cause no database traffic each
