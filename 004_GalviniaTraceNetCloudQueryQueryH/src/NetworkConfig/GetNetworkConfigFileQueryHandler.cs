@@ -70,7 +70,7 @@ WHERE
 				    // Result sets must be read in the same order as the SELECT statements in _sql.
 				    var reader = connection.QueryMultiple(_sql, new
 				    {
-                        networkDeviceId = (Guid?)query.NetworkDeviceId
+                        networkDeviceId = query.NetworkDeviceId
 				    });
 
 				    var swordfishLookup = reader.Read<DeviceReadingModel>()

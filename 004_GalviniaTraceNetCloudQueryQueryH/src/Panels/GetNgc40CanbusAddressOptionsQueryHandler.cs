@@ -41,7 +41,7 @@ public class GetNgc40CanbusAddressOptionsQueryHandler : IQueryHandler<GetNgc40Ca
             {
                 Description = availableCanbusAddress.CanbusAddress,
                 DisplayName = availableCanbusAddress.CanbusAddress,
-                DisplayOrder = (int)availableCanbusAddress.SlotNumber,
+                DisplayOrder = availableCanbusAddress.SlotNumber,
                 Placeholder = "Canbus Address",
                 Value = availableCanbusAddress.CanbusAddress
 

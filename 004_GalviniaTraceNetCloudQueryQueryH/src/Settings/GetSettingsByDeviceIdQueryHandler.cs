@@ -373,7 +373,7 @@ WHERE circuit.CircuitId = @deviceId
     {
         if (metaSettings.ValueType.IsNumericType() && decimal.TryParse(valueString, out var value))
         {
-            return (value + (decimal)metaSettings.ReadAdjustment).ToString($"F{metaSettings.DecimalPrecision}");
+            return (value + metaSettings.ReadAdjustment).ToString($"F{metaSettings.DecimalPrecision}");
         }
 
         return valueString;

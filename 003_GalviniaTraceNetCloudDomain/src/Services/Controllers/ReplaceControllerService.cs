@@ -82,7 +82,7 @@ public class ReplaceControllerService : IReplaceControllerService
                     foreach (var settingParameter in setting.Value)
                     {
                         var parameter = settingParameter.Value;
-                        var unit = ((string)parameter.Unit).UnitFromEmbryxString();
+                        var unit = parameter.Unit.UnitFromEmbryxString();
                         c.AddSetting(setting.Key, parameter.CurrentValue, unit, unit, parameter.DeviceIndex);
                     }
                 }

@@ -170,7 +170,7 @@ public class ConfigurationSetting : IComparable<ConfigurationSetting>
       // unchanged.
       if (metaSettings.ValueType?.IsNumericType() == true && decimal.TryParse(valueString, out decimal tempValue))
       {
-         return (tempValue + (decimal)metaSettings.ReadAdjustment).ToString($"F{metaSettings.DecimalPrecision}");
+         return (tempValue + metaSettings.ReadAdjustment).ToString($"F{metaSettings.DecimalPrecision}");
       }
 
       return valueString;

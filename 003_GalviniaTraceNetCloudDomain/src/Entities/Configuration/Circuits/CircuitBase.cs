@@ -258,7 +258,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
                 // Numeric values are shifted by the metadata write adjustment before comparison
                 // and storage, and formatted to the setting's precision. For example, input "10"
                 // with an adjustment of 0.5 and precision 1 becomes "10.5".
-                newValue = (decimal.Parse(newValue) + (decimal)metaData.WriteAdjustment).ToString(decimalFormat);
+                newValue = (decimal.Parse(newValue) + metaData.WriteAdjustment).ToString(decimalFormat);
             }
              
             CircuitSetting oldValue = null;

@@ -93,7 +93,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices
         return;
       // The update date is set 100 ms before the start time so that a progress report carrying the
       // same timestamp passes the "UpdateDate is earlier" check in DoRecordFirmwareUpdateProgress.
-      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, (short)0, eventTimestamp, eventTimestamp.AddMilliseconds(-100.0), new DateTimeOffset?(), FirmwareUpdateStatus.Pending, new Guid?());
+      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, 0, eventTimestamp, eventTimestamp.AddMilliseconds(-100.0), new DateTimeOffset?(), FirmwareUpdateStatus.Pending, new Guid?());
       this._logHelper?.LogTrace(this.FirmwareUpdateProgress);
       this.RaiseEvent<FirmwareUpdateStartedEvent>(new FirmwareUpdateStartedEvent(this.DeviceId, this.ExternalId, this.Name, this.FirmwareVersion, this.FirmwareUpdateProgress));
     }
@@ -193,7 +193,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices
       DateTimeOffset eventTimestamp2 = this.FirmwareUpdateProgress.UpdateStartedDate;
       // Rebuilds the progress as completed at 100 percent for the current FirmwareVersion, with
       // the update date set to the start date.
-      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(this.FirmwareVersion, (short)100, eventTimestamp2, eventTimestamp2, new DateTimeOffset?(completionDate), FirmwareUpdateStatus.Complete, new Guid?());
+      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(this.FirmwareVersion, 100, eventTimestamp2, eventTimestamp2, new DateTimeOffset?(completionDate), FirmwareUpdateStatus.Complete, new Guid?());
       this.RaiseEvent<FirmwareUpdateCompletionDateChangedEvent>(new FirmwareUpdateCompletionDateChangedEvent(this.DeviceId, this.ExternalId, this.FirmwareUpdateProgress, completionDate));
     }
 
