@@ -7,6 +7,7 @@ using Galvinia.TraceNetCloud.Core.Extensions;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Events.Panels;
+using Galvinia.TraceNetCloud.Dalrevik;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Dalrevik.Model;
@@ -82,7 +83,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels
 
             // The HTC3 gets the panel's external id re-contexted to "14" (20 in hex), unlike the
             // HTC, which gets the external id unchanged.
-            var panelModbusAddress = new EmbryxId(Settings[(EmbryxPanelSetting.ExternalId, 0)].CurrentValue).ChangeContext((20).ToString("X2")).ExternalId;
+            var panelModbusAddress = new EmbryxId(Settings[(EmbryxPanelSetting.ExternalId, 0)].CurrentValue).ChangeContext(((int)EmbryxEnums.Contexts.HTC3).ToString("X2")).ExternalId;
             var htciController = HTC3.CreateNew(controllerId, panelModbusAddress, PanelId, NetworkDeviceId!.Value, controllerName, canbusAddress);
             _controllers.Add(htciController);
             RaiseEvents(htciController.GetPendingEvents(false));
