@@ -125,10 +125,9 @@ namespace Galvinia.TraceNetCloud.Configurator
                 // so the loop continues to "--".
                 if (SwitchCharacters.Contains(arg[..i]))
                 {
-                    int pos = i;
                     // Matching is case-insensitive; a numeric name such as "-2" also parses, since
                     // Enum.TryParse accepts numbers.
-                    if (Enum.TryParse<Parameter>(arg[pos..].Trim(), true, out parameter))
+                    if (Enum.TryParse<Parameter>(arg[i..].Trim(), true, out parameter))
                     {
                         return true;
                     }

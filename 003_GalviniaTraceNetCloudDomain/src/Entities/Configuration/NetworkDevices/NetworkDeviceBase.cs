@@ -186,9 +186,8 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices
       if (this.FirmwareUpdateProgress == null)
         return;
       var updateCompletedDate = this.FirmwareUpdateProgress.UpdateCompletedDate;
-      DateTimeOffset eventTimestamp1 = completionDate;
       // An unchanged completion date is a no-op, so repeating the same date raises no event.
-      if ((updateCompletedDate.HasValue ? (updateCompletedDate.GetValueOrDefault() == eventTimestamp1 ? 1 : 0) : 0) != 0)
+      if ((updateCompletedDate.HasValue ? (updateCompletedDate.GetValueOrDefault() == completionDate ? 1 : 0) : 0) != 0)
         return;
       DateTimeOffset eventTimestamp2 = this.FirmwareUpdateProgress.UpdateStartedDate;
       // Rebuilds the progress as completed at 100 percent for the current FirmwareVersion, with
