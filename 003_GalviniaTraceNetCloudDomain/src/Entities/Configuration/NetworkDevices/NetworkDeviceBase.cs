@@ -189,10 +189,10 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices
       // An unchanged completion date is a no-op, so repeating the same date raises no event.
       if ((updateCompletedDate.HasValue ? (updateCompletedDate.GetValueOrDefault() == completionDate ? 1 : 0) : 0) != 0)
         return;
-      DateTimeOffset eventTimestamp2 = this.FirmwareUpdateProgress.UpdateStartedDate;
+      DateTimeOffset updateStartedDate = this.FirmwareUpdateProgress.UpdateStartedDate;
       // Rebuilds the progress as completed at 100 percent for the current FirmwareVersion, with
       // the update date set to the start date.
-      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(this.FirmwareVersion, 100, eventTimestamp2, eventTimestamp2, new DateTimeOffset?(completionDate), FirmwareUpdateStatus.Complete, new Guid?());
+      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(this.FirmwareVersion, 100, updateStartedDate, updateStartedDate, new DateTimeOffset?(completionDate), FirmwareUpdateStatus.Complete, new Guid?());
       this.RaiseEvent<FirmwareUpdateCompletionDateChangedEvent>(new FirmwareUpdateCompletionDateChangedEvent(this.DeviceId, this.ExternalId, this.FirmwareUpdateProgress, completionDate));
     }
 

@@ -83,10 +83,10 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels
 
             // The HTC3 gets the panel's external id re-contexted to "14" (20 in hex), unlike the
             // HTC, which gets the external id unchanged.
-            var panelModbusAddress = new EmbryxId(Settings[(EmbryxPanelSetting.ExternalId, 0)].CurrentValue).ChangeContext(((int)EmbryxEnums.Contexts.HTC3).ToString("X2")).ExternalId;
-            var htciController = HTC3.CreateNew(controllerId, panelModbusAddress, PanelId, NetworkDeviceId!.Value, controllerName, canbusAddress);
-            _controllers.Add(htciController);
-            RaiseEvents(htciController.GetPendingEvents(false));
+            var htc3ExternalId = new EmbryxId(Settings[(EmbryxPanelSetting.ExternalId, 0)].CurrentValue).ChangeContext(((int)EmbryxEnums.Contexts.HTC3).ToString("X2")).ExternalId;
+            var htc3Controller = HTC3.CreateNew(controllerId, htc3ExternalId, PanelId, NetworkDeviceId!.Value, controllerName, canbusAddress);
+            _controllers.Add(htc3Controller);
+            RaiseEvents(htc3Controller.GetPendingEvents(false));
         }
     }
 }
