@@ -365,15 +365,15 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                         availabilityChangedEvent.ExternalId, "DeviceAvailability",
                         availabilityChangedEvent.NewStatus.ToString(), availabilityChangedEvent.TransactionDate);
                 }
-                else if (evt is ControllerExternalIdChangedEvent embryxIdChanagedEvent)
+                else if (evt is ControllerExternalIdChangedEvent embryxIdChangedEvent)
                 {
                     // This looks the open device row up again instead of reusing deviceEf. If an
                     // earlier event in this batch already closed and replaced the row, the result
                     // depends on what the context tracks.
-                    var device = _contextProvider.CurrentContext.Device.FirstOrDefault(d => d.DeviceId == embryxIdChanagedEvent.ControllerId && d.EndDate == null);
+                    var device = _contextProvider.CurrentContext.Device.FirstOrDefault(d => d.DeviceId == embryxIdChangedEvent.ControllerId && d.EndDate == null);
 
                     if (device == null || controllerEf == null)
-                        throw new EntityNotFoundException($"Could not service Controller Replaced Event, as one of the Device or Controller object could not be loaded\n{embryxIdChanagedEvent}");
+                        throw new EntityNotFoundException($"Could not service Controller Replaced Event, as one of the Device or Controller object could not be loaded\n{embryxIdChangedEvent}");
 
                     // The current device row is closed rather than deleted. The replacement below
                     // keeps the same DeviceId and serial number, so history stays keyed to one
@@ -385,7 +385,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                     // read as a hexadecimal string, cast to EmbryxEnums.Contexts, and its name is
                     // parsed as a DeviceType. This throws if the name has no DeviceType of the
                     // same name.
-                    var controllertype = Enum.Parse<DeviceType>(((EmbryxEnums.Contexts)Convert.ToInt32(embryxIdChanagedEvent.NewEmbryxId.ContextId, 16)).ToString()).ToString();
+                    var controllertype = Enum.Parse<DeviceType>(((EmbryxEnums.Contexts)Convert.ToInt32(embryxIdChangedEvent.NewEmbryxId.ContextId, 16)).ToString()).ToString();
 
                     controllerEf.ControllerType = controllertype;
                     _contextProvider.CurrentContext.Entry(controllerEf).State = EntityState.Modified;
@@ -393,7 +393,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                     var newdevice = new DeviceEF
                     {
                         DeviceId = device.DeviceId,
-                        ExternalId = embryxIdChanagedEvent.NewEmbryxId.ToString(),
+                        ExternalId = embryxIdChangedEvent.NewEmbryxId.ToString(),
                         SerialNumber = device.SerialNumber,
                         DeviceType = controllertype,
                         StartDate = DateTime.UtcNow,

@@ -15,7 +15,7 @@ namespace Galvinia.TraceNetCloud.DiagnosticTool.Forms
         /// <summary>
         /// Filled by the MQTT test and handed unchanged to the details form.
         /// </summary>
-        private (bool sucess, string, int, string) _mqttResults;
+        private (bool success, string, int, string) _mqttResults;
         private static HashSet<string> _receiverServices = [];
         private List<Core.ValueObjects.ValueServiceStats> _servicesStats = [];
         private List<int> _systemResourceStats = [];

@@ -50,9 +50,9 @@ public class CreateNGC30CircuitService : ICreateNGC30CircuitService
     {
         // The circuit id is built from the controller's external id and circuitNumber; that id is
         // what the duplicate check and the module event use.
-        var cicuitExternalId = new EmbryxId(controllerExternalId).ToCircuitId(circuitNumber).ExternalId;
+        var circuitExternalId = new EmbryxId(controllerExternalId).ToCircuitId(circuitNumber).ExternalId;
 
-        if (_circuitRepository.Exists(cicuitExternalId))
+        if (_circuitRepository.Exists(circuitExternalId))
         {
             throw new TraceNetCloudException("A Circuit with this Modbus Address and Subaddress already exists.");
         }
@@ -61,7 +61,7 @@ public class CreateNGC30CircuitService : ICreateNGC30CircuitService
         // does not create a tag.
         var processTag = GetOrCreateProcessTag(processTagName);
 
-        var embryxId = new EmbryxId(cicuitExternalId);
+        var embryxId = new EmbryxId(circuitExternalId);
 
         // Default name built from the parsed id, e.g. serial, hex address and channel joined as
         // "serial-address-Cchannel".
@@ -75,11 +75,11 @@ public class CreateNGC30CircuitService : ICreateNGC30CircuitService
         // this address; addresses are compared as two-digit hex, case-insensitive.
         if (circuits == null || !circuits.Any())
         {
-            RaiseControllerCreatedEvent(cicuitExternalId, controllerId, panelId, networkDeviceId, controllerName);
+            RaiseControllerCreatedEvent(circuitExternalId, controllerId, panelId, networkDeviceId, controllerName);
         }
         
         var circuit = Entities.Configuration.Circuits.Circuit.CreateNew(circuitId, controllerId, circuitName,
-            circuitNumber, cicuitExternalId, settings, null, null, new List<RTD>(), null, processTag?.Name);
+            circuitNumber, circuitExternalId, settings, null, null, new List<RTD>(), null, processTag?.Name);
 
         _circuitRepository.Insert(circuit);
         _eventCollector.Collect(circuit.GetPendingEvents());

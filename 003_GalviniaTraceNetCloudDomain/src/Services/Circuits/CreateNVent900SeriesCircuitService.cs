@@ -52,10 +52,10 @@ public class CreateNVent900SeriesCircuitService : ICreateNVent900SeriesCircuitSe
     {
         // The external id combines the controller id, subaddress and address, so each address and
         // subaddress pair can hold only one circuit.
-        var cicuitExternalId = new EmbryxId(controllerExternalId)
+        var circuitExternalId = new EmbryxId(controllerExternalId)
             .ToCircuitId(modbusSubaddress, modbusOverride: modbusAddress).ExternalId;
 
-        if (_circuitRepository.Exists(cicuitExternalId))
+        if (_circuitRepository.Exists(circuitExternalId))
         {
             throw new TraceNetCloudException("A Circuit with this Modbus Address and Subaddress already exists.");
         }
@@ -64,7 +64,7 @@ public class CreateNVent900SeriesCircuitService : ICreateNVent900SeriesCircuitSe
         // events behind.
         var processTag = GetOrCreateProcessTag(processTagName);
 
-        var embryxId = new EmbryxId(cicuitExternalId);
+        var embryxId = new EmbryxId(circuitExternalId);
 
         // Default name is serial, hex address and channel taken from the derived id.
         circuitName ??= $"{embryxId.SerialNumber}-{embryxId.Address}-C{embryxId.CircuitChannel}";
@@ -81,7 +81,7 @@ public class CreateNVent900SeriesCircuitService : ICreateNVent900SeriesCircuitSe
         }
         
         var circuit = Entities.Configuration.Circuits.Circuit.CreateNew(circuitId, controllerId, circuitName,
-            circuitNumber, cicuitExternalId, settings, null, null, new List<RTD>(), null, processTag?.Name);
+            circuitNumber, circuitExternalId, settings, null, null, new List<RTD>(), null, processTag?.Name);
 
         _circuitRepository.Insert(circuit);
         _eventCollector.Collect(circuit.GetPendingEvents());

@@ -43,16 +43,16 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Circuits
 
             // The device unit string is converted to its Embryx name before the lookup; "None" is
             // lowered to "none" to match the key used in UnitsStringToValue.
-            var embyrxUnit = unit.ToEmbryxUnit();
+            var embryxUnit = unit.ToEmbryxUnit();
             
-            if (embyrxUnit.Equals("None"))
+            if (embryxUnit.Equals("None"))
             {
-                embyrxUnit = "none";
+                embryxUnit = "none";
             }
             
             // An unknown unit string has no key in the table, so the lookup fails here instead of
             // reverting with a wrong unit.
-            var revertedUnits = (Unit)Units.UnitsStringToValue[embyrxUnit];
+            var revertedUnits = (Unit)Units.UnitsStringToValue[embryxUnit];
 
             // A null value is passed on as an empty string.
             circuit.RevertSetting(settingType, value?.ToString() ?? string.Empty, GetDisplayUnit(circuit.ControllerId, revertedUnits), deviceIndex);

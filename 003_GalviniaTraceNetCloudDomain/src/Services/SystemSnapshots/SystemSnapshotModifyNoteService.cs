@@ -25,7 +25,7 @@ public class SystemSnapshotModifyNoteService : ISystemSnapshotModifyNoteService
     {
         // The snapshot is loaded before the note check, so a missing note is reported only after
         // this lookup.
-        var etistingSystemSnapshot = _systemSnapshotRepository.GetById(snapshotId);
+        var existingSystemSnapshot = _systemSnapshotRepository.GetById(snapshotId);
 
         var noteToModify = _noteRepository.GetNote(noteId);
         // A missing note id throws a plain Exception, so no events are raised or saved.
@@ -35,8 +35,8 @@ public class SystemSnapshotModifyNoteService : ISystemSnapshotModifyNoteService
         }
         // The note is passed as loaded; whether it belongs to this snapshot is left to
         // ReplaceExistingNote.
-        etistingSystemSnapshot.ReplaceExistingNote(noteToModify, noteText);
-        var snapshotEvents = etistingSystemSnapshot.GetPendingEvents(false);
+        existingSystemSnapshot.ReplaceExistingNote(noteToModify, noteText);
+        var snapshotEvents = existingSystemSnapshot.GetPendingEvents(false);
         _domainEventCollector.Collect(snapshotEvents);
         _systemSnapshotRepository.ProcessEvents(snapshotEvents);
     }

@@ -27,17 +27,17 @@ public class DataAnnotationsValidator
     /// Validates an objects member using the data annotation rules (required, min, max, etc...)
     /// </summary>
     /// <param name="object">Object to validate</param>
-    /// <param name="memeberName">Member (Property or Method) on the object to validate</param>
+    /// <param name="memberName">Member (Property or Method) on the object to validate</param>
     /// <param name="value">Value being validated</param>
     /// <param name="results">Validation results</param>
     /// <returns>If valid or not</returns>
-    public static bool ValidateProperty<T>(object @object, string memeberName, T value, out ICollection<ValidationResult> results)
+    public static bool ValidateProperty<T>(object @object, string memberName, T value, out ICollection<ValidationResult> results)
     {
         // MemberName tells the validator which property's attributes apply to the value; an
         // unknown name makes TryValidateProperty throw.
         var context = new ValidationContext(@object, serviceProvider: null, items: null)
         {
-            MemberName = memeberName
+            MemberName = memberName
         };
         results = new List<ValidationResult>();
         // The value is checked on its own, so it need not be assigned to the object first.
