@@ -93,7 +93,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices
         return;
       // The update date is set 100 ms before the start time so that a progress report carrying the
       // same timestamp passes the "UpdateDate is earlier" check in DoRecordFirmwareUpdateProgress.
-      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, (short)0, eventTimestamp, eventTimestamp.AddMilliseconds(-100.0), new DateTimeOffset?(), FirmwareUpdateStatus.Pending, new Guid?());
+      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, 0, eventTimestamp, eventTimestamp.AddMilliseconds(-100.0), new DateTimeOffset?(), FirmwareUpdateStatus.Pending, new Guid?());
       this._logHelper?.LogTrace(this.FirmwareUpdateProgress);
       this.RaiseEvent<FirmwareUpdateStartedEvent>(new FirmwareUpdateStartedEvent(this.DeviceId, this.ExternalId, this.Name, this.FirmwareVersion, this.FirmwareUpdateProgress));
     }
@@ -186,14 +186,13 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices
       if (this.FirmwareUpdateProgress == null)
         return;
       var updateCompletedDate = this.FirmwareUpdateProgress.UpdateCompletedDate;
-      DateTimeOffset eventTimestamp1 = completionDate;
       // An unchanged completion date is a no-op, so repeating the same date raises no event.
-      if ((updateCompletedDate.HasValue ? (updateCompletedDate.GetValueOrDefault() == eventTimestamp1 ? 1 : 0) : 0) != 0)
+      if ((updateCompletedDate.HasValue ? (updateCompletedDate.GetValueOrDefault() == completionDate ? 1 : 0) : 0) != 0)
         return;
-      DateTimeOffset eventTimestamp2 = this.FirmwareUpdateProgress.UpdateStartedDate;
+      DateTimeOffset updateStartedDate = this.FirmwareUpdateProgress.UpdateStartedDate;
       // Rebuilds the progress as completed at 100 percent for the current FirmwareVersion, with
       // the update date set to the start date.
-      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(this.FirmwareVersion, (short)100, eventTimestamp2, eventTimestamp2, new DateTimeOffset?(completionDate), FirmwareUpdateStatus.Complete, new Guid?());
+      this.FirmwareUpdateProgress = new FirmwareUpdateProgress(this.FirmwareVersion, 100, updateStartedDate, updateStartedDate, new DateTimeOffset?(completionDate), FirmwareUpdateStatus.Complete, new Guid?());
       this.RaiseEvent<FirmwareUpdateCompletionDateChangedEvent>(new FirmwareUpdateCompletionDateChangedEvent(this.DeviceId, this.ExternalId, this.FirmwareUpdateProgress, completionDate));
     }
 
