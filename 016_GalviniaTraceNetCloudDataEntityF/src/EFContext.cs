@@ -215,10 +215,22 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework
         public virtual DbSet<DeviceStatusEF> DeviceStatus { get; set; }
 
         /// <summary>
-        /// This SaveChanges overload stamps audit fields. The async save overload below stamps
-        /// them in the same way.
+        /// This SaveChanges overload and the async save overload below stamp the audit fields
+        /// before saving.
         /// </summary>
         public override int SaveChanges()
+        {
+            StampAuditFields();
+            return base.SaveChanges();
+        }
+
+        public override Task<int> SaveChangesAsync(bool acceptAllChangesOnSuccess, CancellationToken cancellationToken = default)
+        {
+            StampAuditFields();
+            return base.SaveChangesAsync(acceptAllChangesOnSuccess, cancellationToken);
+        }
+
+        private void StampAuditFields()
         {
             // One timestamp is taken per save, so every entity in the batch gets the same instant.
             // An added entity that is tracked both ways gets an equal created and updated time.
@@ -239,27 +251,6 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework
                 entity.LastUpdatedBy = _userProvider.GetUserName();
                 entity.LastUpdatedDate = utcNow;
             }
-
-            return base.SaveChanges();
-        }
-
-        public override Task<int> SaveChangesAsync(bool acceptAllChangesOnSuccess, CancellationToken cancellationToken = default)
-        {
-            DateTimeOffset utcNow = DateTimeOffset.UtcNow;
-
-            foreach (var entity in ChangeTracker.Entries<ITrackCreated>().Where(s => s.State == EntityState.Added).Select(e => e.Entity))
-            {
-                entity.CreatedBy = _userProvider.GetUserName();
-                entity.CreatedDate = utcNow;
-            }
-
-            foreach (var entity in ChangeTracker.Entries<ITrackUpdated>().Where(s => s.State == EntityState.Modified || s.State == EntityState.Added).Select(e => e.Entity))
-            {
-                entity.LastUpdatedBy = _userProvider.GetUserName();
-                entity.LastUpdatedDate = utcNow;
-            }
-
-            return base.SaveChangesAsync(acceptAllChangesOnSuccess, cancellationToken);
         }
     }
 }
