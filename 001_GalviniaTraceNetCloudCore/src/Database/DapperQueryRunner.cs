@@ -17,17 +17,9 @@ public class DapperQueryRunner : IQueryRunner
   /// </summary>
   public void ExecuteQuery(string queryText, object? param = null, string? connectionString = null)
   {
-    try
-    {
-      // Without an explicit connection string the Genesis server database is used.
-      using var conn = new SqlConnection(connectionString ?? _connectionStringProvider.DecryptedGenesisServerConnectionString);
-      conn.Query(queryText, param);
-    }
-    catch (Exception)
-    {
-      // Pass errors on to the caller
-      throw;
-    }
+    // Without an explicit connection string the Genesis server database is used.
+    using var conn = new SqlConnection(connectionString ?? _connectionStringProvider.DecryptedGenesisServerConnectionString);
+    conn.Query(queryText, param);
   }
 
   /// <summary>
@@ -35,17 +27,7 @@ public class DapperQueryRunner : IQueryRunner
   /// </summary>
   public List<T> Query<T>(string queryText, object? param = null, string? connectionString = null)
   {
-    try
-    {
-      using var conn = new SqlConnection(connectionString ?? _connectionStringProvider.DecryptedGenesisServerConnectionString);
-      return conn.Query<T>(queryText, param).ToList();
-    }
-    catch (Exception)
-    {
-      // Pass errors on to the caller
-      throw;
-    }
-
-    return new List<T>();
+    using var conn = new SqlConnection(connectionString ?? _connectionStringProvider.DecryptedGenesisServerConnectionString);
+    return conn.Query<T>(queryText, param).ToList();
   }
 }
