@@ -33,59 +33,52 @@ public class GetActiveAlarmsQueryHandler :
     /// </summary>
     public ActiveAlarmView Handle(GetActiveAlarmsQuery query)
     {
-        try
-        {
-            List<ActivePanelViewItem> activePanels;
-            List<ActiveAlarmViewItem> activeAlarms;
+        List<ActivePanelViewItem> activePanels;
+        List<ActiveAlarmViewItem> activeAlarms;
 
-            using (var connection = new SqlConnection(_connectionStringProvider.DecryptedGenesisServerConnectionString))
+        using (var connection = new SqlConnection(_connectionStringProvider.DecryptedGenesisServerConnectionString))
+        {
+            // Allows up to 300 seconds; result sets must be read in order, panels first, then
+            // alarms.
+            var readManyAsync = connection.QueryMultiple(
+                "procGetActiveAlarms",
+                commandType: CommandType.StoredProcedure,
+                commandTimeout: 300);
+            activePanels = readManyAsync.Read<ActivePanelViewItem>().ToList();
+            activeAlarms = readManyAsync.Read<ActiveAlarmViewItem>().ToList();
+        }
+
+        // Sensor readings are parsed before grouping, so a malformed reading string fails the
+        // whole call.
+        UpdateSensorReadings(activeAlarms);
+
+        var activeAlarmDictionary = new Dictionary<Guid, Dictionary<EmbryxAlarmType, List<ActiveAlarmViewItem>>>();
+        foreach (var alarm in activeAlarms)
+        {
+            // Groups alarms by circuit, then by alarm type; repeated types on one circuit
+            // share a list.
+            activeAlarmDictionary.TryAdd(alarm.CircuitId, new Dictionary<EmbryxAlarmType, List<ActiveAlarmViewItem>>());
+
+            var alarmLookup = activeAlarmDictionary[alarm.CircuitId];
+
+            if (!alarmLookup.TryGetValue(alarm.AlarmType, out var alarms))
             {
-                // Allows up to 300 seconds; result sets must be read in order, panels first, then
-                // alarms.
-                var readManyAsync = connection.QueryMultiple(
-                    "procGetActiveAlarms",
-                    commandType: CommandType.StoredProcedure,
-                    commandTimeout: 300);
-                activePanels = readManyAsync.Read<ActivePanelViewItem>().ToList();
-                activeAlarms = readManyAsync.Read<ActiveAlarmViewItem>().ToList();
+                alarms = new List<ActiveAlarmViewItem>();
+                alarmLookup[alarm.AlarmType] = alarms;
             }
 
-            // Sensor readings are parsed before grouping, so a malformed reading string fails the
-            // whole call.
-            UpdateSensorReadings(activeAlarms);
+            // Converts in place, so each alarm must be converted only once.
+            UpdateTemperatureUnits(alarm);
 
-            var activeAlarmDictionary = new Dictionary<Guid, Dictionary<EmbryxAlarmType, List<ActiveAlarmViewItem>>>();
-            foreach (var alarm in activeAlarms)
-            {
-                // Groups alarms by circuit, then by alarm type; repeated types on one circuit
-                // share a list.
-                activeAlarmDictionary.TryAdd(alarm.CircuitId, new Dictionary<EmbryxAlarmType, List<ActiveAlarmViewItem>>());
-
-                var alarmLookup = activeAlarmDictionary[alarm.CircuitId];
-
-                if (!alarmLookup.TryGetValue(alarm.AlarmType, out var alarms))
-                {
-                    alarms = new List<ActiveAlarmViewItem>();
-                    alarmLookup[alarm.AlarmType] = alarms;
-                }
-
-                // Converts in place, so each alarm must be converted only once.
-                UpdateTemperatureUnits(alarm);
-
-                alarms.Add(alarm);
-            }
-
-            var result = new ActiveAlarmView
-            {
-                ActiveAlarms = activeAlarmDictionary,
-                ActivePanels = activePanels
-            };
-            return result;
+            alarms.Add(alarm);
         }
-        catch
+
+        var result = new ActiveAlarmView
         {
-            throw;
-        }
+            ActiveAlarms = activeAlarmDictionary,
+            ActivePanels = activePanels
+        };
+        return result;
     }
 
     /// <summary>
