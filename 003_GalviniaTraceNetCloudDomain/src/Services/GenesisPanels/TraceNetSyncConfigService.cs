@@ -504,7 +504,7 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
                 new UnitValue()
                 {
                     Unit = _currentTemperatureUnitSetting.ToString(),
-                    Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.TemperatureMaximum, circuit.LowTemperatureAlarmInDegreesC)
+                    Value = EmbryxCircuitSettingValidationHelper.GetCorrectedSettingValueString(EmbryxCircuitSetting.TemperatureLowAlarm, circuit.LowTemperatureAlarmInDegreesC)
                 });
         }
         if (!string.IsNullOrWhiteSpace(circuit.HighTemperatureTripInDegreesC))
