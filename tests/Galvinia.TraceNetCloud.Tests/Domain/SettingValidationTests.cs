@@ -44,6 +44,20 @@ public class SettingValidationTests
     }
 
     [Fact]
+    public void CircuitHighCurrentAlarmMustNotBeBelowLowCurrentAlarm()
+    {
+        var service = new CircuitSettingValidationService(_messages);
+        Dictionary<(EmbryxCircuitSetting, byte), UnitValue> Alarms(string low, string high) => new()
+        {
+            [(EmbryxCircuitSetting.CurrentLowAlarm, 0)] = new UnitValue("A", low),
+            [(EmbryxCircuitSetting.CurrentHighAlarm, 0)] = new UnitValue("A", high)
+        };
+
+        Assert.True(service.ValidateCircuitSettingsAtIndex0(Alarms("5", "20"), DeviceType.HTC).IsValid);
+        Assert.False(service.ValidateCircuitSettingsAtIndex0(Alarms("20", "5"), DeviceType.HTC).IsValid);
+    }
+
+    [Fact]
     public void ControllerSoftStartInsideAndOutsideTcm2Range()
     {
         var service = new ControllerSettingValidationService(_messages);

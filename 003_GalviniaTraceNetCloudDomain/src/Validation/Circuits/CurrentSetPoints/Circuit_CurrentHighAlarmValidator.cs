@@ -19,13 +19,14 @@ namespace Galvinia.TraceNetCloud.Domain.Validation.Circuits.CurrentSetPoints
                 $"{EmbryxCircuitSetting.CurrentHighAlarm}LessThan",
                 () =>
                 {
-                    // A missing high alarm reads as int.MinValue and a missing low alarm as
-                    // int.MaxValue, so the check passes unless both values are present.
+                    // The low alarm must not be above the high alarm. A missing low alarm reads as
+                    // int.MinValue and a missing high alarm as int.MaxValue, so the check passes
+                    // unless both values are present.
                     RuleFor(o =>
-                            GetValueOrDefault(o, EmbryxCircuitSetting.CurrentHighAlarm, int.MinValue))
+                            GetValueOrDefault(o, EmbryxCircuitSetting.CurrentLowAlarm, int.MinValue))
                         .Cascade(CascadeMode.Stop)
                         .LessThanOrEqualTo(i
-                            => GetValueOrDefault(i, EmbryxCircuitSetting.CurrentLowAlarm, int.MaxValue))
+                            => GetValueOrDefault(i, EmbryxCircuitSetting.CurrentHighAlarm, int.MaxValue))
                         .OverridePropertyName(EmbryxCircuitSetting.CurrentHighAlarm.ToString())
                         .WithMessage(o =>
                             messageReader.GetMessageOrDefault(
