@@ -251,6 +251,18 @@ public sealed class DialogTests : ViewTestContext
     }
 
     [Fact]
+    public void A_settings_form_with_two_categories_shows_the_card_management_block_once()
+    {
+        var form = RenderComponent<SettingsForm>(p => p
+            .Add(f => f.NewSettings, [])
+            .Add(f => f.SelectLists, [new SelectListObject { Category = "Firmware" }, new SelectListObject { Category = "Network" }])
+            .Add(f => f.InstalledDevices, [new SerialNumberMapping { SerialNumber = "12" }]));
+
+        Assert.Equal(3, form.FindAll(".setting-category").Count);
+        Assert.Single(form.FindAll("#cardManagementOperationSelect"));
+    }
+
+    [Fact]
     public void A_second_lockout_change_keeps_the_warning_bar_shown()
     {
         Answer<GetActiveAlarmsQuery, ActiveAlarmView>(_ => new());

@@ -175,10 +175,10 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
                     }
                 }
 
-                // This closes the category div. The card management block below sits inside the
-                // foreach loop, so it is rendered once per category key whenever InstalledDevices
-                // has any entry.
+                // This closes the category div. The card management block below sits after the
+                // foreach loop, so it is rendered once whenever InstalledDevices has any entry.
                 __builder.CloseElement();
+            }
 
                 if (InstalledDevices.Any<SerialNumberMapping>())
                 {
@@ -339,7 +339,6 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Components.Shared
                     }
                     __builder.CloseElement();
                 }
-            }
         }
     }
 }
