@@ -46,6 +46,7 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.MessageObservers
             _getCircuitPanelMappingQueryHandler = getCircuitPanelMappingQueryHandler;
             _getCircuitStatusQueryHandler = getCircuitStatusQueryHandler;
             _eventHub = eventHub;
+            _siteSettingsProvider = siteSettingsProvider;
             // The hub replays its latest message during registration, so every field an Update
             // touches must be assigned before its hub registers this observer.
             _eventHub.RegisterDeviceCommObserver(this);
@@ -54,7 +55,6 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Services.MessageObservers
             _alarmEventHub = alarmEventHub;
             _alarmEventHub.RegisterObserver(this);
             _readingEventHub = readingEventHub;
-            _siteSettingsProvider = siteSettingsProvider;
             // Registered last, after _siteSettingsProvider is set, because the replayed reading
             // reaches Update straight away.
             _readingEventHub.RegisterObserver(this);
