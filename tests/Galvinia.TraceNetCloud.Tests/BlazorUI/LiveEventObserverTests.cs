@@ -4,11 +4,20 @@ using Galvinia.TraceNetCloud.BlazorUI.API.EventMessages;
 using Galvinia.TraceNetCloud.BlazorUI.Interfaces;
 using Galvinia.TraceNetCloud.BlazorUI.Services.Global;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Alarms;
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values;
+using Galvinia.TraceNetCloud.Domain.ValueObjects;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms.Views;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Views;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Dashboard.Models;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Dashboard.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Panels.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Panels.Views;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Queries;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Views;
+using Galvinia.TraceNetCloud.Query.Services;
 using Galvinia.TraceNetCloud.Tests.BlazorUIViews;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -50,6 +59,46 @@ public sealed class LiveEventObserverTests : ViewTestContext
         await (Task)service.GetType().GetMethod("RefreshDataAsync", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(service, null)!;
 
         Assert.Equal("P1", service.PanelName);
+    }
+
+    [Fact]
+    public void A_timezone_change_replayed_while_the_observer_is_built_reloads_the_site_settings()
+    {
+        var sites = new SiteSettings();
+        Services.AddSingleton<ISiteSettingsProvider>(sites);
+        Answer<GetCircuitPanelMappingQuery, Dictionary<Guid, Guid>>(_ => new());
+        Answer<GetAllPanelDetailsQuery, Dictionary<Guid, PanelDetailView>>(_ => new());
+        Answer<GetCircuitStatusesQuery, IEnumerable<CircuitStatusView>>(_ => []);
+        Services.GetRequiredService<SettingEventHub>().ProcessNewEventMessage(new SettingChangeMessage
+            { DeviceId = Guid.NewGuid(), SettingType = nameof(EmbryxNetworkDeviceSetting.NetworkDevicesTimezone) });
+
+        Services.GetRequiredService<ISettingChangedMessageObserver>();
+
+        Assert.Equal(1, sites.Refreshes);
+    }
+
+    [Fact]
+    public async Task A_live_ground_current_of_the_selected_circuit_joins_its_ground_current_history()
+    {
+        Guid circuitId = Guid.NewGuid();
+        Answer<GetCircuitDetailQuery, CircuitDetailView>(q => new CircuitDetailView { CircuitId = q.CircuitId });
+        Answer<GetCircuitReadingsQuery, CircuitReadingsView>(q => new CircuitReadingsView { CircuitId = q.CircuitId });
+        var history = Services.GetRequiredService<ICircuitHistoryService>();
+        history.Circuit = new CircuitDetailView { CircuitId = circuitId, ExternalId = "0A1B" };
+        await history.SetCurrentCircuitReadings([circuitId], DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow);
+
+        Services.GetRequiredService<ReadingEventHub>().ProcessNewEventMessage(new NewReadingMessage
+            { ExternalId = "0A1B", DeviceId = circuitId, ReadingType = "GroundCurrent", Reading = new UnitValue("mA", "30"), OccurredAt = DateTimeOffset.UtcNow });
+
+        Assert.Empty(history.CurrentCircuitDetailView[0].TimeValues);
+        Assert.Equal(30, Assert.Single(history.CurrentCircuitDetailView[1].TimeValues).Value);
+    }
+
+    private sealed class SiteSettings : ISiteSettingsProvider
+    {
+        public int Refreshes;
+        public TemperatureUnitSetting TemperatureUnitDisplay => TemperatureUnitSetting.degC;
+        public void ForceRefresh() => Refreshes++;
     }
 
     [Theory]

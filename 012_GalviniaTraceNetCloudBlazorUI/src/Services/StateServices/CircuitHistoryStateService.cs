@@ -262,6 +262,17 @@ public class CircuitHistoryStateService : RefreshingDataServiceBase, ICircuitHis
                 ? (int)readingTypeEnum
                 : 0
         };
+
+        // The selected circuit's own series of this type: its device index 0 temperature series,
+        // or the current / ground current entry of the pair SetCurrentCircuitReadings adds.
+        var series = (timeValueViewItem.ReadingType switch
+        {
+            (int)EmbryxReadingType.Temperature => TempCircuitDetailView.Where(v => v.DeviceIndex == 0),
+            (int)EmbryxReadingType.Current => CurrentCircuitDetailView.Where((v, i) => i % 2 == 0),
+            (int)EmbryxReadingType.GroundCurrent => CurrentCircuitDetailView.Where((v, i) => i % 2 == 1),
+            _ => Enumerable.Empty<CircuitReadingsView>()
+        }).FirstOrDefault(v => v.CircuitId == Circuit.CircuitId);
+        if (series != null) series.TimeValues = series.TimeValues.Append(timeValueViewItem).ToList();
     }
 
     public void Update(SettingChangeMessage message)
