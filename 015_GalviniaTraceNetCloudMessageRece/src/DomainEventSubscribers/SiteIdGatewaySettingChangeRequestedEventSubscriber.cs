@@ -41,17 +41,17 @@ namespace Galvinia.TraceNetCloud.MessageReceiver.DomainEventSubscribers
         /// </summary>
         protected override void HandleInternal(GenesisServerDomainEventMessageV1 message)
         {
-            using TryLock tryLock = new(_lock, 0);
-            if (!tryLock.HasLock)
-            {
-                return;
-            }
-
             var eventObject = JsonConvert.DeserializeObject<GatewaySettingChangeRequestedEvent>(message.Payload);
 
             // A null payload or a change to any setting other than the site id triggers no
             // refresh.
             if (eventObject is null || eventObject.SettingType != EmbryxNetworkDeviceSetting.SiteId)
+            {
+                return;
+            }
+
+            using TryLock tryLock = new(_lock, 0);
+            if (!tryLock.HasLock)
             {
                 return;
             }

@@ -41,8 +41,16 @@ internal class SiteIdGatewaySettingChangeRequestedEventSubscriber : DomainEventS
 
     protected override void HandleInternal(GenesisServerDomainEventMessageV1 message)
     {
-        // TryLock does not wait. A message that arrives while another is being handled is dropped
-        // rather than queued, so a burst of events leads to a single refresh.
+        var e = JsonConvert.DeserializeObject<GatewaySettingChangeRequestedEvent>(message.Payload);
+        // Any other gateway setting arrives under the same event name, so the setting type must be
+        // checked. A payload that deserializes to null is ignored.
+        if (e is null || e.SettingType != EmbryxNetworkDeviceSetting.SiteId)
+            // I don't know what the event is, or it's some setting we don't care about
+            // (i.e. NOT changing a SITE ID), there's no reason to do anything.
+            return;
+
+        // TryLock does not wait. A site ID message that arrives while another is being handled is
+        // dropped rather than queued, so a burst of events leads to a single refresh.
         using var locked = new TryLock(_lock);
         if (!locked.HasLock)
             // If we couldn't get the lock, just bail because someone ELSE is already working on it.
@@ -50,14 +58,6 @@ internal class SiteIdGatewaySettingChangeRequestedEventSubscriber : DomainEventS
             // gets triggered and as soon as it goes to process the message against the database,
             // we're likely to get one from "AlarmReceiver" shortly thereafter and "try" to
             // process THAT message at almost the same moment. That can crash spectacularly.
-            return;
-
-        var e = JsonConvert.DeserializeObject<GatewaySettingChangeRequestedEvent>(message.Payload);
-        // Any other gateway setting arrives under the same event name, so the setting type must be
-        // checked. A payload that deserializes to null is ignored.
-        if (e is null || e.SettingType != EmbryxNetworkDeviceSetting.SiteId)
-            // I don't know what the event is, or it's some setting we don't care about
-            // (i.e. NOT changing a SITE ID), there's no reason to do anything.
             return;
 
         // So NOW this really is a site ID change.

@@ -33,15 +33,15 @@ namespace Galvinia.TraceNetCloud.MessageReceiver.DomainEventSubscribers
 
         protected override void HandleInternal(GenesisServerDomainEventMessageV1 message)
         {
-            // A zero timeout means a message arriving while another is being handled is dropped,
-            // not queued behind it.
-            using var @lock = new TryLock(_lock, 0);
-            if (!@lock.HasLock) return;
-
             var data = JsonConvert.DeserializeObject<GatewaySettingChangeRequestedEvent>(message.Payload);
 
             // only interested in site ID changes for now
             if (data is null || data.SettingType != EmbryxNetworkDeviceSetting.SiteId) return;
+
+            // A zero timeout means a site ID message arriving while another is being handled is
+            // dropped, not queued behind it.
+            using var @lock = new TryLock(_lock, 0);
+            if (!@lock.HasLock) return;
 
             var refreshSiteIdCommand = new RefreshSiteIdCommand();
 

@@ -29,15 +29,15 @@ internal class SiteIdGatewaySettingChangeRequestedEventSubscriber : DomainEventS
 
     protected override void HandleInternal(GenesisServerDomainEventMessageV1 message)
     {
-        // A zero timeout means that an event arriving while another refresh runs is dropped, not
-        // queued.
-        using var tryLock = new TryLock(_lock, 0);
-        if (!tryLock.HasLock) return;
-        
         var @event = JsonConvert.DeserializeObject<GatewaySettingChangeRequestedEvent>(message.Payload);
         // Only site ID setting changes trigger a refresh; a null payload or other setting types
         // are ignored.
         if (@event is not { SettingType: EmbryxNetworkDeviceSetting.SiteId }) return;
+        
+        // A zero timeout means that an event arriving while another refresh runs is dropped, not
+        // queued.
+        using var tryLock = new TryLock(_lock, 0);
+        if (!tryLock.HasLock) return;
         
         var refreshSiteIdCommand = new RefreshSiteIdCommand();
         _refreshSiteIdCommandHandler.Handle(refreshSiteIdCommand);

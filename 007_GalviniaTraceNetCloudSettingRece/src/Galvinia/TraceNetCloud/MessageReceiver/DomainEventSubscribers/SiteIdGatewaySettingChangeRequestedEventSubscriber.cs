@@ -31,17 +31,18 @@ namespace Galvinia.TraceNetCloud.MessageReceiver.DomainEventSubscribers
 
         protected override void HandleInternal(GenesisServerDomainEventMessageV1 message)
         {
-            // A zero timeout means a second event arriving while a refresh is running is dropped,
-            // not queued; the running refresh is relied on to pick up the current site identifier.
-            using var tryLock = new TryLock(_lock, 0);
-            if (!tryLock.HasLock)
+            var gatewaySettingChangedEvent = JsonConvert.DeserializeObject<GatewaySettingChangeRequestedEvent>(message.Payload);
+            // Gateway setting changes other than the site identifier are ignored here.
+            if (gatewaySettingChangedEvent is null || gatewaySettingChangedEvent.SettingType != EmbryxNetworkDeviceSetting.SiteId)
             {
                 return;
             }
 
-            var gatewaySettingChangedEvent = JsonConvert.DeserializeObject<GatewaySettingChangeRequestedEvent>(message.Payload);
-            // Gateway setting changes other than the site identifier are ignored here.
-            if (gatewaySettingChangedEvent is null || gatewaySettingChangedEvent.SettingType != EmbryxNetworkDeviceSetting.SiteId)
+            // A zero timeout means a second site identifier event arriving while a refresh is
+            // running is dropped, not queued; the running refresh is relied on to pick up the
+            // current site identifier.
+            using var tryLock = new TryLock(_lock, 0);
+            if (!tryLock.HasLock)
             {
                 return;
             }
