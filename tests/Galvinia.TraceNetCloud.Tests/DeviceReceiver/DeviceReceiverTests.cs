@@ -41,7 +41,8 @@ public class DeviceReceiverTests
     private readonly Recorder<AddNewBonefishCommand> _newBridges = new();
     private readonly Recorder<AddNewSensorCommand> _newSensors = new();
     private readonly Recorder<UpdateControllerRegistrationStatusCommand> _controllerRegistrations = new();
-    private readonly Recorder<UpdateCircuitRegistrationStatusCommand> _circuitRegistrations = new();
+    private readonly Recorder<UpdateCircuitRegistrationStatusCommand> _circuitRegistrations;
+    private int _circuitRegistrationFailures;
     private readonly Recorder<UpdateSensorRegistrationStatusCommand> _sensorRegistrations = new();
     private readonly Recorder<UpdateControllerAvailabilityCommand> _availabilities = new();
     private readonly Recorder<AddCircuitSettingCommand> _circuitSettings = new();
@@ -51,6 +52,7 @@ public class DeviceReceiverTests
 
     public DeviceReceiverTests()
     {
+        _circuitRegistrations = new(_ => { if (_circuitRegistrationFailures-- > 0) throw new TimeoutException(); });
         var services = ReceiverServices.Create();
         services.AddMessageProcessors();
         services.AddSingleton<ICommandHandler<AddNewBonefishCommand>>(_newBridges);
@@ -139,6 +141,18 @@ public class DeviceReceiverTests
         Assert.Equal(1, _t2000Mapper.Updates);
     }
 
+    [Fact]
+    public void An_installed_device_info_whose_registration_fails_is_registered_by_the_next_echo()
+    {
+        _circuitRegistrationFailures = 1;
+        var echo = Message($"testsite.devices.{ControllerId}.info.installedDevice.3", "12345");
+
+        _processor.ProcessMessage(echo);
+        _processor.ProcessMessage(echo);
+
+        Assert.Single(_circuitRegistrations.Commands);
+    }
+
     private sealed class RecordingAccumulator : ISettingAccumulator
     {
         public ConcurrentQueue<SettingDto> Settings { get; } = new();
@@ -173,11 +187,14 @@ public class DeviceReceiverTests
 
     private sealed class NotRegisteredCache : IDeviceRegistrationCache
     {
-        public void AddOrUpdateDeviceRegistration(Guid deviceId, DeviceRegistrationStatus registrationStatus) { }
+        private readonly ConcurrentDictionary<Guid, DeviceRegistrationStatus> _statuses = new();
+
+        public void AddOrUpdateDeviceRegistration(Guid deviceId, DeviceRegistrationStatus registrationStatus) =>
+            _statuses[deviceId] = registrationStatus;
 
         public bool TryGetDeviceRegistration(Guid deviceId, out DeviceRegistrationStatus registrationStatus)
         {
-            registrationStatus = DeviceRegistrationStatus.NotRegistered;
+            registrationStatus = _statuses.GetValueOrDefault(deviceId, DeviceRegistrationStatus.NotRegistered);
             return true;
         }
 

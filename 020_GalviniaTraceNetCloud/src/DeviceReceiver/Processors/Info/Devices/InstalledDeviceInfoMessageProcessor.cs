@@ -117,18 +117,18 @@ public class InstalledDeviceInfoMessageProcessor : IInstalledDeviceInfoMessagePr
 					continue;
 				}
 						
-				// The cache is set to Registered before the command runs. If the command throws,
-				// the cache still says Registered and a later echo will skip this circuit.
-				_deviceRegistrationCache.AddOrUpdateDeviceRegistration(
-					circuitId,
-					DeviceRegistrationStatus.Registered);
-						
 				_updateCircuitRegistrationStatusCommandHandler.Handle(
 					new UpdateCircuitRegistrationStatusCommand(
 						installingCircuitId.ExternalId,
 						DeviceRegistrationStatus.Registered,
 						message.MessageTimeStamp));
 				
+				// The cache is set to Registered only after the command ran, so a failed command
+				// leaves the circuit to a later echo.
+				_deviceRegistrationCache.AddOrUpdateDeviceRegistration(
+					circuitId,
+					DeviceRegistrationStatus.Registered);
+						
 				// A positive integer value also stores a Disable power state. A value that is
 				// null, non-numeric or zero or below skips this.
 				if (int.TryParse(message.Value?.ToString(), out var iServerCommunications) && 
