@@ -125,17 +125,20 @@ public class SettingAccumulator : ISettingAccumulator
     private void ProcessSettings(List<SettingDto> readings)
     {
         using SqlConnection connection = new(_connectionStringProvider.DecryptedGenesisServerConnectionString);
+        SqlTransaction transaction;
         try
         {
             connection.Open();
+            transaction = connection.BeginTransaction();
         }
         catch (Exception e)
         {
-            // A batch whose connection does not open is dropped like a failed one; the loop goes on.
+            // A batch whose connection or transaction does not open is dropped like a failed one;
+            // the loop goes on.
             Console.WriteLine(e);
             return;
         }
-        using SqlTransaction transaction = connection.BeginTransaction();
+        using SqlTransaction _ = transaction;
         // A failure rolls back the whole batch, so none of its settings are recorded and they are
         // not retried.
         try

@@ -143,18 +143,21 @@ public class SettingAccumulator : ISettingAccumulator
     private void ProcessSettings(List<SettingDto> readings)
     {
         using var connection = new SqlConnection(_connectionStringProvider.DecryptedGenesisServerConnectionString);
+        SqlTransaction transaction;
         try
         {
             connection.Open();
+            transaction = connection.BeginTransaction();
         }
         catch (Exception e)
         {
-            // A batch whose connection does not open is dropped like a failed one; the loop goes on.
+            // A batch whose connection or transaction does not open is dropped like a failed one;
+            // the loop goes on.
             Console.WriteLine(e);
             return;
         }
 
-        using var transaction = connection.BeginTransaction();
+        using var _ = transaction;
         try
         {
             // All settings of one batch share one transaction; a failure rolls back the whole
