@@ -173,21 +173,23 @@ public class ReadingAccumulator : IReadingAccumulator
     /// <summary>
     /// All four steps share one connection and transaction. The temp table lives only for this
     /// connection, and a failure rolls back both history and live rows. A failed batch, or one
-    /// whose connection does not open, is logged and discarded, not retried.
+    /// whose connection or transaction does not open, is logged and discarded, not retried.
     /// </summary>
     private void ProcessReadings(List<ReadingDto> readings)
     {
         using var connection = new SqlConnection(_connectionStringProvider.DecryptedGenesisServerConnectionString);
+        SqlTransaction transaction;
         try
         {
             connection.Open();
+            transaction = connection.BeginTransaction();
         }
         catch (Exception ex)
         {
             _loghelper.LogException("An exception occurred while attempting to process a batch", ex);
             return;
         }
-        using var transaction = connection.BeginTransaction();
+        using var _ = transaction;
         try
         {
             CreateTempTable(connection, transaction);
