@@ -7,6 +7,7 @@ using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings;
 using Galvinia.TraceNetCloud.Domain.Events.Circuits;
 using Galvinia.TraceNetCloud.Domain.Events.Controllers;
+using Galvinia.TraceNetCloud.Domain.Events.SystemSnapshot;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -52,6 +53,17 @@ public class CircuitSettingEventTests
         var shown = circuit.GetPendingEvents().OfType<CircuitSettingChangedEvent>()
             .Select(e => JObject.FromObject(e.ToSettingChangeMessage())["CurrentValue"]!.ToString());
         Assert.Equal(new[] { "68.0", "9.0" }, shown);
+    }
+
+    [Fact]
+    public void ReplacingTheSnapshotsOwnNoteKeepsTheOldTextInTheEvent()
+    {
+        var snapshot = new SystemSnapshot(Guid.NewGuid(), "S1", DateTimeOffset.UtcNow, "", "", new List<Note> { new(1, Guid.NewGuid(), "old") });
+
+        snapshot.ReplaceExistingNote(snapshot.Notes[0], "new");
+
+        var changed = Assert.Single(snapshot.GetPendingEvents().OfType<SystemSnapshotNoteChangedEvent>());
+        Assert.Equal(("old", "new"), (changed.NoteText, changed.ChangedNoteText));
     }
 
     [Fact]

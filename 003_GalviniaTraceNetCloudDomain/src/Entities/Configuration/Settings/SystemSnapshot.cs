@@ -115,6 +115,8 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings
             // The old entry is removed and the updated note is appended, so the note moves to the
             // end of the list.
             Notes.Remove(oldNote);
+            // A copy keeps the old text for the event when the caller passed the listed note itself.
+            oldNote = new Note(oldNote.NoteId, oldNote.DeviceId, oldNote.NoteText);
 
             // Also raises a NoteUpdatedEvent on the note itself when the text differs.
             existingNote.UpdateNoteText(changedText);
