@@ -37,9 +37,8 @@ public class CreateTC1818Service : CreateControllerBase, ICreateTC1818Service
         // plain TC1818. The value stays on this instance and is replaced on every call.
         SingleRead = singleRead;
 
-        // circuitIds is accepted but not passed to the base. Unlike TCM18, this call uses the
-        // base's default for everything after the starting circuit number.
-        DoCreateController(controllerId, panelId, networkDeviceId, controllerName, address, startingCircuitNumber);
+        // As in TCM18, the caller's circuitIds are forwarded so the circuits get the requested ids.
+        DoCreateController(controllerId, panelId, networkDeviceId, controllerName, address, startingCircuitNumber, circuitIds: circuitIds);
 
     }
 
