@@ -225,7 +225,7 @@ namespace Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController
                     _createSteamControllerService.CreateController(controllerId, panelId, networkDeviceId, controllerName, startingCircuitNumber ?? 1, startingCircuitNumber);
                     break;
                 case DeviceType.DTM:
-                    _createDtmService.CreateDtm(controllerId, panelId, networkDeviceId, controllerName, address);
+                    _createDtmService.CreateDtm(controllerId, panelId, networkDeviceId, controllerName, address, circuitIds);
                     break;
                 default:
                     // Any DeviceType without a case here, including panel types, fails instead of
