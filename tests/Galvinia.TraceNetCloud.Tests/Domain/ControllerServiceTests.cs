@@ -1,5 +1,7 @@
 using System.Reflection;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
+using Galvinia.TraceNetCloud.Domain.Services.Controllers;
 using Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController;
 using Galvinia.TraceNetCloud.Domain.Services.Controllers.Definitions;
 using Xunit;
@@ -49,5 +51,18 @@ public class ControllerServiceTests
         service.CreateController(Guid.NewGuid(), null, Guid.NewGuid(), "C1", 1, circuitIds: requested);
 
         Assert.Equal(requested.Values, created.Take(2));
+    }
+
+    [Fact]
+    public void ReplaceControllerWithNullSettingsStillConverts()
+    {
+        var controller = TC1818.CreateNew(Guid.NewGuid(), ExternalId, null, Guid.NewGuid(), "C1");
+        var service = new ReplaceControllerService(null!,
+            Stub<Galvinia.TraceNetCloud.Domain.Repositories.IControllerRepository>.With((name, _) => name == "GetById" ? controller : null),
+            null!, Stub<Galvinia.TraceNetCloud.Core.Domain.Events.IDomainEventCollector>.With((_, _) => null));
+
+        service.ReplaceController(controller.ControllerId, DeviceType.Genesis, "C2", null!);
+
+        Assert.Equal("C2", controller.Name);
     }
 }

@@ -65,7 +65,7 @@ public class ReplaceControllerService : IReplaceControllerService
 
         // Renumbering happens only if the start value is present and parses as an int; otherwise
         // circuits keep their numbers and no panel check runs.
-        if (settings.TryGetValue(DeviceCreationSettings.StartingCircuitNumber, out var value)
+        if (settings != null && settings.TryGetValue(DeviceCreationSettings.StartingCircuitNumber, out var value)
             && int.TryParse(value.ToString(), out var intVal))
         {
             var circuitNumber = intVal;
