@@ -189,6 +189,11 @@ SELECT
 		WHEN lotoSetting.CurrentValue IN ('true', 'On') THEN 1
 		ELSE 0
 	END AS LockoutTagOut
+	,CASE
+		WHEN powerState.CurrentValue LIKE 'ForcedOn%' THEN 1
+		ELSE 0
+	END AS IsForcedOn
+	,lr.[Value], lr.Unit, lr.ReadingType
 FROM
 	#activeCircuits circuit
 
@@ -198,6 +203,7 @@ FROM
 	LEFT JOIN dbo.vwCurrentSettings powerState ON powerState.DeviceId = circuit.CircuitId AND powerState.SettingType = 'PowerState'
 	LEFT JOIN dbo.vwCurrentSettings lotoSetting ON lotoSetting.DeviceId = circuit.CircuitId AND lotoSetting.SettingType = 'LockoutTagOut'
 	LEFT JOIN dbo.[Location] [location] ON [location].LocationId = networkdevice.LocationId
+	LEFT JOIN dbo.LiveReading lr ON lr.DeviceId = circuit.CircuitId AND lr.ReadingType = 'Temperature' AND lr.DeviceIndex = 0
 
 DROP TABLE #activeCircuits";
 }

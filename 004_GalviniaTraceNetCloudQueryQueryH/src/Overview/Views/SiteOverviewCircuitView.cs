@@ -61,8 +61,8 @@ namespace Galvinia.TraceNetCloud.Query.QueryHandlers.Overview.Views
         public bool LockoutTagOut { get; set; }
 
         /// <summary>
-        /// These two properties have no setter, so Dapper mapping leaves them at their defaults
-        /// unless a constructor that takes them is used.
+        /// These two properties have no setter; Dapper fills them through their backing fields
+        /// when the query returns a column of that name, and leaves them at their defaults otherwise.
         /// </summary>
         public bool IsForcedOn { get; }
 
