@@ -269,8 +269,11 @@ ALTER TABLE [dbo].[CircuitAlarmReport] ADD  DEFAULT ((0)) FOR [IsTerminated]
 GO
 
 SET ANSI_WARNINGS OFF
-INSERT INTO CircuitAlarmReport
+SET IDENTITY_INSERT CircuitAlarmReport ON
+INSERT INTO CircuitAlarmReport ([Id], [Location], [CircuitId], [CircuitName], [AlarmType], [AlarmThreshold], [SensorValue], [Unit], [ThresholdSensorValueDelta], [NormalState], [ActiveState], [AcknowledgingState], [AcknowledgedState],
+	[AlarmUserAcked], [RecentCircuitNote], [NoteDateTime], [NotedBy], [Panel], [ControllerId], [ControllerName], [ControllerType], [LocationId], [PanelId], [DeviceIndex], [SensorReadings], [IsTerminated])
 SELECT * FROM #CircuitAlarmReport
+SET IDENTITY_INSERT CircuitAlarmReport OFF
 SET ANSI_WARNINGS ON
 
 DROP TABLE #CircuitAlarmReport
