@@ -162,7 +162,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                 Type = data.Sensor.SensorType,
                 data.Sensor.RegistrationStatus,
                 data.Sensor.IsAvailable,
-                CircuitId = context.DeviceSensorMapping.Where(d => d.DeviceId == data.Device.DeviceId && (d.EndDate == null || d.EndDate > utcEpoch)).Select(d => d.DeviceId).SingleOrDefault(),
+                CircuitId = context.DeviceSensorMapping.Where(d => d.SensorId == data.Device.DeviceId && (d.EndDate == null || d.EndDate > utcEpoch)).Select(d => d.DeviceId).SingleOrDefault(),
             }).ToList();
 
             // Ends the sequence before the mapping dictionary is built, so an empty result costs

@@ -7,6 +7,7 @@ using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors;
 using Galvinia.TraceNetCloud.Domain.Repositories;
 using Galvinia.TraceNetCloud.Tests.Shared;
 using Microsoft.Extensions.DependencyInjection;
@@ -101,6 +102,24 @@ public sealed class ControllerRepositoryTests : IDisposable
         using var context = _database.NewContext();
         var circuitId = context.Circuit.Single(c => c.CircuitName == "HT-101").CircuitId;
         Assert.Equal("0a0b0c0e00030101", context.Device.Single(d => d.DeviceId == circuitId && d.EndDate == null).ExternalId);
+    }
+
+    [Fact]
+    public void A_sensor_read_back_carries_the_circuit_it_is_mapped_to()
+    {
+        Guid circuitId;
+        using (var context = _database.NewContext())
+        {
+            circuitId = context.Circuit.Single(c => c.CircuitName == "HT-101").CircuitId;
+        }
+
+        // loadChildren false: the mapping list's query (DateTimeOffset.UtcNow) does not translate on SQLite.
+        var sensorId = Guid.NewGuid();
+        SensorBase loaded = null!;
+        InUnitOfWork(s => s.GetRequiredService<ISensorRepository>().Insert(CurrentSensor.CreateNew(sensorId, circuitId, "HT-101-CUR", "0a0b0c0d00010111")));
+        InUnitOfWork(s => loaded = s.GetRequiredService<ISensorRepository>().GetById(sensorId, false));
+
+        Assert.Equal(circuitId, loaded.CircuitId);
     }
 
     private void InUnitOfWork(Action<IServiceProvider> work)
