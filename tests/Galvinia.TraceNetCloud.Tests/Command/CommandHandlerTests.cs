@@ -3,11 +3,13 @@ using Galvinia.TraceNetCloud.Command.IoC;
 using Galvinia.TraceNetCloud.Core.Configuration.Interfaces;
 using Galvinia.TraceNetCloud.Core.Configuration.Settings;
 using Galvinia.TraceNetCloud.Core.Cqrs;
+using Galvinia.TraceNetCloud.Core.Domain.Events;
 using Galvinia.TraceNetCloud.Core.Exceptions;
 using Galvinia.TraceNetCloud.Core.Extensions;
 using Galvinia.TraceNetCloud.Core.Interface;
 using Galvinia.TraceNetCloud.Dalrevik;
 using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
+using Galvinia.TraceNetCloud.Domain.Events.Circuits;
 using Galvinia.TraceNetCloud.Tests.Shared;
 using Galvinia.Util.Interfaces;
 using Microsoft.Extensions.DependencyInjection;
@@ -83,6 +85,14 @@ public sealed class CommandHandlerTests : IDisposable
         // included, without running it (the caches would read SQL Server), so a dependency that
         // nothing registers fails the build.
         using var provider = services.BuildServiceProvider(new ServiceProviderOptions { ValidateOnBuild = true, ValidateScopes = true });
+    }
+
+    [Fact]
+    public void A_circuit_external_id_change_is_handled_by_one_pre_commit_subscriber()
+    {
+        using var scope = _services.CreateScope();
+        Assert.Single(scope.ServiceProvider.GetServices<IPreCommitDomainEventSubscriber>(),
+            s => s.SupportedEventTypes.Contains(typeof(CircuitExternalIdChangedEvent)));
     }
 
     /// <summary>

@@ -22,8 +22,7 @@ public class CircuitAddressChangedSubscriber(
 {
     private static readonly IEnumerable<Type> _supportedEventTypes = new List<Type>
     {
-        typeof(CircuitAddressChangedEvent),
-        typeof(CircuitExternalIdChangedEvent)
+        typeof(CircuitAddressChangedEvent)
     };
 
     public void Handle(IDomainEvent domainEvent)
