@@ -54,7 +54,7 @@ namespace Galvinia.TraceNetCloud.DiagnosticTool.Controls
                 // Awaiting here hands control back to the UI between databases. The same message
                 // variable is shared across iterations, and each row reports its value after this
                 // call.
-                await Task.Run(() => _connectionStringValidator.TryTestConnectionString(out message, null));
+                await Task.Run(() => _connectionStringValidator.TryTestConnectionString(out message, prop.GetValue(connectionStrings).ToString()));
                 var conn = new SqlConnection(prop.GetValue(connectionStrings).ToString().Decrypt());
                 var cmd = new SqlCommand()
                 {
