@@ -28,7 +28,8 @@ public class CircuitAddressChangedSubscriber(
     public void Handle(IDomainEvent domainEvent)
     {
         // Both event types carry old and new addresses under different property names; they are
-        // mapped to the same pair here.
+        // mapped to the same pair here. Only CircuitAddressChangedEvent is subscribed, as
+        // CircuitExternalIdChangedSubscriber handles the external-id change.
         EmbryxId oldDeviceAddress;
         EmbryxId newDeviceAddress;
         switch (domainEvent)
