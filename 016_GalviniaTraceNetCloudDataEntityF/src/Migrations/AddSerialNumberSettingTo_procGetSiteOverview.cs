@@ -19,7 +19,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.Migrations
         /// outranks '0'. Value and Unit are passed through from LiveReading without conversion, and
         /// both are NULL when the circuit has no temperature reading at index 0.
         /// </summary>
-        const string SqlUpdateProc = @"
+        internal const string SqlUpdateProc = @"
 DROP PROCEDURE IF EXISTS [dbo].[procGetSiteOverview]
 GO
 

@@ -25,7 +25,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.Migrations
         /// final WHERE. Keep both scripts identical in every other part, so that Down gives back
         /// exactly the earlier result shape.
         /// </summary>
-        const string SqlUpdateProc = @"
+        internal const string SqlUpdateProc = @"
 DROP PROCEDURE IF EXISTS dbo.procGetActiveAlarms
 GO
 
