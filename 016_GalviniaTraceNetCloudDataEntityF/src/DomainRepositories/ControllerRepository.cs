@@ -47,6 +47,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                 ControllerId = newController.ControllerId,
                 Name = newController.Name,
                 ControllerType = newController.GetType().Name,
+                ControllerSubType = (newController as ECM)?.Configuration.ToString() ?? "",
                 PanelId = newController.PanelId == Guid.Empty ? null : newController.PanelId,
                 RegistrationStatus = newController.RegistrationStatus.ToString(),
                 NetworkDeviceId = newController.BonefishId

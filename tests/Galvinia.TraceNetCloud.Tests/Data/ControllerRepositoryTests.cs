@@ -2,6 +2,7 @@ using Galvinia.Logging.IoC;
 using Galvinia.TraceNetCloud.Core.Database;
 using Galvinia.TraceNetCloud.Core.Interface;
 using Galvinia.TraceNetCloud.Dalrevik;
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Data.EntityFramework.IoC;
 using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
@@ -120,6 +121,17 @@ public sealed class ControllerRepositoryTests : IDisposable
         InUnitOfWork(s => loaded = s.GetRequiredService<ISensorRepository>().GetById(sensorId, false));
 
         Assert.Equal(circuitId, loaded.CircuitId);
+    }
+
+    [Fact]
+    public void An_ecm_read_back_keeps_its_configuration()
+    {
+        var ecmId = Guid.NewGuid();
+        ControllerBase loaded = null!;
+        InUnitOfWork(s => s.GetRequiredService<IControllerRepository>().Insert(ECM.CreateNew(ecmId, "0a0b0c0d00000201", BridgeId, "ECM-1", EcmConfiguration.TwoCircuits)));
+        InUnitOfWork(s => loaded = s.GetRequiredService<IControllerRepository>().GetById(ecmId, false));
+
+        Assert.Equal(EcmConfiguration.TwoCircuits, Assert.IsType<ECM>(loaded).Configuration);
     }
 
     private void InUnitOfWork(Action<IServiceProvider> work)
