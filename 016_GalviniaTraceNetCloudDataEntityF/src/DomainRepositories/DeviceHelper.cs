@@ -26,8 +26,9 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
             newDevice.ExternalId = externalId.ToLower();
             newDevice.DeviceType = deviceType;
             // The serial number is the first 8 characters of the external id as passed in, before
-            // lowercasing. A null or empty id is copied through unchanged.
-            newDevice.SerialNumber = externalId.IsNullOrEmpty() ? externalId : externalId.Substring(0, 8);
+            // lowercasing; a shorter id is left-padded with zeros to 8, as BridgeSerialNumber does.
+            // A null or empty id is copied through unchanged.
+            newDevice.SerialNumber = externalId.IsNullOrEmpty() ? externalId : externalId.Substring(0, Math.Min(externalId.Length, 8)).PadLeft(8, '0');
             newDevice.StartDate = DateTimeOffset.UtcNow;
             
             return newDevice;

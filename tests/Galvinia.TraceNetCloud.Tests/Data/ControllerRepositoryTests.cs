@@ -134,6 +134,16 @@ public sealed class ControllerRepositoryTests : IDisposable
         Assert.Equal(EcmConfiguration.TwoCircuits, Assert.IsType<ECM>(loaded).Configuration);
     }
 
+    [Fact]
+    public void A_device_with_an_external_id_shorter_than_eight_characters_gets_a_zero_padded_serial_number()
+    {
+        var bridgeId = Guid.NewGuid();
+        InUnitOfWork(s => s.GetRequiredService<INetworkDeviceRepository>().Insert(Bonefish.CreateNew(bridgeId, "Bridge 2", "1a2b3c", null)));
+
+        using var context = _database.NewContext();
+        Assert.Equal("001a2b3c", context.Device.Single(d => d.DeviceId == bridgeId).SerialNumber);
+    }
+
     private void InUnitOfWork(Action<IServiceProvider> work)
     {
         using var scope = _services.CreateScope();
