@@ -94,7 +94,7 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.DomainRepositories
                 var deviceSensorMapping = new DeviceSensorMappingEF()
                 {
                     SensorId = sensor.SensorId,
-                    DeviceId = sensor.CircuitId,
+                    DeviceId = sensorMapping.DeviceId,
                     StartDate = DateTimeOffset.Now,
                     SensorIndex = sensorMapping.SensorIndex
                 };

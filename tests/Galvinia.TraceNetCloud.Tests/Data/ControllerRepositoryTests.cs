@@ -8,6 +8,7 @@ using Galvinia.TraceNetCloud.Data.EntityFramework.UnitOfWork.Definitions;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.SensorMapping;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors;
 using Galvinia.TraceNetCloud.Domain.Repositories;
 using Galvinia.TraceNetCloud.Tests.Shared;
@@ -142,6 +143,26 @@ public sealed class ControllerRepositoryTests : IDisposable
 
         using var context = _database.NewContext();
         Assert.Equal("001a2b3c", context.Device.Single(d => d.DeviceId == bridgeId).SerialNumber);
+    }
+
+    [Fact]
+    public void A_sensor_inserted_with_several_mappings_stores_each_mapped_device()
+    {
+        Guid[] circuitIds;
+        using (var context = _database.NewContext())
+        {
+            circuitIds = context.Circuit.OrderBy(c => c.CircuitName).Select(c => c.CircuitId).ToArray();
+        }
+
+        var sensorId = Guid.NewGuid();
+        var sensor = CurrentSensor.CreateNew(sensorId, circuitIds[0], "HT-101-CUR", "0a0b0c0d00010111");
+        sensor.AddDeviceMapped(new List<DeviceSensorMapping> { new(circuitIds[0], sensorId, 1), new(circuitIds[1], sensorId, 2) });
+        InUnitOfWork(s => s.GetRequiredService<ISensorRepository>().Insert(sensor));
+
+        using (var context = _database.NewContext())
+        {
+            Assert.Equal(circuitIds, context.DeviceSensorMapping.Where(m => m.SensorId == sensorId).OrderBy(m => m.SensorIndex).Select(m => m.DeviceId).ToArray());
+        }
     }
 
     private void InUnitOfWork(Action<IServiceProvider> work)
