@@ -210,7 +210,6 @@ SELECT
       ,[IsTerminated]
 FROM CircuitAlarmReport
 
-USE [GenesisServer]
 GO
 
 IF EXISTS (SELECT * FROM sys.objects WHERE object_id = OBJECT_ID(N'[dbo].[CircuitAlarmReport]') AND type in (N'U'))
