@@ -14,8 +14,9 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.Migrations
     {
         /// <summary>
         /// Forward script. It copies every LiveAlarm row into a session temp table, drops and
-        /// re-creates LiveAlarm, and copies the rows back. The temp table lasts across the GO
-        /// batches because all the batches run on one connection.
+        /// re-creates LiveAlarm, and copies the rows back; a null AlarmType or AlarmState, which the
+        /// old table allowed, comes back as '' because both columns are now NOT NULL. The temp
+        /// table lasts across the GO batches because all the batches run on one connection.
         /// </summary>
         private const string SqlUp = @"
 SET ANSI_NULLS ON
@@ -74,7 +75,7 @@ ALTER TABLE [dbo].[LiveAlarm] ADD  CONSTRAINT [PK_LiveAlarm] PRIMARY KEY CLUSTER
 GO
 
 INSERT INTO [dbo].[LiveAlarm] ([AlarmType],[AlarmState],[EventDate],[CreatedBy],[CreatedDate],[LastUpdatedBy],[LastUpdatedDate],[DeviceIndex],[DeviceId])
-SELECT [AlarmType],[AlarmState],[EventDate],[CreatedBy],[CreatedDate],[LastUpdatedBy],[LastUpdatedDate],[DeviceIndex],[DeviceId]
+SELECT ISNULL([AlarmType], ''),ISNULL([AlarmState], ''),[EventDate],[CreatedBy],[CreatedDate],[LastUpdatedBy],[LastUpdatedDate],[DeviceIndex],[DeviceId]
 FROM #TempLiveAlarm
 GO
 
