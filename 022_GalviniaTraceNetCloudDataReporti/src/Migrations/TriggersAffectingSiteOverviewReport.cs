@@ -42,7 +42,8 @@ GO
 
         /// <summary>
         /// Report rows are matched by the old location name, not by an id. Every report row
-        /// carrying the previous name takes the new one.
+        /// carrying a location's previous name takes that location's new one, for each location
+        /// the statement updated.
         /// </summary>
         private const string _SiteOverview_Refresh_onLocationNameChange = @"
     IF OBJECT_ID('dbo.[SiteOverview_Refresh_onLocationNameChange]') IS NOT NULL
@@ -58,17 +59,10 @@ as
 begin
 	set nocount on;
 
-	declare @LocationName varchar(1024), @PreviousLocationName varchar(1024) 
-
-	select @PreviousLocationName = Name from deleted
-
-	select @LocationName = Name from inserted
-
-	declare @circuitIds table (CircuitId uniqueidentifier) 
-	insert into @circuitIds 
-	select CircuitId from rpt.SiteOverviewReport where LocationName = @PreviousLocationName
-
-	update rpt.SiteOverviewReport set LocationName = @LocationName where CircuitId in (select * from @circuitIds)
+	update report set LocationName = i.Name
+	from rpt.SiteOverviewReport report
+	inner join deleted d on report.LocationName = d.Name
+	inner join inserted i on i.LocationId = d.LocationId
 
 end
 GO
