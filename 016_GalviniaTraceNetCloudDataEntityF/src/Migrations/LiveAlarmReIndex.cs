@@ -100,15 +100,21 @@ BEGIN
 				@createdBy varchar(50),
 				@DeviceIndex int;
 
-		SELECT  @deviceId = DeviceId,
-				@alarmType = AlarmType,
-				@alarmState = AlarmState,
-				@eventDate = EventDate,
-				@DeviceIndex = DeviceIndex,
-				@CreatedBy = CreatedBy
-		FROM inserted;
+		-- One report row per inserted alarm: a statement may insert several LiveAlarm rows.
+		DECLARE insertedAlarms CURSOR LOCAL FAST_FORWARD FOR
+			SELECT DeviceId, AlarmType, AlarmState, EventDate, DeviceIndex, CreatedBy
+			FROM inserted;
+		OPEN insertedAlarms;
+		FETCH NEXT FROM insertedAlarms INTO @deviceId, @alarmType, @alarmState, @eventDate, @DeviceIndex, @createdBy;
 
-		EXEC procCircuitAlarmReport @deviceId, @alarmType, @alarmState, @DeviceIndex, @eventDate, @createdBy;
+		WHILE @@FETCH_STATUS = 0
+		BEGIN
+			EXEC procCircuitAlarmReport @deviceId, @alarmType, @alarmState, @DeviceIndex, @eventDate, @createdBy;
+			FETCH NEXT FROM insertedAlarms INTO @deviceId, @alarmType, @alarmState, @eventDate, @DeviceIndex, @createdBy;
+		END
+
+		CLOSE insertedAlarms;
+		DEALLOCATE insertedAlarms;
 	END TRY
 	BEGIN CATCH
 		-- Catch block to handle any errors that occur within the TRY block.
@@ -260,7 +266,7 @@ GO
         /// <summary>
         /// Reverse script. It rebuilds LiveAlarm with nullable AlarmType and AlarmState and a
         /// clustered key on LiveAlarmId alone. The trigger text is the same as in the forward
-        /// script.
+        /// script, except that its insert trigger reports only one row of the inserted set.
         /// </summary>
         private const string SqlDown = @"
 SET ANSI_NULLS ON

@@ -119,7 +119,8 @@ GO
         /// <summary>
         /// circuit_alarm_report_onUpdate: reads the report id again after procCircuitAlarmReport may
         /// have added a report row, so the note and readings go to that row and not the previous
-        /// one, and takes the note's date and author as the procedure does.
+        /// one, takes the note's date and author as the procedure does, and handles every row of
+        /// a statement that updates several LiveAlarm rows, not one arbitrary row.
         /// </summary>
         private const string SqlUpLiveAlarmTrigger = @"
 CREATE OR ALTER TRIGGER [dbo].[circuit_alarm_report_onUpdate] 
@@ -149,17 +150,19 @@ BEGIN
                 @DeviceIndex INT,
                 @sensorReadings NVARCHAR(MAX)
 
-        SELECT @deviceId = DeviceId,
-               @alarmType = AlarmType,
-               @alarmState = AlarmState,
-               @DeviceIndex = DeviceIndex,
-               @eventDate = EventDate,
-               @createdBy = LastUpdatedBy 
-        FROM inserted
+        -- Each updated alarm in turn, with its own previous row: a statement may update several
+        -- LiveAlarm rows.
+        DECLARE updatedAlarms CURSOR LOCAL FAST_FORWARD FOR
+            SELECT i.DeviceId, i.AlarmType, i.AlarmState, i.DeviceIndex, i.EventDate, i.LastUpdatedBy,
+                   d.AlarmType, d.AlarmState
+            FROM inserted i
+            INNER JOIN deleted d ON d.LiveAlarmId = i.LiveAlarmId
+        OPEN updatedAlarms
+        FETCH NEXT FROM updatedAlarms INTO @deviceId, @alarmType, @alarmState, @DeviceIndex, @eventDate, @createdBy,
+                                           @previousAlarmType, @previousAlarmState
 
-        SELECT @previousAlarmType = AlarmType,
-               @previousAlarmState = AlarmState 
-        FROM deleted
+        WHILE @@FETCH_STATUS = 0
+        BEGIN
         
         SELECT @lastSN = MAX(Id) 
         FROM CircuitAlarmReport 
@@ -216,6 +219,9 @@ BEGIN
           AND AlarmType = @alarmType 
           AND DeviceIndex = @DeviceIndex
 
+        -- The previous alarm's note must not stay when this device has none.
+        SELECT @noteText = NULL, @noteDate = NULL, @notedBy = NULL
+
         ;WITH noteCte AS (
             SELECT NoteText, 
                    CASE 
@@ -238,6 +244,7 @@ BEGIN
             ReadingValue DECIMAL(30,2) DEFAULT 0,
             Diff BIGINT DEFAULT 0
         )
+        DELETE FROM @sensorReadingBatch
         
         INSERT INTO @sensorReadingBatch
         SELECT * FROM dbo.funGetSensorReadingsForDevice(@alarmType, @deviceId, @eventDate, @DeviceIndex)
@@ -252,6 +259,13 @@ BEGIN
             NotedBy = @notedBy, 
             SensorReadings = @sensorReadings 
         WHERE Id = @lastSN
+
+        FETCH NEXT FROM updatedAlarms INTO @deviceId, @alarmType, @alarmState, @DeviceIndex, @eventDate, @createdBy,
+                                           @previousAlarmType, @previousAlarmState
+        END
+
+        CLOSE updatedAlarms
+        DEALLOCATE updatedAlarms
 
     END TRY
 
