@@ -57,9 +57,19 @@ begin
 	declare @deviceId uniqueidentifier, @alarmType varchar(50), @alarmState varchar(50), @eventDate datetime, @createdBy varchar(50), @DeviceIndex int,
 			@activeCount int = 0, @ackingCount int = 0, @clearingCount int = 0, @ackedCount int = 0
 
-	select @deviceId = DeviceId, @alarmType = AlarmType, @alarmState = AlarmState, @eventDate = EventDate, @DeviceIndex = DeviceIndex, @CreatedBy = CreatedBy from inserted
+	-- Every device of the statement's rows: a statement may write several LiveAlarm rows.
+	declare alarmDevices cursor local fast_forward for select distinct DeviceId from inserted
+	open alarmDevices
+	fetch next from alarmDevices into @deviceId
 
-	exec dbo.proc_CircuitRefreshSiteOverview @deviceId
+	while @@fetch_status = 0
+	begin
+		exec dbo.proc_CircuitRefreshSiteOverview @deviceId
+		fetch next from alarmDevices into @deviceId
+	end
+
+	close alarmDevices
+	deallocate alarmDevices
 end
 GO
 
@@ -70,8 +80,8 @@ GO
 
 
         /// <summary>
-        /// This mirrors the insert trigger. An update to an existing LiveAlarm row refreshes the
-        /// report row of the DeviceId read from inserted.
+        /// This mirrors the insert trigger. An update to existing LiveAlarm rows refreshes the
+        /// report rows of each DeviceId read from inserted.
         /// </summary>
         private const string _siteOverviewUpdateTrigger = @"
 IF OBJECT_ID('dbo.[circuit_siteOverview_report_onUpdate]') IS NOT NULL
@@ -90,9 +100,19 @@ begin
 	declare @deviceId uniqueidentifier, @alarmType varchar(50), @alarmState varchar(50), @eventDate datetime, @createdBy varchar(50), @DeviceIndex int,
 			@activeCount int = 0, @ackingCount int = 0, @clearingCount int = 0, @ackedCount int = 0
 
-	select @deviceId = DeviceId, @alarmType = AlarmType, @alarmState = AlarmState, @eventDate = EventDate, @DeviceIndex = DeviceIndex, @CreatedBy = CreatedBy from inserted
-	
-	exec dbo.proc_CircuitRefreshSiteOverview @deviceId
+	-- Every device of the statement's rows: a statement may write several LiveAlarm rows.
+	declare alarmDevices cursor local fast_forward for select distinct DeviceId from inserted
+	open alarmDevices
+	fetch next from alarmDevices into @deviceId
+
+	while @@fetch_status = 0
+	begin
+		exec dbo.proc_CircuitRefreshSiteOverview @deviceId
+		fetch next from alarmDevices into @deviceId
+	end
+
+	close alarmDevices
+	deallocate alarmDevices
 end
 GO
 
