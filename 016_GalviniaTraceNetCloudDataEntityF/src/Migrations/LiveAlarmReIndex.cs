@@ -14,8 +14,9 @@ namespace Galvinia.TraceNetCloud.Data.EntityFramework.Migrations
     {
         /// <summary>
         /// Forward script. It copies every LiveAlarm row into a session temp table, drops and
-        /// re-creates LiveAlarm, and copies the rows back. The temp table lasts across the GO
-        /// batches because all the batches run on one connection.
+        /// re-creates LiveAlarm, and copies the rows back; a null AlarmType or AlarmState, which the
+        /// old table allowed, comes back as '' because both columns are now NOT NULL. The temp
+        /// table lasts across the GO batches because all the batches run on one connection.
         /// </summary>
         private const string SqlUp = @"
 SET ANSI_NULLS ON
@@ -74,7 +75,7 @@ ALTER TABLE [dbo].[LiveAlarm] ADD  CONSTRAINT [PK_LiveAlarm] PRIMARY KEY CLUSTER
 GO
 
 INSERT INTO [dbo].[LiveAlarm] ([AlarmType],[AlarmState],[EventDate],[CreatedBy],[CreatedDate],[LastUpdatedBy],[LastUpdatedDate],[DeviceIndex],[DeviceId])
-SELECT [AlarmType],[AlarmState],[EventDate],[CreatedBy],[CreatedDate],[LastUpdatedBy],[LastUpdatedDate],[DeviceIndex],[DeviceId]
+SELECT ISNULL([AlarmType], ''),ISNULL([AlarmState], ''),[EventDate],[CreatedBy],[CreatedDate],[LastUpdatedBy],[LastUpdatedDate],[DeviceIndex],[DeviceId]
 FROM #TempLiveAlarm
 GO
 
@@ -99,15 +100,21 @@ BEGIN
 				@createdBy varchar(50),
 				@DeviceIndex int;
 
-		SELECT  @deviceId = DeviceId,
-				@alarmType = AlarmType,
-				@alarmState = AlarmState,
-				@eventDate = EventDate,
-				@DeviceIndex = DeviceIndex,
-				@CreatedBy = CreatedBy
-		FROM inserted;
+		-- One report row per inserted alarm: a statement may insert several LiveAlarm rows.
+		DECLARE insertedAlarms CURSOR LOCAL FAST_FORWARD FOR
+			SELECT DeviceId, AlarmType, AlarmState, EventDate, DeviceIndex, CreatedBy
+			FROM inserted;
+		OPEN insertedAlarms;
+		FETCH NEXT FROM insertedAlarms INTO @deviceId, @alarmType, @alarmState, @eventDate, @DeviceIndex, @createdBy;
 
-		EXEC procCircuitAlarmReport @deviceId, @alarmType, @alarmState, @DeviceIndex, @eventDate, @createdBy;
+		WHILE @@FETCH_STATUS = 0
+		BEGIN
+			EXEC procCircuitAlarmReport @deviceId, @alarmType, @alarmState, @DeviceIndex, @eventDate, @createdBy;
+			FETCH NEXT FROM insertedAlarms INTO @deviceId, @alarmType, @alarmState, @eventDate, @DeviceIndex, @createdBy;
+		END
+
+		CLOSE insertedAlarms;
+		DEALLOCATE insertedAlarms;
 	END TRY
 	BEGIN CATCH
 		-- Catch block to handle any errors that occur within the TRY block.
@@ -259,7 +266,7 @@ GO
         /// <summary>
         /// Reverse script. It rebuilds LiveAlarm with nullable AlarmType and AlarmState and a
         /// clustered key on LiveAlarmId alone. The trigger text is the same as in the forward
-        /// script.
+        /// script, except that its insert trigger reports only one row of the inserted set.
         /// </summary>
         private const string SqlDown = @"
 SET ANSI_NULLS ON
