@@ -89,12 +89,13 @@ namespace Galvinia.TraceNetCloud.Configurator
                     config.AllowedOrigins = jsonFile.SelectToken("CORS.AllowedOrigins[0]") != null ? jsonFile.SelectToken("CORS.AllowedOrigins[0]").ToString() : null;
                 }
             }
-            // BaseUrl, RestUrl and ClientSite sit at the root of the file and are read whatever
+            // BaseUrl is read from BlazorUISettings, where the web UI reads it and the save writes
+            // it; RestUrl and ClientSite sit at the root of the file. All three are read whatever
             // sections are present.
             Item item2 = item;
             if (item2.BaseUrl == null)
             {
-                item2.BaseUrl = jsonFile.SelectToken("BaseUrl") != null ? jsonFile.SelectToken("BaseUrl").ToString() : null;
+                item2.BaseUrl = jsonFile.SelectToken("BlazorUISettings.BaseUrl") != null ? jsonFile.SelectToken("BlazorUISettings.BaseUrl").ToString() : null;
             }
             item2 = item;
             if (item2.RestUrl == null)

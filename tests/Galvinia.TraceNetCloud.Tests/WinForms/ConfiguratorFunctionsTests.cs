@@ -83,6 +83,18 @@ public class ConfiguratorFunctionsTests : IDisposable
     }
 
     [Fact]
+    public void EditedBaseUrl_SavedAndLoadedBack()
+    {
+        File.WriteAllText(_file, """{ "BlazorUISettings": { "BaseUrl": "http://a" } }""");
+        Assert.True(Functions.TrySaveJson(_file, new Item { BaseUrl = "http://b" }, out _));
+
+        var loaded = new Item();
+        Functions.LoadJsonIntoItem(_file, loaded);
+
+        Assert.Equal("http://b", loaded.BaseUrl);
+    }
+
+    [Fact]
     public void Load_EmptyOrigins_LeavesTheOriginUnset()
     {
         File.WriteAllText(_file, """{ "CORS": { "AllowedOrigins": [] }, "RestUrl": "http://a" }""");
