@@ -127,14 +127,21 @@ namespace Galvinia.TraceNetCloud.Configurator.Controls
       // If connection failed, prompt for login
       if (error is not null) _ = new SqlAdminPrompt().ShowDialog(this);
 
-      // Validate opens connections synchronously, so it runs off the UI thread.
-      return await Task.Run(() => (Validate(out var m), m));
+      // The connection tests open connections synchronously, so they run off the UI thread; the
+      // controls are read here first, on the UI thread, and Validate's order of messages is kept.
+      var catalog = txtPrimaryDatabase.Text;
+      var passwordValid = pwdControl.Validate(out var passwordMessage);
+      return await Task.Run(() =>
+      {
+        TestConnection(catalog, out var m);
+        return string.IsNullOrEmpty(m) ? (passwordValid, passwordMessage) : (false, m);
+      });
     }
 
     public bool Validate(out string validationFailureMessage)
     {
       // TestConnection leaves errorMessage null or empty on success; either counts as success here.
-      TestConnection(out validationFailureMessage);
+      TestConnection(txtPrimaryDatabase.Text, out validationFailureMessage);
       if (!string.IsNullOrEmpty(validationFailureMessage)) return false;
 
       return pwdControl.Validate(out validationFailureMessage);
@@ -307,17 +314,17 @@ namespace Galvinia.TraceNetCloud.Configurator.Controls
       e.Handled = _disallowedChars.Any(c => c == e.KeyChar);
     }
 
-    private void TestConnection(out string errorMessage)
+    private void TestConnection(string catalog, out string errorMessage)
     {
       var connectionTester = new ConnectionStringTester(new GenesisServerSettingsProvider());
 
       // Test with the default login
-      var connectionString = CustomConnection(txtPrimaryDatabase.Text);
+      var connectionString = CustomConnection(catalog);
       connectionTester.TryTestConnectionString(out errorMessage, connectionString.Encrypt());
       if (string.IsNullOrEmpty(errorMessage)) return;
 
       // If that fails, test with user-entered login
-      connectionString = CustomConnection(txtPrimaryDatabase.Text, null, SqlAdminPrompt.UserName, SqlAdminPrompt.Password);
+      connectionString = CustomConnection(catalog, null, SqlAdminPrompt.UserName, SqlAdminPrompt.Password);
       connectionTester.TryTestConnectionString(out errorMessage, connectionString.Encrypt());
       if (string.IsNullOrEmpty(errorMessage)) return;
 
