@@ -16,7 +16,15 @@ public static class ConfigurationInitializer
 
     private static void AddJsonConfiguration(this IServiceCollection services)
     {
-        var builder = new ConfigurationBuilder();
+        // The same files, base directory and environment overlay that GenesisServerSettingsProvider
+        // reads.
+        var environment = Environment.GetEnvironmentVariable("ASPNETCORE_ENVIRONMENT") ?? "Production";
+        var builder = new ConfigurationBuilder()
+            .SetBasePath(AppDomain.CurrentDomain.BaseDirectory)
+            .AddJsonFile("appsettings.json", optional: true)
+            .AddJsonFile($"appsettings.{environment}.json", optional: true)
+            .AddJsonFile("config.json", optional: true)
+            .AddJsonFile($"config.{environment}.json", optional: true);
         services.AddSingleton((IConfiguration)builder.Build());
         services.AddSingleton<IJsonConfiguration, JsonConfiguration>();
     }

@@ -1,4 +1,7 @@
 using Galvinia.TraceNetCloud.Core.Configuration;
+using Galvinia.TraceNetCloud.Core.Configuration.Interfaces;
+using Galvinia.TraceNetCloud.Core.IoC;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace Galvinia.TraceNetCloud.Tests.Core;
@@ -57,6 +60,20 @@ public class GenesisServerSettingsProviderTests : IDisposable
         Assert.Equal(50, settingReceiver.MessagePreFetchCount);
         // Keys the file leaves out keep their defaults.
         Assert.Equal(300, settingReceiver.HeartbeatIntervalSeconds);
+    }
+
+    [Fact]
+    public void The_registered_json_configuration_reads_appsettings_json_and_config_json()
+    {
+        File.WriteAllText(InBaseDirectory("appsettings.json"), """{ "RestUrl": "http://localhost:5000" }""");
+        File.WriteAllText(InBaseDirectory("config.json"), """{ "SettingReceiverSettings": { "QueueName": "settingreceiver" } }""");
+        var services = new ServiceCollection();
+        services.AddConfiguration();
+
+        var configuration = services.BuildServiceProvider().GetRequiredService<IJsonConfiguration>();
+
+        Assert.Equal("http://localhost:5000", configuration["RestUrl"]);
+        Assert.Equal("settingreceiver", configuration["SettingReceiverSettings:QueueName"]);
     }
 
     [Fact]
