@@ -103,7 +103,7 @@ public class TraceNetSyncConfigFileExtractorService : ITraceNetSyncConfigFileExt
 
         if (filePath[length - 1].ToString().Equals("/"))
         {
-            return filePath.Replace("/", "\\");
+            return filePath.Replace('/', Path.DirectorySeparatorChar);
         }
         if (filePath.IndexOf("/") != -1)
         {
