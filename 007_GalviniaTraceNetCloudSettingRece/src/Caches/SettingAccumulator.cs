@@ -179,7 +179,7 @@ public class SettingAccumulator : ISettingAccumulator
         // the open row with the current UTC time and inserts a new open row, so each device, type
         // and index keeps at most one row with a null EndDate.
         const string upsertSql = """
-                                 IF NOT EXISTS (SELECT 1 FROM [dbo].[DeviceSetting] WHERE DeviceId = @DeviceId AND SettingType = @SettingType AND DeviceIndex = @DeviceIndex AND CurrentValue = @Value AND SettingUnit = @Unit AND EndDate IS NULL)
+                                 IF NOT EXISTS (SELECT 1 FROM [dbo].[DeviceSetting] WHERE DeviceId = @DeviceId AND SettingType = @SettingType AND DeviceIndex = @DeviceIndex AND EXISTS (SELECT CurrentValue, SettingUnit INTERSECT SELECT @Value, @Unit) AND EndDate IS NULL)
                                  BEGIN
                                      IF EXISTS (SELECT 1 FROM [dbo].[DeviceSetting] WHERE DeviceId = @DeviceId AND SettingType = @SettingType AND DeviceIndex = @DeviceIndex AND EndDate IS NULL)
                                      BEGIN

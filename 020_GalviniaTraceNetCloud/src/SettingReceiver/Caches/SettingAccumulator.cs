@@ -186,7 +186,7 @@ public class SettingAccumulator : ISettingAccumulator
         // unit; an open row with another value is closed first, which keeps at most one open row
         // per device, type and index.
         const string cmd = @"
-IF NOT EXISTS (SELECT 1 FROM [dbo].[DeviceSetting] WHERE DeviceId = @DeviceId AND SettingType = @SettingType AND DeviceIndex = @DeviceIndex AND CurrentValue = @Value AND SettingUnit = @Unit AND EndDate IS NULL)
+IF NOT EXISTS (SELECT 1 FROM [dbo].[DeviceSetting] WHERE DeviceId = @DeviceId AND SettingType = @SettingType AND DeviceIndex = @DeviceIndex AND EXISTS (SELECT CurrentValue, SettingUnit INTERSECT SELECT @Value, @Unit) AND EndDate IS NULL)
 BEGIN
     IF EXISTS (SELECT 1 FROM [dbo].[DeviceSetting] WHERE DeviceId = @DeviceId AND SettingType = @SettingType AND DeviceIndex = @DeviceIndex AND EndDate IS NULL)
     BEGIN
