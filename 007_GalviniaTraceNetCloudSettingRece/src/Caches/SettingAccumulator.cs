@@ -135,7 +135,7 @@ public class SettingAccumulator : ISettingAccumulator
         {
             // A batch whose connection or transaction does not open is dropped like a failed one;
             // the loop goes on.
-            Console.WriteLine(e);
+            _logHelper.LogException("An exception occurred while attempting to process a batch", e);
             return;
         }
         using SqlTransaction _ = transaction;
@@ -151,7 +151,7 @@ public class SettingAccumulator : ISettingAccumulator
         }
         catch (Exception e)
         {
-            Console.WriteLine(e);
+            _logHelper.LogException("An exception occurred while attempting to process a batch", e);
             try
             {
                 // Rollback may itself fail, for example when the connection has already dropped;

@@ -3,8 +3,10 @@ extern alias DeviceReceiver;
 using DeviceReceiver::Galvinia.TraceNetCloud.DeviceReceiver.IoC;
 using DeviceReceiver::Galvinia.TraceNetCloud.SettingReceiver.Caches;
 using DeviceReceiver::Galvinia.TraceNetCloud.SettingReceiver.Definitions;
+using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.Core.Database;
 using Galvinia.TraceNetCloud.Tests.Shared;
+using Microsoft.Data.SqlClient;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -30,5 +32,33 @@ public class SettingAccumulatorTests
         accumulator.AddSetting(setting);
 
         Assert.True(database.WaitForReads(2));
+    }
+
+    [Fact]
+    public void A_batch_whose_database_does_not_open_is_logged_as_an_exception()
+    {
+        var log = new SqlExceptionLog();
+        var services = ReceiverServices.Create();
+        services.AddMessageProcessors();
+        services.AddSingleton<IConnectionStringProvider>(new UnreachableDatabase());
+        services.AddSingleton<ILogHelper>(log);
+        var accumulator = services.BuildServiceProvider().GetRequiredService<ISettingAccumulator>();
+
+        accumulator.AddSetting(new SettingDto(Guid.NewGuid(), "TemperatureMaintain", "40.0", "degC", 0));
+
+        Assert.True(log.Logged.Wait(TimeSpan.FromSeconds(10)));
+    }
+
+    private sealed class SqlExceptionLog : ILogHelper
+    {
+        public ManualResetEventSlim Logged { get; } = new();
+        public void LogException(object message, Exception e) { if (e is SqlException) Logged.Set(); }
+        public void LogError(object message, Exception? e = null) { }
+        public void Log(object message) { }
+        public void LogTrace(object? message = null, string fileName = "", string memberName = "", int lineNumber = 0) { }
+        public void LogMessageRepository(string objectJson) { }
+        public void LogDomainEvent(string objectJson) { }
+        public void LogHealthMonitorStats(string objectJson) { }
+        public void LogGatewayStatus(string objectJson) { }
     }
 }

@@ -153,7 +153,7 @@ public class SettingAccumulator : ISettingAccumulator
         {
             // A batch whose connection or transaction does not open is dropped like a failed one;
             // the loop goes on.
-            Console.WriteLine(e);
+            _logHelper.LogException("An exception occurred while attempting to process a batch", e);
             return;
         }
 
@@ -161,14 +161,14 @@ public class SettingAccumulator : ISettingAccumulator
         try
         {
             // All settings of one batch share one transaction; a failure rolls back the whole
-            // batch and only writes it to the console.
+            // batch and logs the exception.
             readings.ForEach(r => InsertAndUpdateSetting(connection, transaction, r));
 
             transaction.Commit();
         }
         catch (Exception e)
         {
-            Console.WriteLine(e);
+            _logHelper.LogException("An exception occurred while attempting to process a batch", e);
             try
             {
                 transaction.Rollback();
