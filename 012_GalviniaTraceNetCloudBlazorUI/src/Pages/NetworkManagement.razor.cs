@@ -488,12 +488,10 @@ namespace Galvinia.TraceNetCloud.BlazorUI.Pages
                 await ModalDialog.ShowDialogAsync<AlertModal>($"Warning", options, parameters);
             }
 
-            // A node with children cannot be removed, and all pending network changes are cleared
-            // as well, not just this one.
+            // A node with children cannot be removed; the pending network changes are kept.
             if (SelectedItem.Id != Guid.Empty && SelectedItem.HasChildren && item.Name.Equals("Remove"))
             {
                 await ModalDialog.ShowMessageBoxAsync("Remove Node", $"A network node with children cannot be removed.", MessageBoxButtons.Ok, MessageBoxDefaultButton.Button1);
-                NetworkChanges.ClearNetworkChanges();
                 return;
             }
 

@@ -11,7 +11,9 @@ using Galvinia.TraceNetCloud.Command.CommandHandlers.Alarms.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Circuits.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Controllers.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Isos.Commands;
+using Galvinia.TraceNetCloud.Command.CommandHandlers.Locations.Commands;
 using Galvinia.TraceNetCloud.Command.CommandHandlers.Notes.Commands;
+using Galvinia.TraceNetCloud.Core.Database;
 using Galvinia.TraceNetCloud.Core.Exceptions;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Alarms;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings.Values;
@@ -25,6 +27,9 @@ using Galvinia.TraceNetCloud.Query.QueryHandlers.Isos.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Circuits.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Overview.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Overview.Views;
+using Galvinia.TraceNetCloud.Query.QueryHandlers.Overview.Models;
+using Galvinia.TraceNetCloud.Query.Enumerations;
+using Galvinia.TraceNetCloud.BlazorUI.Pages;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Models;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Readings.Views;
@@ -34,6 +39,7 @@ using Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms.Queries;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.ActiveAlarms.Views;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Dashboard.Models;
 using Galvinia.TraceNetCloud.Query.QueryHandlers.Dashboard.Queries;
+using Galvinia.TraceNetCloud.Tests.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using System.Collections.Concurrent;
@@ -274,5 +280,33 @@ public sealed class DialogTests : ViewTestContext
         bar.InvokeAsync(lockedOut);
 
         Assert.Single(bar.FindAll(".yellow-bar"));
+    }
+
+    [Fact]
+    public void Refusing_to_remove_a_node_with_children_keeps_the_pending_removal_of_another_node()
+    {
+        var deletes = Record<DeleteLocationCommand>();
+        Guid siteId = Guid.NewGuid(), northId = Guid.NewGuid();
+        Answer<GetNetworkManagementTreeQuery, NetworkManagementTreeView>(_ => new NetworkManagementTreeView { NetworkManagementTreeViewNodes = [new NetworkNodeData { Id = siteId, Name = "site01", Type = NetworkNodeType.Site, Children = [
+            new NetworkNodeData { Id = northId, ParentId = siteId, Name = "North", Type = NetworkNodeType.Location },
+            new NetworkNodeData { Id = Guid.NewGuid(), ParentId = siteId, Name = "South", Type = NetworkNodeType.Location }] }] });
+        Answer<GetNetworkNodeSettingsQuery, NetworkNodeSettings>(_ => new());
+        Services.AddSingleton<IConnectionStringProvider>(new UnreachableDatabase());
+        Authorization.SetRoles("Admin");
+        var container = RenderComponent<ModalDialogContainer>();
+        var page = RenderComponent<NetworkManagement>();
+
+        page.WaitForElements(".network-node .dropzone").First(n => n.TextContent.Contains("North")).Click();
+        page.Find(".toolbox-remove").Click();
+        container.WaitForElements(".message-box-buttons button").First(b => b.TextContent == "Yes").Click();
+        page.WaitForElements(".network-node .dropzone").First(n => n.TextContent.Contains("site01")).Click();
+        page.Find(".toolbox-remove").Click();
+        container.WaitForElements(".message-box-buttons button").First(b => b.TextContent == "Yes").Click();
+        container.WaitForElements(".message-box-buttons button").First(b => b.TextContent == "OK").Click();
+        page.FindAll("button").First(b => b.TextContent.Contains("Save")).Click();
+        container.WaitForElements(".message-box-buttons button").First(b => b.TextContent == "Yes").Click();
+
+        SpinWait.SpinUntil(() => deletes.Commands.Count == 1, TimeSpan.FromSeconds(5));
+        Assert.Equal(northId, Assert.Single(deletes.Commands).LocationId);
     }
 }
