@@ -153,7 +153,7 @@ public class SettingAccumulator : ISettingAccumulator
         {
             // A batch whose connection or transaction does not open is dropped like a failed one;
             // the loop goes on.
-            Console.WriteLine(e);
+            _logHelper.LogException("An exception occurred while attempting to process a batch", e);
             return;
         }
 
@@ -161,14 +161,14 @@ public class SettingAccumulator : ISettingAccumulator
         try
         {
             // All settings of one batch share one transaction; a failure rolls back the whole
-            // batch and only writes it to the console.
+            // batch and logs the exception.
             readings.ForEach(r => InsertAndUpdateSetting(connection, transaction, r));
 
             transaction.Commit();
         }
         catch (Exception e)
         {
-            Console.WriteLine(e);
+            _logHelper.LogException("An exception occurred while attempting to process a batch", e);
             try
             {
                 transaction.Rollback();
@@ -186,7 +186,7 @@ public class SettingAccumulator : ISettingAccumulator
         // unit; an open row with another value is closed first, which keeps at most one open row
         // per device, type and index.
         const string cmd = @"
-IF NOT EXISTS (SELECT 1 FROM [dbo].[DeviceSetting] WHERE DeviceId = @DeviceId AND SettingType = @SettingType AND DeviceIndex = @DeviceIndex AND CurrentValue = @Value AND SettingUnit = @Unit AND EndDate IS NULL)
+IF NOT EXISTS (SELECT 1 FROM [dbo].[DeviceSetting] WHERE DeviceId = @DeviceId AND SettingType = @SettingType AND DeviceIndex = @DeviceIndex AND EXISTS (SELECT CurrentValue, SettingUnit INTERSECT SELECT @Value, @Unit) AND EndDate IS NULL)
 BEGIN
     IF EXISTS (SELECT 1 FROM [dbo].[DeviceSetting] WHERE DeviceId = @DeviceId AND SettingType = @SettingType AND DeviceIndex = @DeviceIndex AND EndDate IS NULL)
     BEGIN
