@@ -1,6 +1,7 @@
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits;
+using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.NetworkDevices;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Panels;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Sensors;
@@ -74,6 +75,17 @@ public class CircuitSettingEventTests
         gateway.RecordFirmwareUpdateProgress("1.0", 50, Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums.FirmwareUpdateStatus.InProgress, DateTimeOffset.UtcNow);
 
         Assert.Null(gateway.FirmwareUpdateProgress);
+    }
+
+    [Fact]
+    public void ControllerProgressOf100CompletesTheUpdateAtTheReportTime()
+    {
+        var controller = TC1818.CreateNew(Guid.NewGuid(), "0000000a1400010000", null, Guid.NewGuid(), "C1");
+        var at = new DateTimeOffset(2024, 5, 1, 12, 0, 0, TimeSpan.Zero);
+
+        controller.RecordFirmwareProgress("2.0", 100, at);
+
+        Assert.Equal(at, controller.FirmwareUpdateProgress.UpdateCompletedDate);
     }
 
     [Fact]

@@ -299,7 +299,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
             // above 100, is stored as progress.
             if (newProgress == 100)
             {
-                this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, newProgress, this.FirmwareUpdateProgress.UpdateStartedDate, timestamp, this.FirmwareUpdateProgress.UpdateCompletedDate, FirmwareUpdateStatus.Complete, default);
+                this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, newProgress, this.FirmwareUpdateProgress.UpdateStartedDate, timestamp, timestamp, FirmwareUpdateStatus.Complete, default);
                 
                 var oldVersion = this.FirmwareVersion;
                 this.FirmwareVersion = this.FirmwareUpdateProgress.VersionNumber;
