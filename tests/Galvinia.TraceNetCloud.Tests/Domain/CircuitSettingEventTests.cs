@@ -89,6 +89,17 @@ public class CircuitSettingEventTests
     }
 
     [Fact]
+    public void ControllerProgressForANewVersionAfterACompletedUpdateStartsANewUpdate()
+    {
+        var controller = TC1818.CreateNew(Guid.NewGuid(), "0000000a1400010000", null, Guid.NewGuid(), "C1");
+        controller.RecordFirmwareProgress("2.0", 100, DateTimeOffset.UtcNow);
+
+        controller.RecordFirmwareProgress("3.0", 40, DateTimeOffset.UtcNow);
+
+        Assert.Equal(Galvinia.TraceNetCloud.Dalrevik.EmbryxEnums.FirmwareUpdateStatus.InProgress, controller.FirmwareUpdateProgress.Status);
+    }
+
+    [Fact]
     public void AddSettingReplacesAnExistingPanelSetting()
     {
         var panel = new GenesisPanel(Guid.NewGuid(), "P1", Guid.NewGuid(), new[] { new PanelSetting(EmbryxPanelSetting.StartupDelay, "s", "10") });

@@ -292,7 +292,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
             if (this.FirmwareVersion == versionNumber)
                 return;
             
-            if (this.FirmwareUpdateProgress == null)
+            if (this.FirmwareUpdateProgress == null || this.FirmwareUpdateProgress.Status == FirmwareUpdateStatus.Complete)
                 this.BeginFirmwareUpdate(versionNumber);
 
             // Exactly 100 completes the update and installs the version; any other value, even
