@@ -100,6 +100,16 @@ public class CircuitSettingEventTests
     }
 
     [Fact]
+    public void DeletingANoteRaisesTheDeletedEvent()
+    {
+        var note = new Note(7, Guid.NewGuid(), "text");
+
+        Note.DeleteNote(note);
+
+        Assert.Equal(7, Assert.IsType<Galvinia.TraceNetCloud.Domain.Events.Notes.NoteDeletedEvent>(Assert.Single(note.GetPendingEvents())).NoteId);
+    }
+
+    [Fact]
     public void AddSettingReplacesAnExistingPanelSetting()
     {
         var panel = new GenesisPanel(Guid.NewGuid(), "P1", Guid.NewGuid(), new[] { new PanelSetting(EmbryxPanelSetting.StartupDelay, "s", "10") });

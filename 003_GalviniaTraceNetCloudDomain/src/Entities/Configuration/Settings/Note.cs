@@ -44,7 +44,7 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Settings
 
         public static void DeleteNote(Note note)
         {
-            note.RaiseEvent(new NoteUpdatedEvent(note));
+            note.RaiseEvent(new NoteDeletedEvent(note.NoteId));
         }
     }
 }
