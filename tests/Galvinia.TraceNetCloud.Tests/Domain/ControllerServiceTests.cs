@@ -1,5 +1,6 @@
 using System.Reflection;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
 using Galvinia.TraceNetCloud.Domain.Services.Controllers;
 using Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController;
@@ -64,5 +65,19 @@ public class ControllerServiceTests
         service.ReplaceController(controller.ControllerId, DeviceType.Genesis, "C2", null!);
 
         Assert.Equal("C2", controller.Name);
+    }
+
+    [Fact]
+    public void ReplaceControllerStoresTheGivenModbusAddress()
+    {
+        var controller = TC1818.CreateNew(Guid.NewGuid(), "0000000a1400010000", null, Guid.NewGuid(), "C1");
+        var service = new ReplaceControllerService(null!,
+            Stub<Galvinia.TraceNetCloud.Domain.Repositories.IControllerRepository>.With((name, _) => name == "GetById" ? controller : null),
+            null!, Stub<Galvinia.TraceNetCloud.Core.Domain.Events.IDomainEventCollector>.With((_, _) => null));
+
+        service.ReplaceController(controller.ControllerId, DeviceType.Genesis, "C2",
+            new Dictionary<DeviceCreationSettings, object> { [DeviceCreationSettings.ModbusAddress] = 5 });
+
+        Assert.Equal("05", new Galvinia.TraceNetCloud.Dalrevik.Model.EmbryxId(controller.ExternalId).Address);
     }
 }

@@ -59,7 +59,7 @@ public class ReplaceControllerService : IReplaceControllerService
         }
 
         existingController.Rename(newName: newControllerName);
-        existingController.ChangeDeviceContext(newDeviceContext: newDeviceAddress.ContextId);
+        existingController.ChangeDeviceAddress(newDeviceAddress: newDeviceAddress);
 
         this._controllerRepository.Update(existingController);
 
@@ -106,7 +106,7 @@ public class ReplaceControllerService : IReplaceControllerService
         // Only address and number change events are kept; they are read before any delete or
         // create events are collected.
         var pendingEvents = existingController.Circuits.SelectMany(c => c.GetPendingEvents()).Where(e => e is CircuitDeviceAddressChangedEvent or CircuitCircuitNumberChangedEvent).ToList();
-        // Single() throws unless the context change raised exactly one device address change
+        // Single() throws unless the address change raised exactly one device address change
         // event.
         var controllerDeviceAddressChangedEvent = existingController.GetPendingEvents().OfType<ControllerDeviceAddressChangedEvent>().Single();
         var cloneCircuitList = existingController.Circuits.ToDictionary(c => c.CircuitId);

@@ -467,18 +467,21 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Circuits
         public void ChangeDeviceAddress(string newDeviceAddress)
         {
             // Address comparison here ignores case, unlike ChangeExternalId and ChangeAddress. The
-            // sensors are moved to the new address along with the circuit.
+            // sensors are moved to the new address along with the circuit, each keeping its own
+            // sensor index.
             if (ExternalId.Equals(newDeviceAddress, StringComparison.InvariantCultureIgnoreCase))
                 return;
 
             var oldValue = ExternalId;
             ExternalId = newDeviceAddress;
 
-            CurrentSensor?.ChangeExternalId(newDeviceAddress);
-            GroundCurrentSensor?.ChangeExternalId(newDeviceAddress);
+            CurrentSensor?.ChangeExternalId(SensorAddress(CurrentSensor));
+            GroundCurrentSensor?.ChangeExternalId(SensorAddress(GroundCurrentSensor));
             foreach (var rtd in TemperatureSensors)
-                rtd?.ChangeExternalId(newDeviceAddress);
+                rtd?.ChangeExternalId(SensorAddress(rtd));
             RaiseEvent(new CircuitDeviceAddressChangedEvent(CircuitId, oldValue, ExternalId));
+
+            string SensorAddress(SensorBase sensor) => new EmbryxId(newDeviceAddress).ChangeSensorIndex(new EmbryxId(sensor.ExternalId).SensorIndex).ExternalId;
         }
 
         public virtual void ChangeDeviceContext(string newDeviceContext)
