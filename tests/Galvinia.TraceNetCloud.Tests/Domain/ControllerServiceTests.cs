@@ -1,10 +1,19 @@
+using System.Formats.Tar;
+using System.IO.Compression;
 using System.Reflection;
+using System.Text;
+using Galvinia.TraceNetCloud.Core.Interface;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
 using Galvinia.TraceNetCloud.Domain.Services.Controllers;
 using Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController;
 using Galvinia.TraceNetCloud.Domain.Services.Controllers.Definitions;
+using Galvinia.TraceNetCloud.Domain.Services.Circuits.Definitions;
+using Galvinia.TraceNetCloud.Domain.Services.GenesisPanels;
+using Galvinia.TraceNetCloud.Domain.Services.Isos.Definitions;
+using Galvinia.TraceNetCloud.Domain.Services.Panels.Definitions;
+using Galvinia.TraceNetCloud.Domain.Services.Sensors.Definitions;
 using Xunit;
 
 namespace Galvinia.TraceNetCloud.Tests.Domain;
@@ -79,5 +88,30 @@ public class ControllerServiceTests
             new Dictionary<DeviceCreationSettings, object> { [DeviceCreationSettings.ModbusAddress] = 5 });
 
         Assert.Equal("05", new Galvinia.TraceNetCloud.Dalrevik.Model.EmbryxId(controller.ExternalId).Address);
+    }
+
+    [Fact]
+    public void SyncConfigPanelNameKeepsNonAsciiCharacters()
+    {
+        string? panelName = null;
+        object? On(string name, object?[] args)
+        {
+            if (name == "CreatePanel") panelName = (string)args[1]!;
+            return null;
+        }
+        var service = new TraceNetSyncConfigService(Stub<IIdentityGenerationService>.With(On), Stub<IAddPanelSettingsService>.With(On),
+            Stub<ICreateGenesisPanelService>.With(On), Stub<ICreateCircuitService>.With(On), Stub<ICreateControllerService>.With(On),
+            Stub<IAddControllerSettingsService>.With(On), Stub<ICreateSensorService>.With(On), Stub<IUpdateCircuitSettingsService>.With(On),
+            Stub<ICreateDtmService>.With(On), Stub<IAddIsoService>.With(On));
+        var json = "{\"Name\":\"Nörd Süd\",\"IPAddress\":\"10.0.0.2\",\"gatewayIP\":\"10.0.0.1\",\"devices\":[],\"sensors\":[],\"circuits\":[]," +
+                   "\"mappings\":{\"type\":\"can\",\"devices\":{},\"circuits\":{},\"sensors\":{}}}";
+        var archive = new MemoryStream();
+        using (var gzip = new GZipStream(archive, CompressionLevel.Fastest, true))
+        using (var tar = new TarWriter(gzip, TarEntryFormat.Ustar, true))
+            tar.WriteEntry(new UstarTarEntry(TarEntryType.RegularFile, "config.json") { DataStream = new MemoryStream(Encoding.UTF8.GetBytes(json)) });
+
+        service.ProcessGenesisPanelCreation(Guid.NewGuid(), archive);
+
+        Assert.Equal("Nörd Süd", panelName);
     }
 }

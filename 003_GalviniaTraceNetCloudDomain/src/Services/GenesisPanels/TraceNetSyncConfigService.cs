@@ -76,9 +76,9 @@ public class TraceNetSyncConfigService : ITraceNetSyncConfigService, IDisposable
         // The indexer throws KeyNotFoundException when the archive has no config.json entry.
         MemoryStream msConfig = files["config.json"];
 
-        // ASCII decoding turns every non-ASCII byte into '?', so non-ASCII names in the file reach
-        // the schema check and the deserializer already changed.
-        var jsonExample = Encoding.ASCII.GetString(msConfig.ToArray());
+        // The file is read as UTF-8, as TraceNetSyncConfigParserService reads it, so non-ASCII
+        // names reach the schema check and the deserializer unchanged.
+        var jsonExample = Encoding.UTF8.GetString(msConfig.ToArray());
         // The schema check runs on the raw text before deserialization, so a structurally wrong
         // file fails here and not as a partly filled DTO.
         CSharpObjectJsonSchemaGenerator.ValidateSchema(typeof(ConfigDto), jsonExample);
