@@ -1,9 +1,19 @@
+using System.Formats.Tar;
+using System.IO.Compression;
 using System.Reflection;
+using System.Text;
+using Galvinia.TraceNetCloud.Core.Interface;
 using Galvinia.TraceNetCloud.Dalrevik.Enumerations;
+using Galvinia.TraceNetCloud.Dalrevik.Enumerations.Settings;
 using Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers;
 using Galvinia.TraceNetCloud.Domain.Services.Controllers;
 using Galvinia.TraceNetCloud.Domain.Services.Controllers.CreateController;
 using Galvinia.TraceNetCloud.Domain.Services.Controllers.Definitions;
+using Galvinia.TraceNetCloud.Domain.Services.Circuits.Definitions;
+using Galvinia.TraceNetCloud.Domain.Services.GenesisPanels;
+using Galvinia.TraceNetCloud.Domain.Services.Isos.Definitions;
+using Galvinia.TraceNetCloud.Domain.Services.Panels.Definitions;
+using Galvinia.TraceNetCloud.Domain.Services.Sensors.Definitions;
 using Xunit;
 
 namespace Galvinia.TraceNetCloud.Tests.Domain;
@@ -64,5 +74,44 @@ public class ControllerServiceTests
         service.ReplaceController(controller.ControllerId, DeviceType.Genesis, "C2", null!);
 
         Assert.Equal("C2", controller.Name);
+    }
+
+    [Fact]
+    public void ReplaceControllerStoresTheGivenModbusAddress()
+    {
+        var controller = TC1818.CreateNew(Guid.NewGuid(), "0000000a1400010000", null, Guid.NewGuid(), "C1");
+        var service = new ReplaceControllerService(null!,
+            Stub<Galvinia.TraceNetCloud.Domain.Repositories.IControllerRepository>.With((name, _) => name == "GetById" ? controller : null),
+            null!, Stub<Galvinia.TraceNetCloud.Core.Domain.Events.IDomainEventCollector>.With((_, _) => null));
+
+        service.ReplaceController(controller.ControllerId, DeviceType.Genesis, "C2",
+            new Dictionary<DeviceCreationSettings, object> { [DeviceCreationSettings.ModbusAddress] = 5 });
+
+        Assert.Equal("05", new Galvinia.TraceNetCloud.Dalrevik.Model.EmbryxId(controller.ExternalId).Address);
+    }
+
+    [Fact]
+    public void SyncConfigPanelNameKeepsNonAsciiCharacters()
+    {
+        string? panelName = null;
+        object? On(string name, object?[] args)
+        {
+            if (name == "CreatePanel") panelName = (string)args[1]!;
+            return null;
+        }
+        var service = new TraceNetSyncConfigService(Stub<IIdentityGenerationService>.With(On), Stub<IAddPanelSettingsService>.With(On),
+            Stub<ICreateGenesisPanelService>.With(On), Stub<ICreateCircuitService>.With(On), Stub<ICreateControllerService>.With(On),
+            Stub<IAddControllerSettingsService>.With(On), Stub<ICreateSensorService>.With(On), Stub<IUpdateCircuitSettingsService>.With(On),
+            Stub<ICreateDtmService>.With(On), Stub<IAddIsoService>.With(On));
+        var json = "{\"Name\":\"Nörd Süd\",\"IPAddress\":\"10.0.0.2\",\"gatewayIP\":\"10.0.0.1\",\"devices\":[],\"sensors\":[],\"circuits\":[]," +
+                   "\"mappings\":{\"type\":\"can\",\"devices\":{},\"circuits\":{},\"sensors\":{}}}";
+        var archive = new MemoryStream();
+        using (var gzip = new GZipStream(archive, CompressionLevel.Fastest, true))
+        using (var tar = new TarWriter(gzip, TarEntryFormat.Ustar, true))
+            tar.WriteEntry(new UstarTarEntry(TarEntryType.RegularFile, "config.json") { DataStream = new MemoryStream(Encoding.UTF8.GetBytes(json)) });
+
+        service.ProcessGenesisPanelCreation(Guid.NewGuid(), archive);
+
+        Assert.Equal("Nörd Süd", panelName);
     }
 }

@@ -292,14 +292,14 @@ namespace Galvinia.TraceNetCloud.Domain.Entities.Configuration.Controllers
             if (this.FirmwareVersion == versionNumber)
                 return;
             
-            if (this.FirmwareUpdateProgress == null)
+            if (this.FirmwareUpdateProgress == null || this.FirmwareUpdateProgress.Status == FirmwareUpdateStatus.Complete)
                 this.BeginFirmwareUpdate(versionNumber);
 
             // Exactly 100 completes the update and installs the version; any other value, even
             // above 100, is stored as progress.
             if (newProgress == 100)
             {
-                this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, newProgress, this.FirmwareUpdateProgress.UpdateStartedDate, timestamp, this.FirmwareUpdateProgress.UpdateCompletedDate, FirmwareUpdateStatus.Complete, default);
+                this.FirmwareUpdateProgress = new FirmwareUpdateProgress(versionNumber, newProgress, this.FirmwareUpdateProgress.UpdateStartedDate, timestamp, timestamp, FirmwareUpdateStatus.Complete, default);
                 
                 var oldVersion = this.FirmwareVersion;
                 this.FirmwareVersion = this.FirmwareUpdateProgress.VersionNumber;
