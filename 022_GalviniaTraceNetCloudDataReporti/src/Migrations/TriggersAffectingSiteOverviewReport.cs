@@ -27,12 +27,20 @@ begin
 
 	declare @deviceId uniqueidentifier, @settingType varchar(64)
 
-	select @deviceId = DeviceId, @settingType = SettingType from inserted
+	-- Every device of the statement's rows: one statement may insert several DeviceSetting rows.
+	declare settingDevices cursor local fast_forward for
+		select distinct DeviceId from inserted where SettingType = 'PowerState' or SettingType = 'LockoutTagOut'
+	open settingDevices
+	fetch next from settingDevices into @deviceId
 
-	if (@settingType = 'PowerState' or @settingType = 'LockoutTagOut')
+	while @@fetch_status = 0
 	begin	
 		exec dbo.proc_CircuitRefreshSiteOverview @deviceId
+		fetch next from settingDevices into @deviceId
 	end	
+
+	close settingDevices
+	deallocate settingDevices
 end
 GO
 
