@@ -6,7 +6,6 @@ using DeviceReceiver::Galvinia.TraceNetCloud.SettingReceiver.Definitions;
 using Galvinia.Logging.Interface;
 using Galvinia.TraceNetCloud.Core.Database;
 using Galvinia.TraceNetCloud.Tests.Shared;
-using Microsoft.Data.SqlClient;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -47,18 +46,5 @@ public class SettingAccumulatorTests
         accumulator.AddSetting(new SettingDto(Guid.NewGuid(), "TemperatureMaintain", "40.0", "degC", 0));
 
         Assert.True(log.Logged.Wait(TimeSpan.FromSeconds(10)));
-    }
-
-    private sealed class SqlExceptionLog : ILogHelper
-    {
-        public ManualResetEventSlim Logged { get; } = new();
-        public void LogException(object message, Exception e) { if (e is SqlException) Logged.Set(); }
-        public void LogError(object message, Exception? e = null) { }
-        public void Log(object message) { }
-        public void LogTrace(object? message = null, string fileName = "", string memberName = "", int lineNumber = 0) { }
-        public void LogMessageRepository(string objectJson) { }
-        public void LogDomainEvent(string objectJson) { }
-        public void LogHealthMonitorStats(string objectJson) { }
-        public void LogGatewayStatus(string objectJson) { }
     }
 }
